@@ -1,0 +1,57 @@
+/*
+ * Keeps this object facing the main camera. When every position, rotation and scale option of the
+ * base AlignTransform is off or neutral, a fast path skips the base alignment, places the object
+ * and looks at the camera. Otherwise the base alignment runs, the camera-relative Offset is added,
+ * and the rotation copies the camera's Euler angles with any unwanted axis zeroed.
+ */
+using UnityEngine;
+using Engine;
+
+public class AlignWithCamera : AlignTransform
+{
+  public Vector3 Offset;
+
+  public bool Pitch = true;
+  public bool Yaw = true;
+  public bool Roll = true;
+
+  bool fastpath;
+  PetrolStationExplosionTransition petrolExplo;
+  void Awake()
+  {
+    bool p = !Position.Enabled || (Position.Enabled && Position.Offset == Vector3.zero);
+    bool r = !Rotation.Enabled || (Rotation.Enabled && Rotation.Offset == Vector3.zero);
+    bool s = !Scale.Enabled || (Scale.Enabled && Scale.Offset == Vector3.one);
+    // This is decided once in Awake, so option changes made later don't switch between the two
+    // paths.
+    fastpath = p && r && s;
+  }
+	protected override void LateUpdate()
+	{
+    if( fastpath )
+    {
+      if( Camera.main != null )
+      {
+        if(TargetTM != null)
+          transform.position = TargetTM.position;
+        else  transform.position = transform.position + (Camera.main.transform.rotation * Offset);
+
+        transform.LookAt( Camera.main.transform );
+      }
+
+      return;
+    }
+
+    base.LateUpdate();
+
+    if(Camera.main)
+    {  
+      transform.position = transform.position + (Camera.main.transform.rotation * Offset);
+    
+      Vector3 angles = Camera.main.transform.rotation.eulerAngles; 
+      Vector3 newAngles = new Vector3(Pitch ? angles.x : 0, Yaw ? angles.y : 0, Roll ? angles.z : 0);
+      Quaternion newRotation = Quaternion.Euler(newAngles);  
+      this.transform.rotation = newRotation;
+    }
+  }
+}

@@ -1,0 +1,6 @@
+public class BlankState : GameState
+{
+	public BlankState()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using Engine.Messaging;
+public class BreadEnteredCarSignal : ISignal 
+{
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UniExtensions;
+
+public class BreadHandleUI : MonoBehaviour
+{
+	
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class BreadLocator : MonoBehaviour
+{
+	public BreadControl Bread { get { return ZenriVik.LTGame.Instance.Bread; } }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BreadRecorder : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+         
+    }
+}

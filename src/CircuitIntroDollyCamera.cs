@@ -1,0 +1,7 @@
+using Engine.Cameras;
+using UnityEngine;
+using UnityEngine.Rendering;
+
+public class CircuitIntroDollyCamera : DollyZoomCameraModifier
+{
+}

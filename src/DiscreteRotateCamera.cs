@@ -1,0 +1,12 @@
+using UnityEngine;
+using Engine.Messaging;
+
+public class DiscreteRotateCamera : ISignal
+{
+	public DPadDirections Direction;
+
+	public DiscreteRotateCamera(DPadDirections direction)
+	{
+		Direction = direction;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Engine.Image
+{
+	public class Texture2DCrop
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace Engine.Input.Gestures.Gamepad {
+  public class AxisGesture : InputGesture {
+    public IInputAxis Axis;
+    
+    public AxisGesture(IInputAxis axis) : base() {
+      Axis = axis;
+    }
+  }
+}

@@ -1,0 +1,9 @@
+namespace Engine.Input
+{
+	using UnityEngine;
+
+	public class InputMechanism : IInputMechanism
+	{
+		public virtual void Sample() {}
+	}
+}

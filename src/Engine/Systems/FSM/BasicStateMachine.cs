@@ -1,0 +1,7 @@
+namespace Engine.Systems.FSM
+{
+	public class BasicStateMachine<TKey> : StateMachine< TKey, State<TKey> > where TKey : struct
+	{
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Engine.UI
+{
+    public class UISignal : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using ZenriVik;
+using ZenriVik.MainMenu.Signals;
+using UnityEngine;
+
+public class GoToCommunityInteraction : MonoBehaviour
+{
+  UserInputInterface _input;
+
+  public void OnMouseDown()
+  {
+    if (_input.Context<MainMenuInputContext>().IsValid) {
+      LTGame.Broadcast (new ViewCommunity ());
+    }
+	}
+
+  void Awake() {
+    gameObject.EnsureComponent(ref _input);
+  }
+}

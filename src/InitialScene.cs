@@ -1,0 +1,12 @@
+using UnityEngine;
+using ZenriVik;
+
+public class InitialScene : MonoBehaviour
+{
+    public string MainSceneName;
+
+    void Awake()
+    {
+        Application.LoadLevel(MainSceneName);
+    }
+}

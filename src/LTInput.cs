@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class LTInput : MonoBehaviour 
+{
+  void Awake() {
+    
+  }
+  
+  void Update()
+  {
+    
+  }
+}

@@ -1,0 +1,9 @@
+using Context;
+
+public class MainPauseMenuInputContext : MainMenuInputContext
+{
+    public MainPauseMenuInputContext(Engine.Input.IInputProvider deviceProvider, CriteriaPredicate criteria)
+        : base(deviceProvider, criteria)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using Assets.Scripts.Core;
+using UnityEngine;
+
+public class PhysicsService : MonoBehaviour
+{
+}

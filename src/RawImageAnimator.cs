@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RawImageAnimator : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () 
+	{
+    }
+
+	// Update is called once per frame
+	void Update () 
+	{
+		
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Obsolete]
+public class RigidBodyRecording : MonoBehaviour
+{
+    
+}

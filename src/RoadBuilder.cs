@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RoadBuilder : MonoBehaviour {
+
+	public int MaxSegments;
+
+}

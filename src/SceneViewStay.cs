@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SceneViewStay : MonoBehaviour {
+
+	void Start () {
+	
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class SelectableBreadType : MonoBehaviour{
+	[SerializeField] private LTGameMode _unlockMode;
+	[SerializeField] private ZenriVik.BreadTypes _breadType;
+	public CameraCircuitNode Camera;
+	public SelectableUIElement Selectable;
+	
+	[SerializeField] private string _breadNameText;
+	
+	[SerializeField] private Material _lockMaterial;
+	
+	public LTGameMode	UnlockMode{	get	{ return _unlockMode; } }
+	public ZenriVik.BreadTypes BreadType{ get{ return _breadType; } }
+
+	public bool Lock
+	{	set	{
+			if(_lockMaterial != null)
+			{
+				var renderers = GetComponentsInChildren<Renderer>();
+				foreach(var render in renderers)
+				{
+					if(render.materials.Length > 0)
+					{
+						var mats = new Material[render.materials.Length];
+						for (int i = 0; i < render.materials.Length; i++)
+						{
+							 mats[i] = _lockMaterial;
+						}					
+						render.materials = mats;					
+					}
+				}
+			}
+		}
+	}
+}

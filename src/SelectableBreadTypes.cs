@@ -1,0 +1,6 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class SelectableBreadTypes : MonoBehaviour{
+	public List<SelectableBreadType> SelectableBreads;	
+}

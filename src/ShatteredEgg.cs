@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ShatteredEgg : MonoBehaviour
+{
+	public Transform YolkTransform;
+
+	public Transform CentreBase;
+
+	public GameObject EggBase;
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ShieldGeneratorHealth : BlasterTarget
+{
+    public override TargetType Type
+    {
+        get { return TargetType.ShieldGenerator; }
+    }
+}

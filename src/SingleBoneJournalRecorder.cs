@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SingleBoneJournalRecorder : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+    
+    void Update()
+    {
+        
+    }
+}

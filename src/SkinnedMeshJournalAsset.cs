@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SkinnedMeshJournalAsset: ScriptableObject
+{	
+	public SkinnedMeshRenderer SkinnedMesh;
+	public SkinnedMeshRecording RecordingData;
+}

@@ -1,0 +1,140 @@
+using UnityEngine;
+
+public class SkinnedMeshJournalPlayer : MonoBehaviour
+{
+	public SkinnedMeshRenderer Renderer;
+    public bool Looping;
+    
+    [HideInInspector] public float StartTime;
+    
+    [HideInInspector] public float EndTime = 1f;
+    public float PlaySpeed = 1f;
+	
+	SkinnedMeshRecording m_recording;
+	
+	[SerializeField]
+	float m_elapsedPlayTime;
+
+	[SerializeField]
+	bool m_isPlaying;
+	bool m_isPaused;
+	bool m_isFinished;
+
+	public SkinnedMeshRecording Recording
+	{
+		get
+		{
+			return m_recording;
+		}
+		set
+		{
+			m_recording = value;
+			StartTime = 0f;
+    		EndTime = m_recording.LastSampleTime;
+		}
+	}
+    
+    public float ElapsedTime
+    {
+        get
+        {
+            return m_elapsedPlayTime;
+        }
+        set
+        {
+            m_elapsedPlayTime = value;
+        }
+    }
+
+	public bool IsPlaying
+	{
+		get
+		{
+			return m_isPlaying;
+		}
+	}
+	
+	public bool IsFinished
+	{
+		get
+		{
+			return m_isFinished;
+		}
+	}
+	
+	public void Play()
+	{
+		Play(StartTime);	
+	}
+
+	public void Play(float startTime)
+	{
+		Renderer.rootBone.gameObject.EnumerateWithChildren(o =>
+			{
+            	var rigidbody = o.GetComponent<Rigidbody>();
+                if (rigidbody != null)
+                {
+                    rigidbody.isKinematic = true;
+                }
+                var colliders = o.GetComponents<Collider>();
+
+                foreach (var collider in colliders)
+                {
+                    collider.enabled = false;
+                }
+            }, true);
+
+        m_isFinished = false;
+		
+		m_recording = Recording;
+		StartTime = startTime;
+		m_elapsedPlayTime = startTime;
+		m_isPlaying = true;
+	}
+
+	public void Stop()
+	{
+		m_isPlaying = false;
+	}
+	
+	void FixedUpdate()
+	{
+		if (m_isPlaying)
+		{
+			m_elapsedPlayTime += PlaySpeed * Time.deltaTime;
+		}
+		
+		if (m_recording != null)
+		{
+			if (m_elapsedPlayTime > EndTime)
+			{
+				if (Looping)
+				{
+					m_elapsedPlayTime = StartTime;
+				}
+				else
+				{
+					m_isFinished = true;
+					m_isPlaying = false;
+				}
+			}
+            else
+            {
+    			if(m_recording.BoneCount < 1)
+    			{
+    				return;
+    			}
+                    
+                var sample = m_recording.Query(m_elapsedPlayTime);
+                
+                for (int i = 0; i < Renderer.bones.Length; ++i)
+                {
+                    var bone = Renderer.bones[i];
+                    
+                    bone.transform.localPosition = sample.Pose[i].Position;
+                    bone.transform.localRotation = sample.Pose[i].Rotation;
+                }
+            }
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SkinnedMeshRecorder : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+         
+    }
+}

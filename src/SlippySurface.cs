@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class SlippySurface : MonoBehaviour {
+
+	public float gripDecayMultiplier;
+
+
+
+}

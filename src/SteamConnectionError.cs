@@ -1,0 +1,10 @@
+using UnityEngine;
+using ZenriVik.Server;
+
+public class SteamConnectionError : UserError 
+{
+	public SteamConnectionError()
+	{
+		
+	}
+}

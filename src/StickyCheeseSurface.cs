@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class StickyCheeseSurface : MonoBehaviour {
+
+	public float MaxAngle = 90;
+
+	void OnCollisionStay(Collision collisionInfo) {
+
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TouchControlScheme : InputControlScheme
+{
+    public TouchSliceInputController TouchControls;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class TouchHUD : MonoBehaviour
+{
+    public CameraTurnSliderUI CameraTurnUI;
+    public VirtualAnalogStick LookAnalog;
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using Assets.Scripts.GameComponents;
+using ZenriVik.Server.Analytics;
+
+public class TouchUIController : MonoBehaviour
+{
+    public TouchBreadUI UI;
+    public static TouchUIController Instance
+    {
+        get
+        {
+            TouchUIController controller = Singleton.GetOrCreateComponent<TouchUIController>();
+            return controller;
+        }
+    }
+
+    public void SelectSimpleScheme()
+    {
+        UI.ModeTypeSelectUI.SetActive(false);
+    }
+    
+    public void SelectManualScheme()
+    {
+        UI.ModeTypeSelectUI.SetActive(false);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TransformJournalPlayer : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+         
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using ZenriVik;
+
+public class TutorialLevelAsset : LevelAsset
+{
+}

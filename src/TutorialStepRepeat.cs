@@ -1,0 +1,6 @@
+using Engine.Messaging;
+using Engine.Systems.FSM;
+
+public class TutorialStepRepeat : IStateSignal
+{
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+using ZenriVik;
+
+namespace ZenriVik
+{
+    [Serializable]
+    public class FreeRoamLevelAsset : LevelAsset
+    {
+    }
+}

@@ -1,0 +1,18 @@
+namespace ZenriVik
+{
+    using UnityEngine;
+
+    public class GamepadTraversalControlScheme : InputControlScheme
+    {
+        #region Inspector
+        public CornerControls[] Corners = new CornerControls[4];
+        [System.Serializable]
+        public class CornerControls
+        {
+            public CornerControls Corner;
+            public KeyCode PivotKey;
+            public KeyCode GrabKey;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenriVik
+{
+    using UnityEngine;
+
+    public class KeyboardAndMouseControlScheme : InputControlScheme
+    {
+    }
+}

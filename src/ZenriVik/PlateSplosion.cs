@@ -1,0 +1,186 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Engine.Utility;
+using System;
+using Assets.Scripts.Core;
+
+namespace ZenriVik
+{
+    public class PlateSplosion : MonoBehaviour
+    {
+        public PlateMag[] plateMag;
+        [ExposedMethod("ExplodePlate")]
+        public string explodePlate = "Explode Plate";
+        [ExposedMethod("ResetShards")]
+        public string resetPlate = "Reset Plate";
+        [SerializeField]
+        private GameObject _fragmentsContainer;
+        [SerializeField]
+        private GameObject _stopOnSmash;
+        [SerializeField]
+        private MeshCollider _wpObj;
+        [SerializeField]
+        private float _lightFadeDuration = 1f;
+        [SerializeField]
+        private Light _glowLight;
+
+        private float startingLightIntensity;
+        private Transform t;
+        private Vector3[] fragmentLoc;
+        private Rigidbody[] fragments;
+        private EGrades grades = EGrades.F;     //Grade of the player;
+
+        void Start()
+        {
+            t = transform;
+            if (_fragmentsContainer != null)
+            {
+                fragments = _fragmentsContainer.GetComponentsInChildren<Rigidbody>();
+            }
+            else
+            {
+                fragments = GetComponentsInChildren<Rigidbody>();
+            }
+
+            fragmentLoc = new Vector3[fragments.Length];
+            for (int i = 0; i < fragments.Length; ++i)
+            {
+                fragmentLoc[i] = fragments[i].transform.position;
+                foreach (MeshCollider piece in fragments[i].GetComponentsInChildren<MeshCollider>())
+                {
+                    piece.enabled = false;
+                }
+            }
+            startingLightIntensity = _glowLight.intensity;
+        }
+
+        public void ExplodePlate(EGrades grade, Action callback)
+        {
+            grades = grade;
+            switch (grades)
+            {
+                case EGrades.APlusPlus:
+                    StartCoroutine(WaitForShake(callback));
+                    break;
+                case EGrades.A:
+                    StartCoroutine(WaitForShake(callback));
+                    break;
+                case EGrades.B:
+                    StartCoroutine(WaitForShake(callback));
+                    break;
+                case EGrades.C:
+                    StartCoroutine(WaitForShake(callback));
+                    break;
+                case EGrades.D:
+                    StartCoroutine(WaitForShake(callback));
+                    break;
+                case EGrades.E:
+                    StartCoroutine(WaitForShake(callback));
+                    break;
+                case EGrades.F:
+                    StartCoroutine(WaitForShake(callback));
+                    break;
+            }
+        }
+
+        void ShardsScatter(Action callback)
+        {
+            if (callback != null)
+            {
+                callback();
+            }
+
+            foreach (Rigidbody rb in fragments)
+            {
+                if (plateMag[(int)grades].explosiveForce != 0)
+                {
+                    rb.AddExplosionForce(plateMag[(int)grades].explosiveForce, t.position, 0f);
+                    foreach (MeshCollider piece in rb.GetComponentsInChildren<MeshCollider>())
+                    {
+                        piece.enabled = true;
+                    }
+                    rb.useGravity = true;
+                    AudioService.PlayUISound("CircuitLastCheckpointExplosion");
+                }
+                else
+                {
+                    AudioService.PlayUISound("CircuitLastCheckpointExplosionFail");
+                }
+                if (plateMag[(int)grades].explosionShardPartile != null)
+                {
+                    GameObject temp;
+                    temp = Instantiate(plateMag[(int)grades].explosionShardPartile, rb.transform.position, Quaternion.identity) as GameObject; ;
+                    temp.transform.parent = rb.transform;
+                }
+            }
+            StartCoroutine(LightFade());
+            foreach (ParticleSystem emitter in _stopOnSmash.GetComponentsInChildren<ParticleSystem>())
+            {
+                emitter.enableEmission = false;
+            }
+            _wpObj.enabled = false;
+        }
+
+        public void ResetShards()
+        {
+            _wpObj.enabled = true;
+            for (int i = 0; i < fragments.Length; ++i)
+            {
+                fragments[i].transform.position = fragmentLoc[i];
+                foreach (MeshCollider piece in fragments[i].GetComponentsInChildren<MeshCollider>())
+                {
+                    piece.enabled = false;
+                }
+                fragments[i].useGravity = false;
+                fragments[i].transform.localRotation = Quaternion.identity;
+                fragments[i].angularVelocity = Vector3.zero;
+                fragments[i].velocity = Vector3.zero;
+            }
+        }
+
+        IEnumerator WaitForShake(Action callback)
+        {
+            yield return new WaitForSeconds(plateMag[(int)grades].plateShakeStartDelay);
+            StartCoroutine(PlateShake(callback));
+        }
+
+        IEnumerator PlateShake(Action callback)
+        {
+            float timer = 0;
+            Vector3 OrigPosition = t.localPosition;
+            while (plateMag[(int)grades].plateShakeDuration > timer)
+            {
+                t.localPosition = new Vector3(OrigPosition.x + plateMag[(int)grades].plateShakeCurve.Evaluate(timer / plateMag[(int)grades].plateShakeDuration) * plateMag[(int)grades].plateShakeMultiplier, OrigPosition.y, OrigPosition.z);
+                timer += Time.deltaTime;
+                yield return null;
+            }
+            t.localPosition = new Vector3(OrigPosition.x + plateMag[(int)grades].plateShakeCurve.Evaluate(1), OrigPosition.y, OrigPosition.z);
+
+            if (plateMag[(int)grades].explosionBurst != null)
+            {
+                Instantiate(plateMag[(int)grades].explosionBurst, t.position, Quaternion.identity);
+            }
+
+            StartCoroutine(ForceDelay(callback));
+        }
+
+        IEnumerator LightFade()
+        {
+            float timer = 0;
+            while (timer < _lightFadeDuration)
+            {
+                yield return null;
+                timer += Time.deltaTime;
+                _glowLight.intensity = Mathf.Lerp(startingLightIntensity, 0, timer / _lightFadeDuration);
+            }
+            _glowLight.intensity = 0;
+        }
+
+        IEnumerator ForceDelay(Action callback)
+        {
+            yield return new WaitForSeconds(plateMag[(int)grades].forceDelay);
+            ShardsScatter(callback);
+        }
+    }
+}

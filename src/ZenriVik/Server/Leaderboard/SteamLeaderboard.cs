@@ -1,0 +1,294 @@
+using System;
+using System.Collections.Generic;
+using ZenriVik.Server;
+using ZenriVik.Leaderboards;
+using Steamworks;
+using Newtonsoft.Json;
+using System.IO;
+
+namespace ZenriVik.Server.Leaderboard
+{
+    public class SteamLeaderboard : ILeaderboard
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public int EntryCount { get; set; }
+        public SteamLeaderboard_t Handle;
+        public ELeaderboardDisplayType DisplayType;
+        public ELeaderboardSortMethod SortMethod;
+    }
+
+    public class LeaderboardService : IUpdatableService, global::Server.IRemoteService
+    {
+        public interface ISteamApiRequest
+        {
+            event Action Completed;
+            void Deploy();
+        }
+
+        private ISteamApiRequest m_activeRequest;
+
+        private Queue<ISteamApiRequest> m_requestQueue = new Queue<ISteamApiRequest>();
+
+        public void UpdateService()
+        {
+            if (!SteamworksDotNet.Initialized)
+            {
+                return;
+            }
+
+            if (SteamworksDotNet.Initialized && m_activeRequest == null && m_requestQueue.Count > 0)
+            {
+                m_activeRequest = m_requestQueue.Dequeue();
+
+                m_activeRequest.Completed += () =>
+                {
+                    m_activeRequest = null;
+                };
+
+                m_activeRequest.Deploy();
+            }
+        }
+
+        private void QueueRequest(ISteamApiRequest request)
+        {
+            m_requestQueue.Enqueue(request);
+        }
+
+        #region Find Leaderboard
+
+        class FindLeaderboardRequest : ISteamApiRequest
+        {
+            public event Action Completed;
+
+            private CallResult<LeaderboardFindResult_t> m_leaderboardFindResult;
+            private string m_leaderBoardName;
+            private Action<string,SteamLeaderboard> m_onResponse;
+
+            public FindLeaderboardRequest(string leaderBoardName, Action<string, SteamLeaderboard> onResponse)
+            {
+                m_leaderboardFindResult = CallResult<LeaderboardFindResult_t>.Create(OnLeaderboardFindResult);
+
+                m_leaderBoardName = leaderBoardName;
+                m_onResponse = onResponse;
+            }
+
+            public bool IsRunning { get; private set; }
+
+            public void Deploy()
+            {
+                var handle = SteamUserStats.FindLeaderboard(m_leaderBoardName);
+
+                m_leaderboardFindResult.Set(handle);
+
+                IsRunning = true;
+            }
+
+            void OnLeaderboardFindResult(LeaderboardFindResult_t pCallback, bool bIOFailure)
+            {
+                if (pCallback.m_bLeaderboardFound != 0)
+                {
+                    SteamLeaderboard_t hSteamLeaderboard = pCallback.m_hSteamLeaderboard;
+
+                    if (m_onResponse != null)
+                    {
+                        var boardName = SteamUserStats.GetLeaderboardName(hSteamLeaderboard);
+                        var entryCount = SteamUserStats.GetLeaderboardEntryCount(hSteamLeaderboard);
+                        var sortMethod = SteamUserStats.GetLeaderboardSortMethod(hSteamLeaderboard);
+                        var displayType = SteamUserStats.GetLeaderboardDisplayType(hSteamLeaderboard);
+
+                        var result = new SteamLeaderboard
+                        {
+                            Handle = hSteamLeaderboard,
+                            Name = boardName,
+                            DisplayType = displayType,
+                            EntryCount = entryCount,
+                            SortMethod = sortMethod
+                        };
+
+                        m_onResponse(m_leaderBoardName, result);
+
+                        if (Completed != null)
+                        {
+                            Completed();
+                        }
+                    }
+                }
+            }
+        }
+
+        [Obsolete("We will be supporting multiple boards for level/challenges so this universal board is now redundant.")]
+        public void Current(string level, Action<SteamLeaderboard> onResponse)
+        {
+            UserService.Get(
+                "/leaderboard/current", (response, code) =>
+                {
+                    var board = JsonConvert.DeserializeObject<SteamLeaderboard>(response);
+
+                    if (board == null)
+                    {
+                        throw new InvalidOperationException("Failed to deserialise leaderboard.");
+                    }
+
+                    if (onResponse != null)
+                    {
+                        onResponse(board);
+                    }
+                }, false);
+        }
+
+        public void GetGlobalScoreBoardInfo(string boardName, Action<SteamLeaderboard> onReponse)
+        {
+            var request = new FindLeaderboardRequest(
+                boardName, (s, t) =>
+                {
+                    if (onReponse != null)
+                    {
+                        onReponse(t);
+                    }
+                });
+
+            QueueRequest(request);
+        }
+        #endregion
+
+        #region Friends
+
+        public void GetAllFriendsScoreBoardEntries(SteamLeaderboard board, Action<List<LeaderboardEntry_t>> onRetreivedAction)
+        {
+        }
+
+        public void GetAllFriendsScoreBoardEntries(string boardName, Action<List<LeaderboardEntry_t>> onRetreivedAction)
+        {
+            var request = new FindLeaderboardRequest(
+                boardName, (s, t) =>
+                {
+                    GetAllFriendsScoreBoardEntries(t, onRetreivedAction);
+                });
+
+            QueueRequest(request);
+        }
+        #endregion
+
+        #region Global
+
+        public void GetGlobalScoreBoardEntries(SteamLeaderboard board, Range<int> range, bool userCentric, Action<List<LeaderboardEntry_t>> onRetreivedAction)
+        {
+        }
+
+        public void GetGlobalUserStanding(string boardName, int adjacentEntries, Action<List<LeaderboardEntry_t>> onRetreivedAction)
+        {
+            var request = new FindLeaderboardRequest(
+                boardName, (s, t) =>
+                {
+                    GetGlobalScoreBoardEntries(t, new Range<int>(-adjacentEntries, adjacentEntries), true, onRetreivedAction);
+                });
+
+            QueueRequest(request);
+        }
+
+        public void GetGlobalScoreBoardEntries(string boardName, Range<int> range, bool userCentric, Action<List<LeaderboardEntry_t>> onRetreivedAction)
+        {
+            var request = new FindLeaderboardRequest(
+                boardName, (s, t) =>
+                {
+                    GetGlobalScoreBoardEntries(t, range, userCentric, onRetreivedAction);
+                });
+
+            QueueRequest(request);
+        }
+        #endregion
+
+        #region Upload
+
+        class UploadLeaderboardScoreRequest : ISteamApiRequest
+        {
+            public event Action Completed;
+
+            private int m_score;
+            private int[] m_scoreDetails;
+            private SteamLeaderboard_t m_SteamLeaderboard;
+            private ELeaderboardUploadScoreMethod m_uploadMethod;
+            private CallResult<LeaderboardScoreUploaded_t> LeaderboardScoreUploaded;
+            private Action<LeaderboardScoreUploaded_t> m_response;
+
+            public UploadLeaderboardScoreRequest(SteamLeaderboard_t handle, ELeaderboardUploadScoreMethod uploadMethod, int score, int[] scoreDetails, Action<LeaderboardScoreUploaded_t> onResponse)
+            {
+                m_SteamLeaderboard = handle;
+                m_uploadMethod = uploadMethod;
+                m_score = score;
+                m_scoreDetails = scoreDetails;
+                LeaderboardScoreUploaded = CallResult<LeaderboardScoreUploaded_t>.Create(OnLeaderboardScoreUploaded);
+
+                m_response = onResponse;
+            }
+
+
+            public void Deploy()
+            {
+                var handle = SteamUserStats.UploadLeaderboardScore(m_SteamLeaderboard, m_uploadMethod, m_score, m_scoreDetails, m_scoreDetails.Length);
+                LeaderboardScoreUploaded.Set(handle);
+            }
+
+            void OnLeaderboardScoreUploaded(LeaderboardScoreUploaded_t pCallback, bool bIOFailure)
+            {
+                if (m_response != null)
+                {
+                    m_response.Invoke(pCallback);
+                }
+
+                if (Completed!= null)
+                {
+                    Completed();
+                }
+            }
+        }
+
+        public void UploadGlobalScore(SteamLeaderboard board, int score, bool onlyIfBetter, Action<LeaderboardScoreUploaded_t> onResult, Action onFailed = null)
+        {
+            if (!SteamworksDotNet.Initialized)
+            {
+                onFailed.SafeInvoke();
+                return;
+            }
+
+            var method = onlyIfBetter == false ? ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate : ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest;
+
+            var details = new int[1];
+            var request = new UploadLeaderboardScoreRequest(board.Handle, method, score, details, (uploadedT) =>
+            {
+                if (onResult != null)
+                {
+                    onResult(uploadedT);
+                }
+            });
+
+            QueueRequest(request);
+        }
+
+        public void UploadGlobalScore(string boardName, int score, bool onlyIfBetter, Action<LeaderboardScoreUploaded_t> onResult, Action onFailed = null)
+        {
+            if (!SteamworksDotNet.Initialized)
+            {
+                onFailed.SafeInvoke();
+                return;
+            }
+
+            var request = new FindLeaderboardRequest(
+                boardName, (s, t) =>
+                {
+                    UploadGlobalScore(t, score, onlyIfBetter, onResult);
+                });
+
+            QueueRequest(request);
+        }
+        #endregion
+    }
+    public class MobileLeaderboardService : global::Server.IRemoteService
+    {
+        public void UploadGlobalScore(string boardName, int score)
+        {
+            Prime31.PlayGameServices.submitScore(boardName, score, string.Empty);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using Engine.Input;
+
+public class rcTouchInputControlScheme : InputControlScheme {
+}
