@@ -1,0 +1,96 @@
+// Stand-in for UnityEngine.UI.Button/Toggle/Slider: onClick, isOn and value with their change events.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        void Press()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            onClick.Invoke();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            Press();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+
+        bool m_isOn;
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public Graphic graphic { get; set; }
+        public ToggleGroup group { get; set; }
+
+        public bool isOn { get { return m_isOn; } set { Set(value, true); } }
+        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
+
+        void Set(bool value, bool notify)
+        {
+            if (m_isOn == value) return;
+            m_isOn = value;
+            if (notify) onValueChanged.Invoke(m_isOn);
+        }
+
+        void InternalToggle()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            isOn = !isOn;
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            InternalToggle();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff { get; set; }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+
+        float m_value, m_min, m_max = 1f;
+        bool m_wholeNumbers;
+
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float minValue { get { return m_min; } set { m_min = value; Set(m_value, true); } }
+        public float maxValue { get { return m_max; } set { m_max = value; Set(m_value, true); } }
+        public bool wholeNumbers { get { return m_wholeNumbers; } set { m_wholeNumbers = value; Set(m_value, true); } }
+        public float value { get { return m_wholeNumbers ? Mathf.Round(m_value) : m_value; } set { Set(value, true); } }
+        public float normalizedValue
+        {
+            get { return Mathf.Approximately(m_min, m_max) ? 0f : Mathf.InverseLerp(m_min, m_max, value); }
+            set { this.value = Mathf.Lerp(m_min, m_max, value); }
+        }
+        public void SetValueWithoutNotify(float input) { Set(input, false); }
+
+        void Set(float input, bool notify)
+        {
+            float v = Mathf.Clamp(input, Mathf.Min(m_min, m_max), Mathf.Max(m_min, m_max));
+            if (m_wholeNumbers) v = Mathf.Round(v);
+            if (m_value == v) return;
+            m_value = v;
+            if (notify) onValueChanged.Invoke(v);
+        }
+    }
+}

@@ -1,0 +1,103 @@
+// Stand-in for UnityEngine.UI.Selectable/Navigation/ColorBlock/SpriteState: selection through the EventSystem, navigation by direction.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public struct Navigation
+    {
+        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+
+        public Mode mode { get; set; }
+        public Selectable selectOnUp { get; set; }
+        public Selectable selectOnDown { get; set; }
+        public Selectable selectOnLeft { get; set; }
+        public Selectable selectOnRight { get; set; }
+
+        public static Navigation defaultNavigation { get { return new Navigation { mode = Mode.Automatic }; } }
+    }
+
+    public struct ColorBlock
+    {
+        public Color normalColor { get; set; }
+        public Color highlightedColor { get; set; }
+        public Color pressedColor { get; set; }
+        public Color disabledColor { get; set; }
+        public float colorMultiplier { get; set; }
+        public float fadeDuration { get; set; }
+    }
+
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite { get; set; }
+        public Sprite pressedSprite { get; set; }
+        public Sprite disabledSprite { get; set; }
+    }
+
+    public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+        static readonly List<Selectable> s_selectables = new List<Selectable>();
+        bool m_interactable = true;
+        bool m_selected;
+
+        public static List<Selectable> allSelectables { get { return s_selectables; } }
+
+        public Navigation navigation { get; set; } = Navigation.defaultNavigation;
+        public Transition transition { get; set; } = Transition.ColorTint;
+        public ColorBlock colors { get; set; }
+        public SpriteState spriteState { get; set; }
+        public Graphic targetGraphic { get; set; }
+        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+        public bool interactable { get { return m_interactable; } set { m_interactable = value; } }
+
+        public virtual bool IsInteractable() { return m_interactable && isActiveAndEnabled; }
+        protected bool IsHighlighted() { return m_selected; }
+
+        public virtual void Select()
+        {
+            var es = EventSystem.current;
+            if (es == null || es.alreadySelecting) return;
+            es.SetSelectedGameObject(gameObject);
+        }
+
+        public virtual void OnSelect(BaseEventData eventData) { m_selected = true; }
+        public virtual void OnDeselect(BaseEventData eventData) { m_selected = false; }
+
+        public virtual Selectable FindSelectableOnLeft() { return Explicit(n => n.selectOnLeft, Vector3.left, Navigation.Mode.Horizontal); }
+        public virtual Selectable FindSelectableOnRight() { return Explicit(n => n.selectOnRight, Vector3.right, Navigation.Mode.Horizontal); }
+        public virtual Selectable FindSelectableOnUp() { return Explicit(n => n.selectOnUp, Vector3.up, Navigation.Mode.Vertical); }
+        public virtual Selectable FindSelectableOnDown() { return Explicit(n => n.selectOnDown, Vector3.down, Navigation.Mode.Vertical); }
+
+        Selectable Explicit(System.Func<Navigation, Selectable> pick, Vector3 dir, Navigation.Mode axis)
+        {
+            var nav = navigation;
+            if (nav.mode == Navigation.Mode.Explicit) return pick(nav);
+            if (nav.mode == Navigation.Mode.Automatic || nav.mode == axis) return FindSelectable(transform.rotation * dir);
+            return null;
+        }
+
+        // Unity's rule: the nearest interactable selectable ahead in that direction, scored by dot / distance squared.
+        public Selectable FindSelectable(Vector3 dir)
+        {
+            dir = dir.normalized;
+            Vector3 pos = transform.position;
+            float best = float.NegativeInfinity;
+            Selectable bestPick = null;
+            foreach (var sel in s_selectables)
+            {
+                if (sel == this || sel == null || !sel.IsInteractable() || sel.navigation.mode == Navigation.Mode.None) continue;
+                Vector3 vec = sel.transform.position - pos;
+                float dot = Vector3.Dot(dir, vec);
+                if (dot <= 0f) continue;
+                float score = dot / vec.sqrMagnitude;
+                if (score > best) { best = score; bestPick = sel; }
+            }
+            return bestPick;
+        }
+
+        protected override void OnEnable() { if (!s_selectables.Contains(this)) s_selectables.Add(this); }
+        protected override void OnDisable() { s_selectables.Remove(this); }
+    }
+}

@@ -1,0 +1,74 @@
+// Stand-in for UnityEngine.Animator and its controllers: parameters, layer weights and the current state kept; nothing is animated.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class RuntimeAnimatorController : Object { }
+
+    public class AnimatorOverrideController : RuntimeAnimatorController
+    {
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string m_name;
+        public int shortNameHash { get { return Animator.StringToHash(m_name ?? ""); } }
+        public float normalizedTime { get; internal set; }
+        public bool IsName(string name) { return name == m_name; }
+    }
+
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> m_params = new Dictionary<string, object>();
+        readonly List<string> m_layers = new List<string> { "Base Layer" };
+        readonly Dictionary<int, float> m_weights = new Dictionary<int, float>();
+        readonly Dictionary<int, AnimatorStateInfo> m_states = new Dictionary<int, AnimatorStateInfo>();
+
+        public float speed { get; set; } = 1f;
+        public bool applyRootMotion { get; set; }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                int h = (int)2166136261;
+                foreach (char c in name) h = (h ^ c) * 16777619;
+                return h;
+            }
+        }
+
+        T Get<T>(string name) { object v; return m_params.TryGetValue(name, out v) && v is T t ? t : default(T); }
+
+        public void SetBool(string name, bool value) { m_params[name] = value; }
+        public bool GetBool(string name) { return Get<bool>(name); }
+        public void SetFloat(string name, float value) { m_params[name] = value; }
+        public float GetFloat(string name) { return Get<float>(name); }
+        public void SetInteger(string name, int value) { m_params[name] = value; }
+        public int GetInteger(string name) { return Get<int>(name); }
+        // With no state machine to consume it, a trigger stays set until reset.
+        public void SetTrigger(string name) { m_params[name] = true; }
+        public void ResetTrigger(string name) { m_params[name] = false; }
+
+        public int GetLayerIndex(string layerName) { return m_layers.IndexOf(layerName); }
+        public float GetLayerWeight(int layerIndex) { float w; return m_weights.TryGetValue(layerIndex, out w) ? w : layerIndex == 0 ? 1f : 0f; }
+        public void SetLayerWeight(int layerIndex, float weight)
+        {
+            if (layerIndex < 0 || layerIndex >= m_layers.Count) { Debug.LogError("Invalid Layer Index '" + layerIndex + "'"); return; }
+            m_weights[layerIndex] = weight;
+        }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            int l = layer < 0 ? 0 : layer;
+            m_states[l] = new AnimatorStateInfo { m_name = stateName, normalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime };
+        }
+        public void CrossFade(string stateName, float transitionDuration, int layer = -1) { Play(stateName, layer, 0f); }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            AnimatorStateInfo s; return m_states.TryGetValue(layerIndex, out s) ? s : default(AnimatorStateInfo);
+        }
+    }
+}
