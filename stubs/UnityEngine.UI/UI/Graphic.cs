@@ -48,7 +48,6 @@ namespace UnityEngine.UI
         public FillMethod fillMethod { get; set; }
         public float fillAmount { get { return m_fillAmount; } set { m_fillAmount = Mathf.Clamp01(value); } }
         public bool preserveAspect { get; set; }
-        public override Texture mainTexture { get { return sprite == null ? null : sprite.texture; } }
     }
 
     public class RawImage : MaskableGraphic

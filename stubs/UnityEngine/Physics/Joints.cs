@@ -31,12 +31,25 @@ namespace UnityEngine
     {
         public JointMotor motor { get; set; }
         public JointLimits limits { get; set; }
+        internal Vector3 axis = Vector3.right;
+        // Nothing is simulated, so the hinge stays where it started.
         public float angle { get { return 0f; } }
+        // Degrees a second about the hinge axis, from the body's angular velocity.
+        public float velocity
+        {
+            get
+            {
+                var rb = GetComponent<Rigidbody>();
+                return rb == null ? 0f : Vector3.Dot(rb.angularVelocity, transform.TransformDirection(axis)) * Mathf.Rad2Deg;
+            }
+        }
     }
 
     public class SpringJoint : Joint
     {
         public float spring { get; set; } = 10f;
+        public float minDistance { get; set; }
+        public float maxDistance { get; set; }
     }
 
     public class FixedJoint : Joint { }

@@ -32,6 +32,21 @@ namespace UnityEngine
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
+        // The closest point on the bounds of the colliders this body carries.
+        public Vector3 ClosestPointOnBounds(Vector3 position)
+        {
+            Vector3 best = position;
+            float bestDistance = float.PositiveInfinity;
+            foreach (var c in GetComponentsInChildren<Collider>())
+            {
+                if (c.attachedRigidbody != this) continue;
+                Vector3 p = c.ClosestPointOnBounds(position);
+                float d = (p - position).sqrMagnitude;
+                if (d < bestDistance) { bestDistance = d; best = p; }
+            }
+            return best;
+        }
+
         public void MovePosition(Vector3 position) { transform.position = position; }
         public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
         public void Sleep() { m_sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }

@@ -15,6 +15,9 @@ namespace UnityEngine
         public float range { get; set; } = 10f;
         public LightShadows shadows { get; set; }
         public LightRenderMode renderMode { get; set; }
+        public float shadowStrength { get; set; } = 1f;
+        public float shadowBias { get; set; } = 0.05f;
+        public float shadowNormalBias { get; set; } = 0.4f;
     }
 
     public sealed class LensFlare : Behaviour

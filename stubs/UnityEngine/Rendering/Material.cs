@@ -17,6 +17,7 @@ namespace UnityEngine
             if (!s_found.TryGetValue(name, out s)) s_found[name] = s = new Shader(name);
             return s;
         }
+        public static int globalMaximumLOD { get; set; } = int.MaxValue;
         public static void EnableKeyword(string keyword) { s_keywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { s_keywords.Remove(keyword); }
         public static bool IsKeywordEnabled(string keyword) { return s_keywords.Contains(keyword); }
@@ -28,6 +29,8 @@ namespace UnityEngine
         readonly HashSet<string> m_keywords = new HashSet<string>();
 
         public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
+        [System.Obsolete("Creating materials from shader source is no longer supported")]
+        public Material(string contents) { shader = Shader.Find("Hidden/Internal-Colored"); name = ""; }
         public Material(Material source)
         {
             shader = source.shader;

@@ -18,7 +18,14 @@ namespace UnityEngine
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Vector2[] uv2 { get; set; } = new Vector2[0];
+        public Vector2[] uv3 { get; set; } = new Vector2[0];
+        public Vector2[] uv4 { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
+        public Color32[] colors32
+        {
+            get { return System.Array.ConvertAll(colors, c => (Color32)c); }
+            set { colors = value == null ? new Color[0] : System.Array.ConvertAll(value, c => (Color)c); }
+        }
         public Bounds bounds { get; set; }
         public int[] triangles { get { return GetTriangles(0); } set { subMeshCount = 1; SetTriangles(value, 0); } }
 
@@ -52,7 +59,7 @@ namespace UnityEngine
 
         internal Mesh Copy()
         {
-            var m = new Mesh { name = name + " Instance", m_vertices = (Vector3[])m_vertices.Clone(), normals = normals, tangents = tangents, uv = uv, uv2 = uv2, colors = colors, bounds = bounds };
+            var m = new Mesh { name = name + " Instance", m_vertices = (Vector3[])m_vertices.Clone(), normals = normals, tangents = tangents, uv = uv, uv2 = uv2, uv3 = uv3, uv4 = uv4, colors = colors, bounds = bounds };
             m.m_submeshes = m_submeshes.ConvertAll(t => (int[])t.Clone());
             return m;
         }
