@@ -28,17 +28,10 @@ namespace UnityEngine
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
         internal static void Define(int layer, string name) { s_names[layer] = name; }
-        public static string LayerToName(int layer) { string n; return s_names.TryGetValue(layer, out n) ? n : ""; }
         public static int NameToLayer(string layerName)
         {
             foreach (var kv in s_names) if (kv.Value == layerName) return kv.Key;
             return -1;
-        }
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
         }
     }
 

@@ -41,7 +41,6 @@ namespace UnityEngine
         {
             get { return m_activeSelf && !m_destroyed && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); }
         }
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public Scene scene { get { return m_transform.root.gameObject.m_scene; } }
 
         public void SetActive(bool value)
@@ -50,11 +49,6 @@ namespace UnityEngine
             bool was = activeInHierarchy;
             m_activeSelf = value;
             Lifecycle.HierarchyActivationChanged(this, was);
-        }
-        [Obsolete] public void SetActiveRecursively(bool state)
-        {
-            foreach (Transform c in transform.m_children.ToArray()) c.gameObject.SetActiveRecursively(state);
-            SetActive(state);
         }
 
         public bool CompareTag(string tag) { return m_tag == tag; }
@@ -114,8 +108,6 @@ namespace UnityEngine
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Messages.Send(Ancestors().Where(g => g.activeInHierarchy).ToList(), methodName, value, options); }
 
         public static GameObject Find(string name) { return ObjectOps.FindGameObject(name); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return ObjectOps.LiveGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.CompareTag(tag)); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return ObjectOps.LiveGameObjects().Where(g => g.activeInHierarchy && g.CompareTag(tag)).ToArray(); }
+        public static GameObject FindWithTag(string tag) { return ObjectOps.LiveGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.CompareTag(tag)); }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal static HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
         internal static string s_inputString = "";
         internal static Vector3 s_mousePosition, s_mouseDelta;
-        internal static Vector2 s_scroll;
         internal static Touch[] s_touches = new Touch[0];
         internal static Vector3 s_acceleration = new Vector3(0f, 0f, -1f);
         static readonly Gyroscope s_gyro = new Gyroscope();
@@ -26,8 +25,6 @@ namespace UnityEngine
         public static string inputString { get { return s_inputString; } }
 
         public static Vector3 mousePosition { get { return s_mousePosition; } }
-        public static Vector2 mouseScrollDelta { get { return s_scroll; } }
-        public static bool mousePresent { get { return true; } }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
@@ -38,7 +35,6 @@ namespace UnityEngine
             {
                 case "Mouse X": return s_mouseDelta.x * 0.1f;
                 case "Mouse Y": return s_mouseDelta.y * 0.1f;
-                case "Mouse ScrollWheel": return s_scroll.y * 0.1f;
                 case "Horizontal": return Pair(KeyCode.RightArrow, KeyCode.D) - Pair(KeyCode.LeftArrow, KeyCode.A);
                 case "Vertical": return Pair(KeyCode.UpArrow, KeyCode.W) - Pair(KeyCode.DownArrow, KeyCode.S);
                 default: return 0f;
@@ -53,19 +49,14 @@ namespace UnityEngine
         public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
         public static int touchCount { get { return s_touches.Length; } }
         public static Touch GetTouch(int index) { return s_touches[index]; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static bool touchSupported { get { return false; } }
 
         public static Vector3 acceleration { get { return s_acceleration; } }
         public static Gyroscope gyro { get { return s_gyro; } }
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static string compositionString { get { return ""; } }
 
         internal static void Reset()
         {
             s_held.Clear(); s_down.Clear(); s_up.Clear(); s_inputString = "";
-            s_mousePosition = s_mouseDelta = Vector3.zero; s_scroll = Vector2.zero; s_touches = new Touch[0];
+            s_mousePosition = s_mouseDelta = Vector3.zero; s_touches = new Touch[0];
             s_acceleration = new Vector3(0f, 0f, -1f);
         }
     }
@@ -75,28 +66,17 @@ namespace UnityEngine
         public bool enabled { get; set; }
         public Vector3 gravity { get { return Input.s_acceleration; } }
         public Vector3 userAcceleration { get { return Vector3.zero; } }
-        public Vector3 rotationRate { get { return Vector3.zero; } }
-        public Vector3 rotationRateUnbiased { get { return Vector3.zero; } }
-        public Quaternion attitude { get { return Quaternion.identity; } }
-        public float updateInterval { get; set; }
     }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
-        public float maximumPossiblePressure { get; set; }
-        public float radius { get; set; }
         public TouchType type { get; set; }
     }
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
     public enum TouchType { Direct = 0, Indirect = 1, Stylus = 2 }
-    public enum IMECompositionMode { Auto = 0, On = 1, Off = 2 }
 }

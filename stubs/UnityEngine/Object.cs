@@ -41,7 +41,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { ObjectOps.Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { ObjectOps.DestroyNow(obj); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { ObjectOps.DestroyNow(obj); }
-        public static void DestroyObject(Object obj) { Destroy(obj); }
         public static void DontDestroyOnLoad(Object target) { ObjectOps.DontDestroyOnLoad(target); }
 
         public static Object Instantiate(Object original) { return ObjectOps.Instantiate(original, null, false, null, null); }

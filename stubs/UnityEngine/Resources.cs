@@ -17,29 +17,8 @@ namespace UnityEngine
             Object o;
             return s_assets.TryGetValue(path, out o) && o && systemTypeInstance.IsInstanceOfType(o) ? o : null;
         }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var prefix = path.TrimEnd('/') + "/";
-            return s_assets.Where(kv => (path.Length == 0 || kv.Key == path || kv.Key.StartsWith(prefix)) && kv.Value && kv.Value is T)
-                .Select(kv => (T)kv.Value).ToArray();
-        }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { m_asset = Load(path, type) };
-            r.Complete();
-            return r;
-        }
         public static Object[] FindObjectsOfTypeAll(Type type) { return ObjectOps.FindArray(type, true); }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return ObjectOps.Find(typeof(T), true).Cast<T>().ToArray(); }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_asset;
-        public Object asset { get { return m_asset; } }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static int width { get { return s_current.width; } }
         public static int height { get { return s_current.height; } }
         public static float dpi { get { return 96f; } }
-        public static bool fullScreen { get; set; }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static Resolution currentResolution { get { return s_current; } }
         public static Resolution[] resolutions { get { return new[] { s_current }; } }
@@ -23,7 +22,6 @@ namespace UnityEngine
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
             s_current = new Resolution { width = width, height = height, refreshRate = preferredRefreshRate == 0 ? 60 : preferredRefreshRate };
-            fullScreen = fullscreen;
         }
     }
 
@@ -52,8 +50,6 @@ namespace UnityEngine
         public static int graphicsShaderLevel { get { return 50; } }
         public static int systemMemorySize { get { return 8192; } }
         public static string deviceModel { get { return "PC"; } }
-        public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000000"; } }
         public static string operatingSystem { get { return System.Runtime.InteropServices.RuntimeInformation.OSDescription; } }
-        public static int processorCount { get { return System.Environment.ProcessorCount; } }
     }
 }

@@ -9,6 +9,5 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type) { return ObjectOps.CreateAsset(type); }
         public static ScriptableObject CreateInstance(string className) { return CreateInstance(ObjectOps.TypeByName(className)); }
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-        public void SetDirty() { }
     }
 }

@@ -11,12 +11,9 @@ namespace UnityEngine
 
         public static float deltaTime { get { return s_inFixedStep ? fixedDeltaTime : s_deltaTime; } }
         public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-        public static float smoothDeltaTime { get { return s_deltaTime; } }
         public static float time { get { return s_inFixedStep ? s_fixedTime : s_time; } }
         public static float unscaledTime { get { return s_unscaledTime; } }
-        public static float fixedTime { get { return s_fixedTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale
         {
@@ -27,7 +24,6 @@ namespace UnityEngine
         // Game time runs at 60 frames a second, so real time since start is the unscaled game time.
         public static float realtimeSinceStartup { get { return s_unscaledTime; } }
         public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
-        public static int captureFramerate { get; set; }
 
         internal static void Reset()
         {

@@ -12,7 +12,6 @@ namespace UnityEngine.Internal
         static HashSet<KeyCode> s_previous = new HashSet<KeyCode>();
         static string s_typed = "";
         static Vector3 s_lastMouse;
-        static Vector2 s_scroll;
 
         /// <summary>Holds a key down from the next frame on (mouse buttons are KeyCode.Mouse0...). Return adds "\n"
         /// and Backspace "\b" to Input.inputString, as Unity does.</summary>
@@ -36,7 +35,6 @@ namespace UnityEngine.Internal
 
         public static Vector3 MousePosition { get; set; }
         public static void MouseButton(int button, bool down) { if (down) Press(KeyCode.Mouse0 + button); else Release(KeyCode.Mouse0 + button); }
-        public static void Scroll(Vector2 delta) { s_scroll += delta; }
         /// <summary>The touches seen from the next frame on, until set again.</summary>
         public static void SetTouches(params Touch[] touches) { Input.s_touches = touches == null ? new Touch[0] : (Touch[])touches.Clone(); }
         public static Vector3 Acceleration { get { return Input.s_acceleration; } set { Input.s_acceleration = value; } }
@@ -54,13 +52,12 @@ namespace UnityEngine.Internal
             Input.s_inputString = s_typed; s_typed = "";
             Input.s_mouseDelta = MousePosition - s_lastMouse; s_lastMouse = MousePosition;
             Input.s_mousePosition = MousePosition;
-            Input.s_scroll = s_scroll; s_scroll = Vector2.zero;
         }
 
         internal static void Reset()
         {
             s_held.Clear(); s_unseen.Clear(); s_releaseAfter.Clear(); s_previous = new HashSet<KeyCode>();
-            s_typed = ""; s_lastMouse = Vector3.zero; s_scroll = Vector2.zero; MousePosition = Vector3.zero;
+            s_typed = ""; s_lastMouse = Vector3.zero; MousePosition = Vector3.zero;
         }
     }
 

@@ -17,8 +17,6 @@ namespace UnityEngine.Internal
 
         internal static int Active { get { return s_active; } }
         internal static int Target { get { return s_building != 0 ? s_building : s_active; } }
-        internal static int LoadedCount { get { return s_loaded.Count; } }
-        internal static int RegisteredCount { get { return s_order.Count; } }
         internal static string Name(int handle)
         {
             string n;
@@ -28,15 +26,6 @@ namespace UnityEngine.Internal
         internal static bool IsLoaded(int handle) { return s_loaded.ContainsKey(handle); }
         internal static int BuildIndex(string name) { return name == null ? -1 : s_order.IndexOf(name); }
         internal static string NameAt(int index) { return index >= 0 && index < s_order.Count ? s_order[index] : "Scene " + index; }
-        internal static int HandleOf(string name) { foreach (var kv in s_loaded) if (kv.Value == name) return kv.Key; return 0; }
-        internal static int LoadedAt(int index) { return s_loaded.Keys.ElementAt(index); }
-        internal static bool SetActive(int handle)
-        {
-            if (!s_loaded.ContainsKey(handle)) return false;
-            var old = s_active; s_active = handle;
-            SceneManager.RaiseActiveChanged(new Scene(old), new Scene(handle));
-            return true;
-        }
 
         internal static void Register(string name, Action build)
         {
@@ -67,15 +56,14 @@ namespace UnityEngine.Internal
             {
                 foreach (var g in ObjectOps.LiveGameObjects())
                     if (g.transform.m_parent == null && g.m_scene.m_handle != DontDestroyHandle) ObjectOps.DestroyNow(g);
-                foreach (var h in s_loaded.Keys.ToArray()) { s_loaded.Remove(h); SceneManager.RaiseUnloaded(new Scene(h)); }
+                s_loaded.Clear();
             }
             int handle = ++s_next;
             s_loaded[handle] = name;
             if (mode == LoadSceneMode.Single)
             {
-                var old = s_active; s_active = handle;
+                s_active = handle;
                 Time.s_levelLoadTime = Time.s_time;
-                SceneManager.RaiseActiveChanged(new Scene(old), new Scene(handle));
             }
             Action build;
             s_builders.TryGetValue(name, out build);
@@ -90,21 +78,6 @@ namespace UnityEngine.Internal
             foreach (var b in Lifecycle.s_behaviours.ToArray())
                 if (!b.m_destroyed && b.m_gameObject.activeInHierarchy) Lifecycle.Message(b, "OnLevelWasLoaded", index);
             SceneManager.RaiseLoaded(new Scene(handle), mode);
-        }
-
-        internal static AsyncOperation Unload(int handle)
-        {
-            var op = new AsyncOperation();
-            if (s_loaded.ContainsKey(handle))
-            {
-                foreach (var g in ObjectOps.LiveGameObjects())
-                    if (g.transform.m_parent == null && g.m_scene.m_handle == handle) ObjectOps.DestroyNow(g);
-                s_loaded.Remove(handle);
-                if (s_active == handle && s_loaded.Count > 0) s_active = s_loaded.Keys.First();
-                SceneManager.RaiseUnloaded(new Scene(handle));
-            }
-            op.Complete();
-            return op;
         }
 
         internal static void Reset()

@@ -15,11 +15,9 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get { return m_handle; } }
         public string name { get { return Scenes.Name(m_handle); } }
-        public string path { get { return name; } }
         public int buildIndex { get { return Scenes.BuildIndex(name); } }
         public bool isLoaded { get { return Scenes.IsLoaded(m_handle); } }
         public bool IsValid() { return m_handle != 0; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public GameObject[] GetRootGameObjects()
         {
             int h = m_handle;
@@ -34,20 +32,10 @@ namespace UnityEngine.SceneManagement
     public class SceneManager
     {
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         internal static void RaiseLoaded(Scene s, LoadSceneMode m) { var h = sceneLoaded; if (h != null) h(s, m); }
-        internal static void RaiseUnloaded(Scene s) { var h = sceneUnloaded; if (h != null) h(s); }
-        internal static void RaiseActiveChanged(Scene a, Scene b) { var h = activeSceneChanged; if (h != null) h(a, b); }
-        internal static void ClearEvents() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
 
-        public static int sceneCount { get { return Scenes.LoadedCount; } }
-        public static int sceneCountInBuildSettings { get { return Scenes.RegisteredCount; } }
         public static Scene GetActiveScene() { return new Scene(Scenes.Active); }
-        public static bool SetActiveScene(Scene scene) { return Scenes.SetActive(scene.m_handle); }
-        public static Scene GetSceneByName(string name) { return new Scene(Scenes.HandleOf(name)); }
-        public static Scene GetSceneAt(int index) { return new Scene(Scenes.LoadedAt(index)); }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Scenes.Queue(sceneName, mode, null); }
@@ -62,7 +50,5 @@ namespace UnityEngine.SceneManagement
         }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(Scenes.NameAt(sceneBuildIndex), LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(Scenes.NameAt(sceneBuildIndex), mode); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return Scenes.Unload(Scenes.HandleOf(sceneName)); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return Scenes.Unload(scene.m_handle); }
     }
 }
