@@ -5,7 +5,7 @@ using Assets;
 using Assets.Scripts.Core;
 using Engine.Systems.FSM;
 using Engine.Util;
-using GameLogic;
+using static GameLogic;
 using ZenriVik;
 using ZenriVik.MainMenu;
 using ZenriVik.Server.Leaderboard;

@@ -1,4 +1,4 @@
-using GameLogic;
+using static GameLogic;
 using ZenriVik;
 using ZenriVik.UI;
 

@@ -1,4 +1,4 @@
-using GamepadVibration;
+using static GamepadVibration;
 using ZenriVik;
 using UnityEngine;
 

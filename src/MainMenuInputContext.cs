@@ -1,4 +1,4 @@
-using Context;
+using static Context;
 using UnityEngine;
 using Engine.Input;
 using Engine.Input.Devices;

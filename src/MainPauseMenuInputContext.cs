@@ -1,4 +1,4 @@
-using Context;
+using static Context;
 
 public class MainPauseMenuInputContext : MainMenuInputContext
 {

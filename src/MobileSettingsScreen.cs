@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections;
 using ZenriVik;
-using LTInput;
+using static LTInput;
 using ZenriVik.MainMenu;
 
 public class MobileSettingsScreen : MonoBehaviour 

@@ -1,4 +1,4 @@
-using Material;
+using static UnityEngine.Material;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

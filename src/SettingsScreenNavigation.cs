@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using LTInput;
+using static LTInput;
 using ZenriVik;
 
 public class SettingsScreenNavigation : MonoBehaviour, IUIScreen

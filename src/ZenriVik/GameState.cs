@@ -92,7 +92,7 @@ namespace ZenriVik
 						}
 						catch (Exception e)
 						{
-							Debug.LogException(e);
+							UnityEngine.Debug.LogException(e);
 						}
 					}
 				}

@@ -394,7 +394,7 @@ namespace ZenriVik
 		public static void ClearControlsOverlay()
 		{
 			PlayerPrefs.DeleteKey(c_controlsOverlayEnabled);
-			Debug.Log("Deleted key " + c_controlsOverlayEnabled);
+			UnityEngine.Debug.Log("Deleted key " + c_controlsOverlayEnabled);
 		}
 #endif
     }

@@ -60,7 +60,7 @@ namespace ZenriVik.Storage
 		{
 			if (!IsConnected)
 			{
-				Debug.LogWarning("Trying to write to write to Steam cloud but Steam is not initialized");
+				UnityEngine.Debug.LogWarning("Trying to write to write to Steam cloud but Steam is not initialized");
 				return false;
 			}
 			

@@ -81,8 +81,8 @@ namespace ZenriVik.UI
             }
             catch (Exception e)
             {
-                Debug.LogError(string.Format("Error invoking callback {0}.{1}.", handler.Target.GetType().Name, handler.Method.Name));
-                Debug.LogException(e);
+                UnityEngine.Debug.LogError(string.Format("Error invoking callback {0}.{1}.", handler.Target.GetType().Name, handler.Method.Name));
+                UnityEngine.Debug.LogException(e);
             }
         }
     }

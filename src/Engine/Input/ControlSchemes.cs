@@ -1,0 +1,12 @@
+namespace Engine.Input
+{
+	/// <summary>
+	/// The kind of devices an input provider serves.
+	/// </summary>
+	public enum ControlSchemes
+	{
+		KeyboardAndMouse,
+		Gamepad,
+		Touch,
+	}
+}

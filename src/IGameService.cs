@@ -1,0 +1,6 @@
+/// <summary>
+/// A service registered with GameServices (GameServices.Register&lt;IAudioService&gt;(...)).
+/// </summary>
+public interface IGameService
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A service that its ServiceContainer updates once a frame (ServiceProviders.Update).
+/// </summary>
+public interface IUpdatableService
+{
+	void UpdateService();
+}
