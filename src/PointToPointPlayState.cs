@@ -107,7 +107,7 @@ public class PointToPointPlayState : BasePlayState
 			UploadScore((int)(time * 1000f));
 		}
 
-		_endLevelController.ShowWinScreen(endingVenue: null, newVenue: null, noMinesDetonated: _noMinesDetonated, teleportedBread: _teleportedBread);
+		_endLevelController.ShowWinScreen(venueUnlocked: null, venueUnlockedInFreeRoam: null, noMinesDetonated: _noMinesDetonated, teleportedBread: _teleportedBread);
 		LTGame.Instance.Session.Level.End();
 
 		GameManager.Instance.ShowControlOverlays = false;

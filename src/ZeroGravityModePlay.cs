@@ -218,7 +218,7 @@ public class ZeroGravityModePlay : BasePlayState
 		    if( game.InSpaceBattle )
 		    {
 				GameServices.Try<AchievementsService>(service => service.UnlockAchievement(LTAchievements.May4thComplete));
-				_endLevelController.ShowWinScreen();
+				_endLevelController.ShowWinScreen(null, null);
 				AttemptTransition("End");
 		    }
 		    else
