@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ZenriVik
+{
+    /// <summary>
+    /// Marks the version of this build in the persistent scene.
+    /// </summary>
+    public class BuildVersion : MonoBehaviour
+    {
+    }
+}
