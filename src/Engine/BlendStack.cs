@@ -1,0 +1,90 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Engine
+{
+  /// <summary>
+  /// A stack of blended objects: each pushed entry blends in over the ones below it by its factor's weight;
+  /// entries fully covered by a complete one above are dropped.
+  /// </summary>
+  public class BlendStack<T> : IEnumerable<T> where T : class
+  {
+    public class Entry
+    {
+      public T ActualObject;
+      public IBlendFactor Factor;
+    }
+
+    private readonly List<Entry> m_entries = new List<Entry>();
+
+    public int Count
+    {
+      get { return m_entries.Count; }
+    }
+
+    public T this[int index]
+    {
+      get { return m_entries[index].ActualObject; }
+    }
+
+    public void Push( T item, IBlendFactor factor, bool removeExisting )
+    {
+      if( removeExisting )
+        m_entries.RemoveAll( e => e.ActualObject == item );
+      m_entries.Add( new Entry { ActualObject = item, Factor = factor } );
+    }
+
+    public Entry Top()
+    {
+      return m_entries.Count > 0 ? m_entries[m_entries.Count - 1] : null;
+    }
+
+    public void Clear()
+    {
+      m_entries.Clear();
+    }
+
+    public void Update()
+    {
+      foreach( var entry in m_entries )
+        entry.Factor.Update( Time.deltaTime );
+
+      for( int i = m_entries.Count - 1; i > 0; i-- )
+      {
+        if( m_entries[i].Factor.BlendWeight >= 1f )
+        {
+          m_entries.RemoveRange( 0, i );
+          break;
+        }
+      }
+    }
+
+    /// <summary>
+    /// The share of the final blend that item has: its weight times what the entries above it leave.
+    /// </summary>
+    public float GetContribution( T item )
+    {
+      float remaining = 1f;
+      for( int i = m_entries.Count - 1; i >= 0; i-- )
+      {
+        float weight = i == 0 ? 1f : Mathf.Clamp01( m_entries[i].Factor.BlendWeight );
+        if( m_entries[i].ActualObject == item )
+          return remaining * weight;
+        remaining *= 1f - weight;
+      }
+      return 0f;
+    }
+
+    public IEnumerator<T> GetEnumerator()
+    {
+      foreach( var entry in m_entries )
+        yield return entry.ActualObject;
+    }
+
+    IEnumerator IEnumerable.GetEnumerator()
+    {
+      return GetEnumerator();
+    }
+  }
+}

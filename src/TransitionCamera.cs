@@ -1,0 +1,68 @@
+using System;
+using System.Collections;
+using Engine;
+using UnityEngine;
+
+/// <summary>
+/// A camera move from wherever the view is to a target camera. This one blends straight to the target over
+/// Duration; animated transitions override Transition and CalculatePOV.
+/// </summary>
+public class TransitionCamera : CameraBase
+{
+    [SerializeField]
+    private CameraBase _targetCamera;
+
+    public BlendParams Blend = new BlendParams(1f, BlendFunctions.Linear);
+
+    private POV m_start;
+    private float m_elapsed;
+    private Coroutine m_routine;
+
+    public virtual CameraBase TargetCamera
+    {
+        get { return _targetCamera; }
+    }
+
+    public virtual void Transition(Action onComplete)
+    {
+        Reset();
+        m_start = new POV(transform.position, transform.rotation, 70f);
+        m_routine = StartCoroutine(Run(onComplete));
+    }
+
+    public virtual void Reset()
+    {
+        if (m_routine != null)
+        {
+            StopCoroutine(m_routine);
+            m_routine = null;
+        }
+        m_elapsed = 0f;
+    }
+
+    private IEnumerator Run(Action onComplete)
+    {
+        while (m_elapsed < Blend.Duration)
+        {
+            m_elapsed += Time.unscaledDeltaTime;
+            UpdateView();
+            yield return null;
+        }
+        m_routine = null;
+        onComplete.SafeInvoke();
+    }
+
+    protected override POV CalculatePOV()
+    {
+        var target = TargetCamera != null ? TargetCamera.POV : null;
+        if (target == null)
+        {
+            return new POV(transform.position, transform.rotation, 70f);
+        }
+        if (m_start == null || Blend.Duration <= 0f)
+        {
+            return target.Clone();
+        }
+        return POV.Blend(m_start, target, Blend.BlendFunction.Evaluate(m_elapsed / Blend.Duration));
+    }
+}
