@@ -1,0 +1,8 @@
+/// <summary>
+/// Where a snapshot or gif is shared.
+/// </summary>
+public enum SocialNetwork
+{
+	Twitter,
+	Facebook,
+}
