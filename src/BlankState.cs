@@ -1,3 +1,4 @@
+using ZenriVik;
 public class BlankState : GameState
 {
 	public BlankState()

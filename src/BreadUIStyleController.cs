@@ -1,3 +1,4 @@
+using ZenriVik;
 using UnityEngine;
 
 public class BreadUIStyleController : MonoBehaviour

@@ -1,3 +1,4 @@
+using ZenriVik;
 public class InvincibilityCheat : UnityEngine.MonoBehaviour {
     private const uint NumberOfLossesRequiredForInvincibilityCheat = 2;
     private static LTVenue? _lastVenueLost = null;

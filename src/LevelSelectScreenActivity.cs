@@ -1,3 +1,4 @@
+using ZenriVik;
 using System.Collections.Generic;
 using Engine.Systems.FSM;
 using ZenriVik.MainMenu.Signals;

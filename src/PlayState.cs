@@ -1,3 +1,4 @@
+using ZenriVik;
 using System;
 using System.Collections.Generic;
 using Engine;

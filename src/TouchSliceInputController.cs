@@ -1,3 +1,4 @@
+using ZenriVik;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
