@@ -363,6 +363,38 @@ public class CoreGameTests : IDisposable
 
 	#endregion
 
+	#region Grades
+
+	[Fact]
+	public void AGradeFoundByItsPlaceInTheScoreTableIsTheGradeWhoseScoreIsBeatenAndBetterGradesCompareLower()
+	{
+		DemolishLevelAsset level = ScriptableObject.CreateInstance<DemolishLevelAsset>();
+		level.Scoring = new GradeScores { APlusPlus = 1000, A = 800, B = 600, C = 400, D = 200, E = 100, F = 0 };
+
+		Assert.Equal(EGrades.APlusPlus, level.GradeScore(1500));
+		Assert.Equal(EGrades.B, level.GradeScore(650));
+		Assert.Equal(EGrades.E, level.GradeScore(150));
+		Assert.Equal(EGrades.F, level.GradeScore(50));
+		Assert.Equal(EGrades.F, level.GradeScore(-10));
+
+		foreach (float score in new float[] { 1500, 900, 650, 450, 250 })
+		{
+			EGrades grade = level.GradeScore(score);
+			Assert.True(level.BeatScoreForGrade((long)score, grade));
+			if (grade != EGrades.APlusPlus)
+			{
+				Assert.False(level.BeatScoreForGrade((long)score, grade - 1));
+			}
+		}
+
+		Assert.True(Grades.CompareGrades(LTScore.GetGradeFromScore(1200), LTScore.GetGradeFromScore(900)) < 0);
+		Assert.True(Grades.IsFail(level.GradeScore(-10)));
+		Assert.Equal("A++", Grades.GetRatingStringRepresentation(EGrades.APlusPlus));
+		Assert.Equal("E", Grades.GetRatingStringRepresentation(EGrades.E));
+	}
+
+	#endregion
+
 	#region Extensions
 
 	[Fact]
