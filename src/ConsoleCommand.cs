@@ -56,9 +56,9 @@ public abstract class ConsoleCommand
             Succeeded = result;
         }
 
-        public Output(bool result, string message) : this(result)
+        public Output(bool success, string outputString) : this(success)
         {
-            Message = message;
+            Message = outputString;
         }
 
         public static Output Fail()

@@ -4,6 +4,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using static UnityEngine.Object;
 
 public class FlipXConsoleCommand : ConsoleCommand
 {

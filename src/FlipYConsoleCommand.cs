@@ -5,6 +5,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using static UnityEngine.Object;
 
 public class FlipYConsoleCommand : ConsoleCommand
 {

@@ -143,7 +143,7 @@ namespace TelnetServer
 		
 		private void AcceptConnection(IAsyncResult result)
 		{
-			if (!newClients)
+			if (!newClients || terminate)
 				return;
 			
 			Socket listener = (Socket)result.AsyncState;

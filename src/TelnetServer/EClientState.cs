@@ -1,0 +1,9 @@
+namespace TelnetServer
+{
+	public enum EClientState
+	{
+		NotLogged,
+		Logging,
+		LoggedIn
+	}
+}
