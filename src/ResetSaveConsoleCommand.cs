@@ -13,7 +13,7 @@ public class ResetSaveConsoleCommand : ConsoleCommand
 
   protected override Output Process(CommandParameters parameters)
   {
-    LTProgress.ResetSave(resetTime: true, resetGame: true);
+    LTProgress.ResetSave(resetLocal: true, resetCloud: true);
 
     return new Output(true);
   }
