@@ -41,10 +41,10 @@ public class CoreGameTests : IDisposable
 		}
 	}
 
-	#region Signals and the game's state machine
-
 	public class PingSignal : IStateSignal { }
 	public class OtherSignal : IStateSignal { }
+
+	#region Signals and the game's state machine
 
 	public class RecordingGameState : GameState
 	{
