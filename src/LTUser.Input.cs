@@ -65,6 +65,7 @@ public class LTUser : Engine.Core.User {
     Input.DeclareContext<KeyCustomisationInputContext>(
       new KeyCustomisationInputContext(provider, alwaysEnabled)
     );
+    if (ZenriVik.Preferences.ControlScheme != ZenriVik.ControlSchemes.Touch) Input.Provider = deviceProvider;
       
     #endregion
   }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ZenriVik;
 
 public class rcDebugTouchControlScheme : InputControlScheme
 {

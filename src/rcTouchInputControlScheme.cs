@@ -1,4 +1,5 @@
 using UnityEngine;
+using ZenriVik;
 using Engine.Input;
 
 public class rcTouchInputControlScheme : InputControlScheme {

@@ -18,23 +18,23 @@ namespace ZenriVik
         // Use this for initialization
         private void Start()
         {
-            _previousAcceleration = Input.acceleration;
+            _previousAcceleration = UnityEngine.Input.acceleration;
         }
 
         // Update is called once per frame
         private void Update()
         {
-            Jerkiness = (Input.acceleration - _previousAcceleration) / Time.deltaTime;
+            Jerkiness = (UnityEngine.Input.acceleration - _previousAcceleration) / Time.deltaTime;
             Speed = Jerkiness.magnitude;
 
             if (Speed > JerkThreshold)
             {
                 Jerked.SafeInvoke(this);
             }
-            _previousAcceleration = Input.acceleration;
+            _previousAcceleration = UnityEngine.Input.acceleration;
 
-            GyroAccel = Input.gyro.userAcceleration;
-            GyroGravity = Input.gyro.gravity;
+            GyroAccel = UnityEngine.Input.gyro.userAcceleration;
+            GyroGravity = UnityEngine.Input.gyro.gravity;
         }
 
         public event Action<AccelerometerJerkSensor> Jerked;
