@@ -1,5 +1,6 @@
 using Gif.Components;
 using UnityEngine;
+using UnityEngine.UI;
 using System.Linq;
 
 public class CustomisableKeysUI:MonoBehaviour

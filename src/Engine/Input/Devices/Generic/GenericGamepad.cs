@@ -7,7 +7,7 @@ namespace Engine.Input.Devices.Generic
     using InControl;
     using UnityEngine;
 
-    public class GenericGamepad : InputDevice, IGenericConsoleGamepad, IDevice, IGamepad
+    public class GenericGamepad : Engine.Input.InputDevice, IGenericConsoleGamepad, IDevice, IGamepad
     {
         protected Dictionary<Buttons, IInputButton> m_buttons = new Dictionary<Buttons, IInputButton>();
         protected Dictionary<Axis1D, IInputAxis> m_axis1d = new Dictionary<Axis1D, IInputAxis>();
