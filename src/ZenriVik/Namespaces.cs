@@ -1,3 +1,23 @@
+// ZenriVik.Input.Research.UserInput.Project.Scripts: imported by the key customisation scripts,
+// MainOverlayFSM and Main; the first commit holds no type of it.
+namespace ZenriVik.Input.Research.UserInput.Project.Scripts
+{
+}
+
+// ZenriVik.LT and ZenriVik.MainMenu.Context: imported by MenuScreenNavigation (and PauseMenuController);
+// ZenriVik.Debugging: imported by CustomisableKeyBindingButton and menu scripts. No type of them is in the first commit.
+namespace ZenriVik.LT
+{
+}
+
+namespace ZenriVik.MainMenu.Context
+{
+}
+
+namespace ZenriVik.Debugging
+{
+}
+
 // Namespaces of the game that scripts import; the types the first commit uses from them are
 // declared beside their users, and these declarations keep the imports valid where it uses none.
 namespace ZenriVik.AI { }
@@ -8,12 +28,9 @@ namespace ZenriVik.Buffs { }
 namespace ZenriVik.Business { }
 namespace ZenriVik.Cameras { }
 namespace ZenriVik.Data { }
-namespace ZenriVik.Debugging { }
 namespace ZenriVik.Events { }
 namespace ZenriVik.Localization { }
-namespace ZenriVik.LT { }
 namespace ZenriVik.LTLevelPacks { }
-namespace ZenriVik.MainMenu.Context { }
 namespace ZenriVik.MayDay { }
 namespace ZenriVik.MayDay.Modes { }
 namespace ZenriVik.MayDay.Signals { }
