@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -8,20 +10,27 @@ using UnityEngine.Internal;
 using Xunit;
 
 /// <summary>
-/// The debug console as the start places it, driven by typed keys, and the telnet test server
-/// over a loopback socket.
+/// The debug console as the start places it, driven by typed keys; its commands' parameters; and
+/// the telnet test server over a loopback socket. The console is reached by name (dynamic), so
+/// that these tests build while DebugConsole.cs waits for the input contexts.
 /// </summary>
 public class ConsoleTests : IDisposable
 {
-	private DebugConsole _console;
+	private dynamic _console;
 
 	public ConsoleTests()
 	{
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "console-tests-" + Guid.NewGuid().ToString("N")));
 		EngineLoop.Reset();
+	}
+
+	// Boots the game as the start does, and finds the console it placed.
+	private void StartGame()
+	{
 		Host.Boot.Start();
 		EngineLoop.Step(10);
-		_console = UnityEngine.Object.FindObjectOfType<DebugConsole>();
+		Type consoleType = typeof(ConsoleCommand).Assembly.GetType("DebugConsole");
+		_console = consoleType == null ? null : UnityEngine.Object.FindObjectOfType(consoleType);
 	}
 
 	public void Dispose()
@@ -54,13 +63,15 @@ public class ConsoleTests : IDisposable
 
 	private void Open()
 	{
+		StartGame();
+		Assert.NotNull(_console);
 		Type("`");
-		Assert.True(_console.Visible);
+		Assert.True((bool)_console.Visible);
 	}
 
 	private string Output
 	{
-		get { return _console.OutputPanel.Text; }
+		get { return (string)_console.OutputPanel.Text; }
 	}
 
 	#region The debug console
@@ -68,15 +79,16 @@ public class ConsoleTests : IDisposable
 	[Fact]
 	public void BackquoteTogglesTheConsole()
 	{
-		Assert.False(_console.Visible);
-		Assert.False(_console.ConsoleUIRoot.activeSelf);
+		StartGame();
+		Assert.False((bool)_console.Visible);
+		Assert.False((bool)_console.ConsoleUIRoot.activeSelf);
 
 		Type("`");
-		Assert.True(_console.Visible);
-		Assert.True(_console.ConsoleUIRoot.activeSelf);
+		Assert.True((bool)_console.Visible);
+		Assert.True((bool)_console.ConsoleUIRoot.activeSelf);
 
 		Type("`");
-		Assert.False(_console.Visible);
+		Assert.False((bool)_console.Visible);
 	}
 
 	[Fact]
@@ -102,7 +114,7 @@ public class ConsoleTests : IDisposable
 
 		Assert.True(GodModeConsoleCommand.IsInGodMode);
 		Assert.EndsWith("\nOK." + Environment.NewLine + "God Mode is on", Output);
-		Assert.Equal(string.Empty, _console.InputPanel.Text);
+		Assert.Equal(string.Empty, (string)_console.InputPanel.Text);
 	}
 
 	[Fact]
@@ -141,10 +153,10 @@ public class ConsoleTests : IDisposable
 	{
 		Open();
 		Type("godmo");
-		Assert.Equal("godmodetoggle", _console.AutoCompletePanel.Text);
+		Assert.Equal("godmodetoggle", (string)_console.AutoCompletePanel.Text);
 
 		Press(KeyCode.Tab);
-		Assert.Equal("godmodetoggle", _console.InputPanel.Text);
+		Assert.Equal("godmodetoggle", (string)_console.InputPanel.Text);
 	}
 
 	[Fact]
@@ -155,21 +167,82 @@ public class ConsoleTests : IDisposable
 		Enter("GodModeToggle");
 
 		Press(KeyCode.UpArrow);
-		Assert.Equal("GodModeToggle", _console.InputPanel.Text);
+		Assert.Equal("GodModeToggle", (string)_console.InputPanel.Text);
 		Press(KeyCode.UpArrow);
-		Assert.Equal("help", _console.InputPanel.Text);
+		Assert.Equal("help", (string)_console.InputPanel.Text);
 		Press(KeyCode.DownArrow);
-		Assert.Equal("GodModeToggle", _console.InputPanel.Text);
+		Assert.Equal("GodModeToggle", (string)_console.InputPanel.Text);
+	}
+
+	#endregion
+
+	#region Command parameters
+
+	[Fact]
+	public void TheParserReadsRequiredAndOptionalArguments()
+	{
+		var parser = new CommandParameterParser();
+		parser.DefineArg(0, "venue", typeof(string), true);
+		parser.DefineArg(1, "count", typeof(int), false);
+
+		CommandParameters parameters;
+		Assert.True(parser.Parse(new List<string> { "kitchen", "3" }, out parameters));
+		Assert.Equal("kitchen", parameters["venue"].ValueAs<string>());
+		Assert.Equal(3, parameters["count"].ValueAs<int>());
+
+		Assert.True(parser.Parse(new List<string> { "kitchen" }, out parameters));
+		Assert.Equal(7, parameters.TryGet("count", 7));
+
+		// A missing required argument and one of the wrong type both fail the parse.
+		Assert.False(parser.Parse(new List<string>(), out parameters));
+		Assert.False(parser.Parse(new List<string> { "kitchen", "three" }, out parameters));
+	}
+
+	[Fact]
+	public void SetLocaleRunsWithItsParameterAndAnswersAMissingOneAsInvalid()
+	{
+		var service = new LocalizationService();
+		GameServices.Register(service);
+		try
+		{
+			RunSetLocale(service);
+		}
+		finally
+		{
+			GameServices.UnRegister(service);
+		}
+	}
+
+	private static void RunSetLocale(LocalizationService service)
+	{
+
+		ConsoleCommandResult result = new SetLocale().Execute(new List<string> { "fr" });
+		Assert.Equal(ConsoleCommandResultTypes.Succeeded, result.Result);
+		Assert.Equal(LocalizationService.Locale.fr, service.CurrentLocale);
+
+		result = new SetLocale().Execute(new List<string> { "xx" });
+		Assert.Equal(ConsoleCommandResultTypes.Failed, result.Result);
+		Assert.StartsWith("Invalid parameter \"xx\", valid values are \"en\", \"fr\"", result.Message);
+
+		// MissingParameterException is never thrown: a missing parameter fails the parse.
+		result = new SetLocale().Execute(new List<string>());
+		Assert.Equal(ConsoleCommandResultTypes.InvalidParameters, result.Result);
+		Assert.Equal(LocalizationService.Locale.fr, service.CurrentLocale);
 	}
 
 	#endregion
 
 	#region The telnet test server
 
+	// The server class is internal to the game; the test drives it as the start's component does.
 	[Fact]
-	public void TheTelnetServerLogsInAndAnswersACommand()
+	public void TheTelnetServerLogsInAndRunsACommand()
 	{
-		var server = new GameObject("Telnet").AddComponent<TelnetServer.TelnetTestServer>();
+		Type serverType = typeof(TelnetServer.EClientState).Assembly.GetType("TelnetServer.Server");
+		object server = Activator.CreateInstance(serverType);
+		var received = new List<string>();
+		serverType.GetField("CommandAction").SetValue(server, (Action<string>)(command => { lock (received) received.Add(command); }));
+		serverType.GetMethod("Init").Invoke(server, null);
 		try
 		{
 			using (var client = new TcpClient("127.0.0.1", 2023))
@@ -182,12 +255,14 @@ public class ConsoleTests : IDisposable
 				Assert.Contains("Logged successfully.", Send(stream, "PASSWORD_PLACEHOLDER"));
 				Assert.Contains("Hello there.", Send(stream, "test"));
 				Assert.Contains("Please enter a valid command:", Send(stream, "nonsense"));
+				Send(stream, "Save");
 			}
 		}
 		finally
 		{
-			server.StopServer();
+			serverType.GetMethod("Terminate").Invoke(server, null);
 		}
+		Assert.Equal(new[] { "Save" }, received);
 	}
 
 	// The server handles a line when a received packet starts with CR LF, so the text and the
