@@ -191,7 +191,7 @@ public class CoreTests
     [Fact]
     public void InstantiateCopiesAlignTransformAndRemapsItsTarget()
     {
-        var prefab = new GameObject("prefab");
+        var prefab = EngineLoop.CreatePrefab("prefab");
         var inner = new GameObject("inner").transform;
         inner.SetParent(prefab.transform, false);
         inner.localPosition = new Vector3(0f, 2f, 0f);
@@ -211,6 +211,7 @@ public class CoreTests
 
         EngineLoop.Step();
         Assert.Equal(new Vector3(11f, 2f, 0f), copy.transform.position);
-        Assert.Equal(new Vector3(1f, 2f, 0f), prefab.transform.position);
+        Assert.Equal(Vector3.zero, prefab.transform.position);
+        Assert.Same(copy, Object.FindObjectOfType<AlignTransform>());
     }
 }

@@ -39,7 +39,12 @@ namespace UnityEngine
         public bool activeSelf { get { return m_activeSelf; } }
         public bool activeInHierarchy
         {
-            get { return m_activeSelf && !m_destroyed && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); }
+            get
+            {
+                if (!m_activeSelf || m_destroyed) return false;
+                var parent = m_transform.m_parent;
+                return parent == null ? m_scene.m_handle != Scenes.PrefabHandle : parent.gameObject.activeInHierarchy;
+            }
         }
         public Scene scene { get { return m_transform.root.gameObject.m_scene; } }
 

@@ -61,6 +61,15 @@ namespace UnityEngine.Internal
         /// <summary>Loads a registered scene now, as a pending SceneManager.LoadScene would at the next frame.</summary>
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) { Scenes.Load(name, mode); }
 
+        /// <summary>Makes a prefab: a GameObject outside every scene, like a prefab asset. It and what is put under it
+        /// get no messages and are not found by Find/FindObjectOfType; Object.Instantiate makes live, active copies.</summary>
+        public static GameObject CreatePrefab(string name)
+        {
+            var go = new GameObject(name);
+            go.m_scene = new Scene(Scenes.PrefabHandle);
+            return go;
+        }
+
         /// <summary>Makes Resources.Load(path) return that asset.</summary>
         public static void RegisterResource(string path, Object asset) { Resources.s_assets[path] = asset; }
 

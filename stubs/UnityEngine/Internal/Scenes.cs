@@ -9,6 +9,8 @@ namespace UnityEngine.Internal
     static class Scenes
     {
         internal const int DontDestroyHandle = -1;
+        // Prefabs the host makes live outside every scene: never active in the hierarchy, kept across loads.
+        internal const int PrefabHandle = -2;
         static readonly Dictionary<string, Action> s_builders = new Dictionary<string, Action>();
         static readonly List<string> s_order = new List<string>();
         static readonly SortedDictionary<int, string> s_loaded = new SortedDictionary<int, string> { { 1, "" } };
@@ -55,7 +57,7 @@ namespace UnityEngine.Internal
             if (mode == LoadSceneMode.Single)
             {
                 foreach (var g in ObjectOps.LiveGameObjects())
-                    if (g.transform.m_parent == null && g.m_scene.m_handle != DontDestroyHandle) ObjectOps.DestroyNow(g);
+                    if (g.transform.m_parent == null && g.m_scene.m_handle > 0) ObjectOps.DestroyNow(g);
                 s_loaded.Clear();
             }
             int handle = ++s_next;
