@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
@@ -9,12 +10,18 @@ namespace Host
 {
     /// <summary>
     /// Starts the game: boots the persistent scene, then runs frames at 60 a second of real time and types
-    /// standard input into the game (a line is typed followed by Return; "{Name}" presses the key of that name).
-    /// When input ends it runs two more seconds and exits.
+    /// standard input into the game. A line is typed as text (with its keys pressed) and Return is pressed on the
+    /// frame after; a line "{Name}" presses the key of that KeyCode name for one frame. When input ends it runs
+    /// two more seconds and exits (sooner if the game quits).
     /// </summary>
     public static class Program
     {
         private const double FrameSeconds = 1.0 / 60.0;
+
+        /// <summary>
+        /// What to feed on each of the coming frames, one entry a frame.
+        /// </summary>
+        private static readonly Queue<Action> Frames = new Queue<Action>();
 
         public static int Main(string[] args)
         {
@@ -33,22 +40,28 @@ namespace Host
             reader.IsBackground = true;
             reader.Start();
 
+            var screen = new ConsoleScreen();
             var clock = Stopwatch.StartNew();
             long frame = 0;
             double? endAt = null;
-            while (endAt == null || clock.Elapsed.TotalSeconds < endAt.Value)
+            while ((endAt == null || clock.Elapsed.TotalSeconds < endAt.Value) && !EngineLoop.QuitRequested)
             {
                 string line;
-                if (lines.TryTake(out line))
+                if (Frames.Count == 0 && lines.TryTake(out line))
                 {
                     Feed(line);
                 }
-                else if (endAt == null && lines.IsCompleted)
+                else if (endAt == null && Frames.Count == 0 && lines.IsCompleted)
                 {
                     endAt = clock.Elapsed.TotalSeconds + 2.0;
                 }
+                if (Frames.Count > 0)
+                {
+                    Frames.Dequeue()();
+                }
 
                 EngineLoop.Step();
+                screen.Show(Boot.Console);
                 frame++;
 
                 var wait = frame * FrameSeconds - clock.Elapsed.TotalSeconds;
@@ -61,7 +74,7 @@ namespace Host
         }
 
         /// <summary>
-        /// Types one line of input for the next frame.
+        /// Queues one line of input for the coming frames.
         /// </summary>
         public static void Feed(string line)
         {
@@ -69,10 +82,73 @@ namespace Host
             if (line.Length > 2 && line[0] == '{' && line[line.Length - 1] == '}'
                 && Enum.TryParse(line.Substring(1, line.Length - 2), true, out key))
             {
-                InputFeed.Press(key);
+                Frames.Enqueue(() => InputFeed.Tap(key));
                 return;
             }
-            InputFeed.Type(line + "\n");
+            Frames.Enqueue(() =>
+            {
+                InputFeed.Type(line);
+                foreach (var c in line)
+                {
+                    KeyCode typed;
+                    if (KeyOf(c, out typed))
+                    {
+                        InputFeed.Tap(typed);
+                    }
+                }
+            });
+            Frames.Enqueue(() => InputFeed.Tap(KeyCode.Return));
+        }
+
+        /// <summary>
+        /// The key a typed character is on (letters, digits, space and the punctuation keys).
+        /// </summary>
+        private static bool KeyOf(char c, out KeyCode key)
+        {
+            c = char.ToLowerInvariant(c);
+            if (c >= 'a' && c <= 'z')
+            {
+                key = KeyCode.A + (c - 'a');
+                return true;
+            }
+            if (c >= '0' && c <= '9')
+            {
+                key = KeyCode.Alpha0 + (c - '0');
+                return true;
+            }
+            key = (KeyCode)c;
+            return c == ' ' || c == '`' || c == '-' || c == '=' || c == '[' || c == ']' || c == '\\' || c == ';'
+                || c == '\'' || c == ',' || c == '.' || c == '/';
+        }
+
+        /// <summary>
+        /// The screen's part for the debug console: what its output panel gains is written to standard output.
+        /// </summary>
+        private sealed class ConsoleScreen
+        {
+            private string _shown = string.Empty;
+
+            public void Show(DebugConsole console)
+            {
+                if (console == null || console.OutputPanel == null || console.OutputPanel.Text == null)
+                {
+                    return;
+                }
+                var text = console.OutputPanel.Text;
+                if (text == _shown)
+                {
+                    return;
+                }
+                var added = text.StartsWith(_shown, StringComparison.Ordinal) ? text.Substring(_shown.Length) : text;
+                _shown = text;
+                foreach (var outputLine in added.Split('\n'))
+                {
+                    if (outputLine.Trim().Length > 0)
+                    {
+                        Console.Out.WriteLine("console: " + outputLine.TrimEnd('\r'));
+                    }
+                }
+            }
         }
     }
 }
