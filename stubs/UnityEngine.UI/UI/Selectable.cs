@@ -42,7 +42,7 @@ namespace UnityEngine.UI
         bool m_interactable = true;
         bool m_selected;
 
-        public static List<Selectable> allSelectables { get { return s_selectables; } }
+        public static List<Selectable> allSelectables { get { s_selectables.RemoveAll(s => s == null); return s_selectables; } }
 
         public Navigation navigation { get; set; } = Navigation.defaultNavigation;
         public Transition transition { get; set; } = Transition.ColorTint;
@@ -85,7 +85,7 @@ namespace UnityEngine.UI
             Vector3 pos = transform.position;
             float best = float.NegativeInfinity;
             Selectable bestPick = null;
-            foreach (var sel in s_selectables)
+            foreach (var sel in allSelectables)
             {
                 if (sel == this || sel == null || !sel.IsInteractable() || sel.navigation.mode == Navigation.Mode.None) continue;
                 Vector3 vec = sel.transform.position - pos;
