@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using MiniJSON;
 using ZenriVik;
 using System.Linq;
 	
