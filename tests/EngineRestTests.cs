@@ -253,9 +253,10 @@ public class EngineRestTests
         {
             EngineLoop.Step(30);
 
-            // Each fixed step adds gravity * 3 as a force: dv = F * dt / m.
-            float t = Time.fixedTime;
-            Assert.True(t > 0f);
+            // Each fixed step adds gravity * 3 as a force: dv = F * dt / m, over the fixed steps in half a second.
+            int steps = Mathf.FloorToInt(Time.time / Time.fixedDeltaTime + 1e-3f);
+            Assert.Equal(25, steps);
+            float t = steps * Time.fixedDeltaTime;
             Assert.Equal(-30f * t / 2f, body.velocity.y, 3);
             Assert.Equal(-30f * t, part.velocity.y, 3);
             Assert.Equal(0f, body.velocity.x);
