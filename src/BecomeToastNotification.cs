@@ -1,6 +1,5 @@
 using UnityEngine;
 using UI;
-using I2.Loc;
 
 public class BecomeToastNotification : MonoBehaviour 
 {

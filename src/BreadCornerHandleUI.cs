@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniExtensions;
 
 [RequireComponent(typeof(AlignWithCamera))]
 public class BreadCornerHandleUI : MonoBehaviour

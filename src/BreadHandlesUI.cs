@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using UniExtensions;
 
 public class BreadHandlesUI : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Gif.Components;
 using UnityEngine;
 using System.Linq;
 

@@ -9,8 +9,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.mediation.impl;
-using strange.extensions.dispatcher.eventdispatcher.api;
 
 public class HeavyBreathing : MonoBehaviour
 {

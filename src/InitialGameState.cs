@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using Dreamteck.Splines;
 using Constants = Assets.Scripts.Core.Constants;
 using Engine.Systems.FSM;
 using Engine.Activity;

@@ -7,9 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
-using BestHTTP;
 using ZenriVik;
-using Pathfinding;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -13,11 +13,9 @@ using ZenriVik.UI;
 
 using ZenriVik.Types;
 
-using Gif.Components;
 using UnityEngine.UI;
 using Ext = ZenriVik.Bot.Helper;
 
-using prime31;
 using ZenriVik.Business;
 using ZenriVik.Events;
 

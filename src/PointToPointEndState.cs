@@ -2,7 +2,6 @@ using UnityEngine;
 using Engine.Services;
 using Engine.Systems.FSM;
 
-using Dreamteck.Splines;
 
 using Assets.Scripts.Core;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using Assets.Scripts.Core;
 using Assets.Scripts.Cinematic;
 using Assets.Scripts.Constants;
-using Dreamteck.Splines;
 
 public class PointToPointIntroState : GameState
 {

@@ -7,7 +7,6 @@ using ZenriVik.Server.Messages;
 using ZenriVik.Server.Requests;
 using ZenriVik.Storage;
 
-using I2.Loc;
 
 using Debug = UnityEngine.Debug;
 

@@ -4,7 +4,6 @@ using System;
 using UnityEngine.UI;
 using UnityEngine;
 
-using Prime31.ZestKit;
 #endregion
 
 public class SettingsScreenVideoTab : SettingsScreenTab

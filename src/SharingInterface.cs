@@ -2,7 +2,6 @@
  * Forwards text, subject, chooser title and image path to the native share dialog helper.
  */
 using UnityEngine;
-using SmartLocalization;
 
 public class SharingInterface 
 {

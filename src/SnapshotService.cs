@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using SocialMediaRestKit;
 using UnityEngine;
 using gif.encoder.unity;
 using ZenriVik;

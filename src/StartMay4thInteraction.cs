@@ -1,4 +1,3 @@
-using Crosstales.FB;
 using ZenriVik;
 using ZenriVik.Data;
 using ZenriVik.MainMenu.Signals;
@@ -6,7 +5,6 @@ using ZenriVik.MayDay;
 using ZenriVik.MayDay.Modes;
 using ZenriVik.MayDay.Signals;
 using ZenriVik.Signals;
-using strange.extensions.signal.impl;
 using UnityEngine;
 
 [RequireComponent(typeof(UserInputInterface))]

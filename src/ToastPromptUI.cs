@@ -3,7 +3,6 @@
 using UnityEngine;
 
 using Prime31;
-using Prime31.ZestKit;
 
 using InControl;
 

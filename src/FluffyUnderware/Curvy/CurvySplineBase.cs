@@ -1,9 +1,6 @@
 /*! \cond PRIVATE */
 using System;
 using UnityEngine;
-using FluffyUnderware.DevTools;
-using FluffyUnderware.DevTools.Extensions;
-using FluffyUnderware.Curvy.Utils;
 
 namespace FluffyUnderware.Curvy {
     /// <summary>
