@@ -1,18 +1,22 @@
-// Stand-in for the community TextureScale script: resizes a texture in place, nearest-neighbour (Point) sampling.
+// Stand-in for the community TextureScale script: resizes a Texture2D in place by nearest-neighbour sampling.
 using UnityEngine;
 
 public class TextureScale
 {
     public static void Point(Texture2D tex, int newWidth, int newHeight)
     {
-        var old = tex.GetPixels32();
-        int w = tex.width, h = tex.height;
-        var scaled = new Color32[newWidth * newHeight];
+        Color[] source = tex.GetPixels();
+        int w = tex.width;
+        float ratioX = (float)tex.width / newWidth, ratioY = (float)tex.height / newHeight;
+        var scaled = new Color[newWidth * newHeight];
         for (int y = 0; y < newHeight; y++)
+        {
+            int row = (int)(ratioY * y) * w;
             for (int x = 0; x < newWidth; x++)
-                scaled[y * newWidth + x] = old[(y * h / newHeight) * w + x * w / newWidth];
+                scaled[y * newWidth + x] = source[row + (int)(ratioX * x)];
+        }
         tex.Resize(newWidth, newHeight);
-        tex.SetPixels32(scaled);
+        tex.SetPixels(scaled);
         tex.Apply();
     }
 }

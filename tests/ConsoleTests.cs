@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.Internal;
+using Xunit;
+
+/// <summary>
+/// The debug console as the start places it, driven by typed keys; its commands' parameters; and
+/// the telnet test server over a loopback socket. The console is reached by name (dynamic), so
+/// that these tests build while DebugConsole.cs waits for the input contexts.
+/// </summary>
+public class ConsoleTests : IDisposable
+{
+	private dynamic _console;
+
+	public ConsoleTests()
+	{
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "console-tests-" + Guid.NewGuid().ToString("N")));
+		EngineLoop.Reset();
+	}
+
+	// Boots the game as the start does, and finds the console it placed.
+	private void StartGame()
+	{
+		Host.Boot.Start();
+		EngineLoop.Step(10);
+		Type consoleType = typeof(ConsoleCommand).Assembly.GetType("DebugConsole");
+		_console = consoleType == null ? null : UnityEngine.Object.FindObjectOfType(consoleType);
+	}
+
+	public void Dispose()
+	{
+		GodModeConsoleCommand.IsInGodMode = false;
+		EngineLoop.Reset();
+	}
+
+	private static void Type(string text)
+	{
+		InputFeed.Type(text);
+		EngineLoop.Step();
+	}
+
+	private static void Press(KeyCode key)
+	{
+		InputFeed.Press(key);
+		EngineLoop.Step();
+		InputFeed.Release(key);
+		EngineLoop.Step();
+	}
+
+	// A line is typed, then Return in a frame of its own: the console drops whatever is typed in
+	// the frame of the Return.
+	private static void Enter(string line)
+	{
+		Type(line);
+		Type("\n");
+	}
+
+	private void Open()
+	{
+		StartGame();
+		Assert.NotNull(_console);
+		Type("`");
+		Assert.True((bool)_console.Visible);
+	}
+
+	private string Output
+	{
+		get { return (string)_console.OutputPanel.Text; }
+	}
+
+	#region The debug console
+
+	[Fact]
+	public void BackquoteTogglesTheConsole()
+	{
+		StartGame();
+		Assert.False((bool)_console.Visible);
+		Assert.False((bool)_console.ConsoleUIRoot.activeSelf);
+
+		Type("`");
+		Assert.True((bool)_console.Visible);
+		Assert.True((bool)_console.ConsoleUIRoot.activeSelf);
+
+		Type("`");
+		Assert.False((bool)_console.Visible);
+	}
+
+	[Fact]
+	public void HelpListsTheRegisteredCommands()
+	{
+		Open();
+		Enter("help");
+
+		foreach (string name in new[] { "help", "vanquish", "adddeliciousness", "openlevel", "levels", "setcoverage", "resetsave",
+			"filmmodetoggle", "debuglabeltoggle", "godmodetoggle", "resetsteamstatsandachievements", "infinitegriptoggle", "flipx",
+			"flipy", "collectall", "collectcheese", "deletesave", "setlocalizationtestmode", "setlocale", "triggerepiloguecutscene" })
+		{
+			Assert.Contains("\n" + name + "\n", Output + "\n");
+		}
+		Assert.EndsWith("\nOK.", Output);
+	}
+
+	[Fact]
+	public void ACommandRunsAndPrintsItsResult()
+	{
+		Open();
+		Enter("GodModeToggle");
+
+		Assert.True(GodModeConsoleCommand.IsInGodMode);
+		Assert.EndsWith("\nOK." + Environment.NewLine + "God Mode is on", Output);
+		Assert.Equal(string.Empty, (string)_console.InputPanel.Text);
+	}
+
+	[Fact]
+	public void ARequiredAndAnOptionalParameterAreParsed()
+	{
+		Open();
+		Enter("help godmodetoggle");
+		Assert.EndsWith("\nNo help available for command 'godmodetoggle'.\n\nOK.", Output);
+
+		Enter("setlocalizationtestmode nosuchmode");
+		Assert.Contains("\nCommand Failed." + Environment.NewLine + "Invalid parameter \"nosuchmode\", valid values are ", Output);
+	}
+
+	[Fact]
+	public void AMissingOrBadParameterIsAnInvalidParameter()
+	{
+		Open();
+		Enter("setcoverage");
+		Assert.EndsWith("\nInvalid parameters.", Output);
+
+		Enter("adddeliciousness lots");
+		Assert.EndsWith("\nInvalid parameters.\n\nInvalid parameters.", Output);
+	}
+
+	[Fact]
+	public void AnUnknownNameIsNotRecognised()
+	{
+		Open();
+		Enter("fly away");
+
+		Assert.EndsWith("\nCommand not recognised.", Output);
+	}
+
+	[Fact]
+	public void TabCompletesAPartialName()
+	{
+		Open();
+		Type("godmo");
+		Assert.Equal("godmodetoggle", (string)_console.AutoCompletePanel.Text);
+
+		Press(KeyCode.Tab);
+		Assert.Equal("godmodetoggle", (string)_console.InputPanel.Text);
+	}
+
+	[Fact]
+	public void TheArrowsWalkTheHistory()
+	{
+		Open();
+		Enter("help");
+		Enter("GodModeToggle");
+
+		Press(KeyCode.UpArrow);
+		Assert.Equal("GodModeToggle", (string)_console.InputPanel.Text);
+		Press(KeyCode.UpArrow);
+		Assert.Equal("help", (string)_console.InputPanel.Text);
+		Press(KeyCode.DownArrow);
+		Assert.Equal("GodModeToggle", (string)_console.InputPanel.Text);
+	}
+
+	#endregion
+
+	#region Command parameters
+
+	[Fact]
+	public void TheParserReadsRequiredAndOptionalArguments()
+	{
+		var parser = new CommandParameterParser();
+		parser.DefineArg(0, "venue", typeof(string), true);
+		parser.DefineArg(1, "count", typeof(int), false);
+
+		CommandParameters parameters;
+		Assert.True(parser.Parse(new List<string> { "kitchen", "3" }, out parameters));
+		Assert.Equal("kitchen", parameters["venue"].ValueAs<string>());
+		Assert.Equal(3, parameters["count"].ValueAs<int>());
+
+		Assert.True(parser.Parse(new List<string> { "kitchen" }, out parameters));
+		Assert.Equal(7, parameters.TryGet("count", 7));
+
+		// A missing required argument and one of the wrong type both fail the parse.
+		Assert.False(parser.Parse(new List<string>(), out parameters));
+		Assert.False(parser.Parse(new List<string> { "kitchen", "three" }, out parameters));
+	}
+
+	[Fact]
+	public void SetLocaleRunsWithItsParameterAndAnswersAMissingOneAsInvalid()
+	{
+		var service = new LocalizationService();
+		GameServices.Register(service);
+		try
+		{
+			RunSetLocale(service);
+		}
+		finally
+		{
+			GameServices.UnRegister(service);
+		}
+	}
+
+	private static void RunSetLocale(LocalizationService service)
+	{
+
+		ConsoleCommandResult result = new SetLocale().Execute(new List<string> { "fr" });
+		Assert.Equal(ConsoleCommandResultTypes.Succeeded, result.Result);
+		Assert.Equal(LocalizationService.Locale.fr, service.CurrentLocale);
+
+		result = new SetLocale().Execute(new List<string> { "xx" });
+		Assert.Equal(ConsoleCommandResultTypes.Failed, result.Result);
+		Assert.StartsWith("Invalid parameter \"xx\", valid values are \"en\", \"fr\"", result.Message);
+
+		// MissingParameterException is never thrown: a missing parameter fails the parse.
+		result = new SetLocale().Execute(new List<string>());
+		Assert.Equal(ConsoleCommandResultTypes.InvalidParameters, result.Result);
+		Assert.Equal(LocalizationService.Locale.fr, service.CurrentLocale);
+	}
+
+	#endregion
+
+	#region The telnet test server
+
+	// The server class is internal to the game; the test drives it as the start's component does.
+	[Fact]
+	public void TheTelnetServerLogsInAndRunsACommand()
+	{
+		Type serverType = typeof(TelnetServer.EClientState).Assembly.GetType("TelnetServer.Server");
+		object server = Activator.CreateInstance(serverType);
+		var received = new List<string>();
+		serverType.GetField("CommandAction").SetValue(server, (Action<string>)(command => { lock (received) received.Add(command); }));
+		serverType.GetMethod("Init").Invoke(server, null);
+		try
+		{
+			using (var client = new TcpClient("127.0.0.1", 2023))
+			{
+				NetworkStream stream = client.GetStream();
+				stream.ReadTimeout = 5000;
+				Assert.Contains("Please input your password:", Read(stream));
+
+				Assert.Contains("Incorrect password.", Send(stream, "guess"));
+				Assert.Contains("Logged successfully.", Send(stream, "PASSWORD_PLACEHOLDER"));
+				Assert.Contains("Hello there.", Send(stream, "test"));
+				Assert.Contains("Please enter a valid command:", Send(stream, "nonsense"));
+				Send(stream, "Save");
+			}
+		}
+		finally
+		{
+			serverType.GetMethod("Terminate").Invoke(server, null);
+		}
+		Assert.Equal(new[] { "Save" }, received);
+	}
+
+	// The server handles a line when a received packet starts with CR LF, so the text and the
+	// line end go out as two packets.
+	private static string Send(NetworkStream stream, string line)
+	{
+		stream.Write(Encoding.ASCII.GetBytes(line));
+		Thread.Sleep(100);
+		stream.Write(Encoding.ASCII.GetBytes("\r\n"));
+		return Read(stream);
+	}
+
+	private static string Read(NetworkStream stream)
+	{
+		var buffer = new byte[1024];
+		int count = stream.Read(buffer, 0, buffer.Length);
+		return Encoding.ASCII.GetString(buffer, 0, count);
+	}
+
+	#endregion
+}
