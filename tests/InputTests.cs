@@ -119,11 +119,116 @@ public class InputTests
         Assert.Equal(1, disabled);
     }
 
-    private static void DoubleTap(KeyCode key)
+    private static string NewDataPath()
     {
-        InputFeed.Tap(key);
-        EngineLoop.Step(3);
-        InputFeed.Tap(key);
-        EngineLoop.Step(2);
+        return Path.Combine(Path.GetTempPath(), "input-tests-" + Guid.NewGuid().ToString("N"));
+    }
+
+    // A player's user as the start makes it; disabled so that its contexts' criteria (which ask the
+    // game manager and the game) are not evaluated; Input.Init is what its Start does.
+    private static LTUser NewUser()
+    {
+        var user = new GameObject("Player").AddComponent<LTUser>();
+        user.enabled = false;
+        return user;
+    }
+
+    [Fact]
+    public void AReboundTraversalKeyIsSavedAndReadBackAtTheNextStart()
+    {
+        string data = NewDataPath();
+        Restart(data);
+        var traversal = NewUser().Input.Context<TraversalInputContext>();
+        Assert.Equal(KeyCode.LeftArrow, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.MoveLeft));
+
+        // What KeyCustomisationController does with the key it captured for the selected action.
+        var map = traversal.KeyboardBindings;
+        map.SetBinding(TraversalKeyBindings.Actions.MoveLeft, KeyCode.A);
+        map.Save();
+
+        Restart(data);
+        Assert.Equal("A", PlayerPrefs.GetString("keyBindingTraversalMoveLeft"));
+        var user = NewUser();
+        traversal = user.Input.Context<TraversalInputContext>();
+        Assert.Equal(KeyCode.A, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.MoveLeft));
+        Assert.Equal(KeyCode.RightArrow, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.MoveRight));
+
+        user.Input.Init();
+        InputFeed.Press(KeyCode.A);
+        EngineLoop.Step();
+        Assert.Equal(-1f, traversal.Axis("horizontal").Value);
+        InputFeed.Release(KeyCode.A);
+        InputFeed.Press(KeyCode.LeftArrow);
+        EngineLoop.Step();
+        Assert.Equal(0f, traversal.Axis("horizontal").Value);
+    }
+
+    [Fact]
+    public void AnUnknownSavedKeyNameStopsLoadingTheBindings()
+    {
+        string data = NewDataPath();
+        Restart(data);
+        PlayerPrefs.SetString("keyBindingTraversalGrabTL", "Z");
+        PlayerPrefs.SetString("keyBindingTraversalMoveLeft", "NoSuchKey");
+        PlayerPrefs.Save();
+
+        var bindings = new TraversalKeyBindings();
+        Assert.Throws<ArgumentException>(() => ZenriVik.Preferences.LoadKeyBindings(ref bindings));
+        Assert.Equal(KeyCode.Z, bindings.GetBinding(TraversalKeyBindings.Actions.GrabTL));
+        Assert.Equal(KeyCode.LeftArrow, bindings.GetBinding(TraversalKeyBindings.Actions.MoveLeft));
+
+        // The player's user loads them while declaring its contexts, and declares none after it.
+        var user = NewUser();
+        Assert.NotNull(user.Input.Context<GlobalInputContext>());
+        Assert.Null(user.Input.Context<TraversalInputContext>());
+    }
+
+    private static T SchemeObject<T>(GameObject parent) where T : Component
+    {
+        var child = new GameObject(typeof(T).Name);
+        child.transform.SetParent(parent.transform);
+        return child.AddComponent<T>();
+    }
+
+    [Fact]
+    public void TheChosenControlSchemeIsActivatedAndKept()
+    {
+        string data = NewDataPath();
+        Restart(data);
+        var playerObject = new GameObject("Player");
+        playerObject.SetActive(false);
+        var selection = playerObject.AddComponent<ZenriVik.ControlSchemeSelection>();
+        selection.KeyboardAndMouseInput = SchemeObject<ZenriVik.KeyboardAndMouseControlScheme>(playerObject);
+        selection.GamepadInput = SchemeObject<ZenriVik.GamepadControlScheme>(playerObject);
+        selection.TouchControlScheme = SchemeObject<rcTouchInputControlScheme>(playerObject);
+        var gameObject = new GameObject("Game");
+        gameObject.SetActive(false);
+        var game = gameObject.AddComponent<ZenriVik.LTGame>();
+        game.Player = gameObject.AddComponent<ZenriVik.Player>();
+        game.Player.ControlSelection = selection;
+        Singleton.Clear<ZenriVik.LTGame>();
+        Singleton.Set(game);
+        try
+        {
+            selection.gameObject.SetActive(true);
+            Assert.Equal(ZenriVik.ControlSchemes.Touch, selection.ActiveScheme);
+
+            var changes = new List<ZenriVik.ControlSchemes>();
+            selection.SchemeChanged += changes.Add;
+            ZenriVik.Preferences.ControlScheme = ZenriVik.ControlSchemes.KeyboardAndMouse;
+
+            Assert.Equal(new[] { ZenriVik.ControlSchemes.KeyboardAndMouse }, changes);
+            Assert.Equal(ZenriVik.ControlSchemes.KeyboardAndMouse, selection.ActiveScheme);
+            Assert.True(selection.KeyboardAndMouseInput.gameObject.activeSelf);
+            Assert.False(selection.GamepadInput.gameObject.activeSelf);
+            Assert.False(selection.TouchControlScheme.gameObject.activeSelf);
+
+            Restart(data);
+            Assert.Equal((int)ZenriVik.ControlSchemes.KeyboardAndMouse, PlayerPrefs.GetInt("ControlScheme"));
+        }
+        finally
+        {
+            Singleton.Clear<ZenriVik.LTGame>();
+        }
     }
 }
