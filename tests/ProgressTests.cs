@@ -34,7 +34,10 @@ public class ProgressTests : IDisposable
 	public void Dispose()
 	{
 		EngineLoop.Reset();
-		try { Directory.Delete(_dataFolder, true); } catch (IOException) { }
+		foreach (var folder in new[] { _dataFolder, _dataFolder + "-other" })
+		{
+			try { Directory.Delete(folder, true); } catch (IOException) { }
+		}
 	}
 
 	private string SavePath
@@ -296,11 +299,76 @@ public class ProgressTests : IDisposable
 		LTProgress.OnCheeseHuntLevelCleared(LTVenue.Kitchen, EGrades.A, 100f, 50f);
 		Assert.Contains("KitchenCheeseHuntBestGrade", ReadSave().Contents);
 
-		var result = new ResetSaveConsoleCommand().Execute(new List<string>());
+		Assert.True(new ResetSaveConsoleCommand().Execute(new List<string>()).Succeeded);
 
 		Assert.DoesNotContain("KitchenCheeseHuntBestGrade", ReadSave().Contents);
 		LTProgress.Load();
 		Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.CheeseHunt));
+	}
+
+	/// <summary>
+	/// Starts the Steam stand-in as the boot scene's SteamworksDotNet does, with no achievement
+	/// unlocked, and registers the achievements service as the start does.
+	/// </summary>
+	private static AchievementsService StartSteamAchievements()
+	{
+		new GameObject("Steamworks").AddComponent<SteamworksDotNet>();
+		EngineLoop.Step();
+		Assert.True(SteamworksDotNet.Initialized);
+		Assert.True(new ResetSteamStatsAndAchievementsCommand().Execute(new List<string>()).Succeeded);
+
+		var service = new AchievementsService(new SteamAchievementsProvider());
+		GameServices.Register(service);
+		return service;
+	}
+
+	private static bool SteamHasAchievement(LTAchievements achievement)
+	{
+		bool achieved;
+		Steamworks.SteamUserStats.GetAchievement(achievement.ToString(), out achieved);
+		return achieved;
+	}
+
+	[Fact]
+	public void AnAchievementUnlockedThroughTheServiceReachesSteamOnceItsStatsHaveArrived()
+	{
+		var service = StartSteamAchievements();
+
+		GameServices.Try<AchievementsService>(s => s.UnlockAchievement(LTAchievements.KnockSaltDown));
+		// Held until Steam has answered with the user's stats, on the next frame's callbacks.
+		Assert.False(SteamHasAchievement(LTAchievements.KnockSaltDown));
+		EngineLoop.Step();
+		Assert.True(SteamHasAchievement(LTAchievements.KnockSaltDown));
+
+		service.UnlockAchievement(LTAchievements.LaunchRocket);
+		Assert.True(SteamHasAchievement(LTAchievements.LaunchRocket));
+		Assert.False(SteamHasAchievement(LTAchievements.StartCar));
+	}
+
+	[Fact]
+	public void ALevelClearEarnsTheAchievementsOfItsGradeAndOfTheModesRecordedProgress()
+	{
+		LoadFreshProgress();
+		var service = StartSteamAchievements();
+		EngineLoop.Step();
+
+		var venues = new[] { LTVenue.Kitchen, LTVenue.Lounge, LTVenue.Bedroom, LTVenue.Bathroom, LTVenue.Garage, LTVenue.Garden };
+		foreach (var venue in venues)
+		{
+			LTProgress.OnCheeseHuntLevelCleared(venue, EGrades.APlusPlus, 50f, 40f);
+			service.OnCheeseHuntLevelCleared(EGrades.APlusPlus, false);
+		}
+		Assert.True(SteamHasAchievement(LTAchievements.APPOneCheeseHuntLevel));
+		Assert.False(SteamHasAchievement(LTAchievements.CheeseHuntRunFullIntegrity));
+		Assert.False(SteamHasAchievement(LTAchievements.CompleteAllCheeseHuntLevels));
+
+		LTProgress.OnCheeseHuntLevelCleared(LTVenue.PetrolStation, EGrades.B, 100f, 40f);
+		service.OnCheeseHuntLevelCleared(EGrades.B, true);
+
+		Assert.True(SteamHasAchievement(LTAchievements.CheeseHuntRunFullIntegrity));
+		Assert.True(SteamHasAchievement(LTAchievements.CompleteAllCheeseHuntLevels));
+		Assert.False(SteamHasAchievement(LTAchievements.APPAllCheeseHuntLevels));
+		Assert.False(SteamHasAchievement(LTAchievements.CompleteAllStoryLevels));
 	}
 
 	[Fact]
@@ -311,9 +379,12 @@ public class ProgressTests : IDisposable
 		Preferences.InvertCameraYAxis = true;
 		Preferences.SavedGamepadIcons = 1;
 		Preferences.HapticFeedbackEnabled = false;
-		Preferences.Save();
 
-		EngineLoop.Reset();
+		// Another player's data folder has its own preferences; back in ours, they are read from its file.
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", _dataFolder + "-other");
+		Assert.Equal(0.6f, Preferences.MouseViewSensitivity);
+		Assert.False(Preferences.InvertCameraYAxis);
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", _dataFolder);
 
 		Assert.Equal(0.25f, Preferences.MouseViewSensitivity);
 		Assert.True(Preferences.InvertCameraYAxis);
