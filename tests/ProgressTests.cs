@@ -306,6 +306,43 @@ public class ProgressTests : IDisposable
 		Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.CheeseHunt));
 	}
 
+	private static void TypeFrame(string text)
+	{
+		InputFeed.Type(text);
+		EngineLoop.Step();
+	}
+
+	[Fact]
+	public void FromTheStartAClearedLevelSurvivesARestartAndTheConsolesResetSaveEmptiesIt()
+	{
+		Host.Boot.Start();
+		EngineLoop.Step(10);
+		// The start's Steam stand-in connects, and the game loads its save on connecting.
+		Assert.True(LTProgress.IsLoaded);
+
+		// As the Story play state records a clear, and its exit saves.
+		LTProgress.OnWholemealLevelCleared(LTVenue.Garage, EGrades.A, 90f, 200f, 100f);
+		LTProgress.Save();
+		Assert.Contains("GarageStoryBestGrade", ReadSave().Contents);
+		// Cleared after the last save: lost with the program.
+		LTProgress.OnWholemealLevelCleared(LTVenue.Lounge, EGrades.A, 90f, 200f, 100f);
+
+		EngineLoop.Reset();
+		Host.Boot.Start();
+		EngineLoop.Step(10);
+
+		Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Garage, LTGameMode.Story));
+		Assert.Equal(EGrades.A, LTProgress.GetBestGradeForLevel(LTVenue.Garage, LTGameMode.Story));
+		Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Lounge, LTGameMode.Story));
+
+		TypeFrame("`");
+		TypeFrame("ResetSave");
+		TypeFrame("\n");
+
+		Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Garage, LTGameMode.Story));
+		Assert.DoesNotContain("GarageStoryBestGrade", ReadSave().Contents);
+	}
+
 	/// <summary>
 	/// Starts the Steam stand-in as the boot scene's SteamworksDotNet does, with no achievement
 	/// unlocked, and registers the achievements service as the start does.
