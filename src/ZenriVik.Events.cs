@@ -3,11 +3,11 @@ using UnityEngine;
 
 public enum BreadCorners
 {
-    None,
-    TL,
-    TR,
-    BL,
-    BR
+    None = -1,
+    TopLeft,
+    TopRight,
+    BottomLeft,
+    BottomRight
 }
 
 public class SliceCornerHeld : ZenriVik.LTEvent
