@@ -13,6 +13,9 @@ namespace UnityEngine
         static string s_file;
         static bool s_dirty;
 
+        // Unity writes the preferences when the player quits; so does the stand-in when the process ends.
+        static PlayerPrefs() { AppDomain.CurrentDomain.ProcessExit += (s, e) => SaveIfLoaded(); }
+
         static Dictionary<string, object> Values
         {
             get
