@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
@@ -23,26 +23,23 @@ namespace UnityEngine.UI
             Press();
         }
 
-        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         bool m_isOn;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
         public Graphic graphic { get; set; }
-        public ToggleGroup group { get; set; }
 
-        public bool isOn { get { return m_isOn; } set { Set(value, true); } }
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
+        public bool isOn { get { return m_isOn; } set { Set(value); } }
 
-        void Set(bool value, bool notify)
+        void Set(bool value)
         {
             if (m_isOn == value) return;
             m_isOn = value;
-            if (notify) onValueChanged.Invoke(m_isOn);
+            onValueChanged.Invoke(m_isOn);
         }
 
         void InternalToggle()
@@ -57,12 +54,6 @@ namespace UnityEngine.UI
             InternalToggle();
         }
 
-        public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
-    }
-
-    public class ToggleGroup : UIBehaviour
-    {
-        public bool allowSwitchOff { get; set; }
     }
 
     public class Slider : Selectable
@@ -73,24 +64,23 @@ namespace UnityEngine.UI
         bool m_wholeNumbers;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get { return m_min; } set { m_min = value; Set(m_value, true); } }
-        public float maxValue { get { return m_max; } set { m_max = value; Set(m_value, true); } }
-        public bool wholeNumbers { get { return m_wholeNumbers; } set { m_wholeNumbers = value; Set(m_value, true); } }
-        public float value { get { return m_wholeNumbers ? Mathf.Round(m_value) : m_value; } set { Set(value, true); } }
+        public float minValue { get { return m_min; } set { m_min = value; Set(m_value); } }
+        public float maxValue { get { return m_max; } set { m_max = value; Set(m_value); } }
+        public bool wholeNumbers { get { return m_wholeNumbers; } set { m_wholeNumbers = value; Set(m_value); } }
+        public float value { get { return m_wholeNumbers ? Mathf.Round(m_value) : m_value; } set { Set(value); } }
         public float normalizedValue
         {
             get { return Mathf.Approximately(m_min, m_max) ? 0f : Mathf.InverseLerp(m_min, m_max, value); }
             set { this.value = Mathf.Lerp(m_min, m_max, value); }
         }
-        public void SetValueWithoutNotify(float input) { Set(input, false); }
 
-        void Set(float input, bool notify)
+        void Set(float input)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_min, m_max), Mathf.Max(m_min, m_max));
             if (m_wholeNumbers) v = Mathf.Round(v);
             if (m_value == v) return;
             m_value = v;
-            if (notify) onValueChanged.Invoke(v);
+            onValueChanged.Invoke(v);
         }
     }
 }

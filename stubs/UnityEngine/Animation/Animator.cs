@@ -13,7 +13,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string m_name;
-        public int shortNameHash { get { return Animator.StringToHash(m_name ?? ""); } }
         public float normalizedTime { get; internal set; }
         public bool IsName(string name) { return name == m_name; }
     }
@@ -29,30 +28,16 @@ namespace UnityEngine
         public bool applyRootMotion { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int h = (int)2166136261;
-                foreach (char c in name) h = (h ^ c) * 16777619;
-                return h;
-            }
-        }
-
         T Get<T>(string name) { object v; return m_params.TryGetValue(name, out v) && v is T t ? t : default(T); }
 
         public void SetBool(string name, bool value) { m_params[name] = value; }
         public bool GetBool(string name) { return Get<bool>(name); }
         public void SetFloat(string name, float value) { m_params[name] = value; }
         public float GetFloat(string name) { return Get<float>(name); }
-        public void SetInteger(string name, int value) { m_params[name] = value; }
-        public int GetInteger(string name) { return Get<int>(name); }
-        // With no state machine to consume it, a trigger stays set until reset.
+        // With no state machine to consume it, a trigger stays set.
         public void SetTrigger(string name) { m_params[name] = true; }
-        public void ResetTrigger(string name) { m_params[name] = false; }
 
         public int GetLayerIndex(string layerName) { return m_layers.IndexOf(layerName); }
-        public float GetLayerWeight(int layerIndex) { float w; return m_weights.TryGetValue(layerIndex, out w) ? w : layerIndex == 0 ? 1f : 0f; }
         public void SetLayerWeight(int layerIndex, float weight)
         {
             if (layerIndex < 0 || layerIndex >= m_layers.Count) { Debug.LogError("Invalid Layer Index '" + layerIndex + "'"); return; }

@@ -107,7 +107,7 @@ namespace UnityEngine
             m_paused = true;
         }
 
-        public void UnPause()
+        void UnPause()
         {
             if (!m_paused) return;
             m_paused = false;

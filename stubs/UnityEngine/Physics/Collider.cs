@@ -14,7 +14,7 @@ namespace UnityEngine
         {
             get
             {
-                if (m_material == null) m_material = sharedMaterial == null ? new PhysicMaterial() : sharedMaterial.Clone();
+                if (m_material == null) m_material = new PhysicMaterial(sharedMaterial == null ? "" : sharedMaterial.name + " (Instance)");
                 return m_material;
             }
             set { m_material = value; sharedMaterial = value; }
@@ -40,38 +40,18 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
     }
-
-    public enum PhysicMaterialCombine { Average = 0, Multiply = 1, Minimum = 2, Maximum = 3 }
 
     public class PhysicMaterial : Object
     {
         public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
-        public float dynamicFriction { get; set; } = 0.6f;
-        public float staticFriction { get; set; } = 0.6f;
-        public float bounciness { get; set; }
-        public PhysicMaterialCombine frictionCombine { get; set; }
-        public PhysicMaterialCombine bounceCombine { get; set; }
-
-        internal PhysicMaterial Clone()
-        {
-            return new PhysicMaterial(name + " (Instance)")
-            {
-                dynamicFriction = dynamicFriction, staticFriction = staticFriction, bounciness = bounciness,
-                frictionCombine = frictionCombine, bounceCombine = bounceCombine
-            };
-        }
     }
 
     public struct ContactPoint
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public Collider thisCollider { get; set; }
-        public Collider otherCollider { get; set; }
-        public float separation { get; set; }
     }
 
     public class Collision
@@ -81,7 +61,6 @@ namespace UnityEngine
         public Transform transform { get { return collider == null ? null : collider.transform; } }
         public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
         public Vector3 relativeVelocity { get; set; }
-        public Vector3 impulse { get; set; }
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
     }
 }

@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine.Physics, RaycastHit and the 2D colliders: settings held; casts and overlaps hit nothing.
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-
     public struct RaycastHit
     {
         public Collider collider { get; set; }
@@ -36,7 +34,6 @@ namespace UnityEngine
         public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) { return false; }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) { return new Collider[0]; }
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
     }
 
     public class Collider2D : Behaviour

@@ -51,7 +51,6 @@ namespace UnityEngine
             }
             set { m_aspect = value; }
         }
-        public void ResetAspect() { m_aspect = null; }
 
         public Matrix4x4 projectionMatrix
         {
@@ -67,7 +66,6 @@ namespace UnityEngine
             }
             set { m_projection = value; }
         }
-        public void ResetProjectionMatrix() { m_projection = null; }
 
         // Camera space looks down -z, as in Unity (and OpenGL).
         public Matrix4x4 worldToCameraMatrix
@@ -91,7 +89,7 @@ namespace UnityEngine
             return new Vector3(p.x + v.x * p.width, p.y + v.y * p.height, v.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
+        Vector3 ScreenToViewportPoint(Vector3 position)
         {
             var p = pixelRect;
             return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z);
@@ -110,7 +108,7 @@ namespace UnityEngine
 
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 
-        public Ray ViewportPointToRay(Vector3 position)
+        Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 near, far;
             ViewportLine(position, out near, out far);

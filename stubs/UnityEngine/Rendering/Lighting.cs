@@ -30,7 +30,6 @@ namespace UnityEngine
         Vector3[] m_positions = new Vector3[2];
         public int positionCount { get { return m_positions.Length; } set { System.Array.Resize(ref m_positions, value); } }
         public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_positions[index]; }
     }
 
     public sealed class TrailRenderer : Renderer

@@ -20,7 +20,6 @@ namespace UnityEngine
         public static int globalMaximumLOD { get; set; } = int.MaxValue;
         public static void EnableKeyword(string keyword) { s_keywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { s_keywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return s_keywords.Contains(keyword); }
     }
 
     public class Material : Object
@@ -41,7 +40,6 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
         T Get<T>(string name, T fallback) { object v; return m_props.TryGetValue(name, out v) && v is T t ? t : fallback; }
 
@@ -52,17 +50,11 @@ namespace UnityEngine
         public int GetInt(string name) { return (int)Get(name, 0f); }
         public void SetColor(string name, Color value) { m_props[name] = value; }
         public Color GetColor(string name) { return Get(name, Color.white); }
-        public void SetVector(string name, Vector4 value) { m_props[name] = value; }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
         public void SetTexture(string name, Texture value) { m_props[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { m_props[name + "_ST.offset"] = value; }
-        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
         public void SetTextureScale(string name, Vector2 value) { m_props[name + "_ST.scale"] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
         public void EnableKeyword(string keyword) { m_keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_keywords.Contains(keyword); }
         public bool SetPass(int pass) { return true; }
     }
 }
