@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets;
 using Assets.Scripts.Core;
+using Scripts.Menu;
 using Engine.Systems.FSM;
 using static GamepadVibration;
 using static GameLogic;

@@ -74,6 +74,6 @@ public class StoryGameEndState : GameEndState
 			rateButtonTitle,
 			remindButtonTitle,
 			cancelButtonTitle,
-			withLogging: false);
+			isAmazonStore: false);
 	}
 }
