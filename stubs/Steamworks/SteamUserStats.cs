@@ -114,6 +114,45 @@ namespace Steamworks
             });
         }
 
+        static readonly List<LeaderboardEntry_t[]> s_downloads = new List<LeaderboardEntry_t[]>();
+
+        /// <summary>Reads entries of a board: ranks start..end (Global), offsets around the user (GlobalAroundUser), or the
+        /// user and friends (Friends: the local user has none); LeaderboardScoresDownloaded_t follows. An unknown board
+        /// answers with no entries and no entries handle.</summary>
+        public static SteamAPICall_t DownloadLeaderboardEntries(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardDataRequest eLeaderboardDataRequest, int nRangeStart, int nRangeEnd)
+        {
+            InteropHelp.TestIfAvailableClient();
+            var board = Find(hSteamLeaderboard);
+            var picked = new List<LeaderboardEntry_t>();
+            if (board != null)
+            {
+                var user = SteamUser.s_localUser;
+                int mine = board.entries.FindIndex(e => e.m_steamIDUser == user);
+                for (int i = 0; i < board.entries.Count; i++)
+                {
+                    bool take = eLeaderboardDataRequest == ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal ? i + 1 >= nRangeStart && i + 1 <= nRangeEnd
+                        : eLeaderboardDataRequest == ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobalAroundUser ? mine >= 0 && i - mine >= nRangeStart && i - mine <= nRangeEnd
+                        : board.entries[i].m_steamIDUser == user;
+                    if (take) picked.Add(board.entries[i]);
+                }
+            }
+            if (board != null) s_downloads.Add(picked.ToArray());
+            return Dispatch.Call(new LeaderboardScoresDownloaded_t
+            {
+                m_hSteamLeaderboard = hSteamLeaderboard, m_cEntryCount = picked.Count,
+                m_hSteamLeaderboardEntries = new SteamLeaderboardEntries_t(board == null ? 0UL : (ulong)s_downloads.Count)
+            });
+        }
+
+        public static bool GetDownloadedLeaderboardEntry(SteamLeaderboardEntries_t hSteamLeaderboardEntries, int index, out LeaderboardEntry_t pLeaderboardEntry, int[] pDetails, int cDetailsMax)
+        {
+            InteropHelp.TestIfAvailableClient();
+            ulong d = hSteamLeaderboardEntries.m_SteamLeaderboardEntries;
+            var entries = d >= 1 && d <= (ulong)s_downloads.Count ? s_downloads[(int)d - 1] : new LeaderboardEntry_t[0];
+            pLeaderboardEntry = index >= 0 && index < entries.Length ? entries[index] : default(LeaderboardEntry_t);
+            return index >= 0 && index < entries.Length;
+        }
+
         static bool Better(Board board, int a, int b)
         {
             return board.sort == ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending ? a < b : a > b;

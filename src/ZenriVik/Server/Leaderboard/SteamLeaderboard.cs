@@ -117,6 +117,67 @@ namespace ZenriVik.Server.Leaderboard
             }
         }
 
+        /// <summary>
+        /// Downloads a span of a board's entries. A board Steam doesn't know answers with no entries
+        /// handle: that is logged, and the callback gets an empty list.
+        /// </summary>
+        class DownloadEntriesRequest : ISteamApiRequest
+        {
+            public event Action Completed;
+
+            private CallResult<LeaderboardScoresDownloaded_t> m_downloaded;
+            private SteamLeaderboard m_board;
+            private ELeaderboardDataRequest m_request;
+            private int m_start;
+            private int m_end;
+            private Action<List<LeaderboardEntry_t>> m_onResponse;
+
+            public DownloadEntriesRequest(SteamLeaderboard board, ELeaderboardDataRequest request, int start, int end, Action<List<LeaderboardEntry_t>> onResponse)
+            {
+                m_downloaded = CallResult<LeaderboardScoresDownloaded_t>.Create(OnDownloaded);
+                m_board = board;
+                m_request = request;
+                m_start = start;
+                m_end = end;
+                m_onResponse = onResponse;
+            }
+
+            public void Deploy()
+            {
+                m_downloaded.Set(SteamUserStats.DownloadLeaderboardEntries(m_board.Handle, m_request, m_start, m_end));
+            }
+
+            void OnDownloaded(LeaderboardScoresDownloaded_t result, bool bIOFailure)
+            {
+                var entries = new List<LeaderboardEntry_t>();
+                if (bIOFailure || result.m_hSteamLeaderboardEntries.m_SteamLeaderboardEntries == 0)
+                {
+                    UnityEngine.Debug.LogWarning("LeaderboardService: leaderboard \"" + m_board.Name + "\" was not found; no entries.");
+                }
+                else
+                {
+                    for (int i = 0; i < result.m_cEntryCount; i++)
+                    {
+                        LeaderboardEntry_t entry;
+                        if (SteamUserStats.GetDownloadedLeaderboardEntry(result.m_hSteamLeaderboardEntries, i, out entry, null, 0))
+                        {
+                            entries.Add(entry);
+                        }
+                    }
+                }
+
+                if (m_onResponse != null)
+                {
+                    m_onResponse(entries);
+                }
+
+                if (Completed != null)
+                {
+                    Completed();
+                }
+            }
+        }
+
         [Obsolete("We will be supporting multiple boards for level/challenges so this universal board is now redundant.")]
         public void Current(string level, Action<SteamLeaderboard> onResponse)
         {
@@ -156,6 +217,7 @@ namespace ZenriVik.Server.Leaderboard
 
         public void GetAllFriendsScoreBoardEntries(SteamLeaderboard board, Action<List<LeaderboardEntry_t>> onRetreivedAction)
         {
+            QueueRequest(new DownloadEntriesRequest(board, ELeaderboardDataRequest.k_ELeaderboardDataRequestFriends, 0, 0, onRetreivedAction));
         }
 
         public void GetAllFriendsScoreBoardEntries(string boardName, Action<List<LeaderboardEntry_t>> onRetreivedAction)
@@ -174,6 +236,8 @@ namespace ZenriVik.Server.Leaderboard
 
         public void GetGlobalScoreBoardEntries(SteamLeaderboard board, Range<int> range, bool userCentric, Action<List<LeaderboardEntry_t>> onRetreivedAction)
         {
+            var request = userCentric ? ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobalAroundUser : ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal;
+            QueueRequest(new DownloadEntriesRequest(board, request, range.Min, range.Max, onRetreivedAction));
         }
 
         public void GetGlobalUserStanding(string boardName, int adjacentEntries, Action<List<LeaderboardEntry_t>> onRetreivedAction)
