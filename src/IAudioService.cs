@@ -1,13 +1,13 @@
+/*
+ * Plays the game's sounds by id (2D, at a point, or following a transform) and keeps the volume
+ * levels. AudioService is the implementation; it is ticked as an updatable service so that Init
+ * runs once the mixer is there.
+ */
 using UnityEngine;
 
-/// <summary>
-/// Starts sounds by id and keeps the volume settings. Its container updates it each frame, which
-/// is when it applies the saved volumes to the mixer.
-/// </summary>
 public interface IAudioService : IGameService, IUpdatableService
 {
 	bool Initialised { get; }
-
 	void Init();
 
 	float MasterVolume { get; set; }
@@ -15,7 +15,6 @@ public interface IAudioService : IGameService, IUpdatableService
 	float MusicMasterVolume { get; set; }
 	float SFXVolume { set; }
 	float SFXLowPassCutoutFrequency { set; }
-
 	void LerpSfxVolume(float value, float time);
 
 	IAudioHandle Play2DSound(string name);
