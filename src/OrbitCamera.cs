@@ -3,27 +3,23 @@ using Engine.Cameras;
 using UnityEngine;
 
 /// <summary>
-/// A third-person camera that orbits its target's focal point at a distance, turning smoothly towards the
-/// orientation (Euler angles) it is asked for.
+/// A third-person camera that orbits its target's focal point at Zoom distance, turning smoothly towards the
+/// orientation (Euler angles: pitch, yaw, roll) it is asked for.
 /// </summary>
 public class OrbitCamera : ThirdPersonCamera
 {
-    public float Distance = 5f;
+    public float Zoom = 10f;
     public float FOV = 60f;
+    public Vector3 FocalOffset = Vector3.zero;
     public float TurnRate = 10f;
 
     protected Vector3 m_orientationEA;
     protected Vector3 m_desiredEA;
     protected Vector3 m_previousFocalPoint;
 
-    protected override void Start()
+    protected override void OnStart()
     {
-        base.Start();
-        OnStart();
-    }
-
-    protected virtual void OnStart()
-    {
+        base.OnStart();
         m_orientationEA = m_desiredEA = transform.eulerAngles;
         m_previousFocalPoint = GetFocalPoint();
     }
@@ -38,11 +34,11 @@ public class OrbitCamera : ThirdPersonCamera
     }
 
     /// <summary>
-    /// Turns the desired orientation by the given Euler angles.
+    /// Turns the desired orientation by the given pitch, yaw and roll.
     /// </summary>
-    public void Orbit(Vector3 deltaEA)
+    public void Orbit(Vector3 pitchYawRoll)
     {
-        m_desiredEA += deltaEA;
+        m_desiredEA += pitchYawRoll;
     }
 
     public void Yaw(float degrees)
@@ -60,12 +56,12 @@ public class OrbitCamera : ThirdPersonCamera
 
     public override Vector3 GetFocalPoint()
     {
-        return target != null ? target.position : transform.position;
+        return (target != null ? target.position : transform.position) + FocalOffset;
     }
 
     public override float GetIdealDistance()
     {
-        return Distance;
+        return Zoom;
     }
 
     protected override POV CalculatePOV()

@@ -4,8 +4,9 @@ using Engine;
 using UnityEngine;
 
 /// <summary>
-/// A camera move from wherever the view is to a target camera. This one blends straight to the target over
-/// Duration; animated transitions override Transition and CalculatePOV.
+/// A camera move to a target camera. This one blends from its own place straight to the target over Blend's
+/// duration; animated transitions override Transition and CalculatePOV. In a camera circuit, the circuit switches
+/// the transition's object on to run it: the camera then plays and raises the transition's Completed when done.
 /// </summary>
 public class TransitionCamera : CameraBase
 {
@@ -28,6 +29,22 @@ public class TransitionCamera : CameraBase
         Reset();
         m_start = new POV(transform.position, transform.rotation, 70f);
         m_routine = StartCoroutine(Run(onComplete));
+    }
+
+    private void OnEnable()
+    {
+        var circuitTransition = GetComponentInParent<CameraCircuitTransition>();
+        if (circuitTransition == null || circuitTransition.AnimatedCamera != this)
+        {
+            return;
+        }
+        Transition(() =>
+        {
+            if (circuitTransition.Completed != null)
+            {
+                circuitTransition.Completed(circuitTransition);
+            }
+        });
     }
 
     public virtual void Reset()

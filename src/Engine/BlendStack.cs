@@ -8,7 +8,7 @@ namespace Engine
   /// A stack of blended objects: each pushed entry blends in over the ones below it by its factor's weight;
   /// entries fully covered by a complete one above are dropped.
   /// </summary>
-  public class BlendStack<T> : IEnumerable<T> where T : class
+  public class BlendStack<T> : IEnumerable<T>
   {
     public class Entry
     {
@@ -31,7 +31,7 @@ namespace Engine
     public void Push( T item, IBlendFactor factor, bool removeExisting )
     {
       if( removeExisting )
-        m_entries.RemoveAll( e => e.ActualObject == item );
+        m_entries.RemoveAll( e => Same( e.ActualObject, item ) );
       m_entries.Add( new Entry { ActualObject = item, Factor = factor } );
     }
 
@@ -69,11 +69,16 @@ namespace Engine
       for( int i = m_entries.Count - 1; i >= 0; i-- )
       {
         float weight = i == 0 ? 1f : Mathf.Clamp01( m_entries[i].Factor.BlendWeight );
-        if( m_entries[i].ActualObject == item )
+        if( Same( m_entries[i].ActualObject, item ) )
           return remaining * weight;
         remaining *= 1f - weight;
       }
       return 0f;
+    }
+
+    private static bool Same( T a, T b )
+    {
+      return EqualityComparer<T>.Default.Equals( a, b );
     }
 
     public IEnumerator<T> GetEnumerator()

@@ -3,27 +3,29 @@ using UnityEngine;
 namespace Engine
 {
   /// <summary>
-  /// A camera of the game's camera rig: it computes a point of view (POV) that a director or blender shows.
-  /// UpdateCamera advances its own state; UpdateView recomputes its POV.
+  /// A camera of the game's camera rig: it computes a point of view (POV) that a director, blender or modifier reads.
+  /// A camera does not update itself: whoever shows it calls UpdateCamera (advance its state) and UpdateView
+  /// (recompute its POV) each frame, or the camera does so from its own Update. It is initialised once, on Start or
+  /// when first used, with its InitalPOV.
   /// </summary>
   public abstract class CameraBase : MonoBehaviour
   {
     private POV m_pov;
     private bool m_initialised;
 
+    /// <summary>
+    /// The last computed view. Setting it from outside places the camera there (OnPOVSet lets it adjust its state).
+    /// </summary>
     public POV POV
     {
       get
       {
-        if( m_pov == null )
-        {
-          InitCamera();
-          UpdateView();
-        }
+        InitCamera();
         return m_pov;
       }
       set
       {
+        InitCamera();
         m_pov = value;
         OnPOVSet( value );
       }
@@ -31,11 +33,19 @@ namespace Engine
 
     protected abstract POV CalculatePOV();
 
-    protected virtual void OnPOVSet( POV pov )
+    /// <summary>
+    /// The view the camera starts with: its own transform.
+    /// </summary>
+    protected virtual POV InitalPOV()
+    {
+      return new POV { Position = transform.position, Orientation = transform.rotation };
+    }
+
+    protected virtual void OnInitialised()
     {
     }
 
-    protected virtual void OnInit()
+    protected virtual void OnStart()
     {
     }
 
@@ -43,9 +53,14 @@ namespace Engine
     {
     }
 
+    protected virtual void OnPOVSet( POV pov )
+    {
+    }
+
     protected virtual void Start()
     {
       InitCamera();
+      OnStart();
     }
 
     public void InitCamera()
@@ -53,17 +68,20 @@ namespace Engine
       if( m_initialised )
         return;
       m_initialised = true;
-      OnInit();
+      POV = InitalPOV();
+      OnInitialised();
     }
 
     public void UpdateCamera()
     {
+      InitCamera();
       OnUpdate();
     }
 
     public void UpdateView()
     {
-      POV = CalculatePOV();
+      InitCamera();
+      m_pov = CalculatePOV();
     }
   }
 }

@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using Engine;
+using Engine.Cameras;
+using UnityEngine;
+
+/// <summary>
+/// The bread's camera rig. PlayCamera follows the bread; each modifier (look-around, shakes, sway, dolly zooms,
+/// collision, the intro override...) alters the view of the one before it, in the order of Modifiers (by default the
+/// order they have under the rig), and the rig's view is the last one's. The rig updates its chain every frame, and
+/// while it is enabled it is the view of the scene's camera director (the game's master camera).
+/// </summary>
+public class GameCamera : CameraBase
+{
+    public ThirdPersonCamera PlayCamera;
+    public PivotCameraModifier LookAroundCamera;
+    public CameraShakeCamera ShakeCamera;
+    public CameraShakeCamera SwayCamera;
+    public CameraShakeCamera HurtShake;
+    public OverrideCameraModifier OverrideModifier;
+    public DollyZoomCameraModifier TensionModifier;
+    public List<CameraModifier> Modifiers = new List<CameraModifier>();
+
+    public CameraDirector Director;
+    public BlendParams BlendIn = new BlendParams(0f);
+
+    private bool m_modifiersCollected;
+    private CameraBase m_previousView;
+
+    public T GetModifier<T>() where T : CameraModifier
+    {
+        T modifier;
+        FindModifier(out modifier);
+        return modifier;
+    }
+
+    public bool FindModifier<T>(out T modifier) where T : CameraModifier
+    {
+        CollectModifiers();
+        foreach (var candidate in Modifiers)
+        {
+            var found = candidate as T;
+            if (found != null)
+            {
+                modifier = found;
+                return true;
+            }
+        }
+        modifier = null;
+        return false;
+    }
+
+    private void CollectModifiers()
+    {
+        if (m_modifiersCollected)
+        {
+            return;
+        }
+        m_modifiersCollected = true;
+        if (Modifiers.Count == 0)
+        {
+            Modifiers.AddRange(GetComponentsInChildren<CameraModifier>(true));
+        }
+    }
+
+    protected override void OnStart()
+    {
+        base.OnStart();
+        if (PlayCamera == null)
+        {
+            PlayCamera = GetComponentInChildren<ThirdPersonCamera>(true);
+        }
+        CollectModifiers();
+    }
+
+    private void OnEnable()
+    {
+        if (Director == null)
+        {
+            Director = FindObjectOfType<CameraDirector>();
+        }
+        if (Director == null)
+        {
+            return;
+        }
+        var blender = Director.GetComponent<CameraBlender>();
+        m_previousView = blender != null ? blender.Top() : null;
+        if (m_previousView != this)
+        {
+            Director.Transition(this, new TimedBlendFactor(BlendIn));
+        }
+    }
+
+    private void OnDisable()
+    {
+        if (Director == null)
+        {
+            return;
+        }
+        var blender = Director.GetComponent<CameraBlender>();
+        if (blender != null && blender.Top() == this && m_previousView != null && m_previousView != this)
+        {
+            Director.Transition(m_previousView, new TimedBlendFactor(BlendIn));
+        }
+    }
+
+    private void Update()
+    {
+        UpdateCamera();
+        UpdateView();
+    }
+
+    /// <summary>
+    /// Updates the play camera, then each live modifier on top of the view before it.
+    /// </summary>
+    protected override POV CalculatePOV()
+    {
+        if (PlayCamera == null)
+        {
+            return POV;
+        }
+        PlayCamera.UpdateCamera();
+        PlayCamera.UpdateView();
+
+        CameraBase view = PlayCamera;
+        foreach (var modifier in Modifiers)
+        {
+            if (modifier == null || !modifier.isActiveAndEnabled)
+            {
+                continue;
+            }
+            modifier.BaseCamera = view;
+            modifier.UpdateCamera();
+            modifier.UpdateView();
+            view = modifier;
+        }
+        return view.POV != null ? view.POV.Clone() : POV;
+    }
+}
