@@ -1,23 +1,20 @@
+/*
+ * One playing (or finished) sound started by the audio service. AudioHandle is the implementation;
+ * a handle whose id was not found is inactive but never null.
+ */
 using System;
 using UnityEngine;
 using UnityEngine.Audio;
 
-/// <summary>
-/// One playing sound: the source an id's clip plays through, while it lasts. An inactive handle
-/// (unknown id) answers with its defaults.
-/// </summary>
 public interface IAudioHandle
 {
 	string Name { get; }
-
 	bool Active { get; }
 	bool IsPlaying { get; }
 	bool IsPaused { get; }
 	bool IsFinished { get; }
-
 	bool DestroyWhenFinished { get; set; }
 	bool Loop { get; set; }
-
 	float Volume { get; set; }
 	float Pitch { get; set; }
 	float Doppler { get; set; }
@@ -25,7 +22,6 @@ public interface IAudioHandle
 	float Duration { get; }
 	float RemainingTime { get; }
 	int Priority { get; set; }
-
 	AudioMixerGroup MixerGroup { get; set; }
 
 	void StopAndDestroy();
