@@ -1,5 +1,4 @@
 using UnityEngine;
-using LocalizationService;
 using UnityEngine.UI;
 
 public class CloudSaveBusyIndicator : MonoBehaviour, ILocalizable
@@ -43,7 +42,7 @@ public class CloudSaveBusyIndicator : MonoBehaviour, ILocalizable
     {
         span = 1 / FlashFrequency;
 
-        var locale = GameServices.Get<LocalizationService.LocalizationService>();
+        var locale = GameServices.Get<LocalizationService>();
        
 
         locale.Register(this);
@@ -71,7 +70,7 @@ public class CloudSaveBusyIndicator : MonoBehaviour, ILocalizable
     #region ILocalizable implementation
     public void OnLocaleChanged()
     {
-        Text.text = GameServices.Get<LocalizationService.LocalizationService>().GetString("cloudSaving");
+        Text.text = GameServices.Get<LocalizationService>().GetString("cloudSaving");
     }
 
     #endregion

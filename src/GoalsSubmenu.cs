@@ -5,7 +5,8 @@ using UnityEngine.UI;
 using ZenriVik;
 
 /// <summary>
-/// The "Goals" tab of the pause menu: lists what the current level asks for, from its level asset.
+/// The "Goals" tab of the pause menu: lists what the current level asks for, from its level asset, in the
+/// current locale.
 /// </summary>
 public class GoalsSubmenu : MonoBehaviour
 {
@@ -32,8 +33,8 @@ public class GoalsSubmenu : MonoBehaviour
         if (level != null)
         {
             Add("finishInXTimeOrLess", NumberX.ToShortTimeString(level.ScoreParTimeInSeconds));
-            Add("finishWithXEdibilityOrBetter", level.EdibilityThreshold + "%");
-            Add("achieveXToastQualityOrBetter", level.ToastQualityThreshold + "%");
+            Add("finishWithXEdibilityOrBetter", level.EdibilityThreshold);
+            Add("achieveXToastQualityOrBetter", level.ToastQualityThreshold);
         }
         Show();
     }
@@ -78,7 +79,7 @@ public class GoalsSubmenu : MonoBehaviour
         if (level != null)
         {
             Add("finishInXTimeOrLess", NumberX.ToShortTimeString(level.ScoreParTimeInSeconds));
-            Add("finishWithXEdibilityOrBetter", level.EdibilityThreshold + "%");
+            Add("finishWithXEdibilityOrBetter", level.EdibilityThreshold);
             Add("useXFuelOrLess", level.FuelThreshold.ToString("F0", CultureInfo.InvariantCulture));
         }
         Show();
@@ -93,7 +94,7 @@ public class GoalsSubmenu : MonoBehaviour
             Add("finishInXTimeOrLess", NumberX.ToShortTimeString(level.May4thParTime));
             Add("shootDownXRyeFighters", level.May4thDeadRyeFightersThreshold.ToString(CultureInfo.InvariantCulture));
             Add("destroyXTurrets", level.May4thDeadTurretsThreshold.ToString(CultureInfo.InvariantCulture));
-            Add("xAccuracyOrBetter", level.May4thAccuracyThreshold + "%");
+            Add("xAccuracyOrBetter", level.May4thAccuracyThreshold);
         }
         Show();
     }
@@ -105,7 +106,7 @@ public class GoalsSubmenu : MonoBehaviour
         if (level != null)
         {
             Add("finishInXTimeOrLess", NumberX.ToShortTimeString(level.ScoreParTimeInSeconds));
-            Add("finishWithXEdibilityOrBetter", level.EdibilityThreshold + "%");
+            Add("finishWithXEdibilityOrBetter", level.EdibilityThreshold);
         }
         Show();
     }
@@ -115,9 +116,9 @@ public class GoalsSubmenu : MonoBehaviour
         m_goals.Clear();
     }
 
-    private void Add(string key, string value)
+    private void Add(string key, object value)
     {
-        m_goals.Add(string.Format("{0}: {1}", key, value));
+        m_goals.Add(string.Format(LocalizationService.Localize(key), value));
     }
 
     private void Show()

@@ -21,7 +21,7 @@ public class LevelNameIndicator : MonoBehaviour
             m_venue = value;
             if (_label != null)
             {
-                _label.text = "levelName" + value;
+                _label.text = LocalizationService.Localize("levelName" + value);
             }
         }
     }

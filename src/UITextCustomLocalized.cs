@@ -55,8 +55,7 @@ public class UITextCustomLocalized : MonoBehaviour, ILocalizable
 
 	private static string Localize(string key)
 	{
-		LocalizationService service;
-		return GameServices.Find(out service) ? service.GetString(key) : key;
+		return LocalizationService.Localize(key);
 	}
 
 	/// <summary>The localised string of key with {0} replaced by the parameter.</summary>

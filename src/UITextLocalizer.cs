@@ -46,15 +46,7 @@ public class UITextLocalizer : MonoBehaviour, ILocalizable
 			return;
 		}
 
-		LocalizationService service;
-		if (GameServices.Find(out service))
-		{
-			Label.text = service.GetString(_stringKey);
-		}
-		else
-		{
-			Label.text = _stringKey;
-		}
+		Label.text = LocalizationService.Localize(_stringKey);
 	}
 
 	protected void Start()
