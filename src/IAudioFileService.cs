@@ -1,3 +1,4 @@
+<<<<<<< HEAD
 using UnityEngine.Audio;
 
 /// <summary>
@@ -14,5 +15,19 @@ public interface IAudioFileService : IGameService
 	/// <summary>
 	/// A weighted random file of the id, or null when the id is unknown.
 	/// </summary>
+=======
+/*
+ * The sound catalogue: the mixer, its groups, and a random file for a sound id.
+ * AudioFileService is the implementation.
+ */
+using UnityEngine.Audio;
+
+public interface IAudioFileService : IGameService
+{
+	AudioMixer AudioMixer { get; }
+	AudioMixerGroup SoundEffectsGroup { get; }
+	AudioMixerGroup MusicGroup { get; }
+	AudioMixerGroup UISoundsGroup { get; }
+>>>>>>> services
 	IAudioFile GetRandomAudioFile(string audioFileId);
 }
