@@ -1,17 +1,9 @@
-<<<<<<< HEAD
-using UnityEngine;
-
-/// <summary>
-/// One clip of a sound id, with the ranges its volume and pitch are drawn from and its 3D rolloff.
-/// </summary>
-=======
 /*
  * One clip of the sound catalogue with its volume, pitch and roll-off ranges. AudioFile is the
  * implementation.
  */
 using UnityEngine;
 
->>>>>>> services
 public interface IAudioFile
 {
 	AudioClip AudioClip { get; }

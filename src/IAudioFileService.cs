@@ -1,21 +1,3 @@
-<<<<<<< HEAD
-using UnityEngine.Audio;
-
-/// <summary>
-/// The sound catalogue: the clips by id, and the mixer with its groups that sounds play through.
-/// </summary>
-public interface IAudioFileService : IGameService
-{
-	AudioMixer AudioMixer { get; }
-
-	AudioMixerGroup SoundEffectsGroup { get; }
-	AudioMixerGroup MusicGroup { get; }
-	AudioMixerGroup UISoundsGroup { get; }
-
-	/// <summary>
-	/// A weighted random file of the id, or null when the id is unknown.
-	/// </summary>
-=======
 /*
  * The sound catalogue: the mixer, its groups, and a random file for a sound id.
  * AudioFileService is the implementation.
@@ -28,6 +10,5 @@ public interface IAudioFileService : IGameService
 	AudioMixerGroup SoundEffectsGroup { get; }
 	AudioMixerGroup MusicGroup { get; }
 	AudioMixerGroup UISoundsGroup { get; }
->>>>>>> services
 	IAudioFile GetRandomAudioFile(string audioFileId);
 }
