@@ -68,6 +68,7 @@ namespace Prime31
 
         internal static void FailAuthentication() { Later(() => { var e = authenticationFailedEvent; if (e != null) e(NotSignedIn); }); }
         internal static void FailSubmitScore(string id) { Later(() => { var e = submitScoreFailedEvent; if (e != null) e(id, NotSignedIn); }); }
+        internal static void FailUnlockAchievement(string id) { Later(() => { var e = unlockAchievementFailedEvent; if (e != null) e(id, NotSignedIn); }); }
         internal static void FailLoadSnapshot() { Later(() => { var e = loadSnapshotFailedEvent; if (e != null) e(NotSignedIn); }); }
         internal static void FailSaveSnapshot() { Later(() => { var e = saveSnapshotFailedEvent; if (e != null) e(NotSignedIn); }); }
     }
@@ -80,6 +81,10 @@ namespace Prime31
         public static void authenticate() { GPGManager.FailAuthentication(); }
         public static void signOut() { }
         public static void submitScore(string leaderboardId, long score, string scoreTag = "") { GPGManager.FailSubmitScore(leaderboardId); }
+        /// <summary>Not signed in: unlockAchievementFailedEvent follows.</summary>
+        public static void unlockAchievement(string achievementId, bool showsCompletionNotification) { GPGManager.FailUnlockAchievement(achievementId); }
+        public static void showAchievements() { Debug.Log("Google Play achievements UI (not available here)"); }
+        public static void showLeaderboards() { Debug.Log("Google Play leaderboards UI (not available here)"); }
         public static void showLeaderboard(string leaderboardId) { Debug.Log("Google Play leaderboard UI (not available here): " + leaderboardId); }
         public static void loadSnapshot(string snapshotName) { GPGManager.FailLoadSnapshot(); }
         public static void saveSnapshot(string snapshotName, bool createIfMissing, byte[] data, string description, GPGSnapshotConflictPolicy conflictPolicy) { GPGManager.FailSaveSnapshot(); }
