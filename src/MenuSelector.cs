@@ -60,7 +60,7 @@ public class MenuSelector : MonoBehaviour {
         }
     }
 
-	public static Func<string>[] CreateOptionsFromLocalizationKeys( string[] strings ) {
+	public static Func<string>[] CreateOptionsFromLocalizationKeys( params string[] strings ) {
 		var result = new Func<string>[ strings.Length ];
 		for( int i = 0; i < result.Length; i ++ ) {
 			string text = strings[ i ];
