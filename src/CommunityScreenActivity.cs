@@ -40,7 +40,7 @@ public class CommunityScreenActivity : MainMenuUIState
 
   private void OnLevelSelectRequested(IStateSignal stateSignal) {
     if (!m_isTransitioning) {
-      Menu.Camera.AttemptTransition("community-level-select", OnTransitionedToStoryMode);
+      Menu.Camera.AttemptTransition("level-select", OnTransitionedToStoryMode);
       m_isTransitioning = true;
     }
   }

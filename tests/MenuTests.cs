@@ -1,0 +1,190 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Internal;
+using UnityEngine.UI;
+using Xunit;
+using ZenriVik;
+
+public class MenuTests
+{
+	public MenuTests()
+	{
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N")));
+		EngineLoop.Reset();
+	}
+
+	[Fact]
+	public void TheBreadNameLabelShowsTheNewLanguageWhenALanguageButtonIsClicked()
+	{
+		var localization = new LocalizationService();
+		GameServices.Register<LocalizationService>(localization);
+
+		var label = new GameObject("Bread Name");
+		label.AddComponent<Text>();
+		var localizer = label.AddComponent<UITextLocalizer>();
+		var ui = new GameObject("Bread Select UI");
+		ui.AddComponent<RectTransform>();
+		ui.AddComponent<SlideUITweener>();
+		var breadSelect = ui.AddComponent<BreadSelectUI>();
+		Set(breadSelect, "_nameText", localizer);
+		var button = new GameObject("German").AddComponent<LanguageSelectionButton>();
+		Set(button, "_locale", LocalizationService.Locale.de);
+		EngineLoop.Step();
+
+		breadSelect.SelectedBread = BreadTypes.Baguette;
+		Assert.Equal("Baguette", label.GetComponent<Text>().text);
+		breadSelect.SelectedBread = BreadTypes.Wholemeal;
+		Assert.Equal("Wholemeal", label.GetComponent<Text>().text);
+
+		button.OnClicked();
+
+		Assert.Equal(LocalizationService.Locale.de, localization.CurrentLocale);
+		Assert.Equal("Vollkornbrot", label.GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void AGraphicsToggleOfTheSettingsIsKeptInThePreferences()
+	{
+		var tabObject = new GameObject("Video Tab");
+		tabObject.SetActive(false);
+		var tab = tabObject.AddComponent<SettingsScreenVideoTab>();
+		var bloom = new GameObject("Bloom").AddComponent<Toggle>();
+		Set(tab, "_bloomToggle", bloom);
+		Assert.True(Preferences.BloomEnabled);
+
+		bloom.isOn = false;
+		tab.ToggleBloom();
+		PlayerPrefs.Save();
+
+		Assert.False(Preferences.BloomEnabled);
+		bloom.isOn = true;
+		tab.ToggleBloom();
+		Assert.True(Preferences.BloomEnabled);
+	}
+
+	[Theory]
+	[InlineData(25000L, EGrades.APlusPlus)]
+	[InlineData(12000L, EGrades.C)]
+	[InlineData(6000L, EGrades.D)]
+	[InlineData(100L, EGrades.E)]
+	public void TheEndScreenGradingShowsTheGradeTheScoreEarned(long score, EGrades expected)
+	{
+		GameServices.Register<LocalizationService>(new LocalizationService());
+		var level = ScriptableObject.CreateInstance<DemolishLevelAsset>();
+		level.Scoring.APlusPlus = 20000f;
+		level.Scoring.A = 15000f;
+		level.Scoring.B = 13000f;
+		level.Scoring.C = 10000f;
+		level.Scoring.D = 5000f;
+		var grading = BuildGrading();
+
+		grading.Initialize(Grading.Modes.Success);
+		for (int i = 0; i < 5; i++)
+		{
+			var grade = (EGrades)(4 - i);
+			grading.SetCriteriaValues(i,
+				UITextCustomLocalized.CreateParametrizedFunction("getAScoreOfXOrBetter", level.Scoring.ScoreForGrade(grade).ToString("N0")),
+				() => score.ToString("N0"), level.BeatScoreForGrade(score, grade));
+		}
+		grading.SkipAnimation();
+
+		Assert.Equal(expected, grading.CurrentGrade);
+		var shown = (GameObject[])Get(grading, "_grades");
+		for (int i = 0; i < shown.Length; i++)
+		{
+			Assert.Equal(i == (int)expected, shown[i].activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ACriterionOfTheEndScreenIsWrittenInTheCurrentLanguage()
+	{
+		var localization = new LocalizationService();
+		GameServices.Register<LocalizationService>(localization);
+		var grading = BuildGrading();
+		grading.Initialize(Grading.Modes.Success);
+		grading.SetCriteriaValues(0, UITextCustomLocalized.CreateParametrizedFunction("finishInXTimeOrLess", NumberX.ToShortTimeString(90f)), () => "", true);
+		var criterion = grading.GetComponentInChildren<GradingCriteria>();
+		var label = (UITextCustomLocalized)Get(criterion, "_label");
+		EngineLoop.Step();
+
+		grading.SkipAnimation();
+		Assert.StartsWith("Finish in <color=#", label.DisplayedText);
+		Assert.Contains("1:30", label.DisplayedText);
+
+		localization.CurrentLocale = LocalizationService.Locale.fr;
+		Assert.StartsWith("Terminer en <color=#", label.DisplayedText);
+	}
+
+	/// <summary>
+	/// The end screen's grading panel: a grade card for each grade and five criteria rows made from a prefab.
+	/// </summary>
+	private static Grading BuildGrading()
+	{
+		var root = new GameObject("Grading");
+		root.AddComponent<RectTransform>();
+		var grading = root.AddComponent<Grading>();
+		var grades = new GameObject[Enum.GetValues(typeof(EGrades)).Length];
+		var gradesParent = Child(root, "Grades");
+		for (int i = 0; i < grades.Length; i++)
+		{
+			grades[i] = Child(gradesParent, ((EGrades)i).ToString());
+		}
+		var parents = new RectTransform[5];
+		for (int i = 0; i < parents.Length; i++)
+		{
+			parents[i] = Child(root, "Criteria " + i).GetComponent<RectTransform>();
+		}
+
+		var prefab = Child(root, "Criteria Prefab");
+		var criteria = prefab.AddComponent<GradingCriteria>();
+		Set(criteria, "_label", Child(prefab, "Label").AddComponent<Text>().gameObject.AddComponent<UITextCustomLocalized>());
+		Set(criteria, "_value", Child(prefab, "Value").AddComponent<Text>().gameObject.AddComponent<UITextCustomLocalized>());
+		Set(criteria, "_tick", Child(prefab, "Tick").AddComponent<Image>());
+		Set(criteria, "_cross", Child(prefab, "Cross").AddComponent<Image>());
+		Set(criteria, "_achievedBackgrounds", new Image[0]);
+		Set(criteria, "_failedBackgrounds", new Image[0]);
+
+		Set(grading, "_magicMarmalade", Child(root, "Magic Marmalade"));
+		Set(grading, "_gradesParent", gradesParent);
+		Set(grading, "_grades", grades);
+		Set(grading, "_gradeCriteriaParents", parents);
+		Set(grading, "_gradingCriteriaPrefab", criteria);
+		grading.InstantiateCriteriaPrefab();
+		prefab.SetActive(false);
+		return grading;
+	}
+
+	private static GameObject Child(GameObject parent, string name)
+	{
+		var child = new GameObject(name);
+		child.AddComponent<RectTransform>();
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
+	private static FieldInfo Field(Type type, string name)
+	{
+		for (; type != null; type = type.BaseType)
+		{
+			var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (field != null)
+			{
+				return field;
+			}
+		}
+		throw new MissingFieldException(name);
+	}
+
+	private static void Set(object target, string name, object value)
+	{
+		Field(target.GetType(), name).SetValue(target, value);
+	}
+
+	private static object Get(object target, string name)
+	{
+		return Field(target.GetType(), name).GetValue(target);
+	}
+}
