@@ -5,8 +5,9 @@ using UnityEngine;
 namespace Engine
 {
   /// <summary>
-  /// A stack of blended objects: each pushed entry blends in over the ones below it by its factor's weight;
-  /// entries fully covered by a complete one above are dropped.
+  /// A stack of blended objects: each pushed entry blends in over the ones below it by its factor's weight.
+  /// An entry pushed as covering drops the entries below it once its weight is complete (a camera that has
+  /// fully blended in hides the ones before it); an object may stand in the stack more than once.
   /// </summary>
   public class BlendStack<T> : IEnumerable<T>
   {
@@ -14,6 +15,7 @@ namespace Engine
     {
       public T ActualObject;
       public IBlendFactor Factor;
+      public bool Covers;
     }
 
     private readonly List<Entry> m_entries = new List<Entry>();
@@ -28,11 +30,9 @@ namespace Engine
       get { return m_entries[index].ActualObject; }
     }
 
-    public void Push( T item, IBlendFactor factor, bool removeExisting )
+    public void Push( T item, IBlendFactor factor, bool covers )
     {
-      if( removeExisting )
-        m_entries.RemoveAll( e => Same( e.ActualObject, item ) );
-      m_entries.Add( new Entry { ActualObject = item, Factor = factor } );
+      m_entries.Add( new Entry { ActualObject = item, Factor = factor, Covers = covers } );
     }
 
     public Entry Top()
@@ -52,7 +52,7 @@ namespace Engine
 
       for( int i = m_entries.Count - 1; i > 0; i-- )
       {
-        if( m_entries[i].Factor.BlendWeight >= 1f )
+        if( m_entries[i].Covers && m_entries[i].Factor.BlendWeight >= 1f )
         {
           m_entries.RemoveRange( 0, i );
           break;
@@ -61,7 +61,8 @@ namespace Engine
     }
 
     /// <summary>
-    /// The share of the final blend that item has: its weight times what the entries above it leave.
+    /// The share of the final blend that item has: its weight times what the entries above it leave (for an
+    /// object in the stack more than once, that of its top entry).
     /// </summary>
     public float GetContribution( T item )
     {
