@@ -23,7 +23,6 @@ public class GameCamera : CameraBase
     public CameraDirector Director;
     public BlendParams BlendIn = new BlendParams(0f);
 
-    private bool m_modifiersCollected;
     private CameraBase m_previousView;
 
     public T GetModifier<T>() where T : CameraModifier
@@ -51,15 +50,29 @@ public class GameCamera : CameraBase
 
     private void CollectModifiers()
     {
-        if (m_modifiersCollected)
-        {
-            return;
-        }
-        m_modifiersCollected = true;
         if (Modifiers.Count == 0)
         {
             Modifiers.AddRange(GetComponentsInChildren<CameraModifier>(true));
         }
+    }
+
+    /// <summary>
+    /// Sets each live modifier on the view before it; returns the last view of the chain.
+    /// </summary>
+    private CameraBase LinkChain()
+    {
+        CollectModifiers();
+        CameraBase view = PlayCamera;
+        foreach (var modifier in Modifiers)
+        {
+            if (modifier == null || !modifier.isActiveAndEnabled)
+            {
+                continue;
+            }
+            modifier.BaseCamera = view;
+            view = modifier;
+        }
+        return view;
     }
 
     protected override void OnStart()
@@ -69,7 +82,7 @@ public class GameCamera : CameraBase
         {
             PlayCamera = GetComponentInChildren<ThirdPersonCamera>(true);
         }
-        CollectModifiers();
+        LinkChain();
     }
 
     private void OnEnable()
@@ -118,20 +131,16 @@ public class GameCamera : CameraBase
         {
             return POV;
         }
+        CameraBase view = LinkChain();
         PlayCamera.UpdateCamera();
         PlayCamera.UpdateView();
-
-        CameraBase view = PlayCamera;
         foreach (var modifier in Modifiers)
         {
-            if (modifier == null || !modifier.isActiveAndEnabled)
+            if (modifier != null && modifier.isActiveAndEnabled)
             {
-                continue;
+                modifier.UpdateCamera();
+                modifier.UpdateView();
             }
-            modifier.BaseCamera = view;
-            modifier.UpdateCamera();
-            modifier.UpdateView();
-            view = modifier;
         }
         return view.POV != null ? view.POV.Clone() : POV;
     }

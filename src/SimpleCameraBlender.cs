@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Blends from the current view to one destination camera at a time, directly over a duration or via a
-/// transition camera, and calls back when it arrives.
+/// transition camera, and calls back when it arrives. It updates the camera it shows each frame.
 /// </summary>
 public class SimpleCameraBlender : MonoBehaviour
 {
@@ -83,6 +83,12 @@ public class SimpleCameraBlender : MonoBehaviour
 
     private void Update()
     {
+        var shown = m_via != null ? m_via : DestinationCamera;
+        if (shown != null)
+        {
+            shown.UpdateCamera();
+            shown.UpdateView();
+        }
         if (IsTransitioning && m_via == null)
         {
             m_elapsed += Time.unscaledDeltaTime;

@@ -76,6 +76,7 @@ public class CameraTests
         var b = View("B", new Vector3(0f, 0f, 6f), 60f);
 
         director.Transition(a, new StaticBlendFactor(1f));
+        EngineLoop.Step();
         director.Transition(b, new TimedBlendFactor(new BlendParams(1f)));
         EngineLoop.Step(30);
         AssertNear(new Vector3(0f, 0f, 3f), unityCamera.transform.position);
@@ -198,6 +199,48 @@ public class CameraTests
         Assert.True(arrived);
         Assert.False(controller.IsTransitioning);
         AssertNear(views["_creditsCamera"].transform.position, controller.POV.Position);
+    }
+
+    [Fact]
+    public void ASplineTransitionMovesTheViewAlongTheSplineAndCompletesAtItsTarget()
+    {
+        var spline = new GameObject("Path").AddComponent<CurvySpline>();
+        var points = new List<GameObject>();
+        foreach (var z in new[] { 0f, 5f, 10f })
+        {
+            var point = new GameObject("CP" + z);
+            point.transform.parent = spline.transform;
+            point.transform.position = new Vector3(0f, 2f, z);
+            point.AddComponent<CurvySplineSegment>();
+            points.Add(point);
+        }
+        points[0].AddComponent<FixedSplineCamera>().FOV = 30f;
+        points[2].AddComponent<FixedSplineCamera>().FOV = 90f;
+
+        var splineCamera = new GameObject("Spline Camera").AddComponent<SplineCamera>();
+        Wire(splineCamera, "_pathSpline", spline);
+        var curve = new GameObject("Move").AddComponent<AnimatedSplineCameraCurve>();
+        curve.Camera = splineCamera;
+        curve.FOVCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        var transition = new GameObject("Transition").AddComponent<AnimatedSplineCameraTransition>();
+        var target = View("Target", new Vector3(0f, 2f, 10f), 90f);
+        Wire(transition, "_camera", curve);
+        Wire(transition, "_target", target);
+        var blender = new GameObject("Blender").AddComponent<SimpleCameraBlender>();
+        EngineLoop.Step();
+
+        bool arrived = false;
+        Assert.True(blender.TransitionVia(transition, () => arrived = true));
+        EngineLoop.Step(30);
+        AssertNear(new Vector3(0f, 2f, 5f), blender.POV.Position);
+        Assert.InRange(blender.POV.FOV, 55f, 65f);
+        Assert.False(arrived);
+
+        EngineLoop.Step(32);
+        Assert.True(arrived);
+        Assert.False(blender.IsTransitioning);
+        Assert.Same(target, blender.DestinationCamera);
+        AssertNear(new Vector3(0f, 2f, 10f), blender.POV.Position);
     }
 
     [Fact]

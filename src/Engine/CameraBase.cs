@@ -6,7 +6,7 @@ namespace Engine
   /// A camera of the game's camera rig: it computes a point of view (POV) that a director, blender or modifier reads.
   /// A camera does not update itself: whoever shows it calls UpdateCamera (advance its state) and UpdateView
   /// (recompute its POV) each frame, or the camera does so from its own Update. It is initialised once, on Start or
-  /// when first used, with its InitalPOV.
+  /// when first used, with its InitalPOV (by default the view it calculates).
   /// </summary>
   public abstract class CameraBase : MonoBehaviour
   {
@@ -34,11 +34,11 @@ namespace Engine
     protected abstract POV CalculatePOV();
 
     /// <summary>
-    /// The view the camera starts with: its own transform.
+    /// The view the camera starts with.
     /// </summary>
     protected virtual POV InitalPOV()
     {
-      return new POV { Position = transform.position, Orientation = transform.rotation };
+      return CalculatePOV();
     }
 
     protected virtual void OnInitialised()
@@ -59,8 +59,8 @@ namespace Engine
 
     protected virtual void Start()
     {
-      InitCamera();
       OnStart();
+      InitCamera();
     }
 
     public void InitCamera()
