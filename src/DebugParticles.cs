@@ -25,8 +25,8 @@ public class DebugParticles : MonoBehaviour
     foreach (SpreadableSection section in spreadableSections)
     {
       // Each section emits _amount particles per direction, so 2 × _amount in total.
-      section.EmitSpreadParticle(_spread, isVerticalInsteadOfHorizontal:true, count:_amount);
-      section.EmitSpreadParticle(_spread, isVerticalInsteadOfHorizontal:false, count:_amount);
+      section.EmitSpreadParticle(_spread, top:true, amount:_amount);
+      section.EmitSpreadParticle(_spread, top:false, amount:_amount);
     }
   }
 }
