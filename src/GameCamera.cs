@@ -7,7 +7,8 @@ using UnityEngine;
 /// The bread's camera rig. PlayCamera follows the bread; each modifier (look-around, shakes, sway, dolly zooms,
 /// collision, the intro override...) alters the view of the one before it, in the order of Modifiers (by default the
 /// order they have under the rig), and the rig's view is the last one's. The rig updates its chain every frame, and
-/// while it is enabled it is the view of the scene's camera director (the game's master camera).
+/// while it is enabled it is the view of the scene's camera director (the game's master camera); when it goes, the
+/// director goes back to the view it had before, or shows nothing more when that one is gone too.
 /// </summary>
 public class GameCamera : CameraBase
 {
@@ -110,9 +111,17 @@ public class GameCamera : CameraBase
             return;
         }
         var blender = Director.GetComponent<CameraBlender>();
-        if (blender != null && blender.Top() == this && m_previousView != null && m_previousView != this)
+        if (blender == null || blender.Top() != this)
+        {
+            return;
+        }
+        if (m_previousView != null && m_previousView != this)
         {
             Director.Transition(m_previousView, new TimedBlendFactor(BlendIn));
+        }
+        else
+        {
+            Director.Clear();
         }
     }
 

@@ -276,5 +276,12 @@ public class CameraTests
         EngineLoop.Step(3);
         AssertNear(new Vector3(3f, 9f, -2f), rig.POV.Position);
         AssertNear(new Vector3(3f, 9f, -2f), unityCamera.transform.position);
+
+        // When the rig goes with its level, the director had nothing before it and lets go of it.
+        var director = Object.FindObjectOfType<CameraDirector>();
+        Assert.Same(rig, director.GetComponent<CameraBlender>().Top());
+        Object.Destroy(rigObject);
+        EngineLoop.Step();
+        Assert.Null(director.GetComponent<CameraBlender>().Top());
     }
 }
