@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Internal;
+using Xunit;
+
+public class WorldTests
+{
+    public WorldTests() { EngineLoop.Reset(); }
+
+    // What a scene file would hold in a private serialized field.
+    static void Wire(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    [Fact]
+    public void PoolHandsOutInstancesAndTakesThemBackThroughPooledObject()
+    {
+        var pool = new GameObject("Pool").AddComponent<GameObjectPool>();
+        pool.Capacity = 2;
+        var all = new List<GameObject>();
+        for (int i = 0; i < 2; i++)
+        {
+            var instance = new GameObject("Instance" + i);
+            instance.transform.parent = pool.transform;
+            var pooled = instance.AddComponent<PooledObject>();
+            pooled.Pool = pool;
+            pooled.Id = i;
+            instance.SetActive(false);
+            all.Add(instance);
+        }
+        Wire(pool, "m_allInstances", new List<GameObject>(all));
+        Wire(pool, "m_unallocatedInstances", new List<GameObject>(all));
+
+        GameObject constructed = null;
+        var first = pool.Spawn(new Vector3(1f, 2f, 3f), Quaternion.Euler(0f, 90f, 0f), go => constructed = go);
+        Assert.Same(all[1], first);
+        Assert.Same(first, constructed);
+        Assert.True(first.activeSelf);
+        Assert.Equal(new Vector3(1f, 2f, 3f), first.transform.position);
+        Assert.Equal(1, pool.AllocatedCount);
+
+        var second = pool.Spawn<PooledObject>(Vector3.zero, Quaternion.identity);
+        Assert.Same(all[0], second.gameObject);
+
+        first.GetComponent<PooledObject>().Recycle();
+        Assert.False(first.activeSelf);
+        Assert.Equal(Vector3.zero, first.transform.localPosition);
+        Assert.Equal(1, pool.AllocatedCount);
+        Assert.Same(first, pool.Spawn(Vector3.one, Quaternion.identity));
+
+        Assert.Throws<System.Exception>(() => pool.DeSpawn(new GameObject("Stranger")));
+    }
+
+    [Fact]
+    public void TransformJournalRecordsAPropThatAMeshJournalPlayerReplays()
+    {
+        Time.fixedDeltaTime = 1f / 60f; // one fixed step a frame
+        var prop = new GameObject("Prop").transform;
+        var recorder = new GameObject("Recorder").AddComponent<TransformJournalRecorder>();
+        recorder.Target = prop;
+        EngineLoop.Step();
+        recorder.StartRecording();
+        for (int i = 1; i <= 5; i++)
+        {
+            prop.localPosition = new Vector3(i, 0f, -i);
+            prop.localRotation = Quaternion.Euler(0f, 10f * i, 0f);
+            EngineLoop.Step();
+        }
+        recorder.StopRecording();
+        prop.localPosition = new Vector3(100f, 0f, 0f);
+        EngineLoop.Step();
+
+        var recording = recorder.Recording;
+        Assert.Equal(6, recording.Samples.Count);
+        Assert.Equal(1, recording.BoneCount);
+        Assert.Equal(new Vector3(5f, 0f, -5f), recording.Samples[5].Pose[0].Position);
+
+        var copy = new GameObject("Copy").transform;
+        var player = new GameObject("Player").AddComponent<MeshJournalPlayer>();
+        EngineLoop.Step();
+        player.Bones = new[] { copy };
+        player.Recording = recording;
+        player.Play(recording);
+        EngineLoop.Step(3);
+
+        Assert.True(Vector3.Distance(new Vector3(3f, 0f, -3f), copy.localPosition) < 1e-3f);
+        Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 30f, 0f), copy.localRotation) < 0.1f);
+
+        EngineLoop.Step(3);
+        Assert.True(player.IsFinished);
+        Assert.True(Vector3.Distance(new Vector3(5f, 0f, -5f), copy.localPosition) < 1e-3f);
+    }
+
+    [Fact]
+    public void TubeRendererBuildsARingOfVerticesAroundEachPointThatFollowsItsPoints()
+    {
+        var go = new GameObject("Tube");
+        var tube = go.AddComponent<TubeRenderer>();
+        tube.vertices.Clear();
+        tube.vertices.Add(new TubeRenderer.TubeVertex(new Vector3(0f, 0f, 0f), 0.5f, Color.red));
+        tube.vertices.Add(new TubeRenderer.TubeVertex(new Vector3(0f, 0f, 1f), 0.25f, Color.green));
+        tube.vertices.Add(new TubeRenderer.TubeVertex(new Vector3(0f, 0f, 2f), 0.5f, Color.blue));
+        EngineLoop.Step();
+
+        Mesh mesh = go.GetComponent<MeshFilter>().sharedMesh;
+        Assert.Equal(3 * 8, mesh.vertexCount);
+        int[] triangles = mesh.triangles;
+        Assert.Equal(2 * 8 * 6, triangles.Length);
+        Assert.All(triangles, t => Assert.InRange(t, 0, 3 * 8 - 1));
+        Vector3[] vertices = mesh.vertices;
+        for (int v = 0; v < vertices.Length; v++)
+        {
+            var center = tube.vertices[v / 8];
+            Assert.Equal(center.radius, Vector3.Distance(center.point, vertices[v]), 3);
+            Assert.Equal(center.point.z, vertices[v].z, 3);
+            Assert.Equal(center.color, mesh.colors[v]);
+        }
+
+        tube.RebuildPoints();
+        Assert.Equal(3, tube._transformPos.Count);
+        Assert.All(tube._transformPos, p => Assert.NotNull(p.GetComponent<TubeRendererPoint>()));
+        tube._transformPos[2].localPosition = new Vector3(1f, 0f, 3f);
+        go.transform.position = new Vector3(0f, 10f, 0f);
+        EngineLoop.Step();
+
+        vertices = go.GetComponent<MeshFilter>().sharedMesh.vertices;
+        Assert.Equal(new Vector3(1f, 0f, 3f), tube.vertices[2].point);
+        for (int v = 16; v < 24; v++)
+            Assert.Equal(0.5f, Vector3.Distance(new Vector3(1f, 0f, 3f), vertices[v]), 3);
+    }
+
+    [Fact]
+    public void SimpleGraphBuilderPacksEachNodesArcsAfterTheOnesBefore()
+    {
+        var builder = new SimpleGraphBuilder();
+        builder.NewNode();
+        builder.AddArcs(1, 2);
+        builder.NewNode();
+        builder.AddArcs(0);
+        builder.NewNode();
+        builder.NewNode();
+        builder.AddArcs(0, 1, 2);
+
+        SimpleGraph graph = builder.Build();
+
+        Assert.Equal(new[] { 0, 2, 3, 3 }, graph.nodes);
+        Assert.Equal(new[] { 1, 2, 0, 0, 1, 2 }, graph.arcs);
+    }
+}
