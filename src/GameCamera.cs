@@ -7,7 +7,8 @@ using UnityEngine;
 /// The bread's camera rig. PlayCamera follows the bread; each modifier (look-around, shakes, sway, dolly zooms,
 /// collision, the intro override...) alters the view of the one before it, in the order of Modifiers (by default the
 /// order they have under the rig), and the rig's view is the last one's. The rig updates its chain every frame, and
-/// while it is enabled it is the view of the scene's camera director (the game's master camera).
+/// while it is enabled it is the view of the scene's camera director (the game's master camera); when it goes, the
+/// director goes back to the view it had before, or shows nothing more when that one is gone too.
 /// </summary>
 public class GameCamera : CameraBase
 {
@@ -23,7 +24,6 @@ public class GameCamera : CameraBase
     public CameraDirector Director;
     public BlendParams BlendIn = new BlendParams(0f);
 
-    private bool m_modifiersCollected;
     private CameraBase m_previousView;
 
     public T GetModifier<T>() where T : CameraModifier
@@ -51,15 +51,29 @@ public class GameCamera : CameraBase
 
     private void CollectModifiers()
     {
-        if (m_modifiersCollected)
-        {
-            return;
-        }
-        m_modifiersCollected = true;
         if (Modifiers.Count == 0)
         {
             Modifiers.AddRange(GetComponentsInChildren<CameraModifier>(true));
         }
+    }
+
+    /// <summary>
+    /// Sets each live modifier on the view before it; returns the last view of the chain.
+    /// </summary>
+    private CameraBase LinkChain()
+    {
+        CollectModifiers();
+        CameraBase view = PlayCamera;
+        foreach (var modifier in Modifiers)
+        {
+            if (modifier == null || !modifier.isActiveAndEnabled)
+            {
+                continue;
+            }
+            modifier.BaseCamera = view;
+            view = modifier;
+        }
+        return view;
     }
 
     protected override void OnStart()
@@ -69,7 +83,7 @@ public class GameCamera : CameraBase
         {
             PlayCamera = GetComponentInChildren<ThirdPersonCamera>(true);
         }
-        CollectModifiers();
+        LinkChain();
     }
 
     private void OnEnable()
@@ -97,9 +111,17 @@ public class GameCamera : CameraBase
             return;
         }
         var blender = Director.GetComponent<CameraBlender>();
-        if (blender != null && blender.Top() == this && m_previousView != null && m_previousView != this)
+        if (blender == null || blender.Top() != this)
+        {
+            return;
+        }
+        if (m_previousView != null && m_previousView != this)
         {
             Director.Transition(m_previousView, new TimedBlendFactor(BlendIn));
+        }
+        else
+        {
+            Director.Clear();
         }
     }
 
@@ -118,20 +140,16 @@ public class GameCamera : CameraBase
         {
             return POV;
         }
+        CameraBase view = LinkChain();
         PlayCamera.UpdateCamera();
         PlayCamera.UpdateView();
-
-        CameraBase view = PlayCamera;
         foreach (var modifier in Modifiers)
         {
-            if (modifier == null || !modifier.isActiveAndEnabled)
+            if (modifier != null && modifier.isActiveAndEnabled)
             {
-                continue;
+                modifier.UpdateCamera();
+                modifier.UpdateView();
             }
-            modifier.BaseCamera = view;
-            modifier.UpdateCamera();
-            modifier.UpdateView();
-            view = modifier;
         }
         return view.POV != null ? view.POV.Clone() : POV;
     }
