@@ -17,7 +17,7 @@ using Assets.Scripts.Core;
 public class MainMenuState : GameState
 {
     public static LTVenue       SelectedVenue;
-	public static LTGameMode    SelectedMode;
+	public static LTGameMode    SelectedMode = LTGameMode.Story;
 	public static BreadTypes    SelectedBread = BreadTypes.Wholemeal;
 
 	public MenuOverlaySubmenu SettingsOverlayMenu;
