@@ -69,6 +69,13 @@ public class ConsoleTests : IDisposable
 		Assert.True((bool)_console.Visible);
 	}
 
+	// The console's keys (Tab, the arrows) are read through its input context, which is valid only
+	// while a level is being played (GameManager.inGame, as LTUser declares it).
+	private static void InALevel()
+	{
+		GameManager.Instance.inGame = true;
+	}
+
 	private string Output
 	{
 		get { return (string)_console.OutputPanel.Text; }
@@ -152,7 +159,10 @@ public class ConsoleTests : IDisposable
 	public void TabCompletesAPartialName()
 	{
 		Open();
+		InALevel();
 		Type("godmo");
+		// The console lists the matches on the frame after the text arrives.
+		EngineLoop.Step();
 		Assert.Equal("godmodetoggle", (string)_console.AutoCompletePanel.Text);
 
 		Press(KeyCode.Tab);
@@ -163,6 +173,7 @@ public class ConsoleTests : IDisposable
 	public void TheArrowsWalkTheHistory()
 	{
 		Open();
+		InALevel();
 		Enter("help");
 		Enter("GodModeToggle");
 
