@@ -26,6 +26,12 @@ namespace Host
         public static int Main(string[] args)
         {
             Boot.Start();
+            // The telnet test server (port 2023) is a debug object a build places when asked for.
+            TelnetServer.TelnetTestServer telnet = null;
+            if (Array.IndexOf(args, "--telnet") >= 0)
+            {
+                telnet = new GameObject("Telnet Test Server").AddComponent<TelnetServer.TelnetTestServer>();
+            }
 
             var lines = new BlockingCollection<string>();
             var reader = new Thread(() =>
@@ -69,6 +75,10 @@ namespace Host
                 {
                     Thread.Sleep(TimeSpan.FromSeconds(wait));
                 }
+            }
+            if (telnet != null)
+            {
+                telnet.StopServer();
             }
             return 0;
         }
