@@ -46,7 +46,6 @@ namespace Host
             reader.IsBackground = true;
             reader.Start();
 
-            var screen = new ConsoleScreen();
             var clock = Stopwatch.StartNew();
             long frame = 0;
             double? endAt = null;
@@ -61,13 +60,7 @@ namespace Host
                 {
                     endAt = clock.Elapsed.TotalSeconds + 2.0;
                 }
-                if (Frames.Count > 0)
-                {
-                    Frames.Dequeue()();
-                }
-
-                EngineLoop.Step();
-                screen.Show(Boot.Console);
+                Step();
                 frame++;
 
                 var wait = frame * FrameSeconds - clock.Elapsed.TotalSeconds;
@@ -81,6 +74,21 @@ namespace Host
                 telnet.StopServer();
             }
             return 0;
+        }
+
+        private static readonly ConsoleScreen Screen = new ConsoleScreen();
+
+        /// <summary>
+        /// Runs one frame, with the next queued frame of input, and shows what the console printed.
+        /// </summary>
+        public static void Step()
+        {
+            if (Frames.Count > 0)
+            {
+                Frames.Dequeue()();
+            }
+            EngineLoop.Step();
+            Screen.Show(Boot.Console);
         }
 
         /// <summary>
