@@ -26,6 +26,12 @@ namespace Host
         public static int Main(string[] args)
         {
             Boot.Start();
+            // The telnet test server (port 2023) is a debug object a build places when asked for.
+            TelnetServer.TelnetTestServer telnet = null;
+            if (Array.IndexOf(args, "--telnet") >= 0)
+            {
+                telnet = new GameObject("Telnet Test Server").AddComponent<TelnetServer.TelnetTestServer>();
+            }
 
             var lines = new BlockingCollection<string>();
             var reader = new Thread(() =>
@@ -40,7 +46,6 @@ namespace Host
             reader.IsBackground = true;
             reader.Start();
 
-            var screen = new ConsoleScreen();
             var clock = Stopwatch.StartNew();
             long frame = 0;
             double? endAt = null;
@@ -55,13 +60,7 @@ namespace Host
                 {
                     endAt = clock.Elapsed.TotalSeconds + 2.0;
                 }
-                if (Frames.Count > 0)
-                {
-                    Frames.Dequeue()();
-                }
-
-                EngineLoop.Step();
-                screen.Show(Boot.Console);
+                Step();
                 frame++;
 
                 var wait = frame * FrameSeconds - clock.Elapsed.TotalSeconds;
@@ -70,7 +69,26 @@ namespace Host
                     Thread.Sleep(TimeSpan.FromSeconds(wait));
                 }
             }
+            if (telnet != null)
+            {
+                telnet.StopServer();
+            }
             return 0;
+        }
+
+        private static readonly ConsoleScreen Screen = new ConsoleScreen();
+
+        /// <summary>
+        /// Runs one frame, with the next queued frame of input, and shows what the console printed.
+        /// </summary>
+        public static void Step()
+        {
+            if (Frames.Count > 0)
+            {
+                Frames.Dequeue()();
+            }
+            EngineLoop.Step();
+            Screen.Show(Boot.Console);
         }
 
         /// <summary>
