@@ -1,18 +1,169 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Engine;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Internal;
 using UnityEngine.UI;
 using Xunit;
 using ZenriVik;
+using ZenriVik.MainMenu.Signals;
+using ZenriVik.UI;
 
-public class MenuTests
+public class MenuTests : IDisposable
 {
 	public MenuTests()
 	{
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N")));
 		EngineLoop.Reset();
+		ClearGameStatics();
+	}
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		ClearGameStatics();
+	}
+
+	// LTGame.Awake registers itself and its contexts in statics; a test that builds an LTGame
+	// starts and ends without them.
+	private static void ClearGameStatics()
+	{
+		Singleton.Clear<LTGame>();
+		RemoveContext<ZenriVik.Contexts.InGameContext>();
+		RemoveContext<ZenriVik.Contexts.MainMenuContext>();
+		RemoveContext<ZenriVik.Contexts.LevelSelectScreenContext>();
+	}
+
+	private static void RemoveContext<T>() where T : Context
+	{
+		T context = Game.Context.Get<T>();
+		if (context != null)
+		{
+			Game.Context.Remove(context);
+		}
+	}
+
+	[Fact]
+	public void AViewModeSelectSignalMovesTheMainMenuFromTheFridgeToModeSelectWhenTheCameraArrives()
+	{
+		var rig = new GameObject("Main Menu Camera");
+		rig.SetActive(false);
+		var camera = rig.AddComponent<MainMenuCameraController>();
+		var community = new GameObject("Community Camera").AddComponent<FixedCamera>();
+		community.transform.position = new Vector3(0f, 1f, 0f);
+		var modeSelect = new GameObject("Mode Select Camera").AddComponent<FixedCamera>();
+		modeSelect.transform.position = new Vector3(4f, 1f, 2f);
+		var toModeSelect = new GameObject("Community To Mode Select").AddComponent<TransitionCamera>();
+		Set(toModeSelect, "_targetCamera", modeSelect);
+		toModeSelect.Blend.Duration = 1f;
+		Set(camera, "_communityCamera", community);
+		Set(camera, "_modeSelectCamera", modeSelect);
+		camera._communityToModeSelectCamera = toModeSelect;
+		camera._initialView = MainMenuCameraController.Views.Community;
+
+		var logic = new GameObject("MainMenuLogic");
+		logic.SetActive(false);
+		var data = logic.AddComponent<MainMenuData>();
+		data.Camera = camera;
+		var navigation = logic.AddComponent<MainMenuNavigation>();
+		navigation.Data = data;
+		var fridge = logic.AddComponent<CommunityScreenActivity>();
+		var modeSelectScreen = logic.AddComponent<MainMenuUIState>();
+		navigation.CommunityState = fridge;
+		navigation.ModeSelectState = modeSelectScreen;
+		navigation.CompanyLogoState = logic.AddComponent<MainMenuUIState>();
+		navigation.LogoState = logic.AddComponent<MainMenuUIState>();
+		navigation.LevelSelectState = logic.AddComponent<MainMenuUIState>();
+		navigation.CreditsState = logic.AddComponent<MainMenuUIState>();
+		navigation.BreadSelectState = logic.AddComponent<MainMenuUIState>();
+		navigation.LevelInspectState = logic.AddComponent<MainMenuUIState>();
+		rig.SetActive(true);
+		logic.SetActive(true);
+		EngineLoop.Step();
+		navigation.Goto(MainMenuStates.Community);
+		var blender = rig.GetComponent<SimpleCameraBlender>();
+
+		LTGame.Broadcast(new ViewCommunity());
+		EngineLoop.Step();
+		Assert.False(camera.IsTransitioning);
+		Assert.Same(community, blender.DestinationCamera);
+
+		LTGame.Broadcast(new ViewModeSelect());
+		EngineLoop.Step(30);
+		Assert.True(camera.IsTransitioning);
+		Assert.Equal(MainMenuStates.Community, navigation.StateMachine.CurrentState);
+		Assert.False(modeSelectScreen.IsActive);
+
+		EngineLoop.Step(40);
+		Assert.False(camera.IsTransitioning);
+		Assert.Same(modeSelect, blender.DestinationCamera);
+		Assert.Equal(MainMenuStates.ModeSelect, navigation.StateMachine.CurrentState);
+		Assert.True(modeSelectScreen.IsActive);
+		Assert.False(fridge.IsActive);
+	}
+
+	[Theory]
+	[InlineData(LTVenue.Kitchen, PauseMenuOptions.Goals, new PauseMenuOptions[0])]
+	[InlineData(LTVenue.Tutorial, PauseMenuOptions.Restart, new[] { PauseMenuOptions.Goals })]
+	[InlineData(LTVenue.Epilogue, PauseMenuOptions.Quit, new[] { PauseMenuOptions.Goals, PauseMenuOptions.Restart, PauseMenuOptions.Settings, PauseMenuOptions.Sharing, PauseMenuOptions.Quit })]
+	public void ThePauseMenuShowsTheOptionsOfTheVenueItIsOpenedIn(LTVenue venue, PauseMenuOptions selected, PauseMenuOptions[] hidden)
+	{
+		var game = new GameObject("LTGame").AddComponent<LTGame>();
+		game.Player = new GameObject("Player").AddComponent<Player>();
+		var level = new GameObject("Level").AddComponent<Level>();
+		level.Venue = venue;
+		new GameObject("EventSystem").AddComponent<EventSystem>();
+
+		var frame = new GameObject("Pause Frame");
+		frame.AddComponent<RectTransform>();
+		var menuObject = Child(frame, "PauseMenuController");
+		menuObject.SetActive(false);
+		var menu = menuObject.AddComponent<PauseMenuController>();
+		var panel = Child(menuObject, "Buttons Panel");
+		var buttons = new System.Collections.Generic.Dictionary<PauseMenuOptions, PauseMenuButton>();
+		var submenus = new System.Collections.Generic.Dictionary<PauseMenuOptions, SlideUITweener>();
+		foreach (PauseMenuOptions option in Enum.GetValues(typeof(PauseMenuOptions)))
+		{
+			var button = Child(panel, option.ToString()).AddComponent<PauseMenuButton>();
+			button.Option = option;
+			Set(button, "_image", button.gameObject.AddComponent<Image>());
+			var submenuObject = Child(menuObject, option + " Submenu");
+			var tweener = submenuObject.AddComponent<SlideUITweener>();
+			tweener.xInTarget = -600f;
+			tweener.xOutTarget = 300f;
+			var submenu = submenuObject.AddComponent<MenuOverlaySubmenu>();
+			Set(submenu, "_tweener", tweener);
+			button.SubMenu = submenu;
+			buttons[option] = button;
+			submenus[option] = tweener;
+		}
+		Set(menu, "_buttonsPanel", panel);
+		Set(menu, "_leftButtonsTweener", Child(menuObject, "Left Buttons").AddComponent<SlideUITweener>());
+		Set(menu, "_rightButtonsTweener", Child(menuObject, "Right Buttons").AddComponent<SlideUITweener>());
+		var backdrop = Child(menuObject, "Backdrop");
+		backdrop.AddComponent<CanvasGroup>();
+		Set(menu, "_backdrop", backdrop.AddComponent<TutorialBlackoutCanvas>());
+		var pause = new GameObject("In Game Pause Menu").AddComponent<PauseMenuInteraction>();
+		Set(pause, "_menu", menu);
+		game.InGamePauseMenu = pause;
+		menuObject.SetActive(true);
+		EngineLoop.Step();
+		level.AquireControl();
+		Assert.False(pause.IsOpen);
+
+		game.InGamePauseMenu.Show();
+		EngineLoop.Step(30);
+
+		Assert.True(pause.IsOpen);
+		Assert.Equal(selected, menu.Selection);
+		Assert.Same(buttons[selected].gameObject, EventSystem.current.currentSelectedGameObject);
+		foreach (var option in buttons.Keys)
+		{
+			Assert.Equal(Array.IndexOf(hidden, option) < 0, buttons[option].gameObject.activeSelf);
+			Assert.Equal(option == selected ? 300f : -600f, submenus[option].PositionX);
+		}
 	}
 
 	[Fact]
