@@ -24,6 +24,7 @@ public class MenuTests : IDisposable
 	{
 		EngineLoop.Reset();
 		ClearGameStatics();
+		GameServices.UnRegister<LocalizationService>(null);
 	}
 
 	// LTGame.Awake registers itself and its contexts in statics; a test that builds an LTGame
@@ -163,6 +164,21 @@ public class MenuTests : IDisposable
 		{
 			Assert.Equal(Array.IndexOf(hidden, option) < 0, buttons[option].gameObject.activeSelf);
 			Assert.Equal(option == selected ? 300f : -600f, submenus[option].PositionX);
+		}
+
+		game.InGamePauseMenu.Hide();
+		EngineLoop.Step(30);
+		Assert.False(pause.IsOpen);
+		var kitchen = new GameObject("Next Level").AddComponent<Level>();
+		kitchen.Venue = LTVenue.Kitchen;
+		kitchen.AquireControl();
+		game.InGamePauseMenu.Show();
+		EngineLoop.Step(30);
+		Assert.Equal(PauseMenuOptions.Goals, menu.Selection);
+		foreach (var option in buttons.Keys)
+		{
+			Assert.True(buttons[option].gameObject.activeSelf);
+			Assert.Equal(option == PauseMenuOptions.Goals ? 300f : -600f, submenus[option].PositionX);
 		}
 	}
 
