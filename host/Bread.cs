@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// A level's bread as its scene holds it: the control with its rigid body root, its health, and the playable marker.
+    /// A level's bread as its scene holds it: the control with its corners, its model (a root rigid body with a
+    /// section and four corner bodies), its health and handles, and the playable marker.
     /// </summary>
     public static class Bread
     {
@@ -13,13 +14,52 @@ namespace Host
             breadObject.SetActive(false);
             var control = Boot.Add<BreadControl>(breadObject);
             control.BreadTransform = breadObject.transform;
-            control.rootRb = Boot.Add<Rigidbody>(Boot.Child(breadObject, "Root"));
             control.health = Boot.Add<BreadHealth>(breadObject);
+            var texture = Boot.Add<DynamicBreadTexture>(breadObject);
+            texture.breadHealth = control.health;
+            texture.mesh = SliceMesh();
+            control.HandlesUIPrefab = Boot.Prefab<BreadHandlesUI>("Bread Handles");
             Boot.Set(control, "_invincibilityParticleSystemParent", Boot.Child(breadObject, "Invincibility Particles"));
+
+            var model = Boot.Add<BreadModel>(Boot.Child(breadObject, "Model"));
+            var root = Boot.Child(model.gameObject, "Root");
+            root.tag = "BreadRoot";
+            model.RootRigidbody = control.rootRb = Boot.Add<Rigidbody>(root);
+            Boot.Add<BreadSection>(Boot.Child(root, "Section"));
+            control.corners = new BreadControl.BreadCorner[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var side = (BreadCorners)i;
+                var cornerObject = Boot.Child(root, side + " Corner");
+                var corner = new BreadModel.Corner
+                {
+                    Side = side,
+                    Rigidbody = Boot.Add<Rigidbody>(cornerObject),
+                    CornerCenter = cornerObject.transform,
+                    JointPosition = cornerObject.transform,
+                };
+                Boot.Set(model, side + "Corner", corner);
+                control.corners[i] = new BreadControl.BreadCorner { CornerType = side };
+            }
+            Boot.Set(control, "_model", model);
+
             var playable = Boot.Add<PlayableBread>(breadObject);
             playable.Bread = control;
             breadObject.SetActive(true);
             return control;
+        }
+
+        /// <summary>
+        /// The slice's mesh: a vertex in each of the sixteen toasting sections (top/bottom, front/back, four across).
+        /// </summary>
+        private static Mesh SliceMesh()
+        {
+            var vertices = new Vector3[16];
+            for (int i = 0; i < vertices.Length; i++)
+            {
+                vertices[i] = new Vector3(-0.5f + 0.3f * (i % 4), i >= 8 ? 0.1f : -0.1f, (i / 4) % 2 == 1 ? -0.2f : 0.2f);
+            }
+            return new Mesh { name = "Slice", vertices = vertices };
         }
     }
 }

@@ -57,6 +57,41 @@ public class BootTests
         Assert.EndsWith("console: Command not recognised." + Environment.NewLine, output);
     }
 
+    [Fact]
+    public void AStoryLevelOpenedAndToastedFromTheConsoleEndsGradedAndIsSaved()
+    {
+        var saveFolder = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
+        EngineLoop.Reset();
+        var game = Host.Boot.Start();
+        Host.Program.Feed("`");
+        StepUntil(() => Host.Boot.Console.Visible && LTGame.MainMenuLogic != null
+            && LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.Community);
+        // The menu's level select (the calendar), which the game reaches from its mode select screen.
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+
+        Host.Program.Feed("openlevel Kitchen Story");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
+        Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
+
+        Assert.Equal(GameLogic.States.GameEnd, game.GameLogic.StateMachine.CurrentState);
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.Story));
+        // Quick and edible, but a coverage of 100 spread over the sixteen sections burns each: no toast quality criterion.
+        Assert.Equal(EGrades.A, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
+    }
+
+    private static void StepUntil(Func<bool> done)
+    {
+        for (int frame = 0; frame < 1200 && !done(); frame++)
+        {
+            Host.Program.Step();
+        }
+    }
+
     private static bool InMainMenuTitle(LTGame game)
     {
         return game.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu
