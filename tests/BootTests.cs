@@ -84,6 +84,41 @@ public class BootTests
         Assert.Equal(EGrades.A, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
     }
 
+    [Fact]
+    public void ACheeseHuntOpenedFromTheConsoleEndsWhenAllItsCheeseIsCollectedGradedAndIsSaved()
+    {
+        var saveFolder = OpenLevelFromTheConsole("openlevel Kitchen CheeseHunt", GameLogic.States.HuntModePlay);
+        Host.Program.Feed("collectcheese");
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.HuntModeEnd);
+
+        Assert.Equal(GameLogic.States.HuntModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.CheeseHunt));
+        // Collected within the kitchen's A++ time (60 s).
+        Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.CheeseHunt));
+    }
+
+    /// <summary>
+    /// Boots with a fresh save folder, opens the console on the menu's level select and types the open level line;
+    /// returns the save folder once the level is in the given play state.
+    /// </summary>
+    private static string OpenLevelFromTheConsole(string line, GameLogic.States play)
+    {
+        var saveFolder = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
+        EngineLoop.Reset();
+        var game = Host.Boot.Start();
+        Host.Program.Feed("`");
+        StepUntil(() => Host.Boot.Console.Visible && LTGame.MainMenuLogic != null
+            && LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.Community);
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        Host.Program.Feed(line);
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == play);
+        Assert.Equal(play, game.GameLogic.StateMachine.CurrentState);
+        return saveFolder;
+    }
+
     private static void StepUntil(Func<bool> done)
     {
         for (int frame = 0; frame < 1200 && !done(); frame++)
