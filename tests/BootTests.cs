@@ -97,6 +97,23 @@ public class BootTests
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.CheeseHunt));
         // Collected within the kitchen's A++ time (60 s).
         Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.CheeseHunt));
+        Assert.Equal(100f, LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.CheeseHunt, LTPlaySessionAttribute.BestGradeIntegrity));
+    }
+
+    [Fact]
+    public void ADemolishLevelOpenedFromTheConsoleEndsWhenItsTimeRunsOutGradedAndIsSaved()
+    {
+        var saveFolder = OpenLevelFromTheConsole("openlevel Kitchen Demolish", GameLogic.States.DemolishModePlay);
+        Host.Program.Feed("vanquish");
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.DemolishModeEnd, 6000);
+
+        Assert.Equal(GameLogic.States.DemolishModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.Demolish));
+        // Ten props smashed three per two seconds, each within five seconds of the last: one combo of 10 x 500 at x11.
+        Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Demolish));
+        Assert.Equal(55000f, LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.Demolish, LTPlaySessionAttribute.BestGradeDamage));
     }
 
     /// <summary>
@@ -119,9 +136,9 @@ public class BootTests
         return saveFolder;
     }
 
-    private static void StepUntil(Func<bool> done)
+    private static void StepUntil(Func<bool> done, int frames = 1200)
     {
-        for (int frame = 0; frame < 1200 && !done(); frame++)
+        for (int frame = 0; frame < frames && !done(); frame++)
         {
             Host.Program.Step();
         }
