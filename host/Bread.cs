@@ -25,7 +25,9 @@ namespace Host
             var root = Boot.Child(model.gameObject, "Root");
             root.tag = "BreadRoot";
             model.RootRigidbody = control.rootRb = Boot.Add<Rigidbody>(root);
-            Boot.Add<BreadSection>(Boot.Child(root, "Section"));
+            var section = Boot.Child(root, "Section");
+            Boot.Add<BreadSection>(section);
+            Boot.Add<BoxCollider>(section);
             control.corners = new BreadControl.BreadCorner[4];
             for (int i = 0; i < 4; i++)
             {
@@ -43,10 +45,45 @@ namespace Host
             }
             Boot.Set(control, "_model", model);
 
+            control.Camera = Rig(breadObject, control, root.transform);
+
             var playable = Boot.Add<PlayableBread>(breadObject);
             playable.Bread = control;
             breadObject.SetActive(true);
             return control;
+        }
+
+        /// <summary>
+        /// The bread's camera rig: a tracking play camera on the model's root, then its modifiers in order (look around,
+        /// shake, sway, hurt shake, the intro override, the tension dolly with the circuit's speed dolly, the circuit's
+        /// intro dolly).
+        /// </summary>
+        private static GameCamera Rig(GameObject breadObject, BreadControl control, Transform target)
+        {
+            var rigObject = Boot.Child(breadObject, "Camera Rig");
+            var rig = Boot.Add<GameCamera>(rigObject);
+            var play = Boot.Add<TrackingCamera>(Boot.Child(rigObject, "Play Camera"));
+            play.Bread = control;
+            play.target = target;
+            rig.PlayCamera = play;
+            rig.LookAroundCamera = Boot.Add<PivotCameraModifier>(Boot.Child(rigObject, "Look Around"));
+            rig.ShakeCamera = Shake(rigObject, "Shake");
+            rig.SwayCamera = Shake(rigObject, "Sway");
+            rig.HurtShake = Shake(rigObject, "Hurt Shake");
+            rig.OverrideModifier = Boot.Add<OverrideCameraModifier>(Boot.Child(rigObject, "Override"));
+            var tension = Boot.Child(rigObject, "Tension");
+            rig.TensionModifier = Boot.Add<DollyZoomCameraModifier>(tension);
+            Boot.Add<BagelSpeedDolly>(tension).enabled = false;
+            Boot.Add<CircuitIntroDollyCamera>(Boot.Child(rigObject, "Circuit Intro Dolly"));
+            return rig;
+        }
+
+        private static CameraShakeCamera Shake(GameObject rigObject, string name)
+        {
+            var shakeObject = Boot.Child(rigObject, name);
+            var shake = Boot.Add<CameraShakeCamera>(shakeObject);
+            Boot.Set(shake, "_shakeTransform", Boot.Child(shakeObject, name + " Transform").transform);
+            return shake;
         }
 
         /// <summary>

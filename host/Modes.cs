@@ -18,6 +18,9 @@ namespace Host
                 case LTGameMode.Demolish:
                     BuildDemolish(levelObject);
                     break;
+                case LTGameMode.Circuit:
+                    BuildCircuit(levelObject);
+                    break;
             }
         }
 
@@ -75,6 +78,89 @@ namespace Host
             Boot.Set(demolishPlay, "_endLevelController", demolishEnd);
             Boot.Set(demolishPlay, "_dropPrefab", ScoreDrop("Score Drop"));
             Boot.Set(demolishPlay, "_multiplierDropPrefab", ScoreDrop("Multiplier Drop"));
+
+            var circuit = Boot.UIChild(hud, "Circuit HUD");
+            var circuitHud = game.HUDView.CircuitHUD = Boot.Add<CircuitHudUI>(circuit);
+            circuitHud.CountdownUI = Boot.Add<CircuitCountdownUI>(Boot.UIChild(circuit, "Countdown"));
+            Boot.Set(circuitHud.CountdownUI, "_text", Label(circuitHud.CountdownUI.gameObject, "Text"));
+            circuitHud.TimeUI = TimeDisplay(circuit, "Time");
+            circuitHud.BestTimeUI = TimeDisplay(circuit, "Best Time");
+            circuitHud.SplitTimeUI = TimeDisplay(circuit, "Split Time");
+            circuitHud.SplitDifferenceUI = TimeDisplay(circuit, "Split Difference");
+            circuitHud.ResetUIAnimator = Animator(Boot.UIChild(circuit, "Reset Prompt"));
+            Boot.Set(circuitHud, "_gripMeterAnimator", Animator(Boot.UIChild(circuit, "Grip Meter")));
+            Boot.Set(game.GameLogic.CircuitModePlay, "_endLevelController", Boot.EndScreen<CircuitEndLevelController, CircuitModeEndScreenUI>(root, "Circuit End Screen"));
+        }
+
+        private static CircuitTimeUI TimeDisplay(GameObject parent, string name)
+        {
+            var display = Boot.Add<CircuitTimeUI>(Boot.UIChild(parent, name));
+            Boot.Set(display, "_text", Label(display.gameObject, "Text"));
+            Boot.Set(display, "_animator", Animator(display.gameObject));
+            return display;
+        }
+
+        private static CrackerCounterAnimator Animator(GameObject target)
+        {
+            var animator = Boot.Add<CrackerCounterAnimator>(target);
+            Boot.Set(animator, "_tweener", Boot.Add<SlideUITweener>(target));
+            return animator;
+        }
+
+        /// <summary>
+        /// The race course: a spline whose control points each hold a checkpoint (plates, lights and particles),
+        /// the last one a pillar that holds the bread up and the plate that bursts into fireworks.
+        /// </summary>
+        private static void BuildCircuit(GameObject levelObject)
+        {
+            var course = Boot.Child(levelObject, "Course");
+            var list = Boot.Add<CheckpointList>(course);
+            list._courseSpline = Boot.Add<CurvySpline>(course);
+            var flash = Boot.Prefab<ParticleSystem>("Checkpoint Flash");
+            for (int i = 0; i < 4; i++)
+            {
+                var point = Boot.Child(course, "Control Point " + i);
+                point.transform.position = new Vector3(10f * i, 0f, 10f * (i % 2));
+                Boot.Add<CurvySplineSegment>(point);
+                var checkpointObject = Boot.Child(point, "Checkpoint");
+                Boot.Add<BoxCollider>(checkpointObject).isTrigger = true;
+                var plate = Boot.Add<CheckpointPlate>(Boot.Child(checkpointObject, "Plate"));
+                Boot.Set(plate, "_animator", Boot.Add<Animator>(plate.gameObject));
+                if (i < 3)
+                {
+                    var checkpoint = Boot.Add<CheckpointMarkup>(checkpointObject);
+                    checkpoint.Plate = plate;
+                    checkpoint.ActivateCheckpointPrefab = flash;
+                    checkpoint.ActiveParticles = Boot.Add<ParticleSystem>(Boot.Child(checkpointObject, "Active Particles"));
+                    checkpoint.NextCheckpoint = Boot.Add<ParticleSystem>(Boot.Child(checkpointObject, "Next Particles"));
+                    checkpoint.ShadowPlate = Boot.Add<MeshRenderer>(Boot.Child(checkpointObject, "Shadow Plate"));
+                    checkpoint.Lights = new[] { Boot.Add<Light>(Boot.Child(checkpointObject, "Light")) };
+                }
+                else
+                {
+                    var last = Boot.Add<LastCheckpointMarkup>(checkpointObject);
+                    last.Plate = plate;
+                    last.PillarAnimator = Boot.Add<Animator>(Boot.Child(checkpointObject, "Pillar"));
+                    last.HoldTransform = Boot.Child(last.PillarAnimator.gameObject, "Hold").transform;
+                    last.SmokeParticlePrefab = Boot.Prefab<ParticleSystem>("Smoke");
+                    Boot.Set(last, "_pitchCorrectionCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+                    last.Exploder = Boot.Add<GoalExplosionStart>(Boot.Child(checkpointObject, "Exploder"));
+                    var plateObject = Boot.Child(last.Exploder.gameObject, "Plate Splosion");
+                    var splosion = Boot.Add<ZenriVik.PlateSplosion>(plateObject);
+                    splosion.plateMag = new PlateMag[7];
+                    for (int grade = 0; grade < splosion.plateMag.Length; grade++)
+                    {
+                        splosion.plateMag[grade] = new PlateMag { eGrade = (EGrades)grade, plateShakeCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f), explosiveForce = 10f };
+                    }
+                    var fragments = Boot.Child(plateObject, "Fragments");
+                    Boot.Add<Rigidbody>(Boot.Child(fragments, "Fragment")).useGravity = false;
+                    Boot.Set(splosion, "_fragmentsContainer", fragments);
+                    Boot.Set(splosion, "_stopOnSmash", Boot.Child(plateObject, "Stop On Smash"));
+                    Boot.Set(splosion, "_wpObj", Boot.Add<MeshCollider>(Boot.Child(plateObject, "Whole Plate")));
+                    Boot.Set(splosion, "_glowLight", Boot.Add<Light>(Boot.Child(plateObject, "Glow")));
+                    Boot.Set(last.Exploder, "ps", splosion);
+                }
+            }
         }
 
         private static RampageScoreDrop ScoreDrop(string name)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine.Internal;
 using Xunit;
 using ZenriVik;
@@ -114,6 +115,29 @@ public class BootTests
         // Ten props smashed three per two seconds, each within five seconds of the last: one combo of 10 x 500 at x11.
         Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Demolish));
         Assert.Equal(55000f, LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.Demolish, LTPlaySessionAttribute.BestGradeDamage));
+    }
+
+    [Fact]
+    public void ACircuitOpenedFromTheConsoleEndsAtItsLastCheckpointGradedAndIsSaved()
+    {
+        var saveFolder = OpenLevelFromTheConsole("openlevel Kitchen Circuit", GameLogic.States.CircuitModePlay);
+        // The bread enters each checkpoint's trigger a second apart (the stand-in engine has no trigger contacts: the
+        // test sends the message the physics would).
+        var breadCollider = LTGame.Instance.Bread.rootRb.GetComponentInChildren<UnityEngine.Collider>();
+        foreach (var checkpoint in UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList())
+        {
+            StepUntil(() => false, 60);
+            checkpoint.gameObject.SendMessage("OnTriggerEnter", breadCollider);
+        }
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.CircuitModeEnd);
+
+        Assert.Equal(GameLogic.States.CircuitModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasFinishedCircuitLevel(LTVenue.Kitchen));
+        Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Circuit));
+        Assert.Equal(4f, LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.Circuit, LTPlaySessionAttribute.BestTime), 1);
+        Assert.Equal(2f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Kitchen, 1), 1);
     }
 
     /// <summary>
