@@ -21,6 +21,10 @@ namespace Host
                 case LTGameMode.Circuit:
                     BuildCircuit(levelObject);
                     break;
+                case LTGameMode.ZeroGravity:
+                    Boot.Add<BreadZeroGThrustersController>(level.Bread.gameObject);
+                    Plate(levelObject);
+                    break;
             }
         }
 
@@ -90,6 +94,38 @@ namespace Host
             circuitHud.ResetUIAnimator = Animator(Boot.UIChild(circuit, "Reset Prompt"));
             Boot.Set(circuitHud, "_gripMeterAnimator", Animator(Boot.UIChild(circuit, "Grip Meter")));
             Boot.Set(game.GameLogic.CircuitModePlay, "_endLevelController", Boot.EndScreen<CircuitEndLevelController, CircuitModeEndScreenUI>(root, "Circuit End Screen"));
+
+            var popup = Boot.Add<AnimatedLevelIntroPopupUI>(Boot.UIChild(hud, "Zero Gravity Intro Popup"));
+            popup.Animator = Boot.Add<Animator>(popup.gameObject);
+            Boot.Set(popup, "_duration", 2f);
+            game.HUDView.ZeroGravityIntroPopup = popup;
+            game.HUDView.FuelMeter = Boot.UIChild(hud, "Fuel Meter");
+            Boot.Add<CameraEffectController>(game.MainCamera.gameObject);
+            var zeroGEnd = Boot.EndScreen<ZeroGravityEndLevelController, ZeroGEndScreen>(root, "Zero Gravity End Screen");
+            var prompt = Boot.Add<ToastPromptUI>(Boot.UIChild(zeroGEnd.gameObject, "Toast Prompt"));
+            var instructions = Boot.Add<ChildGraphicAlphaTweener>(Boot.UIChild(prompt.gameObject, "Instructions"));
+            instructions.RootGO = instructions.gameObject;
+            Boot.Set(prompt, "_toastPromptInstructions", instructions);
+            Boot.Set(prompt, "_gradingParent", Boot.UIChild(prompt.gameObject, "Grading"));
+            Boot.Set(zeroGEnd, "_toastPrompt", prompt);
+            var zeroGPlay = (ZeroGravityModePlay)game.GameLogic.ZeroGravityModePlay;
+            Boot.Set(zeroGPlay, "_endLevelController", zeroGEnd);
+            zeroGPlay.StartingVolumePrefab = Boot.Prefab<StartingAreaVolume>("Starting Area Volume");
+            Boot.Add<SphereCollider>(zeroGPlay.StartingVolumePrefab.gameObject).isTrigger = true;
+        }
+
+        /// <summary>
+        /// The goal plate the toast is presented on, a trigger a little way off from where the bread starts.
+        /// </summary>
+        private static void Plate(GameObject levelObject)
+        {
+            var plateObject = Boot.Child(levelObject, "Goal Plate");
+            plateObject.transform.position = new Vector3(0f, 0f, 8f);
+            Boot.Add<BoxCollider>(plateObject).isTrigger = true;
+            var plate = Boot.Add<GoalPlate>(plateObject);
+            var victory = Boot.Child(plateObject, "Victory Particles");
+            victory.SetActive(false);
+            Boot.Set(plate, "_victoryParticle", victory);
         }
 
         private static CircuitTimeUI TimeDisplay(GameObject parent, string name)

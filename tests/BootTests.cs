@@ -140,6 +140,26 @@ public class BootTests
         Assert.Equal(2f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Kitchen, 1), 1);
     }
 
+    [Fact]
+    public void AZeroGravityLevelOpenedFromTheConsoleEndsWhenTheToastIsPresentedGradedAndIsSaved()
+    {
+        var saveFolder = OpenLevelFromTheConsole("openlevel Kitchen ZeroGravity", GameLogic.States.ZeroGravityModePlay);
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => false, 120);
+        // The bread reaches the goal plate (the stand-in engine has no trigger contacts: the test sends the message).
+        UnityEngine.Object.FindObjectOfType<GoalPlate>().gameObject.SendMessage("OnTriggerEnter", LTGame.Instance.Bread.rootRb.GetComponentInChildren<UnityEngine.Collider>());
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.ZeroGravityModeEnd);
+
+        Assert.Equal(GameLogic.States.ZeroGravityModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.ZeroGravity));
+        // Quick, edible and no fuel burnt, but the coverage of 100 burns the toast: no toast quality criterion.
+        Assert.Equal(EGrades.A, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.ZeroGravity));
+        Assert.Equal(0f, LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.ZeroGravity, LTPlaySessionAttribute.BestGradeFuel));
+        Assert.Equal(100f, LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.ZeroGravity, LTPlaySessionAttribute.BestGradeEdibility));
+    }
+
     /// <summary>
     /// Boots with a fresh save folder, opens the console on the menu's level select and types the open level line;
     /// returns the save folder once the level is in the given play state.
