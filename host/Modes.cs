@@ -21,6 +21,9 @@ namespace Host
                 case LTGameMode.Circuit:
                     BuildCircuit(levelObject);
                     break;
+                case LTGameMode.PointToPoint:
+                    Plate(levelObject);
+                    break;
                 case LTGameMode.ZeroGravity:
                     Boot.Add<BreadZeroGThrustersController>(level.Bread.gameObject);
                     Plate(levelObject);
@@ -100,7 +103,9 @@ namespace Host
             Boot.Set(popup, "_duration", 2f);
             game.HUDView.ZeroGravityIntroPopup = popup;
             game.HUDView.FuelMeter = Boot.UIChild(hud, "Fuel Meter");
-            Boot.Add<CameraEffectController>(game.MainCamera.gameObject);
+            var effects = Boot.Add<CameraEffectController>(game.MainCamera.gameObject);
+            effects.FishEyeEffect = Boot.Add<FishEyePostEffect>(game.MainCamera.gameObject);
+            effects.FishEyeEffect.enabled = false;
             var zeroGEnd = Boot.EndScreen<ZeroGravityEndLevelController, ZeroGEndScreen>(root, "Zero Gravity End Screen");
             var prompt = Boot.Add<ToastPromptUI>(Boot.UIChild(zeroGEnd.gameObject, "Toast Prompt"));
             var instructions = Boot.Add<ChildGraphicAlphaTweener>(Boot.UIChild(prompt.gameObject, "Instructions"));
@@ -110,6 +115,7 @@ namespace Host
             Boot.Set(zeroGEnd, "_toastPrompt", prompt);
             var zeroGPlay = (ZeroGravityModePlay)game.GameLogic.ZeroGravityModePlay;
             Boot.Set(zeroGPlay, "_endLevelController", zeroGEnd);
+            Boot.Set(game.GameLogic.PointToPointPlayState, "_endLevelController", Boot.EndScreen<PointToPointEndLevelController, PointToPointEndScreenUI>(root, "Point To Point End Screen"));
             zeroGPlay.StartingVolumePrefab = Boot.Prefab<StartingAreaVolume>("Starting Area Volume");
             Boot.Add<SphereCollider>(zeroGPlay.StartingVolumePrefab.gameObject).isTrigger = true;
         }

@@ -160,6 +160,23 @@ public class BootTests
         Assert.Equal(100f, LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.ZeroGravity, LTPlaySessionAttribute.BestGradeEdibility));
     }
 
+    [Fact]
+    public void APointToPointLevelOpenedFromTheConsoleEndsOnItsPlateAndIsSavedAsPlayed()
+    {
+        var saveFolder = OpenLevelFromTheConsole("openlevel Tf2 PointToPoint", GameLogic.States.PointToPointPlay);
+        StepUntil(() => false, 120);
+        // The bread reaches the goal plate (the stand-in engine has no trigger contacts: the test sends the message).
+        UnityEngine.Object.FindObjectOfType<GoalPlate>().gameObject.SendMessage("OnTriggerEnter", LTGame.Instance.Bread.rootRb.GetComponentInChildren<UnityEngine.Collider>());
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.PointToPointEnd);
+
+        Assert.Equal(GameLogic.States.PointToPointEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        // The mode records no result: the save holds the level as played (written when the play state is left).
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.PointToPoint, LTVenue.Tf2));
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Tf2, LTGameMode.PointToPoint));
+    }
+
     /// <summary>
     /// Boots with a fresh save folder, opens the console on the menu's level select and types the open level line;
     /// returns the save folder once the level is in the given play state.
