@@ -21,6 +21,9 @@ namespace Host
                 case LTGameMode.Circuit:
                     BuildCircuit(levelObject);
                     break;
+                case LTGameMode.Tutorial:
+                    BuildTutorial(levelObject);
+                    break;
                 case LTGameMode.PointToPoint:
                     Plate(levelObject);
                     break;
@@ -107,17 +110,102 @@ namespace Host
             effects.FishEyeEffect = Boot.Add<FishEyePostEffect>(game.MainCamera.gameObject);
             effects.FishEyeEffect.enabled = false;
             var zeroGEnd = Boot.EndScreen<ZeroGravityEndLevelController, ZeroGEndScreen>(root, "Zero Gravity End Screen");
-            var prompt = Boot.Add<ToastPromptUI>(Boot.UIChild(zeroGEnd.gameObject, "Toast Prompt"));
+            Boot.Set(zeroGEnd, "_toastPrompt", ToastPrompt(zeroGEnd.gameObject));
+            var zeroGPlay = (ZeroGravityModePlay)game.GameLogic.ZeroGravityModePlay;
+            Boot.Set(zeroGPlay, "_endLevelController", zeroGEnd);
+            var tutorialEnd = Boot.EndScreen<TutorialEndLevelController, TutorialEndScreen>(root, "Tutorial End Screen");
+            Boot.Set(tutorialEnd, "_toastPrompt", ToastPrompt(tutorialEnd.gameObject));
+            Boot.Set(tutorialEnd, "_backdrop", Blackout(tutorialEnd.gameObject, "Backdrop"));
+            Boot.Set(tutorialEnd, "_objectiveTextKeys", new[] { "tutorialObjectiveMovement", "tutorialObjectivePreciseMovement", "tutorialObjectiveClimbing", "tutorialObjectiveNudging", "tutorialObjectiveJumping" });
+            Boot.Set(tutorialEnd, "_stepCompleteBottomTextKey", "tutorialStepComplete");
+            Boot.Set(tutorialEnd, "_tutorialCompleteBottomTextKey", "tutorialComplete");
+            var tutorialScreen = tutorialEnd.GetComponentInChildren<TutorialEndScreen>(true);
+            Boot.Set(tutorialScreen, "_continueButton", Boot.UIChild(tutorialScreen.gameObject, "Continue Button"));
+            Boot.Set(tutorialScreen, "_homeButton", Boot.UIChild(tutorialScreen.gameObject, "Home Button"));
+            Boot.Set(tutorialScreen, "_bottomText", Boot.Add<UITextLocalizer>(Label(tutorialScreen.gameObject, "Bottom Text").gameObject));
+            var grading = typeof(EndScreen).GetField("_gradingPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tutorialScreen);
+            Boot.Set(tutorialScreen, "_gradingCriteriaPrefab", typeof(Grading).GetField("_gradingCriteriaPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(grading));
+            Boot.Set(tutorialScreen, "_gradingCriteriaParent", Boot.UIChild(tutorialScreen.gameObject, "Objective").GetComponent<RectTransform>());
+            Boot.Set(game.GameLogic.TutorialPlayState, "_endLevelController", tutorialEnd);
+            Boot.Set(game.GameLogic.PointToPointPlayState, "_endLevelController", Boot.EndScreen<PointToPointEndLevelController, PointToPointEndScreenUI>(root, "Point To Point End Screen"));
+            zeroGPlay.StartingVolumePrefab = Boot.Prefab<StartingAreaVolume>("Starting Area Volume");
+            Boot.Add<SphereCollider>(zeroGPlay.StartingVolumePrefab.gameObject).isTrigger = true;
+        }
+
+        private static ToastPromptUI ToastPrompt(GameObject holder)
+        {
+            var prompt = Boot.Add<ToastPromptUI>(Boot.UIChild(holder, "Toast Prompt"));
             var instructions = Boot.Add<ChildGraphicAlphaTweener>(Boot.UIChild(prompt.gameObject, "Instructions"));
             instructions.RootGO = instructions.gameObject;
             Boot.Set(prompt, "_toastPromptInstructions", instructions);
             Boot.Set(prompt, "_gradingParent", Boot.UIChild(prompt.gameObject, "Grading"));
-            Boot.Set(zeroGEnd, "_toastPrompt", prompt);
-            var zeroGPlay = (ZeroGravityModePlay)game.GameLogic.ZeroGravityModePlay;
-            Boot.Set(zeroGPlay, "_endLevelController", zeroGEnd);
-            Boot.Set(game.GameLogic.PointToPointPlayState, "_endLevelController", Boot.EndScreen<PointToPointEndLevelController, PointToPointEndScreenUI>(root, "Point To Point End Screen"));
-            zeroGPlay.StartingVolumePrefab = Boot.Prefab<StartingAreaVolume>("Starting Area Volume");
-            Boot.Add<SphereCollider>(zeroGPlay.StartingVolumePrefab.gameObject).isTrigger = true;
+            return prompt;
+        }
+
+        private static TutorialBlackoutCanvas Blackout(GameObject parent, string name)
+        {
+            var blackout = Boot.UIChild(parent, name);
+            Boot.Add<CanvasGroup>(blackout);
+            return Boot.Add<TutorialBlackoutCanvas>(blackout);
+        }
+
+        /// <summary>
+        /// The tutorial's course: its instruction slides (one per step, each on its own slide), the canvas they
+        /// are shown on with its buttons, and the out of bounds volume with a respawn point per step.
+        /// </summary>
+        private static void BuildTutorial(GameObject levelObject)
+        {
+            var canvas = Boot.UIChild(levelObject, "Tutorial Canvas");
+            canvas.SetActive(false);
+            var blackout = Blackout(canvas, "Blackout");
+            var ui = Boot.Add<TutorialUIController>(canvas);
+            Boot.Set(ui, "_objectiveText", Boot.Add<UnityEngine.UI.Text>(Boot.UIChild(canvas, "Objective Text")));
+            Boot.Set(ui, "_instructionText", Boot.Add<UnityEngine.UI.Text>(Boot.UIChild(canvas, "Instruction Text")));
+            foreach (var button in new[] { "_startButton", "_forwardButton", "_backButton" })
+            {
+                var buttonObject = Boot.UIChild(canvas, button.Substring(1));
+                Boot.Add<Animator>(buttonObject);
+                Boot.Set(ui, button, Boot.Add<UnityEngine.UI.Button>(buttonObject));
+            }
+            ui._infoButton = Boot.Add<UnityEngine.UI.Button>(Boot.UIChild(canvas, "Info Button"));
+            ui.ObjectivePanel = Boot.UIChild(canvas, "Objective Panel");
+            Boot.Set(ui, "_blackoutCanvas", blackout);
+            var instructions = new System.Collections.Generic.List<TutorialInstruction>();
+            var steps = (TutorialSteps[])System.Enum.GetValues(typeof(TutorialSteps));
+            var bounds = Boot.Child(levelObject, "Out Of Bounds");
+            Boot.Add<BoxCollider>(bounds).isTrigger = true;
+            var outOfBounds = Boot.Add<TutorialOutOfBoundsTrigger>(bounds);
+            Boot.Set(outOfBounds, "_blackoutCanvasGroup", blackout);
+            for (int i = 0; i < steps.Length; i++)
+            {
+                var slide = Boot.UIChild(canvas, "Slide " + steps[i]);
+                Boot.Add<SlideUITweener>(slide);
+                Boot.Add<Animator>(slide);
+                var image = Boot.Add<TutorialImage>(slide);
+                Boot.Set(image, "_blackoutCanvas", blackout);
+                var beacon = Boot.Child(levelObject, "Beacon " + steps[i]);
+                beacon.SetActive(false);
+                instructions.Add(new TutorialInstruction
+                {
+                    Slide = steps[i],
+                    ObjectiveTextKey = "tutorialObjective" + steps[i],
+                    InstructionTextKey = "tutorialInstruction" + steps[i],
+                    TutorialSlide = image,
+                    StartingCameraPOV = 90f,
+                    BeaconRoot = beacon,
+                    NextTutorialStep = steps[System.Math.Min(i + 1, steps.Length - 1)],
+                });
+                var respawn = Boot.Child(levelObject, "Respawn " + steps[i]);
+                respawn.transform.position = new Vector3(10f * i, 1f, 0f);
+                var field = typeof(TutorialOutOfBoundsTrigger).GetField("_" + char.ToLowerInvariant(steps[i].ToString()[0]) + steps[i].ToString().Substring(1) + "RespawnPosition",
+                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                if (field != null)
+                {
+                    field.SetValue(outOfBounds, respawn.transform);
+                }
+            }
+            Boot.Set(ui, "_tutortialInstruction", instructions);
+            canvas.SetActive(true);
         }
 
         /// <summary>

@@ -177,6 +177,20 @@ public class BootTests
         Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Tf2, LTGameMode.PointToPoint));
     }
 
+    [Fact]
+    public void TheTutorialOpenedFromTheConsoleEndsWhenTheToastIsToastedAndIsSavedAsCompleted()
+    {
+        var saveFolder = OpenLevelFromTheConsole("openlevel Tutorial Tutorial", GameLogic.States.TutorialPlay);
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.TutorialEnd);
+
+        Assert.Equal(GameLogic.States.TutorialEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasTutorialBeenCompleted);
+        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.Tutorial, LTVenue.Tutorial));
+    }
+
     /// <summary>
     /// Boots with a fresh save folder, opens the console on the menu's level select and types the open level line;
     /// returns the save folder once the level is in the given play state.
