@@ -84,6 +84,41 @@ public class BootTests
         Assert.Equal(EGrades.A, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
     }
 
+    [Fact]
+    public void KeysTypedIntoTheStartWalkTheMainMenuFromTheTitleToTheCalendarAndIntoALevel()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset();
+        // As a new process starts: the story mode is the one selected (an earlier test's menu may have left another).
+        MainMenuState.SelectedMode = LTGameMode.Story;
+        var game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
+        // A player who has played the tutorial: the fridge's start magnet leads to the mode select, not the tutorial.
+        LTProgress.OnTutorialCompleted();
+        var menu = LTGame.MainMenuLogic;
+
+        Host.Program.Feed("{Return}");
+        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.Community);
+        Assert.Equal(MainMenuStates.Community, menu.StateMachine.CurrentState);
+        Host.Program.Feed("{Return}");
+        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.ModeSelect);
+        Assert.Equal(MainMenuStates.ModeSelect, menu.StateMachine.CurrentState);
+        Host.Program.Feed("{Return}");
+        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.LevelSelect);
+        Assert.Equal(MainMenuStates.LevelSelect, menu.StateMachine.CurrentState);
+        Assert.Equal(LTGameMode.Story, menu.Data.CalendarController.SelectedGameMode);
+        Assert.Equal(8, menu.Data.CalendarController.DayUIs().Count);
+
+        Host.Program.Feed("{Escape}");
+        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.ModeSelect);
+        Assert.Equal(MainMenuStates.ModeSelect, menu.StateMachine.CurrentState);
+        Host.Program.Feed("{LeftArrow}");
+        Host.Program.Feed("{Return}");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.LevelIntro);
+        Assert.Equal(GameLogic.States.LevelIntro, game.GameLogic.StateMachine.CurrentState);
+        Assert.Equal(LTVenue.Tutorial, game.CurrentLevel.Venue);
+    }
+
     private static void StepUntil(Func<bool> done)
     {
         for (int frame = 0; frame < 1200 && !done(); frame++)
