@@ -114,8 +114,10 @@ public class BootTests
         Assert.Equal(MainMenuStates.ModeSelect, menu.StateMachine.CurrentState);
         Host.Program.Feed("{LeftArrow}");
         Host.Program.Feed("{Return}");
-        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.LevelIntro);
-        Assert.Equal(GameLogic.States.LevelIntro, game.GameLogic.StateMachine.CurrentState);
+        // The tutorial magnet on the mode select cover opens the tutorial level: the game goes to its mode's intro state.
+        var intro = game.GameModes[LTGameMode.Tutorial].IntroState;
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == intro);
+        Assert.Equal(intro, game.GameLogic.StateMachine.CurrentState);
         Assert.Equal(LTVenue.Tutorial, game.CurrentLevel.Venue);
     }
 
