@@ -4,7 +4,9 @@ using ZenriVik;
 namespace Host
 {
     /// <summary>
-    /// What a level's scene holds for its game mode besides the bread: the cheese slices of a hunt, ...
+    /// The parts of the game modes other than the story: what a level's scene holds for its mode besides the bread
+    /// (cheese slices, smashable props, a checkpoint course, a goal plate, the tutorial's slides and bounds), and the
+    /// boot scene's HUD displays and end screens the modes' play states are wired to.
     /// </summary>
     public static class Modes
     {
