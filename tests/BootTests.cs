@@ -121,6 +121,62 @@ public class BootTests
         Assert.Equal(LTVenue.Tutorial, game.CurrentLevel.Venue);
     }
 
+    [Fact]
+    public void TheMenuMusicPlaysFromTheStartAndALevelsIntroSoundPlaysForItsClip()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset();
+        var game = Host.Boot.Start();
+        Host.Program.Feed("`");
+        StepUntil(() => InMainMenuTitle(game) && Host.Boot.Console.Visible);
+
+        var music = Playing("MusicMainMenu");
+        Assert.NotNull(music);
+        Assert.True(music.loop);
+        Assert.Same(GameServices.Get<IAudioFileService>().MusicGroup, music.outputAudioMixerGroup);
+
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        Host.Program.Feed("openlevel Kitchen Story");
+        StepUntil(() => Playing("DoorClose") != null);
+        // The level intro closes its door (LevelIntroSequence.CloseDoor).
+        Assert.NotNull(Playing("DoorClose"));
+        // The one-second clip ends and its source goes back to the pool; the looping menu music plays on.
+        for (int frame = 0; frame < 70; frame++)
+        {
+            Host.Program.Step();
+        }
+        Assert.Null(Playing("DoorClose"));
+        Assert.NotNull(Playing("MusicMainMenu"));
+    }
+
+    [Fact]
+    public void AVolumeSetThroughTheAudioServiceIsKeptAndReachesTheMixerAtTheNextStart()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset();
+        var game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && GameServices.Get<IAudioService>().Initialised);
+        // What the settings screen's music slider does (SettingsScreenAudioTab.ChangeMusicVolumeLevel).
+        GameServices.Get<IAudioService>().MusicMasterVolume = 0.4f;
+
+        // A new process: the engine saves the preferences; the next start reads them and sets its own mixer.
+        EngineLoop.Reset();
+        game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && GameServices.Get<IAudioService>().Initialised);
+
+        Assert.Equal(0.4f, GameServices.Get<IAudioService>().MusicMasterVolume);
+        float decibels;
+        Assert.True(GameServices.Get<IAudioFileService>().AudioMixer.GetFloat("musicMasterVolume", out decibels));
+        Assert.Equal(-6.02f, decibels, 2);
+    }
+
+    private static UnityEngine.AudioSource Playing(string soundId)
+    {
+        var sound = UnityEngine.GameObject.Find("Sound - " + soundId);
+        var source = sound == null ? null : sound.GetComponent<UnityEngine.AudioSource>();
+        return source != null && source.isPlaying ? source : null;
+    }
+
     private static void StepUntil(Func<bool> done)
     {
         for (int frame = 0; frame < 1200 && !done(); frame++)
