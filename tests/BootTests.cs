@@ -50,7 +50,9 @@ public class BootTests
         }
 
         Assert.True(Host.Boot.Console.Visible);
-        var output = printed.ToString();
+        // The console's lines only: a typed space also takes the scene's screenshot (TestSnap), which Steam's stand-in logs.
+        var output = string.Join(Environment.NewLine, Array.FindAll(printed.ToString().Split(Environment.NewLine),
+            l => l.StartsWith("console: "))) + Environment.NewLine;
         Assert.Contains("console: help" + Environment.NewLine + "console: vanquish", output);
         Assert.Contains("console: triggerepiloguecutscene" + Environment.NewLine + "console: OK." + Environment.NewLine
             + "console: OK." + Environment.NewLine + "console: Invalid parameters." + Environment.NewLine, output);
@@ -168,6 +170,39 @@ public class BootTests
         float decibels;
         Assert.True(GameServices.Get<IAudioFileService>().AudioMixer.GetFloat("musicMasterVolume", out decibels));
         Assert.Equal(-6.02f, decibels, 2);
+    }
+
+    [Fact]
+    public void SpaceTypedIntoTheStartSavesAScreenshotAsAPngFileAndHandsItToSteam()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset();
+        var printed = new StringWriter();
+        var standardOutput = Console.Out;
+        Console.SetOut(printed);
+        try
+        {
+            var game = Host.Boot.Start();
+            StepUntil(() => InMainMenuTitle(game));
+            Host.Program.Feed("{Space}");
+            for (int frame = 0; frame < 3; frame++)
+            {
+                Host.Program.Step();
+            }
+        }
+        finally
+        {
+            Console.SetOut(standardOutput);
+        }
+
+        const string handed = "Steam screenshot library (not available here): ";
+        var line = Array.Find(printed.ToString().Split(Environment.NewLine), l => l.StartsWith(handed));
+        Assert.NotNull(line);
+        var file = line.Substring(handed.Length, line.LastIndexOf(' ') - handed.Length);
+        var bytes = File.ReadAllBytes(file);
+        File.Delete(file);
+        Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 0x0D, 0x0A, 0x1A, 0x0A }, bytes[..8]);
+        Assert.EndsWith(" 1920x1080", line);
     }
 
     private static UnityEngine.AudioSource Playing(string soundId)
