@@ -51,7 +51,9 @@ public class BootTests
         }
 
         Assert.True(Host.Boot.Console.Visible);
-        var output = printed.ToString();
+        // The console's lines only: a typed space also takes the scene's screenshot (TestSnap), which Steam's stand-in logs.
+        var output = string.Join(Environment.NewLine, Array.FindAll(printed.ToString().Split(Environment.NewLine),
+            l => l.StartsWith("console: "))) + Environment.NewLine;
         Assert.Contains("console: help" + Environment.NewLine + "console: vanquish", output);
         Assert.Contains("console: triggerepiloguecutscene" + Environment.NewLine + "console: OK." + Environment.NewLine
             + "console: OK." + Environment.NewLine + "console: Invalid parameters." + Environment.NewLine, output);
@@ -246,6 +248,95 @@ public class BootTests
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == play);
         Assert.Equal(play, game.GameLogic.StateMachine.CurrentState);
         return saveFolder;
+    }
+
+    [Fact]
+    public void TheMenuMusicPlaysFromTheStartAndALevelsIntroSoundPlaysForItsClip()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset();
+        var game = Host.Boot.Start();
+        Host.Program.Feed("`");
+        StepUntil(() => InMainMenuTitle(game) && Host.Boot.Console.Visible);
+
+        var music = Playing("MusicMainMenu");
+        Assert.NotNull(music);
+        Assert.True(music.loop);
+        Assert.Same(GameServices.Get<IAudioFileService>().MusicGroup, music.outputAudioMixerGroup);
+
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        Host.Program.Feed("openlevel Kitchen Story");
+        StepUntil(() => Playing("DoorClose") != null);
+        // The level intro closes its door (LevelIntroSequence.CloseDoor).
+        Assert.NotNull(Playing("DoorClose"));
+        // The one-second clip ends and its source goes back to the pool; the looping menu music plays on.
+        for (int frame = 0; frame < 70; frame++)
+        {
+            Host.Program.Step();
+        }
+        Assert.Null(Playing("DoorClose"));
+        Assert.NotNull(Playing("MusicMainMenu"));
+    }
+
+    [Fact]
+    public void AVolumeSetThroughTheAudioServiceIsKeptAndReachesTheMixerAtTheNextStart()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset();
+        var game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && GameServices.Get<IAudioService>().Initialised);
+        // What the settings screen's music slider does (SettingsScreenAudioTab.ChangeMusicVolumeLevel).
+        GameServices.Get<IAudioService>().MusicMasterVolume = 0.4f;
+
+        // A new process: the engine saves the preferences; the next start reads them and sets its own mixer.
+        EngineLoop.Reset();
+        game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && GameServices.Get<IAudioService>().Initialised);
+
+        Assert.Equal(0.4f, GameServices.Get<IAudioService>().MusicMasterVolume);
+        float decibels;
+        Assert.True(GameServices.Get<IAudioFileService>().AudioMixer.GetFloat("musicMasterVolume", out decibels));
+        Assert.Equal(-6.02f, decibels, 2);
+    }
+
+    [Fact]
+    public void SpaceTypedIntoTheStartSavesAScreenshotAsAPngFileAndHandsItToSteam()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset();
+        var printed = new StringWriter();
+        var standardOutput = Console.Out;
+        Console.SetOut(printed);
+        try
+        {
+            var game = Host.Boot.Start();
+            StepUntil(() => InMainMenuTitle(game));
+            Host.Program.Feed("{Space}");
+            for (int frame = 0; frame < 3; frame++)
+            {
+                Host.Program.Step();
+            }
+        }
+        finally
+        {
+            Console.SetOut(standardOutput);
+        }
+
+        const string handed = "Steam screenshot library (not available here): ";
+        var line = Array.Find(printed.ToString().Split(Environment.NewLine), l => l.StartsWith(handed));
+        Assert.NotNull(line);
+        var file = line.Substring(handed.Length, line.LastIndexOf(' ') - handed.Length);
+        var bytes = File.ReadAllBytes(file);
+        File.Delete(file);
+        Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 0x0D, 0x0A, 0x1A, 0x0A }, bytes[..8]);
+        Assert.EndsWith(" 1920x1080", line);
+    }
+
+    private static UnityEngine.AudioSource Playing(string soundId)
+    {
+        var sound = UnityEngine.GameObject.Find("Sound - " + soundId);
+        var source = sound == null ? null : sound.GetComponent<UnityEngine.AudioSource>();
+        return source != null && source.isPlaying ? source : null;
     }
 
     private static void StepUntil(Func<bool> done, int frames = 1200)
