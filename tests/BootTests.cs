@@ -268,13 +268,16 @@ public class BootTests
         Host.Program.Feed("openlevel Kitchen Story");
         StepUntil(() => Playing("DoorClose") != null);
         // The level intro closes its door (LevelIntroSequence.CloseDoor).
-        Assert.NotNull(Playing("DoorClose"));
-        // The one-second clip ends and its source goes back to the pool; the looping menu music plays on.
-        for (int frame = 0; frame < 70; frame++)
+        var door = Playing("DoorClose");
+        Assert.NotNull(door);
+        // The one-second clip, played at the file's random pitch (0.8 to 1.2), ends within 1.5 s; the menu music plays on.
+        bool ended = false;
+        for (int frame = 0; frame < 90; frame++)
         {
             Host.Program.Step();
+            ended |= !door.isPlaying;
         }
-        Assert.Null(Playing("DoorClose"));
+        Assert.True(ended);
         Assert.NotNull(Playing("MusicMainMenu"));
     }
 
