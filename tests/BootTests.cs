@@ -121,6 +121,114 @@ public class BootTests
         Assert.Equal(LTVenue.Tutorial, game.CurrentLevel.Venue);
     }
 
+    [Fact]
+    public void TheFridgesSettingsMagnetOpensTheSettingsOverlayWhoseVolumeSliderKeepsItsValue()
+    {
+        var game = BootToTheFridge();
+
+        Keys("{DownArrow}", "{DownArrow}", "{Return}");
+        StepUntil(() => game.MainSettingsMenu.IsOpen);
+        Assert.True(game.MainSettingsMenu.IsOpen);
+        // The overlay selects its default: the music volume slider; the player drags it down.
+        var slider = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponent<UnityEngine.UI.Slider>();
+        Assert.Equal("Music Volume", slider.name);
+        slider.value = 0.3f;
+        Host.Program.Feed("{Escape}");
+        StepUntil(() => !game.MainSettingsMenu.IsOpen);
+
+        Assert.False(game.MainSettingsMenu.IsOpen);
+        Assert.Equal(0.3f, UnityEngine.PlayerPrefs.GetFloat("MusicMasterVolume;"), 3);
+        Assert.Equal(0.3f, slider.value, 3);
+    }
+
+    [Fact]
+    public void TheFridgesLocaleMagnetChangesTheLanguageOfTheLabels()
+    {
+        var game = BootToTheFridge();
+        var label = game.MainSettingsMenu.transform.Find("Overlay/Settings/Settings Screen/graphics Tab Button/Label")
+            .GetComponent<UnityEngine.UI.Text>();
+        Assert.Equal("Graphics", label.text);
+
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}");
+        StepUntil(() => GameServices.Get<LocalizationService>().CurrentLocale != LocalizationService.Locale.en);
+
+        Assert.Equal(LocalizationService.Locale.fr, GameServices.Get<LocalizationService>().CurrentLocale);
+        Assert.Equal("Graphismes", label.text);
+    }
+
+    [Fact]
+    public void EscapeInALevelPausesItAndResumesIt()
+    {
+        var game = BootIntoKitchenStory();
+
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Assert.True(game.InGamePauseMenu.IsOpen);
+        Assert.True(GameManager.Instance.Paused);
+        Keys("{Escape}");
+        StepUntil(() => !game.InGamePauseMenu.IsOpen && !GameManager.Instance.Paused);
+
+        Assert.False(game.InGamePauseMenu.IsOpen);
+        Assert.False(GameManager.Instance.Paused);
+        Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
+    }
+
+    [Fact]
+    public void TheStoryEndScreenShowsTheGradeTheLevelEarned()
+    {
+        var game = BootIntoKitchenStory();
+
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
+        Grading grading = null;
+        StepUntil(() => (grading = UnityEngine.Object.FindObjectOfType<Grading>()) != null && grading.CurrentGrade == EGrades.A);
+
+        Assert.NotNull(grading);
+        Assert.Equal(EGrades.A, grading.CurrentGrade);
+        var shown = Array.FindAll(grading.GetComponentsInChildren<UnityEngine.Transform>(), t => t.parent != null && t.parent.name == "Grades");
+        Assert.Equal(new[] { "A" }, Array.ConvertAll(shown, t => t.name));
+    }
+
+    /// <summary>
+    /// Keys tapped one after another, each let go for a frame before the next (as fingers do).
+    /// </summary>
+    private static void Keys(params string[] keys)
+    {
+        foreach (var key in keys)
+        {
+            Host.Program.Step();
+            Host.Program.Feed(key);
+            Host.Program.Step();
+        }
+    }
+
+    private static LTGame BootToTheFridge()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset();
+        var game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
+        Host.Program.Feed("{Return}");
+        StepUntil(() => LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.Community);
+        Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        return game;
+    }
+
+    private static LTGame BootIntoKitchenStory()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset();
+        var game = Host.Boot.Start();
+        Host.Program.Feed("`");
+        StepUntil(() => Host.Boot.Console.Visible && LTGame.MainMenuLogic != null
+            && LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.Community);
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        Host.Program.Feed("openlevel Kitchen Story");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
+        Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
+        return game;
+    }
+
     private static void StepUntil(Func<bool> done)
     {
         for (int frame = 0; frame < 1200 && !done(); frame++)
