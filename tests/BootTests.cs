@@ -410,6 +410,33 @@ public class BootTests
         Assert.Equal(new[] { "A" }, Array.ConvertAll(shown, t => t.name));
     }
 
+    [Fact]
+    public void AClearedStoryLevelsSavedGradeShowsOnItsCalendarDayAfterARestart()
+    {
+        var game = BootIntoKitchenStory();
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
+        Assert.Equal(GameLogic.States.GameEnd, game.GameLogic.StateMachine.CurrentState);
+
+        // A new process on the same save folder: the menu reads the save back and the calendar shows it.
+        EngineLoop.Reset();
+        MainMenuState.SelectedMode = LTGameMode.Story;
+        game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
+        Host.Program.Feed("{Return}");
+        StepUntil(() => LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.Community);
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        var calendar = LTGame.MainMenuLogic.Data.CalendarController;
+        StepUntil(() => calendar.DayUIByWeekday(CalendarWeekdays.Monday) != null);
+
+        var kitchen = calendar.DayUIByWeekday(CalendarWeekdays.Monday);
+        Assert.NotNull(kitchen);
+        Assert.Equal(LTVenue.Kitchen, kitchen.Venue);
+        var grade = kitchen.GetComponentsInChildren<UITextUnlocalized>(true).Single(l => l.name == "bestScoreRatingValue");
+        Assert.True(grade.gameObject.activeInHierarchy);
+        Assert.Equal("A", grade.Text);
+    }
+
     /// <summary>
     /// Keys tapped one after another, each let go for a frame before the next (as fingers do).
     /// </summary>
