@@ -13,7 +13,7 @@ namespace Host
             var breadObject = Boot.Child(parent, "Bread");
             breadObject.SetActive(false);
             var control = Boot.Add<BreadControl>(breadObject);
-            control.BreadTransform = breadObject.transform;
+            control.BreadTransform = Boot.Child(breadObject, "Bread Transform").transform;   // follows the model's root: not its parent
             control.health = Boot.Add<BreadHealth>(breadObject);
             var texture = Boot.Add<DynamicBreadTexture>(breadObject);
             texture.breadHealth = control.health;
@@ -65,6 +65,7 @@ namespace Host
             var play = Boot.Add<TrackingCamera>(Boot.Child(rigObject, "Play Camera"));
             play.Bread = control;
             play.target = target;
+            play.angleY = 0f;   // the tracking camera turns by angleY each frame (input's yaw), not a pitch
             rig.PlayCamera = play;
             rig.LookAroundCamera = Boot.Add<PivotCameraModifier>(Boot.Child(rigObject, "Look Around"));
             rig.ShakeCamera = Shake(rigObject, "Shake");

@@ -251,6 +251,25 @@ public class BootTests
     }
 
     [Fact]
+    public void TheGameplayCameraFollowsTheBreadInAStoryLevelOpenedFromTheStart()
+    {
+        OpenLevelFromTheConsole("openlevel Kitchen Story", GameLogic.States.GamePlay);
+        StepUntil(() => false, 60);
+        var before = UnityEngine.Camera.main.transform.position;
+        // The bread moves on 20 m straight away from the camera (the stand-in engine has no physics: the test moves
+        // its root as the physics would).
+        var root = LTGame.Instance.Bread.rootRb.transform;
+        var away = root.position - before;
+        away.y = 0f;
+        var offset = away.normalized * 20f;
+        root.position += offset;
+        StepUntil(() => false, 300);
+
+        var after = UnityEngine.Camera.main.transform.position;
+        Assert.True(UnityEngine.Vector3.Distance(before + offset, after) < 1f, "camera " + before + " -> " + after);
+    }
+
+    [Fact]
     public void TheMenuMusicPlaysFromTheStartAndALevelsIntroSoundPlaysForItsClip()
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
