@@ -456,6 +456,59 @@ public class BootTests
         Assert.Equal("A", grade.Text);
     }
 
+    [Fact]
+    public void TheEndScreensButtonsReplayTheLevelGoOnToTheNextLevelAndReturnToTheMenu()
+    {
+        var game = BootIntoKitchenStory();
+        var screen = game.StoryEndLevelController.GetComponentInChildren<StoryEndScreen>(true);
+        Action<UnityEngine.UI.Button, GameLogic.States> endAndClick = (button, next) =>
+        {
+            Host.Program.Feed("setcoverage 100");
+            StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
+            StepUntil(() => false, 120);
+            button.onClick.Invoke();
+            StepUntil(() => game.GameLogic.StateMachine.CurrentState == next);
+            Assert.Equal(next, game.GameLogic.StateMachine.CurrentState);
+            Assert.Equal(1f, UnityEngine.Time.timeScale);
+        };
+
+        endAndClick(screen.ReplayButton, GameLogic.States.GamePlay);
+        Assert.Equal(LTVenue.Kitchen, game.CurrentLevel.Venue);
+        endAndClick(screen.NextLevelButton, GameLogic.States.LevelIntro);
+        Assert.Equal(LTVenue.Lounge, game.CurrentLevel.Venue);
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
+        endAndClick(screen.MainMenuButton, GameLogic.States.MainMenu);
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+    }
+
+    [Fact]
+    public void AStoryLevelWhoseBreadBecomesInedibleIsLostAndShowsTheLoseScreen()
+    {
+        var game = BootIntoKitchenStory();
+        // What the bread's hurt controller sends once the heat has burnt its edibility away.
+        LTGame.Broadcast(new BreadBecameInedibleSignal(game.Bread));
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
+
+        Assert.Equal(GameLogic.States.GameEnd, game.GameLogic.StateMachine.CurrentState);
+        Assert.False(GameManager.Instance.inGame);
+        var title = game.StoryEndLevelController.GetComponentInChildren<StoryEndScreen>(true).Title;
+        StepUntil(() => title.LoseGo.activeInHierarchy, 300);
+        Assert.True(title.LoseGo.activeInHierarchy);
+        Assert.False(title.WinGo.activeSelf);
+    }
+
+    [Fact]
+    public void TheSpawnerServicePutsEntitiesAtTheirPlaceUnderOneSpawnedEntitiesObject()
+    {
+        var game = BootIntoKitchenStory();
+        var prefab = new UnityEngine.GameObject("Crumb");
+        var entity = GameServices.Get<SpawnerService>().Spawn(prefab, new UnityEngine.Vector3(1f, 2f, 3f), UnityEngine.Quaternion.identity);
+
+        Assert.Equal("Spawned Entities", entity.transform.parent.name);
+        Assert.Equal(new UnityEngine.Vector3(1f, 2f, 3f), entity.transform.position);
+        Assert.Same(entity.transform.parent, GameServices.Get<SpawnerService>().Spawn(prefab, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity).transform.parent);
+    }
+
     /// <summary>
     /// Keys tapped one after another, each let go for a frame before the next (as fingers do).
     /// </summary>
