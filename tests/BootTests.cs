@@ -509,6 +509,28 @@ public class BootTests
         Assert.Same(entity.transform.parent, GameServices.Get<SpawnerService>().Spawn(prefab, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity).transform.parent);
     }
 
+    [Fact]
+    public void ThePetrolStationsExplosionEndsItsStoryLevelWonAfterItsDelay()
+    {
+        OpenLevelFromTheConsole("openlevel PetrolStation Story", GameLogic.States.GamePlay);
+        var game = LTGame.Instance;
+        // The explosion object the petrol station's set piece activates once the spilt petrol is lit.
+        var explosion = new UnityEngine.GameObject("Petrol Station Explosion");
+        explosion.SetActive(false);
+        explosion.transform.SetParent(game.CurrentLevel.transform);
+        Host.Boot.Set(explosion.AddComponent<PetrolStationExplosion>(), "_delayBeforeEndPopUp", 1f);
+        explosion.SetActive(true);
+        StepUntil(() => false, 30);
+        Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
+        Assert.False(GameManager.Instance.ShowControlOverlays);
+
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd, 120);
+        Assert.Equal(GameLogic.States.GameEnd, game.GameLogic.StateMachine.CurrentState);
+        Assert.True(game.Bread.health.HasMinimumCoverageToFinishLevel);
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.PetrolStation, LTGameMode.Story));
+    }
+
     /// <summary>
     /// Keys tapped one after another, each let go for a frame before the next (as fingers do).
     /// </summary>

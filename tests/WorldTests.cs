@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Internal;
@@ -147,5 +149,121 @@ public class WorldTests
 
         Assert.Equal(new[] { 0, 2, 3, 3 }, graph.nodes);
         Assert.Equal(new[] { 1, 2, 0, 0, 1, 2 }, graph.arcs);
+    }
+
+    // The boot scene (its audio service and sound files), as a level scene's props find it.
+    static void Boot()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "world-tests-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset();
+        Host.Boot.Start();
+    }
+
+    static bool Playing(string soundId, bool loop)
+    {
+        var sound = GameObject.Find("Sound - " + soundId);
+        var source = sound == null ? null : sound.GetComponent<AudioSource>();
+        return source != null && source.isPlaying && source.loop == loop;
+    }
+
+    [Fact]
+    public void AMatchStruckOnTheStripLightsTheNextMatchWhichLightsTheBarbecue()
+    {
+        Boot();
+        var grill = new GameObject("BBQ").AddComponent<BBQGrill>();
+        var burner = grill.gameObject.AddComponent<BoxCollider>();
+        var fire = new GameObject("Fire");
+        var coals = new Material(Shader.Find("Coals"));
+        Wire(grill, "_grillBurner", burner);
+        Wire(grill, "_fireParticles", new List<GameObject> { fire });
+        Wire(grill, "_coalMaterial", coals);
+        Wire(grill, "_coalHeatTime", 1f);
+        Wire(grill, "_coalHeatEmissionStrength", 2f);
+        var matches = new BBQMatch[2];
+        for (int i = 0; i < 2; i++)
+        {
+            matches[i] = new GameObject("Match " + i).AddComponent<BBQMatch>();
+            Wire(matches[i], "_fireParticle", new GameObject("Flame " + i));
+        }
+        var strip = new GameObject("Strip").AddComponent<BBQMatchBoxStrip>().gameObject.AddComponent<BoxCollider>();
+        EngineLoop.Step();
+        Assert.False(burner.enabled);
+        Assert.False(fire.activeSelf);
+
+        // The engine's trigger contacts: the grill before any match is lit, the strip, the lit match, the grill again.
+        matches[0].SendMessage("OnTriggerEnter", grill.GetComponent<Collider>());
+        Assert.False(burner.enabled);
+        matches[0].SendMessage("OnTriggerEnter", strip);
+        matches[1].SendMessage("OnTriggerEnter", matches[0].gameObject.AddComponent<SphereCollider>());
+        Assert.True(matches[1]._ignited);
+        matches[1].SendMessage("OnTriggerEnter", grill.GetComponent<Collider>());
+        EngineLoop.Step(30);
+
+        Assert.True(burner.enabled);
+        Assert.True(fire.activeSelf);
+        Assert.Equal(1f, coals.GetFloat("_EmissionLM"), 1);
+        EngineLoop.Step(40);
+        Assert.Equal(2f, coals.GetFloat("_EmissionLM"), 3);
+        Assert.True(Playing("FireCracklingLoop", true));
+    }
+
+    [Fact]
+    public void AThermostatKnockedOnHeatsTheBoilersBurnersUpOverItsHeatUpTimeAndStartsItsLoop()
+    {
+        Boot();
+        var dial = new GameObject("Thermostat").AddComponent<ThermostatDial>();
+        Wire(dial, "_heatGaugeTransform", new GameObject("Gauge").transform);
+        var boilerObject = new GameObject("Boiler");
+        boilerObject.SetActive(false);
+        var boiler = boilerObject.AddComponent<Boiler>();
+        var burner = new GameObject("Burner").AddComponent<BreadTextureEffector>();
+        Wire(boiler, "_heatNeedle", new GameObject("Needle").transform);
+        Wire(boiler, "_thermostatDial", dial);
+        Wire(boiler, "_burners", new[] { burner });
+        Wire(boiler, "_burnRate", 4f);
+        Wire(boiler, "_burnStrength", 10f);
+        Wire(boiler, "_heatHaze", new GameObject("Heat Haze").AddComponent<ParticleSystem>());
+        boilerObject.SetActive(true);
+        EngineLoop.Step();
+        Assert.Equal(0f, burner.burnStrength);
+
+        dial.SendMessage("OnCollisionEnter");
+        EngineLoop.Step(15);
+        Assert.True(dial.IsThermostatOn);
+        Assert.InRange(burner.burnStrength, 4f, 6f);
+        Assert.Equal(burner.burnStrength * 0.4f, burner.burnRate, 3);
+        EngineLoop.Step(30);
+
+        Assert.Equal(10f, burner.burnStrength);
+        Assert.Equal(4f, burner.burnRate);
+        Assert.True(Playing("BoilerLoop", true));
+    }
+
+    [Fact]
+    public void EachBookTakesATitleNoOtherBookHasUntilTheListIsUsedUp()
+    {
+        var listObject = new GameObject("Book Names");
+        listObject.SetActive(false);
+        Wire(listObject.AddComponent<BookNameList>(), "_bookNamesList", new List<string> { "Crumb\\nand Punishment", "War and Peas" });
+        listObject.SetActive(true);
+        var titles = new List<string>();
+        for (int i = 0; i < 3; i++)
+        {
+            var book = new GameObject("Book " + i).AddComponent<BookName>();
+            var cover = new GameObject("Cover").AddComponent<TextMeshUnlocalized>();
+            var spine = new GameObject("Spine").AddComponent<TextMeshUnlocalized>();
+            Wire(book, "cover", cover);
+            Wire(book, "spine", spine);
+            EngineLoop.Step();
+            titles.Add(spine.Text);
+            if (spine.Text.StartsWith("Crumb"))
+            {
+                Assert.Equal("Crumb\nand Punishment", cover.Text);
+                Assert.Equal("Crumb and Punishment", spine.Text);
+            }
+        }
+
+        Assert.NotEqual(titles[0], titles[1]);
+        Assert.Contains(titles[2], titles.GetRange(0, 2));
     }
 }
