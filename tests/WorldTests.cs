@@ -266,4 +266,70 @@ public class WorldTests
         Assert.NotEqual(titles[0], titles[1]);
         Assert.Contains(titles[2], titles.GetRange(0, 2));
     }
+
+    [Fact]
+    public void AnOffsetCameraTurnsMovesAndWidensTheViewOfTheCameraItFollows()
+    {
+        var target = new GameObject("Target").transform;
+        target.position = new Vector3(0f, 0f, 10f);
+        target.rotation = Quaternion.Euler(0f, 90f, 0f);
+        var align = new GameObject("Align").AddComponent<AlignCamera>();
+        Wire(align, "_target", target);
+        align.Rotation.Enabled = true;
+        align.Position.Enabled = true;
+        align.Position.Offset = new Vector3(0f, 0f, -2f);
+        var offset = new GameObject("Offset").AddComponent<OffsetCamera>();
+        offset.Camera = align;
+        offset.Rotation.Enabled = true;
+        offset.Rotation.Offset = new Vector3(0f, -90f, 0f);
+        offset.Position.Enabled = true;
+        offset.Position.Offset = new Vector3(0f, 0f, 1f);
+        offset.FOVOffset = 5f;
+
+        // What a blender does each frame for the cameras it mixes.
+        align.UpdateView();
+        offset.UpdateView();
+
+        Assert.True(Vector3.Distance(new Vector3(-2f, 0f, 10f), align.POV.Position) < 1e-4f);
+        Assert.True(Vector3.Distance(new Vector3(-2f, 0f, 11f), offset.POV.Position) < 1e-4f);
+        Assert.True(Quaternion.Angle(Quaternion.identity, offset.POV.Orientation) < 0.01f);
+        Assert.Equal(45f, offset.POV.FOV);
+        Assert.Equal(40f, align.POV.FOV);
+    }
+
+    [Fact]
+    public void HardKnocksCrumbleTheCrackerUpToItsCapThenReuseTheCrumbsTheirAutoDestructHasPutAway()
+    {
+        var holder = new GameObject("Prefabs");
+        holder.SetActive(false);
+        var prefab = new GameObject("Crumbs").AddComponent<ParticleSystem>();
+        prefab.transform.parent = holder.transform;
+        prefab.gameObject.AddComponent<CFX_AutoDestructShuriken>().OnlyDeactivate = true;
+        var cracker = new GameObject("Cracker").AddComponent<CrackerbreadCrumbleParticle>();
+        Wire(cracker, "_hitThreshold", 2f);
+        Wire(cracker, "_crumbleParticle", prefab);
+        Wire(cracker, "_maxInstantiatedParticles", 1);
+        EngineLoop.Step();
+        Func<float, Vector3[], Collision> hit = (speed, points) => new Collision
+        {
+            relativeVelocity = new Vector3(0f, speed, 0f),
+            contacts = Array.ConvertAll(points, p => new ContactPoint { point = p }),
+        };
+
+        cracker.SendMessage("OnCollisionEnter", hit(1f, new[] { Vector3.zero }));
+        Assert.Empty(cracker.GetComponentsInChildren<ParticleSystem>(true));
+        cracker.SendMessage("OnCollisionEnter", hit(5f, new[] { Vector3.right, Vector3.up, Vector3.forward }));
+        var crumbs = cracker.GetComponentsInChildren<ParticleSystem>(true);
+        Assert.Equal(new[] { Vector3.right, Vector3.up }, Array.ConvertAll(crumbs, c => c.transform.position));
+
+        // Nothing emitted lives on: each crumb system's auto destruct puts it away at its next half second check.
+        EngineLoop.Step(31);
+        Assert.All(crumbs, c => Assert.False(c.gameObject.activeSelf));
+        cracker.SendMessage("OnCollisionEnter", hit(5f, new[] { Vector3.back }));
+
+        Assert.Equal(2, cracker.GetComponentsInChildren<ParticleSystem>(true).Length);
+        Assert.True(crumbs[0].gameObject.activeSelf && crumbs[0].isPlaying);
+        Assert.Equal(Vector3.back, crumbs[0].transform.position);
+        Assert.False(crumbs[1].gameObject.activeSelf);
+    }
 }
