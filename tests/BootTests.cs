@@ -531,6 +531,35 @@ public class BootTests
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.PetrolStation, LTGameMode.Story));
     }
 
+    [Fact]
+    public void TheGamesContextsHoldInTheMenuOnItsLevelSelectAndInPlay()
+    {
+        var game = BootToTheFridge();
+        var menu = Game.Context.Get<ZenriVik.Contexts.MainMenuContext>();
+        var levelSelect = Game.Context.Get<ZenriVik.Contexts.LevelSelectScreenContext>();
+        var inGame = Game.Context.Get<ZenriVik.Contexts.InGameContext>();
+        Assert.True(menu.IsValid);
+        Assert.False(levelSelect.IsValid);
+        Assert.False(inGame.IsValid);
+        int menuLeft = 0, playEntered = 0;
+        menu.Disabled += () => menuLeft++;
+        inGame.Enabled += () => playEntered++;
+
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        Host.Program.Step();
+        Assert.True(levelSelect.IsValid);
+        Host.Program.Feed("`");
+        Host.Program.Feed("openlevel Kitchen Story");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
+        Host.Program.Step();
+
+        Assert.True(inGame.IsValid);
+        Assert.False(menu.IsValid);
+        Assert.False(levelSelect.IsValid);
+        Assert.Equal(1, menuLeft);
+        Assert.Equal(1, playEntered);
+    }
+
     /// <summary>
     /// Keys tapped one after another, each let go for a frame before the next (as fingers do).
     /// </summary>
