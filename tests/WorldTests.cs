@@ -332,4 +332,55 @@ public class WorldTests
         Assert.Equal(Vector3.back, crumbs[0].transform.position);
         Assert.False(crumbs[1].gameObject.activeSelf);
     }
+
+    [Fact]
+    public void BoltsThatKillEveryShieldGeneratorTakeTheToastersShieldDownAndOpenTheLevelsEnd()
+    {
+        Boot();
+        var generators = new Generator[2];
+        var colliders = new Collider[2];
+        for (int i = 0; i < 2; i++)
+        {
+            var generator = new GameObject("Generator " + i);
+            generator.AddComponent<Rigidbody>();
+            colliders[i] = generator.AddComponent<BoxCollider>();
+            Host.Boot.Set(generator.AddComponent<ShieldGeneratorHealth>(), "_health", 20);
+            var wreck = new GameObject("Wreck " + i);
+            wreck.SetActive(false);
+            var cable = new GameObject("Cable " + i).AddComponent<MeshRenderer>();
+            cable.material = new Material(Shader.Find("Cable"));
+            generators[i] = new Generator { GeneratorObject = generator, DestroyedGeneratorObject = wreck, PowerCable = cable };
+        }
+        var shield = new GameObject("Toaster Shield").AddComponent<ToasterShield>();
+        var levelEnd = new GameObject("Level End Trigger");
+        Wire(shield, "_shieldGenerators", generators);
+        Wire(shield, "_levelEndTrigger", levelEnd);
+        var explosion = new GameObject("Blaster Explosion");
+        Action<int> fire = target =>
+        {
+            var bolt = new GameObject("Bolt").AddComponent<BlasterBolt>();
+            bolt.gameObject.AddComponent<Rigidbody>();
+            Wire(bolt, "_blasterExplosion", explosion);
+            Wire(bolt, "_lifetime", 5f);
+            EngineLoop.Step();
+            bolt.SendMessage("OnTriggerEnter", colliders[target]);
+            EngineLoop.Step(2);
+        };
+        EngineLoop.Step();
+        Assert.False(levelEnd.activeSelf);
+
+        fire(0);
+        fire(0);
+        Assert.True(generators[0].GeneratorObject == null);
+        Assert.True(generators[0].DestroyedGeneratorObject.activeSelf);
+        Assert.False(levelEnd.activeSelf);
+        fire(1);
+        Assert.True(shield != null);
+        fire(1);
+
+        Assert.True(levelEnd.activeSelf);
+        Assert.True(shield == null);
+        Assert.Equal(generators[1].PowerCableDeadCol, generators[1].PowerCable.material.color);
+        Assert.NotNull(GameObject.Find("Sound - PowerFailure"));
+    }
 }
