@@ -383,4 +383,52 @@ public class WorldTests
         Assert.Equal(generators[1].PowerCableDeadCol, generators[1].PowerCable.material.color);
         Assert.NotNull(GameObject.Find("Sound - PowerFailure"));
     }
+
+    [Fact]
+    public void TheEpiloguesCarDrivesThenBrakesForABumpThatPopsItsBootAndDrivesOn()
+    {
+        Boot();
+        var car = new GameObject("Car").AddComponent<RunningCar>();
+        car.enabled = false;
+        car.Body = new GameObject("Body").AddComponent<CarBody>();
+        car.Body.BootHinge = new GameObject("Boot").AddComponent<Rigidbody>();
+        car.Body.OpenedBootTransform = new GameObject("Opened Boot").transform;
+        car.Body.OpenedBootTransform.position = new Vector3(0f, 1f, -2f);
+        car.Body.OpenedBootTransform.rotation = Quaternion.Euler(-60f, 0f, 0f);
+        car.LeftTailLight = new GameObject("Left Tail Light").AddComponent<MeshRenderer>();
+        car.RightTailLight = new GameObject("Right Tail Light").AddComponent<MeshRenderer>();
+        car.LeftTailLight.material = new Material(Shader.Find("Light"));
+        car.RightTailLight.material = new Material(Shader.Find("Light"));
+        var driver = new GameObject("Bob").AddComponent<BobTheDriver>();
+        driver.enabled = false;
+        driver.Car = car;
+        var road = new GameObject("Road").AddComponent<DynamicRoad>();
+        road.enabled = false;
+        road.MovementSpeed = 150f;
+        var steering = new GameObject("Steering");
+        steering.SetActive(false);
+        var drive = steering.AddComponent<DrivingSteering>();
+        drive.Driver = driver;
+        drive.Road = road;
+        steering.SetActive(true);
+        Assert.True(driver.IsAccelerating);
+
+        // The bump comes 8 to 18 seconds on.
+        int frames = 0;
+        for (; frames < 18 * 60 + 1 && driver.IsAccelerating; frames++) EngineLoop.Step();
+        Assert.InRange(frames, 8 * 60, 18 * 60 + 1);
+        Assert.False(driver.IsAccelerating);
+        EngineLoop.Step(30);
+        Assert.True(driver.IsClutching);
+        Assert.Equal(80f, road.MovementSpeed);
+        Assert.Equal(new Color(1f, 0f, 0f, 1f), car.LeftTailLight.material.GetColor("_EmissionColor"));
+        EngineLoop.Step(95);
+        Assert.Equal(new Vector3(0f, 1f, -2f), car.Body.BootHinge.transform.position);
+        Assert.False(driver.IsAccelerating);
+
+        EngineLoop.Step(35);
+        Assert.True(driver.IsAccelerating);
+        Assert.Equal(150f, road.MovementSpeed);
+        Assert.Equal(new Color(0.5f, 0f, 0f, 1f), car.RightTailLight.material.GetColor("_EmissionColor"));
+    }
 }
