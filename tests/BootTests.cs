@@ -560,6 +560,28 @@ public class BootTests
         Assert.Equal(1, playEntered);
     }
 
+    [Fact]
+    public void ThePauseMenusRestartReplaysTheLevelFromItsStartAndItsQuitLeavesForTheCalendar()
+    {
+        var game = BootIntoKitchenStory();
+        StepUntil(() => false, 120);
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        UnityEngine.GameObject.Find("Confirm Restart").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        StepUntil(() => GameManager.Instance.gameTimer > 0f && GameManager.Instance.gameTimer < 0.5f && !GameManager.Instance.Paused);
+
+        Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
+        Assert.InRange(GameManager.Instance.gameTimer, 0f, 0.5f);
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        UnityEngine.GameObject.Find("Confirm Quit").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu);
+
+        Assert.Equal(GameLogic.States.MainMenu, game.GameLogic.StateMachine.CurrentState);
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Assert.Equal(1f, UnityEngine.Time.timeScale);
+    }
+
     /// <summary>
     /// Keys tapped one after another, each let go for a frame before the next (as fingers do).
     /// </summary>
