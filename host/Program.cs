@@ -11,7 +11,8 @@ namespace Host
     /// <summary>
     /// Starts the game: boots the persistent scene, then runs frames at 60 a second of real time and types
     /// standard input into the game. A line is typed as text (with its keys pressed) and Return is pressed on the
-    /// frame after; a line "{Name}" presses the key of that KeyCode name for one frame. When input ends it runs
+    /// frame after; a line ending in "{Name}" presses the key of that KeyCode name instead of Return (a line "{Name}"
+    /// types no text), and each line's last key is let go for a frame before the next line. When input ends it runs
     /// two more seconds and exits (sooner if the game quits).
     /// </summary>
     public static class Program
@@ -92,30 +93,40 @@ namespace Host
         }
 
         /// <summary>
-        /// Queues one line of input for the coming frames.
+        /// Queues one line of input for the coming frames: its text typed on one frame, then on the next its last key
+        /// ("{Name}" at the end of the line, else Return) tapped, then a frame with that key let go.
         /// </summary>
         public static void Feed(string line)
         {
             KeyCode key;
-            if (line.Length > 2 && line[0] == '{' && line[line.Length - 1] == '}'
-                && Enum.TryParse(line.Substring(1, line.Length - 2), true, out key))
+            int open = line.LastIndexOf('{');
+            if (open >= 0 && line.Length - open > 2 && line.EndsWith("}")
+                && Enum.TryParse(line.Substring(open + 1, line.Length - open - 2), true, out key))
             {
-                Frames.Enqueue(() => InputFeed.Tap(key));
-                return;
+                line = line.Substring(0, open);
             }
-            Frames.Enqueue(() =>
+            else
             {
-                InputFeed.Type(line);
-                foreach (var c in line)
+                key = KeyCode.Return;
+            }
+            if (line.Length > 0)
+            {
+                Frames.Enqueue(() =>
                 {
-                    KeyCode typed;
-                    if (KeyOf(c, out typed))
+                    InputFeed.Type(line);
+                    foreach (var c in line)
                     {
-                        InputFeed.Tap(typed);
+                        KeyCode typed;
+                        if (KeyOf(c, out typed))
+                        {
+                            InputFeed.Tap(typed);
+                        }
                     }
-                }
-            });
-            Frames.Enqueue(() => InputFeed.Tap(KeyCode.Return));
+                });
+            }
+            Frames.Enqueue(() => InputFeed.Tap(key));
+            // Let go for a frame: the same key at the start of the next line is a new press.
+            Frames.Enqueue(() => { });
         }
 
         /// <summary>

@@ -414,6 +414,23 @@ public class BootTests
     }
 
     [Fact]
+    public void InALevelOpenedFromTheStartTabCompletesAPartialCommandNameAndTheUpArrowWalksBackThroughTheLines()
+    {
+        BootIntoKitchenStory();
+        var input = Host.Boot.Console.InputPanel;
+
+        Host.Program.Feed("hel{Tab}");
+        StepUntil(() => false, 4);
+        Assert.Equal("help", input.Text);
+        // The completed line runs; then the up arrow twice, on consecutive lines: two presses, two lines back.
+        Host.Program.Feed("{Return}");
+        Host.Program.Feed("{UpArrow}");
+        Host.Program.Feed("{UpArrow}");
+        StepUntil(() => false, 6);
+        Assert.Equal("openlevel Kitchen Story", input.Text);
+    }
+
+    [Fact]
     public void TheStoryEndScreenShowsTheGradeTheLevelEarned()
     {
         var game = BootIntoKitchenStory();
