@@ -416,7 +416,7 @@ public class BootTests
     [Fact]
     public void InALevelOpenedFromTheStartTabCompletesAPartialCommandNameAndTheUpArrowWalksBackThroughTheLines()
     {
-        BootIntoKitchenStory();
+        OpenLevelFromTheConsole("openlevel Kitchen Story", GameLogic.States.GamePlay);
         var input = Host.Boot.Console.InputPanel;
 
         Host.Program.Feed("hel{Tab}");
