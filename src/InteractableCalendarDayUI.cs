@@ -1,10 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ZenriVik;
+using ZenriVik.MainMenu.Signals;
 
 /// <summary>
 /// One day card on the level-select calendar: the venue's screenshot, locked until the venue is unlocked, with the
-/// mode's own details filled in by its parameter setters.
+/// mode's own details filled in by its parameter setters. The pointer over the card selects its day; a click asks
+/// for its level.
 /// </summary>
 public class InteractableCalendarDayUI : MonoBehaviour
 {
@@ -73,6 +75,16 @@ public class InteractableCalendarDayUI : MonoBehaviour
         {
             _selectionHighlight.SetActive(false);
         }
+    }
+
+    void OnMouseEnter()
+    {
+        LTGame.Broadcast(new CalendarDayMouseOverSignal(Day));
+    }
+
+    void OnMouseDown()
+    {
+        LTGame.Broadcast(new CalendarDayClickedSignal(Day));
     }
 
     public void OnCalendarPageReplace()

@@ -110,6 +110,7 @@ public class SettingsScreenVideoTab : SettingsScreenTab
 
     protected void OnEnable()
     {
+        _resolutions = Screen.resolutions;
         var res = ZenriVik.Preferences.PreferredResolution;
         bool found = false;
 

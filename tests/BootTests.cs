@@ -90,25 +90,8 @@ public class BootTests
     [Fact]
     public void KeysTypedIntoTheStartWalkTheMainMenuFromTheTitleToTheCalendarAndIntoALevel()
     {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
-        EngineLoop.Reset();
-        // As a new process starts: the story mode is the one selected (an earlier test's menu may have left another).
-        MainMenuState.SelectedMode = LTGameMode.Story;
-        var game = Host.Boot.Start();
-        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
-        // A player who has played the tutorial: the fridge's start magnet leads to the mode select, not the tutorial.
-        LTProgress.OnTutorialCompleted();
+        var game = KeysToTheCalendar();
         var menu = LTGame.MainMenuLogic;
-
-        Host.Program.Feed("{Return}");
-        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.Community);
-        Assert.Equal(MainMenuStates.Community, menu.StateMachine.CurrentState);
-        Host.Program.Feed("{Return}");
-        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.ModeSelect);
-        Assert.Equal(MainMenuStates.ModeSelect, menu.StateMachine.CurrentState);
-        Host.Program.Feed("{Return}");
-        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.LevelSelect);
-        Assert.Equal(MainMenuStates.LevelSelect, menu.StateMachine.CurrentState);
         Assert.Equal(LTGameMode.Story, menu.Data.CalendarController.SelectedGameMode);
         Assert.Equal(8, menu.Data.CalendarController.DayUIs().Count);
 
@@ -122,6 +105,23 @@ public class BootTests
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == intro);
         Assert.Equal(intro, game.GameLogic.StateMachine.CurrentState);
         Assert.Equal(LTVenue.Tutorial, game.CurrentLevel.Venue);
+    }
+
+    [Fact]
+    public void ArrowKeysOnTheCalendarSelectADayAndReturnStartsItsLevel()
+    {
+        var game = KeysToTheCalendar();
+        var calendar = LTGame.MainMenuLogic.Data.CalendarController;
+
+        Keys("{UpArrow}", "{UpArrow}");
+        Assert.Equal(CalendarWeekdays.Monday, calendar.SelectedDay);
+        Assert.True(calendar.SelectedDayUI.IsSelected);
+        Keys("{Return}");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
+
+        Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
+        Assert.Equal(LTVenue.Kitchen, game.CurrentLevel.Venue);
+        Assert.Equal(LTGameMode.Story, MainMenuState.SelectedMode);
     }
 
     [Fact]
@@ -301,27 +301,6 @@ public class BootTests
     }
 
     [Fact]
-    public void AVolumeSetThroughTheAudioServiceIsKeptAndReachesTheMixerAtTheNextStart()
-    {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
-        EngineLoop.Reset();
-        var game = Host.Boot.Start();
-        StepUntil(() => InMainMenuTitle(game) && GameServices.Get<IAudioService>().Initialised);
-        // What the settings screen's music slider does (SettingsScreenAudioTab.ChangeMusicVolumeLevel).
-        GameServices.Get<IAudioService>().MusicMasterVolume = 0.4f;
-
-        // A new process: the engine saves the preferences; the next start reads them and sets its own mixer.
-        EngineLoop.Reset();
-        game = Host.Boot.Start();
-        StepUntil(() => InMainMenuTitle(game) && GameServices.Get<IAudioService>().Initialised);
-
-        Assert.Equal(0.4f, GameServices.Get<IAudioService>().MusicMasterVolume);
-        float decibels;
-        Assert.True(GameServices.Get<IAudioFileService>().AudioMixer.GetFloat("musicMasterVolume", out decibels));
-        Assert.Equal(-6.02f, decibels, 2);
-    }
-
-    [Fact]
     public void SpaceTypedIntoTheStartSavesAScreenshotAsAPngFileAndHandsItToSteam()
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
@@ -362,23 +341,31 @@ public class BootTests
     }
 
     [Fact]
-    public void TheFridgesSettingsMagnetOpensTheSettingsOverlayWhoseVolumeSliderKeepsItsValue()
+    public void TheFridgesSettingsMagnetOpensTheSettingsOverlayWhereLeftTurnsTheMusicDownForTheNextStart()
     {
         var game = BootToTheFridge();
 
         Keys("{DownArrow}", "{DownArrow}", "{Return}");
         StepUntil(() => game.MainSettingsMenu.IsOpen);
         Assert.True(game.MainSettingsMenu.IsOpen);
-        // The overlay selects its default: the music volume slider; the player drags it down.
+        // The overlay selects its default, the music volume slider (at the starting 0.8); left moves it down a tenth each.
         var slider = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponent<UnityEngine.UI.Slider>();
         Assert.Equal("Music Volume", slider.name);
-        slider.value = 0.3f;
-        Host.Program.Feed("{Escape}");
+        Keys("{LeftArrow}", "{LeftArrow}", "{LeftArrow}", "{Escape}");
         StepUntil(() => !game.MainSettingsMenu.IsOpen);
-
         Assert.False(game.MainSettingsMenu.IsOpen);
-        Assert.Equal(0.3f, UnityEngine.PlayerPrefs.GetFloat("MusicMasterVolume;"), 3);
-        Assert.Equal(0.3f, slider.value, 3);
+        Assert.Equal(0.5f, slider.value, 3);
+        Assert.Equal(0.5f, UnityEngine.PlayerPrefs.GetFloat("MusicMasterVolume;"), 3);
+
+        // A new process on the same folder: the next start reads the preference back and sets its own mixer.
+        EngineLoop.Reset();
+        game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && GameServices.Get<IAudioService>().Initialised);
+        Assert.Equal(0.5f, GameServices.Get<IAudioService>().MusicMasterVolume, 3);
+        float decibels;
+        Assert.True(GameServices.Get<IAudioFileService>().AudioMixer.GetFloat("musicMasterVolume", out decibels));
+        // The mixer's gain is the volume over the starting 0.8: 0.625, about -4.08 dB.
+        Assert.Equal(-4.08f, decibels, 2);
     }
 
     [Fact]
@@ -414,10 +401,42 @@ public class BootTests
     }
 
     [Fact]
+    public void KeysInThePauseMenuConfirmARestartOfTheLevelAndThenAQuitToTheMenu()
+    {
+        var game = BootIntoKitchenStory();
+        var level = game.CurrentLevel;
+
+        // Goals is selected first; down to Restart, Return opens its confirmation, Return confirms.
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{Return}");
+        Assert.Equal("Confirm Restart", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+        Keys("{Return}");
+        StepUntil(() => game.CurrentLevel != level && game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay && !GameManager.Instance.Paused);
+        Assert.NotSame(level, game.CurrentLevel);
+        Assert.False(game.InGamePauseMenu.IsOpen);
+        Assert.False(GameManager.Instance.Paused);
+        Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
+
+        // Quit is the fifth button.
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}", "{Return}");
+        // The menu scene comes back on the calendar, the game unpaused.
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu
+            && LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.LevelSelect && !GameManager.Instance.Paused);
+        Assert.Equal(GameLogic.States.MainMenu, game.GameLogic.StateMachine.CurrentState);
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Assert.False(game.InGamePauseMenu.IsOpen);
+        Assert.False(GameManager.Instance.Paused);
+    }
+
+    [Fact]
     public void TheStoryEndScreenShowsTheGradeTheLevelEarned()
     {
         var game = BootIntoKitchenStory();
 
+        Host.Program.Feed("`");
         Host.Program.Feed("setcoverage 100");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
         Grading grading = null;
@@ -433,6 +452,7 @@ public class BootTests
     public void AClearedStoryLevelsSavedGradeShowsOnItsCalendarDayAfterARestart()
     {
         var game = BootIntoKitchenStory();
+        Host.Program.Feed("`");
         Host.Program.Feed("setcoverage 100");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
         Assert.Equal(GameLogic.States.GameEnd, game.GameLogic.StateMachine.CurrentState);
@@ -442,9 +462,7 @@ public class BootTests
         MainMenuState.SelectedMode = LTGameMode.Story;
         game = Host.Boot.Start();
         StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
-        Host.Program.Feed("{Return}");
-        StepUntil(() => LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.Community);
-        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        ReturnFromTheTitleToTheCalendar();
         var calendar = LTGame.MainMenuLogic.Data.CalendarController;
         StepUntil(() => calendar.DayUIByWeekday(CalendarWeekdays.Monday) != null);
 
@@ -481,16 +499,40 @@ public class BootTests
         return game;
     }
 
-    private static LTGame BootIntoKitchenStory()
+    /// <summary>
+    /// Boots with a fresh save folder as a player who has played the tutorial, and types Return on the title, on the
+    /// fridge's start magnet and on the mode select's story magnet: the menu shows the calendar.
+    /// </summary>
+    private static LTGame KeysToTheCalendar()
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
         EngineLoop.Reset();
+        // As a new process starts: the story mode is the one selected (an earlier test's menu may have left another).
+        MainMenuState.SelectedMode = LTGameMode.Story;
         var game = Host.Boot.Start();
-        Host.Program.Feed("`");
-        StepUntil(() => Host.Boot.Console.Visible && LTGame.MainMenuLogic != null
-            && LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.Community);
-        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
-        Host.Program.Feed("openlevel Kitchen Story");
+        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
+        // The fridge's start magnet leads to the mode select, not the tutorial.
+        LTProgress.OnTutorialCompleted();
+        ReturnFromTheTitleToTheCalendar();
+        return game;
+    }
+
+    private static void ReturnFromTheTitleToTheCalendar()
+    {
+        var menu = LTGame.MainMenuLogic;
+        foreach (var next in new[] { MainMenuStates.Community, MainMenuStates.ModeSelect, MainMenuStates.LevelSelect })
+        {
+            Host.Program.Feed("{Return}");
+            StepUntil(() => menu.StateMachine.CurrentState == next);
+            Assert.Equal(next, menu.StateMachine.CurrentState);
+        }
+    }
+
+    private static LTGame BootIntoKitchenStory()
+    {
+        var game = KeysToTheCalendar();
+        // From no day, up goes to the second row's first day (Friday), up again to Monday: the kitchen.
+        Keys("{UpArrow}", "{UpArrow}", "{Return}");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
         Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
         return game;

@@ -42,6 +42,14 @@ namespace UnityEngine.EventSystems
             m_selecting = false;
         }
 
+        // Unity's EventSystem runs its input module each frame.
+        protected virtual void Update()
+        {
+            if (current != this) return;
+            var module = GetComponent<BaseInputModule>();
+            if (module != null && module.IsActive()) module.Process();
+        }
+
         protected override void OnEnable() { if (!s_systems.Contains(this)) s_systems.Add(this); }
         protected override void OnDisable() { s_systems.Remove(this); }
     }

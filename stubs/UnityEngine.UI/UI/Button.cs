@@ -1,11 +1,11 @@
-// Stand-in for UnityEngine.UI.Button/Toggle/Slider: onClick, isOn and value with their change events.
+// Stand-in for UnityEngine.UI.Button/Toggle/Slider: onClick, isOn and value with their change events; click, submit and slider moves.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
@@ -23,9 +23,10 @@ namespace UnityEngine.UI
             Press();
         }
 
+        public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
@@ -54,6 +55,7 @@ namespace UnityEngine.UI
             InternalToggle();
         }
 
+        public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
     }
 
     public class Slider : Selectable
@@ -73,6 +75,23 @@ namespace UnityEngine.UI
             get { return Mathf.Approximately(m_min, m_max) ? 0f : Mathf.InverseLerp(m_min, m_max, value); }
             set { this.value = Mathf.Lerp(m_min, m_max, value); }
         }
+
+        // A horizontal slider, left to right: left and right moves change its value by a step (a tenth of its range,
+        // or 1 in whole numbers) unless a neighbour is set that way; automatic navigation has none sideways.
+        float stepSize { get { return m_wholeNumbers ? 1f : (m_max - m_min) * 0.1f; } }
+
+        public override void OnMove(AxisEventData eventData)
+        {
+            if (IsActive() && IsInteractable() && eventData.moveDir == MoveDirection.Left && FindSelectableOnLeft() == null)
+                Set(value - stepSize);
+            else if (IsActive() && IsInteractable() && eventData.moveDir == MoveDirection.Right && FindSelectableOnRight() == null)
+                Set(value + stepSize);
+            else
+                base.OnMove(eventData);
+        }
+
+        public override Selectable FindSelectableOnLeft() { return navigation.mode == Navigation.Mode.Automatic ? null : base.FindSelectableOnLeft(); }
+        public override Selectable FindSelectableOnRight() { return navigation.mode == Navigation.Mode.Automatic ? null : base.FindSelectableOnRight(); }
 
         void Set(float input)
         {

@@ -28,7 +28,7 @@ namespace UnityEngine.UI
         public Sprite pressedSprite { get; set; }
     }
 
-    public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IMoveHandler, ISelectHandler, IDeselectHandler
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
 
@@ -58,6 +58,20 @@ namespace UnityEngine.UI
 
         public virtual void OnSelect(BaseEventData eventData) { m_selected = true; }
         public virtual void OnDeselect(BaseEventData eventData) { m_selected = false; }
+
+        // The input module's move: select the neighbour in that direction, if there is an active one.
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            Selectable next = null;
+            switch (eventData.moveDir)
+            {
+                case MoveDirection.Left: next = FindSelectableOnLeft(); break;
+                case MoveDirection.Right: next = FindSelectableOnRight(); break;
+                case MoveDirection.Up: next = FindSelectableOnUp(); break;
+                case MoveDirection.Down: next = FindSelectableOnDown(); break;
+            }
+            if (next != null && next.IsActive()) eventData.selectedObject = next.gameObject;
+        }
 
         public virtual Selectable FindSelectableOnLeft() { return Explicit(n => n.selectOnLeft, Vector3.left, Navigation.Mode.Horizontal); }
         public virtual Selectable FindSelectableOnRight() { return Explicit(n => n.selectOnRight, Vector3.right, Navigation.Mode.Horizontal); }
