@@ -449,6 +449,34 @@ public class BootTests
     }
 
     [Fact]
+    public void ATraversalKeyReboundByKeysInThePauseMenusControlsTabIsKeptAcrossARestart()
+    {
+        var game = BootIntoKitchenStory();
+        var traversal = Game.User[0].Input.Context<TraversalInputContext>();
+        Assert.Equal(UnityEngine.KeyCode.Q, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.GrabTL));
+
+        // Pause, down to Settings and open it on the music volume; down past the sound volume, the video tab button and
+        // the control scheme to the first traversal key; Return opens it to rebinding, Z is the new key.
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{Return}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}");
+        var selected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponent<CustomisableKeyBindingButton>();
+        Assert.Equal(TraversalKeyBindings.Actions.GrabTL, selected.TraversalAction);
+        Keys("{Return}", "{Z}");
+        Assert.Equal(UnityEngine.KeyCode.Z, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.GrabTL));
+        Assert.Equal("Z", selected.LabelText.Text);
+
+        // A new process on the same folder: the player's user reads the binding back.
+        EngineLoop.Reset();
+        game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game));
+        Assert.Equal("Z", UnityEngine.PlayerPrefs.GetString("keyBindingTraversalGrabTL"));
+        traversal = Game.User[0].Input.Context<TraversalInputContext>();
+        Assert.Equal(UnityEngine.KeyCode.Z, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.GrabTL));
+        Assert.Equal(UnityEngine.KeyCode.W, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.GrabTR));
+    }
+
+    [Fact]
     public void TheStoryEndScreenShowsTheGradeTheLevelEarned()
     {
         var game = BootIntoKitchenStory();
