@@ -274,6 +274,7 @@ public abstract class BasePlayState : GameState
 
 	public static void UploadScore(int score)
 	{
+		Server.Remote.Request<LeaderboardService>(steam => steam.UploadGlobalScore(LTGame.Instance.Levels.Current.LeaderboardName, score, true, null), null);
 		string googlePlayLeaderboardID = LTGame.Instance.Levels.Current.GooglePlayLeaderboardID;
 		MobileLeaderboardService service = Server.Remote.Service<MobileLeaderboardService>();
 		service.UploadGlobalScore(googlePlayLeaderboardID, score);

@@ -234,7 +234,7 @@ public class BootTests
     /// Boots with a fresh save folder, opens the console on the menu's level select and types the open level line;
     /// returns the save folder once the level is in the given play state.
     /// </summary>
-    private static string OpenLevelFromTheConsole(string line, GameLogic.States play)
+    internal static string OpenLevelFromTheConsole(string line, GameLogic.States play)
     {
         var saveFolder = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
@@ -496,7 +496,7 @@ public class BootTests
         return game;
     }
 
-    private static void StepUntil(Func<bool> done, int frames = 1200)
+    internal static void StepUntil(Func<bool> done, int frames = 1200)
     {
         for (int frame = 0; frame < frames && !done(); frame++)
         {
