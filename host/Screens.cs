@@ -43,6 +43,69 @@ namespace Host
             Set(navigation, "_nextButton", ImageButton(screen, "Next Button"));
         }
 
+        private static SnapshotCache _snapshotCache;
+        private static SharingProgressScreenNavigationView _uploadingScreen;
+
+        /// <summary>
+        /// The sharing service's upload progress screen (inactive until a share starts) and the snapshot cache of GIF
+        /// frames, which the snapshot controller records into.
+        /// </summary>
+        public static void BuildSharing(GameObject root, LTGame game, SnapshotService snapshots, SharingService sharing)
+        {
+            var screen = _uploadingScreen = Add<SharingProgressScreenNavigationView>(UIChild(root, "Uploading Screen"));
+            screen.gameObject.SetActive(false);
+            Set(screen, "_progressText", Add<UITextLocalizer>(Label(screen.gameObject, "Progress")));
+            Set(screen, "_loadingBar", Add<Slider>(UIChild(screen.gameObject, "Loading Bar")));
+            Set(screen, "_percentText", Add<UITextCustomLocalized>(Label(screen.gameObject, "Percent")));
+            Set(screen, "_buttonText", Add<UITextLocalizer>(Label(screen.gameObject, "Button")));
+            Set(screen, "_successText", Add<UITextLocalizerParameterized>(Label(screen.gameObject, "Success")));
+            Set(screen, "_workingIcon", Add<Image>(UIChild(screen.gameObject, "Working Icon")));
+            Set(sharing, "_uploadingScreenNavigation", screen);
+
+            _snapshotCache = Add<SnapshotCache>(snapshots.gameObject);
+            Set(_snapshotCache, "_snapshotService", snapshots);
+            Set(game.SnapshotController, "_snapshotCache", _snapshotCache);
+        }
+
+        /// <summary>
+        /// The pause menu's sharing screen: the snapshot/GIF choice (the GIF, as there is no snapshot), the GIF recording
+        /// toggle, the previews, and the Twitter, Facebook and save-to-disk buttons. Returns its default selectable.
+        /// </summary>
+        public static Selectable BuildSpreadingMenu(GameObject submenu, PauseMenuController pauseMenu)
+        {
+            var panel = UIChild(submenu, "Sharing Panel");
+            var menu = Add<SpreadingMenu>(panel);
+            Set(menu, "_screenshotToggle", Add<Toggle>(UIChild(panel, "Screenshot Toggle")));
+            var gif = Add<Toggle>(UIChild(panel, "Gif Toggle"));
+            gif.isOn = true;
+            Set(menu, "_gifToggle", gif);
+            Set(menu, "_polaroidToggle", Add<Toggle>(UIChild(panel, "Polaroid Toggle")));
+            Set(menu, "_fullscreenToggle", Add<Toggle>(UIChild(panel, "Fullscreen Toggle")));
+            var recording = Add<Toggle>(UIChild(panel, "Gif Recording Toggle"));
+            recording.onValueChanged.AddListener(on => menu.ToggleGifRecording());
+            Set(menu, "_gifRecordingToggle", recording);
+            var twitter = ImageButton(panel, "Twitter Button");
+            twitter.onClick.AddListener(menu.TwitterButtonPressed);
+            Set(menu, "_twitterButton", twitter);
+            var facebook = ImageButton(panel, "Facebook Button");
+            facebook.onClick.AddListener(menu.FacebookButtonPressed);
+            Set(menu, "_facebookButton", facebook);
+            var save = ImageButton(panel, "Save To Disk Button");
+            save.onClick.AddListener(menu.SaveToDiskClicked);
+            Set(menu, "_saveToDiskButton", save);
+            Set(menu, "_snapshotImage", Add<RawImage>(UIChild(panel, "Snapshot Image")));
+            Set(menu, "_gifImage", Add<RawImage>(UIChild(panel, "Gif Image")));
+            Set(menu, "_snapshotCache", _snapshotCache);
+            Set(menu, "_uploadingScreenNavigation", _uploadingScreen);
+            Set(menu, "_noScreenshotMessage", Add<Text>(UIChild(panel, "No Screenshot Message")));
+            Set(menu, "_sharingViewPanel", panel);
+            var back = ImageButton(submenu, "Back");
+            back.onClick.AddListener(menu.BackButtonPressed);
+            Set(menu, "_sharingViewBackButton", back.gameObject);
+            Set(menu, "_pauseMenuController", pauseMenu);
+            return twitter;
+        }
+
         /// <summary>
         /// A table of ten rows (a page), each with its rank, name and score labels on a background.
         /// </summary>

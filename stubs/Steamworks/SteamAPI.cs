@@ -34,7 +34,8 @@ namespace Steamworks
 
         public static CSteamID GetSteamID() { InteropHelp.TestIfAvailableClient(); return s_localUser; }
 
-        /// <summary>Fills a ticket of random bytes; with no Steam servers to validate it, the response says there is no connection.</summary>
+        /// <summary>Issues a ticket of random bytes for the logged-on local user, as the local client does; the response
+        /// (OK) follows. Only a server checking it with Steam could tell it is not a real one.</summary>
         public static HAuthTicket GetAuthSessionTicket(byte[] pTicket, int cbMaxTicket, out uint pcbTicket)
         {
             InteropHelp.TestIfAvailableClient();
@@ -42,7 +43,7 @@ namespace Steamworks
             RandomNumberGenerator.Fill(new Span<byte>(pTicket, 0, size));
             pcbTicket = (uint)size;
             var handle = new HAuthTicket(s_nextTicket++);
-            Dispatch.Post(new GetAuthSessionTicketResponse_t { m_hAuthTicket = handle, m_eResult = EResult.k_EResultNoConnection });
+            Dispatch.Post(new GetAuthSessionTicketResponse_t { m_hAuthTicket = handle, m_eResult = EResult.k_EResultOK });
             return handle;
         }
 
