@@ -45,7 +45,7 @@ public class UITextCustomLocalized : MonoBehaviour, ILocalizable
 		Label.text = _function == null ? string.Empty : _function();
 	}
 
-	protected void Start()
+	protected virtual void Start()
 	{
 		if (!_registered)
 		{
@@ -53,7 +53,7 @@ public class UITextCustomLocalized : MonoBehaviour, ILocalizable
 		}
 	}
 
-	private static string Localize(string key)
+	protected static string Localize(string key)
 	{
 		return LocalizationService.Localize(key);
 	}

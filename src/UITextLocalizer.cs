@@ -4,24 +4,10 @@
  */
 using UnityEngine;
 
-[RequireComponent(typeof(UnityEngine.UI.Text))]
-public class UITextLocalizer : MonoBehaviour, ILocalizable
+public class UITextLocalizer : UITextCustomLocalized
 {
 	[SerializeField]
 	private string _stringKey;
-
-	private UnityEngine.UI.Text _label;
-	private bool _registered;
-
-	private UnityEngine.UI.Text Label
-	{
-		get
-		{
-			if (_label == null)
-				_label = GetComponent<UnityEngine.UI.Text>();
-			return _label;
-		}
-	}
 
 	public string StringKey
 	{
@@ -30,31 +16,21 @@ public class UITextLocalizer : MonoBehaviour, ILocalizable
 
 	public string Text
 	{
-		get { return Label.text; }
+		get { return DisplayedText; }
 	}
 
 	public void SetStringKey(string key)
 	{
 		_stringKey = key;
-		OnLocaleChanged();
+		if (!string.IsNullOrEmpty(key))
+		{
+			SetFunction(CreateStringKeyFunction(key));
+		}
 	}
 
-	public void OnLocaleChanged()
+	protected override void Start()
 	{
-		if (string.IsNullOrEmpty(_stringKey))
-		{
-			return;
-		}
-
-		Label.text = LocalizationService.Localize(_stringKey);
-	}
-
-	protected void Start()
-	{
-		if (!_registered)
-		{
-			_registered = GameServices.Try<LocalizationService>(service => service.Register(this));
-		}
-		OnLocaleChanged();
+		base.Start();
+		SetStringKey(_stringKey);
 	}
 }

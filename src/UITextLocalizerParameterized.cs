@@ -4,53 +4,31 @@ using UnityEngine;
 /// A UI label whose text is a string of the localisation tables with its parameters put in ({0}, {1}, ...);
 /// the label looks the string up again whenever the locale changes.
 /// </summary>
-[RequireComponent(typeof(UnityEngine.UI.Text))]
-public class UITextLocalizerParameterized : MonoBehaviour, ILocalizable
+public class UITextLocalizerParameterized : UITextCustomLocalized
 {
 	[SerializeField]
 	private string _stringKey;
 
 	private object[] _parameters = new object[0];
-	private UnityEngine.UI.Text _label;
-	private bool _registered;
-
-	private UnityEngine.UI.Text Label
-	{
-		get
-		{
-			if (_label == null)
-				_label = GetComponent<UnityEngine.UI.Text>();
-			return _label;
-		}
-	}
 
 	public string Text
 	{
-		get { return Label.text; }
+		get { return DisplayedText; }
 	}
 
 	public void SetStringKeyAndParameters(string key, object[] parameters)
 	{
 		_stringKey = key;
 		_parameters = parameters ?? new object[0];
-		OnLocaleChanged();
+		if (!string.IsNullOrEmpty(key))
+		{
+			SetFunction(() => string.Format(Localize(_stringKey), _parameters));
+		}
 	}
 
-	public void OnLocaleChanged()
+	protected override void Start()
 	{
-		if (string.IsNullOrEmpty(_stringKey))
-		{
-			return;
-		}
-		Label.text = string.Format(LocalizationService.Localize(_stringKey), _parameters);
-	}
-
-	protected void Start()
-	{
-		if (!_registered)
-		{
-			_registered = GameServices.Try<LocalizationService>(service => service.Register(this));
-		}
-		OnLocaleChanged();
+		base.Start();
+		SetStringKeyAndParameters(_stringKey, _parameters);
 	}
 }
