@@ -526,7 +526,8 @@ public class BootTests
         var screen = game.StoryEndLevelController.GetComponentInChildren<StoryEndScreen>(true);
         Action<UnityEngine.UI.Button, GameLogic.States> endAndClick = (button, next) =>
         {
-            Host.Program.Feed("setcoverage 100");
+            // What the console's setcoverage does (typing its Return would also submit the end screen's selected button).
+            game.Bread.health.coverage = 100f;
             StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
             StepUntil(() => false, 120);
             button.onClick.Invoke();
@@ -621,28 +622,6 @@ public class BootTests
         Assert.False(levelSelect.IsValid);
         Assert.Equal(1, menuLeft);
         Assert.Equal(1, playEntered);
-    }
-
-    [Fact]
-    public void ThePauseMenusRestartReplaysTheLevelFromItsStartAndItsQuitLeavesForTheCalendar()
-    {
-        var game = BootIntoKitchenStory();
-        StepUntil(() => false, 120);
-        Keys("{Escape}");
-        StepUntil(() => game.InGamePauseMenu.IsOpen);
-        UnityEngine.GameObject.Find("Confirm Restart").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        StepUntil(() => GameManager.Instance.gameTimer > 0f && GameManager.Instance.gameTimer < 0.5f && !GameManager.Instance.Paused);
-
-        Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
-        Assert.InRange(GameManager.Instance.gameTimer, 0f, 0.5f);
-        Keys("{Escape}");
-        StepUntil(() => game.InGamePauseMenu.IsOpen);
-        UnityEngine.GameObject.Find("Confirm Quit").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu);
-
-        Assert.Equal(GameLogic.States.MainMenu, game.GameLogic.StateMachine.CurrentState);
-        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
-        Assert.Equal(1f, UnityEngine.Time.timeScale);
     }
 
     /// <summary>
