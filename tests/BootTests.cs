@@ -624,6 +624,43 @@ public class BootTests
         Assert.Equal(1, playEntered);
     }
 
+    [Fact]
+    public void DraggingTheMouseTurnsTheBreadsCameraAndLetGoTheLookAroundComesBack()
+    {
+        var game = BootIntoKitchenStory();
+        // A level's mouse camera control (the boot scene's copies are the settings tab's references).
+        var control = new UnityEngine.GameObject("Mouse Camera Control");
+        control.SetActive(false);
+        var mouse = control.AddComponent<MouseCameraControl>();
+        mouse.target = game.Bread.transform;
+        Host.Boot.Set(mouse, "_minSensitivityMultiplier", 0.5f);
+        Host.Boot.Set(mouse, "_maxSensitivityMultiplier", 2f);
+        control.SetActive(true);
+        var play = game.Bread.Camera.PlayCamera;
+        var look = (PivotCameraModifier)game.Bread.Camera.LookAroundCamera;
+        float yaw = play.angleX;
+        Action<int> drag = button =>
+        {
+            InputFeed.MouseButton(button, true);
+            for (int i = 0; i < 10; i++)
+            {
+                InputFeed.MousePosition += new UnityEngine.Vector3(20f, 10f, 0f);
+                Host.Program.Step();
+            }
+            InputFeed.MouseButton(button, false);
+        };
+
+        drag(2);
+        Assert.True(look.Yaw > 0f && look.Pitch < 0f);
+        Assert.Equal(yaw, play.angleX);
+        Host.Program.Step();
+        Host.Program.Step();
+        Assert.Equal(0f, look.Yaw);
+        Assert.Equal(0f, look.Pitch);
+        drag(1);
+        Assert.True(play.angleX > yaw);
+    }
+
     /// <summary>
     /// Keys tapped one after another, each let go for a frame before the next (as fingers do).
     /// </summary>
