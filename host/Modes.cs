@@ -33,7 +33,44 @@ namespace Host
                     Boot.Add<BreadZeroGThrustersController>(level.Bread.gameObject);
                     Plate(levelObject);
                     break;
+                case LTGameMode.FreeRoam:
+                    BuildFreeRoam(levelObject, level);
+                    break;
             }
+        }
+
+        /// <summary>
+        /// The free roam's breads: one of each type in the pool, the level's bread as the wholemeal one ("bread"), all kept
+        /// inactive until the intro enables the one picked on the bread select screen; the playable marker holds the pool.
+        /// </summary>
+        private static void BuildFreeRoam(GameObject levelObject, Level level)
+        {
+            var poolObject = Boot.Child(levelObject, "Free Roam Breads");
+            var pool = Boot.Add<FreeRoamBreadPool>(poolObject);
+            level.Bread.transform.SetParent(poolObject.transform, false);
+            level.Bread.name = "bread";
+            foreach (var name in new[] { "CrackerbreadControl", "BaguetteBreadControl", "BagelBreadControl" })
+            {
+                Bread.Build(poolObject).name = name;
+            }
+            level.PlayableBread = Boot.Add<PlayableBread>(poolObject);
+            level.PlayableBread.BreadPool = pool;
+            level.PlayableBread.Bread = level.Bread;
+        }
+
+        /// <summary>
+        /// The bread select screen's panel: the picked bread's name, which starts the free roam level when clicked.
+        /// </summary>
+        private static void BuildBreadSelect(GameObject root)
+        {
+            var screen = root.transform.Find("MainMenuLogic/Bread Select").GetComponent<BreadSelectScreenActivity>();
+            var panel = Boot.UIChild(screen.gameObject, "Bread Select Panel");
+            Boot.Add<SlideUITweener>(panel);
+            var ui = Boot.Add<BreadSelectUI>(panel);
+            var name = Boot.Add<UITextLocalizer>(Label(panel, "Bread Name").gameObject);
+            Boot.Add<UnityEngine.UI.Button>(name.gameObject).onClick.AddListener(ui.BreadNameClicked);
+            Boot.Set(ui, "_nameText", name);
+            Boot.Set(screen, "_ui", ui);
         }
 
         /// <summary>
@@ -132,6 +169,7 @@ namespace Host
             Boot.Set(game.GameLogic.PointToPointPlayState, "_endLevelController", Boot.EndScreen<PointToPointEndLevelController, PointToPointEndScreenUI>(root, "Point To Point End Screen"));
             zeroGPlay.StartingVolumePrefab = Boot.Prefab<StartingAreaVolume>("Starting Area Volume");
             Boot.Add<SphereCollider>(zeroGPlay.StartingVolumePrefab.gameObject).isTrigger = true;
+            BuildBreadSelect(root);
         }
 
         private static ToastPromptUI ToastPrompt(GameObject holder)

@@ -230,6 +230,42 @@ public class BootTests
         Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.Tutorial, LTVenue.Tutorial));
     }
 
+    [Fact]
+    public void AFreeRoamLevelOpenedFromTheBreadSelectPlaysUntilQuitAndIsSavedAsPlayed()
+    {
+        // Free roam starts only from the bread select screen (MainMenuState.OnStartLevelRequested), with the picked bread;
+        // the calendar's free roam day leads there having set the mode and venue. Return there starts the level.
+        var saveFolder = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
+        EngineLoop.Reset();
+        var game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
+        MainMenuState.SelectedMode = LTGameMode.FreeRoam;
+        MainMenuState.SelectedVenue = LTVenue.Kitchen;
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.BreadSelect);
+        Keys("{Return}");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.FreeRoamPlay);
+        MainMenuState.SelectedMode = LTGameMode.Story;
+        Assert.Equal(GameLogic.States.FreeRoamPlay, game.GameLogic.StateMachine.CurrentState);
+        Assert.Equal("bread", LTGame.Instance.Bread.name);
+        Assert.True(LTGame.Instance.Bread.gameObject.activeInHierarchy);
+        Assert.False(UnityEngine.GameObject.Find("CrackerbreadControl"));
+        StepUntil(() => false, 600);
+        Assert.Equal(GameLogic.States.FreeRoamPlay, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+
+        // The mode has no end of its own: the player quits through the pause menu's quit confirmation.
+        Keys("{Escape}");
+        StepUntil(() => LTGame.Instance.InGamePauseMenu.IsOpen);
+        UnityEngine.GameObject.Find("Confirm Quit").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu);
+
+        Assert.Equal(GameLogic.States.MainMenu, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.FreeRoam, LTVenue.Kitchen));
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.FreeRoam));
+    }
+
     /// <summary>
     /// Boots with a fresh save folder, opens the console on the menu's level select and types the open level line;
     /// returns the save folder once the level is in the given play state.
