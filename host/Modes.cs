@@ -12,6 +12,10 @@ namespace Host
     {
         public static void BuildLevelContents(GameObject levelObject, Level level, LTGameMode mode)
         {
+            if (level.Venue == LTVenue.Epilogue)
+            {
+                BuildEpilogue(levelObject);
+            }
             switch (mode)
             {
                 case LTGameMode.CheeseHunt:
@@ -37,6 +41,62 @@ namespace Host
                     BuildFreeRoam(levelObject, level);
                     break;
             }
+        }
+
+        /// <summary>
+        /// The epilogue's road: Bob's running car (its body, whose boot pops open on a bump, the steering wheel, the front
+        /// axle and the road it drives on) with Bob at the wheel. The road holds no segments (its generator, which spawns
+        /// spline pieces from a pool, is left off): the car stands still on it.
+        /// </summary>
+        private static void BuildEpilogue(GameObject levelObject)
+        {
+            var car = Boot.Add<RunningCar>(Boot.Child(levelObject, "Bob's Car"));
+            car.SideDriftAdjustIntervalSec = new FloatRange(2f, 5f);
+            car.SpeedBumpIntervalRange = new FloatRange(3f, 6f);
+            car.MaxSideDisplacement = 1f;
+            car.Road = Boot.Add<DynamicRoad>(Boot.Child(levelObject, "Road"));
+            car.Road.enabled = false;
+            car.Body = Boot.Add<CarBody>(Boot.Child(car.gameObject, "Body"));
+            Boot.Set(car.Body, "_animator", Boot.Add<Animator>(car.Body.gameObject));
+            car.Body.BootHinge = Boot.Add<Rigidbody>(Boot.Child(car.Body.gameObject, "Boot"));
+            car.Body.OpenedBootTransform = Boot.Child(car.Body.gameObject, "Boot Opened").transform;
+            car.Body.OpenedBootTransform.localRotation = Quaternion.Euler(-60f, 0f, 0f);
+            car.SteeringWheel = Boot.Add<CarSteeringWheel>(Boot.Child(car.gameObject, "Steering Wheel"));
+            car.FrontAxel = Boot.Add<CarAxel>(Boot.Child(car.gameObject, "Front Axle"));
+            var bob = Boot.Add<BobTheDriver>(Boot.Child(car.gameObject, "Bob"));
+            bob.Car = car;
+            bob.DriverAnimator = Boot.Add<Animator>(bob.gameObject);
+            bob.MaxTurnAngle = 30f;
+            bob.LookSpeedRange = new FloatRange(1f, 3f);
+            bob.LookUpdateInterval = new FloatRange(1f, 4f);
+            Boot.Set(bob, "_engineSfxPosition", Boot.Child(car.gameObject, "Engine").transform);
+        }
+
+        /// <summary>
+        /// The epilogue's car crash scene: its cutscene, an animator whose clip's events play the cutscene's sounds, record
+        /// the epilogue as completed and return to the menu.
+        /// </summary>
+        private static void BuildCarCrashScene()
+        {
+            var sceneName = LTGame.Instance.SceneManager.EpilogueCarCrashSceneName;
+            var marker = Boot.Inactive(sceneName);
+            var scene = Boot.Add<Scene>(marker);
+            scene.SceneName = sceneName;
+            scene.ScenePath = "Scenes/" + sceneName;
+            var cutscene = Boot.Child(marker, "Cutscene");
+            Boot.Add<Animator>(cutscene);
+            var sounds = Boot.Add<EpilogueCrashSoundEffects>(cutscene);
+            Boot.Set(sounds, "_nigelsCar", Boot.Child(marker, "Nigel's Car").transform);
+            Boot.Set(sounds, "_bobsCar", Boot.Child(marker, "Bob's Car"));
+            Boot.Add<EpilogueCompleted>(cutscene);
+            Boot.Add<ReturnToMainMenu>(cutscene);
+            Boot.Add<ClipEvents>(cutscene).Events = new[]
+            {
+                (0f, "OnAnimationStarted"), (1f, "OnCameraPositionInsideCar"), (2f, "OnNigelParked"), (2.5f, "OnNigelCarDoorOpen"),
+                (3f, "OnNigelFootstep"), (3.5f, "OnNigelCarDoorClose"), (4f, "OnStartDramaticMusic"), (5f, "OnStartSurgeonMusic"),
+                (6f, "OnAnimationEnded"), (6f, "Complete"), (6.5f, "PlayCreditsSong"), (8f, "SendSignal"),
+            };
+            marker.SetActive(true);
         }
 
         /// <summary>
@@ -170,6 +230,13 @@ namespace Host
             zeroGPlay.StartingVolumePrefab = Boot.Prefab<StartingAreaVolume>("Starting Area Volume");
             Boot.Add<SphereCollider>(zeroGPlay.StartingVolumePrefab.gameObject).isTrigger = true;
             BuildBreadSelect(root);
+            UnityEngine.Internal.EngineLoop.RegisterScene(game.SceneManager.EpilogueCarCrashSceneName + "_baked", BuildCarCrashScene);
+            // The car crash cutscene's sounds, one second each, beside the game's other sounds.
+            var files = root.transform.Find("Audio Files").gameObject;
+            foreach (var id in "LightRainLoop RainInt NigelsCarLoop NigelsCarPark NigelsCarDoorOpen NigelsCarDoorClose NigelsFootstep DramaticEndingStart DramaticEndingEnd MusicSurgeon MusicCredits".Split(' '))
+            {
+                Boot.Set(Boot.Add<AudioFile>(Boot.Child(files, id)), "_clip", AudioClip.Create(id, 48000, 1, 48000, false));
+            }
         }
 
         private static ToastPromptUI ToastPrompt(GameObject holder)
@@ -410,6 +477,27 @@ namespace Host
                 Boot.Add<Rigidbody>(slice);
                 Boot.Add<BoxCollider>(slice);
                 Boot.Add<StickyCheeseSlice>(slice);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The engine's part of an animation clip's events: as the clip plays (in game time) each event, at its time, sends its
+    /// function to the components of the animated object, as the engine's animator does.
+    /// </summary>
+    public class ClipEvents : MonoBehaviour
+    {
+        public (float Time, string Function)[] Events;
+
+        private float _time;
+        private int _next;
+
+        private void Update()
+        {
+            _time += Time.deltaTime;
+            while (_next < Events.Length && Events[_next].Time <= _time)
+            {
+                gameObject.SendMessage(Events[_next++].Function);
             }
         }
     }

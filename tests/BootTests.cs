@@ -266,6 +266,31 @@ public class BootTests
         Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.FreeRoam));
     }
 
+    [Fact]
+    public void TheEpilogueOpenedFromTheConsoleEndsWhenTheBreadTouchesBobWithTheCarCrashAndIsSavedAsCompleted()
+    {
+        var saveFolder = OpenLevelFromTheConsole("openlevel Epilogue Story", GameLogic.States.GamePlay);
+        // Bob's car hits its bump three seconds in (its boot pops open); then the bread touches Bob.
+        StepUntil(() => false, 240);
+        Host.Program.Feed("triggerepiloguecutscene");
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.EpilogueCarCrash);
+        Assert.Equal(GameLogic.States.EpilogueCarCrash, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        StepUntil(() => LTGame.Instance.SceneManager.PrimaryScene != null);
+        Assert.Equal("epilogue_car_crash", LTGame.Instance.SceneManager.PrimaryScene.SceneName);
+        Assert.False(LTProgress.HasEpilogueBeenCompleted);
+
+        // The car crash cutscene plays to its end, records the epilogue and returns to the menu's calendar.
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu);
+        Assert.Equal(GameLogic.States.MainMenu, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        // Completion is kept in the loaded save (written with the next level's save); the played level was written on leaving it.
+        Assert.True(LTProgress.HasEpilogueBeenCompleted);
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.Story, LTVenue.Epilogue));
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Epilogue, LTGameMode.Story));
+    }
+
     /// <summary>
     /// Boots with a fresh save folder, opens the console on the menu's level select and types the open level line;
     /// returns the save folder once the level is in the given play state.
