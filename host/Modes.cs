@@ -16,6 +16,11 @@ namespace Host
             {
                 BuildEpilogue(levelObject);
             }
+            if (level.Venue == LTVenue.May4th)
+            {
+                BuildSpaceBattle(levelObject, level);
+                return;
+            }
             switch (mode)
             {
                 case LTGameMode.CheeseHunt:
@@ -41,6 +46,85 @@ namespace Host
                     BuildFreeRoam(levelObject, level);
                     break;
             }
+        }
+
+        /// <summary>
+        /// The space battle (May 4th): a zero gravity level of its own scene ("iab_may4th", which the game tells the battle
+        /// by) and its goals: within three minutes, edible, ten rye fighters, five turrets, 40% accuracy.
+        /// </summary>
+        public static void AddSpaceBattle(System.Collections.Generic.List<GameModeAsset> modes)
+        {
+            var zeroGravity = modes.Find(m => m.GameMode == LTGameMode.ZeroGravity);
+            var level = ScriptableObject.CreateInstance<May4thLevelAsset>();
+            level.Venue = LTVenue.May4th;
+            level.SceneName = level.name = level.LeaderboardName = "iab_may4th";
+            level.ScenePath = "Scenes/" + level.SceneName;
+            level.May4thParTime = 180f;
+            level.May4thEdibilityThreshold = 50;
+            level.May4thDeadRyeFightersThreshold = 10;
+            level.May4thDeadTurretsThreshold = 5;
+            level.May4thAccuracyThreshold = 40;
+            var levels = typeof(GameModeAsset<ZeroGravityModeLevelAsset>).GetField("_levels", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            ((System.Collections.Generic.List<ZeroGravityModeLevelAsset>)levels.GetValue(zeroGravity)).Add(level);
+        }
+
+        /// <summary>
+        /// The space battle's scene: the bread as the player's fighter (its ship controls, rigid body, trail, engine noise and
+        /// the follow camera, handed over when the intro cinematic ends), the intro cinematic (skipped by two presses, else
+        /// ended by its clip), the battle's clock and music, the enemy's turrets and the goal plate.
+        /// </summary>
+        private static void BuildSpaceBattle(GameObject levelObject, Level level)
+        {
+            var fighter = level.Bread.gameObject;
+            Boot.Add<Rigidbody>(fighter).useGravity = false;
+            Boot.Add<AlignTransform>(fighter);
+            var ship = Boot.Add<PlayerShipControlWithRoll>(fighter);
+            ship.enabled = false;
+            fighter.tag = "Player";
+            Boot.Add<TrailRenderer>(Boot.Child(fighter, "Trail"));
+            Boot.Set(ship, "_shipModel", Boot.Child(fighter, "Ship Model").transform);
+            Boot.Set(ship, "_keys", new FighterKeys());
+            Boot.Set(ship, "_boosters", new BoosterRocket[0]);
+            Boot.Set(ship, "_minSpeed", 5f);
+            Boot.Set(ship, "_defaultSpeed", 10f);
+            Boot.Set(ship, "_maxSpeed", 20f);
+            Boot.Set(ship, "_vignette", Boot.Add<UnityEngine.UI.RawImage>(Boot.UIChild(levelObject, "Damage Vignette")));
+            Boot.Set(ship, "_explosionParticle", Boot.Prefab<ParticleSystem>("Fighter Explosion").gameObject);
+            var follow = Boot.Add<SmoothFollow2>(Boot.Child(levelObject, "Follow Camera"));
+            follow.target = fighter.transform;
+            Boot.Set(follow, "_cameraProfiles", new System.Collections.Generic.List<SFCameraProfile> { new SFCameraProfile() });
+            Boot.Set(ship, "_followCamera", follow);
+            Boot.Set(ship, "_enginenoise", Boot.Add<PlayerEngineNoise>(fighter));
+
+            var cinematic = Boot.Child(levelObject, "Intro Cinematic");
+            Boot.Add<Animator>(cinematic);
+            var intro = Boot.Add<IntroCinematicComplete>(cinematic);
+            Boot.Set(intro, "_breadSlice", fighter);
+            Boot.Set(intro, "_cinematicObjectsToHide", new[] { Boot.Child(cinematic, "Cinematic Camera") });
+            Boot.Set(intro, "_cinematicObjectsToShow", new GameObject[0]);
+            var skip = Boot.UIChild(cinematic, "Skip Prompt");
+            skip.SetActive(false);
+            Boot.Set(intro, "_skipPrompt", skip);
+            Boot.Set(intro, "_skipTime", 2f);
+            var clock = Boot.Add<May4thCountdownTimer>(Boot.Child(levelObject, "Battle Clock"));
+            Boot.Set(clock, "_label", Label(clock.gameObject, "Time"));
+            Boot.Set(intro, "_countdown", clock);
+            var music = Boot.Add<May4thMusic>(Boot.Child(levelObject, "Battle Music"));
+            Boot.Set(music, "_intro", Boot.Add<AudioSource>(Boot.Child(music.gameObject, "Intro")));
+            Boot.Set(music, "_loop", Boot.Add<AudioSource>(Boot.Child(music.gameObject, "Loop")));
+            Boot.Set(intro, "_introMusic", music);
+            Boot.Add<ClipEvents>(cinematic).Events = new[] { (30f, "CinematicEnd") };
+
+            var turrets = Boot.Child(levelObject, "Turrets");
+            for (int i = 0; i < 5; i++)
+            {
+                var turret = Boot.Child(turrets, "Turret " + i);
+                turret.transform.position = new Vector3(40f * i - 80f, -20f, 200f);
+                Boot.Add<Rigidbody>(turret).isKinematic = true;
+                Boot.Add<BoxCollider>(turret);
+                Boot.Add<TurbolaserHealth>(turret);
+            }
+            Plate(levelObject);
         }
 
         /// <summary>
@@ -230,6 +314,11 @@ namespace Host
             zeroGPlay.StartingVolumePrefab = Boot.Prefab<StartingAreaVolume>("Starting Area Volume");
             Boot.Add<SphereCollider>(zeroGPlay.StartingVolumePrefab.gameObject).isTrigger = true;
             BuildBreadSelect(root);
+            var controls = Boot.UIChild(hud, "May 4th Controls Popup");
+            Boot.Add<CanvasGroup>(controls);
+            game.May4thControlsPopup = Boot.Add<FadeAlphaAfterDelay>(controls);
+            Boot.Set(game.May4thControlsPopup, "_delay", 3f);
+            Boot.Set(game.May4thControlsPopup, "_fadeDuration", 1f);
             UnityEngine.Internal.EngineLoop.RegisterScene(game.SceneManager.EpilogueCarCrashSceneName + "_baked", BuildCarCrashScene);
             // The car crash cutscene's sounds, one second each, beside the game's other sounds.
             var files = root.transform.Find("Audio Files").gameObject;
@@ -494,6 +583,13 @@ namespace Host
 
         private void Update()
         {
+            // A clip skipped (the animator's "Skip" taken) leaves its state: its later events don't play.
+            var animator = GetComponent<Animator>();
+            if (animator != null && animator.GetBool("Skip"))
+            {
+                enabled = false;
+                return;
+            }
             _time += Time.deltaTime;
             while (_next < Events.Length && Events[_next].Time <= _time)
             {

@@ -291,6 +291,39 @@ public class BootTests
         Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Epilogue, LTGameMode.Story));
     }
 
+    [Fact]
+    public void TheSpaceBattleOpenedFromTheConsoleEndsWhenTheToastIsPresentedWithItsGradeAndAchievement()
+    {
+        // May 4th has no way in from the menu (its fridge magnet is hidden, MainMenuState.OnRequestStartMay4th is empty):
+        // the console opens its level, the zero gravity mode's May4th venue.
+        var saveFolder = OpenLevelFromTheConsole("openlevel May4th ZeroGravity", GameLogic.States.ZeroGravityModeIntro);
+        Assert.True(LTGame.Instance.InSpaceBattle);
+        StepUntil(() => false, 60);
+        // Two presses skip the intro cinematic, which hands the fighter over.
+        Keys("{Return}", "{Return}");
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.ZeroGravityModePlay);
+        Assert.Equal(GameLogic.States.ZeroGravityModePlay, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.True(LTGame.Instance.Bread.GetComponent<PlayerShipControlWithRoll>().enabled);
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => false, 120);
+        UnityEngine.Object.FindObjectOfType<GoalPlate>().gameObject.SendMessage("OnTriggerEnter", LTGame.Instance.Bread.rootRb.GetComponentInChildren<UnityEngine.Collider>());
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.ZeroGravityModeEnd);
+
+        Assert.Equal(GameLogic.States.ZeroGravityModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        // Within the par time and edible; no fighter or turret shot down, no accuracy: two of the five goals, a C.
+        Grading grading = null;
+        StepUntil(() => (grading = UnityEngine.Object.FindObjectOfType<ZeroGEndScreen>().GetComponentInChildren<Grading>()) != null && grading.CurrentGrade == EGrades.C);
+        Assert.Equal(EGrades.C, grading.CurrentGrade);
+        bool achieved;
+        Steamworks.SteamUserStats.GetAchievement("May4thComplete", out achieved);
+        Assert.True(achieved);
+        // The battle keeps no result: the save holds the level as played.
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.ZeroGravity, LTVenue.May4th));
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.May4th, LTGameMode.ZeroGravity));
+    }
+
     /// <summary>
     /// Boots with a fresh save folder, opens the console on the menu's level select and types the open level line;
     /// returns the save folder once the level is in the given play state.
