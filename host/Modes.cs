@@ -122,7 +122,11 @@ namespace Host
                 turret.transform.position = new Vector3(40f * i - 80f, -20f, 200f);
                 Boot.Add<Rigidbody>(turret).isKinematic = true;
                 Boot.Add<BoxCollider>(turret);
-                Boot.Add<TurbolaserHealth>(turret);
+                var health = Boot.Add<TurbolaserHealth>(turret);
+                Boot.Set(health, "_aliveObjects", new[] { Boot.Child(turret, "Alive") });
+                var wreck = Boot.Child(turret, "Wreck");
+                wreck.SetActive(false);
+                Boot.Set(health, "_deadObjects", new[] { wreck });
             }
             Plate(levelObject);
         }

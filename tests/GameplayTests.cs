@@ -403,6 +403,53 @@ public class GameplayTests : IDisposable
 
 	#endregion
 
+	#region Space battle
+
+	[Fact]
+	public void SpaceBattle_APlayersBoltCountsAHitOnATurret_AndATurretKillOnlyWithTheHitThatDestroysIt_ForTheFightersGoals()
+	{
+		GameServices.Register<IAudioFileService>(new GameObject("Audio Files").AddComponent<AudioFileService>());
+		GameServices.Register<IAudioService>(new AudioService());
+		LTGame game = InstallGame();
+		GameObject levelObject = new GameObject("Level");
+		Level level = levelObject.AddComponent<Level>();
+		level.Bread = new GameObject("Bread").AddComponent<BreadControl>();
+		PlayerShipControlWithRoll fighter = level.Bread.gameObject.AddComponent<PlayerShipControlWithRoll>();
+		fighter.enabled = false;
+		SetField(game, "m_currentLevel", level);
+		GameObject turret = new GameObject("Turret");
+		turret.AddComponent<Rigidbody>();
+		Collider turretCollider = turret.AddComponent<BoxCollider>();
+		TurbolaserHealth health = turret.AddComponent<TurbolaserHealth>();
+		SetField(health, "_health", 20);
+		SetField(health, "_aliveObjects", new GameObject[0]);
+		SetField(health, "_deadObjects", new GameObject[0]);
+
+		for (int shot = 0; shot < 3; shot++)
+		{
+			GameObject boltObject = new GameObject("Bolt");
+			boltObject.AddComponent<Rigidbody>();
+			BlasterBolt bolt = boltObject.AddComponent<BlasterBolt>();
+			SetField(bolt, "_blasterExplosion", new GameObject("Explosion"));
+			bolt.PlayerOwned = true;
+			boltObject.SendMessage("OnTriggerEnter", turretCollider);
+		}
+
+		// Ten damage a bolt: the second kills the turret; the third hits a dead turret (a hit, no second kill).
+		Assert.True(health.IsDead);
+		Assert.Equal(1, fighter.TurretsKilled);
+		Assert.Equal(0, fighter.RyeFightersKilled);
+		// No shot of the player's is counted as fired (nothing in the game calls OnShotFired): accuracy stays 0.
+		Assert.Equal(0f, fighter.Accuracy);
+		for (int i = 0; i < 4; i++)
+		{
+			fighter.OnShotFired();
+		}
+		Assert.Equal(0.75f, fighter.Accuracy);
+	}
+
+	#endregion
+
 	#region Checkpoints
 
 	[Fact]
