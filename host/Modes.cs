@@ -219,6 +219,16 @@ namespace Host
             Boot.Add<UnityEngine.UI.Button>(name.gameObject).onClick.AddListener(ui.BreadNameClicked);
             Boot.Set(ui, "_nameText", name);
             Boot.Set(screen, "_ui", ui);
+            // The bread select's cameras: a view on each bread, named after it.
+            var cameras = Boot.Add<BreadSelectCameraController>(Boot.Child(screen.gameObject, "Bread Select Cameras"));
+            foreach (var bread in new[] { "Wholemeal", "Cracker", "Baguette", "Bagel" })
+            {
+                var view = Boot.Add<CameraCircuitNode>(Boot.Child(cameras.gameObject, bread));
+                view.ViewName = bread;
+                view.Camera = Boot.Add<Engine.FixedCamera>(view.gameObject);
+                Boot.Set(view, "m_transitions", new System.Collections.Generic.List<CameraCircuitTransition>());
+            }
+            root.transform.Find("MainMenuLogic").GetComponent<MainMenuData>().BreadSelectCameras = cameras;
         }
 
         /// <summary>

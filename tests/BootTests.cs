@@ -231,18 +231,24 @@ public class BootTests
     }
 
     [Fact]
-    public void AFreeRoamLevelOpenedFromTheBreadSelectPlaysUntilQuitAndIsSavedAsPlayed()
+    public void AFreeRoamDayPickedOnTheCalendarStartsFromTheBreadSelectPlaysUntilQuitAndIsSavedAsPlayed()
     {
-        // Free roam starts only from the bread select screen (MainMenuState.OnStartLevelRequested), with the picked bread;
-        // the calendar's free roam day leads there having set the mode and venue. Return there starts the level.
+        // Free roam starts only from the bread select screen (MainMenuState.OnStartLevelRequested), with the picked bread:
+        // the calendar's free roam day leads there (setting the mode and venue); Return there starts the level.
         var saveFolder = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
         EngineLoop.Reset();
+        MainMenuState.SelectedMode = LTGameMode.FreeRoam;
         var game = Host.Boot.Start();
         StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
-        MainMenuState.SelectedMode = LTGameMode.FreeRoam;
-        MainMenuState.SelectedVenue = LTVenue.Kitchen;
-        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.BreadSelect);
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        var calendar = LTGame.MainMenuLogic.Data.CalendarController;
+        StepUntil(() => calendar.DayUIByWeekday(CalendarWeekdays.Monday) != null);
+        // The calendar's submit on its Monday (the Kitchen).
+        calendar.SelectedDay = CalendarWeekdays.Monday;
+        calendar.OnSubmit();
+        StepUntil(() => LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.BreadSelect);
+        Assert.Equal(MainMenuStates.BreadSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
         Keys("{Return}");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.FreeRoamPlay);
         MainMenuState.SelectedMode = LTGameMode.Story;
