@@ -5,8 +5,9 @@ namespace Host
 {
     /// <summary>
     /// The parts of the game modes other than the story: what a level's scene holds for its mode besides the bread
-    /// (cheese slices, smashable props, a checkpoint course, a goal plate, the tutorial's slides and bounds), and the
-    /// boot scene's HUD displays and end screens the modes' play states are wired to.
+    /// (cheese slices, smashable props, a checkpoint course, a goal plate, the tutorial's slides and bounds, the free roam's
+    /// breads, the epilogue's car and its crash scene, the space battle), and the boot scene's HUD displays, end screens and
+    /// menu parts the modes' states are wired to.
     /// </summary>
     public static class Modes
     {
