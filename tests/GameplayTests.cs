@@ -406,6 +406,57 @@ public class GameplayTests : IDisposable
 	#region Space battle
 
 	[Fact]
+	public void SpaceBattleGrade_IsEMinusOnePerGoalMet_TimeEdibilityRyeFightersTurretsAndAccuracy()
+	{
+		GameServices.Register<LocalizationService>(new LocalizationService());
+		May4thLevelAsset asset = Level<May4thLevelAsset>(LTVenue.May4th);
+		asset.May4thParTime = 60f;
+		asset.May4thEdibilityThreshold = 50;
+		asset.May4thDeadRyeFightersThreshold = 2;
+		asset.May4thDeadTurretsThreshold = 1;
+		asset.May4thAccuracyThreshold = 50;
+		LTGame game = InstallGame((ScriptableObject.CreateInstance<ZeroGravityModeAsset>(), new List<ZeroGravityModeLevelAsset> { asset }));
+		Level level = new GameObject("Level").AddComponent<Level>();
+		// The battle is the level of the scene named "iab_may4th".
+		level.VenueScene = new GameObject("iab_may4th").AddComponent<Scene>();
+		level.VenueScene.SceneName = "iab_may4th";
+		level.Bread = new GameObject("Bread").AddComponent<BreadControl>();
+		level.Bread.health = level.Bread.gameObject.AddComponent<BreadHealth>();
+		SetField(game, "m_currentLevel", level);
+		game.Session.NewLevel(LTVenue.May4th, LTGameMode.ZeroGravity);
+		new GameObject("GameManager").AddComponent<GameManager>();
+		PlayerShipControlWithRoll fighter = level.Bread.gameObject.AddComponent<PlayerShipControlWithRoll>();
+		fighter.enabled = false;
+		new GameObject("Battle Clock").AddComponent<May4thCountdownTimer>();
+		ZeroGEndScreen screen = Host.Boot.EndScreen<ZeroGravityEndLevelController, ZeroGEndScreen>(new GameObject("UI"), "End Screen")
+			.GetComponentInChildren<ZeroGEndScreen>();
+		EngineLoop.Step();
+		var pun = (UITextUnlocalized)typeof(EndScreen).GetField("_punText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
+
+		// In time and edible; one rye fighter short, a turret down, one hit in three shots.
+		fighter.OnRyeFighterKilled();
+		fighter.OnTurretKilled();
+		fighter.OnTargetHit();
+		for (int i = 0; i < 3; i++)
+		{
+			fighter.OnShotFired();
+		}
+		screen.SetLabelsToScores(false);
+		Assert.Equal("B", pun.Text);
+
+		// The second rye fighter and a second hit: every goal met.
+		fighter.OnRyeFighterKilled();
+		fighter.OnTargetHit();
+		screen.SetLabelsToScores(false);
+		Assert.Equal("APlusPlus", pun.Text);
+
+		// Inedible: the edibility goal is missed.
+		level.Bread.health.edibility.Percent = 49;
+		screen.SetLabelsToScores(false);
+		Assert.Equal("A", pun.Text);
+	}
+
+	[Fact]
 	public void SpaceBattle_APlayersBoltCountsAHitOnATurret_AndATurretKillOnlyWithTheHitThatDestroysIt_ForTheFightersGoals()
 	{
 		GameServices.Register<IAudioFileService>(new GameObject("Audio Files").AddComponent<AudioFileService>());
