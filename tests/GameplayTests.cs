@@ -403,6 +403,54 @@ public class GameplayTests : IDisposable
 
 	#endregion
 
+	#region Epilogue
+
+	[Fact]
+	public void Epilogue_TouchingBobPlaysHisShockOnce_AndHandsOverOnlyWhenTheCrashSoundHasEnded()
+	{
+		GameObject files = new GameObject("Audio Files");
+		files.SetActive(false);
+		AudioFileService fileService = files.AddComponent<AudioFileService>();
+		foreach (string id in new[] { "CarCrash", "TyreScreech", "CarRunningLoop" })
+		{
+			GameObject file = new GameObject(id);
+			file.transform.SetParent(files.transform, false);
+			SetField(file.AddComponent<AudioFile>(), "_clip", AudioClip.Create(id, 48000, 1, 48000, false));
+		}
+		files.SetActive(true);
+		GameServices.Register<IAudioFileService>(fileService);
+		GameServices.Register<IAudioService>(new AudioService());
+		new GameObject("Audio Handles").AddComponent<AudioHandleManager>();
+		LTGame game = InstallGame();
+		game.SplashScreenUI = new GameObject("Splash Screen").AddComponent<LoadingScreenUI>();
+		RunningCar car = new GameObject("Car").AddComponent<RunningCar>();
+		car.SideDriftAdjustIntervalSec = new FloatRange(1f, 2f);
+		car.Road = new GameObject("Road").AddComponent<DynamicRoad>();
+		car.Road.enabled = false;
+		car.SteeringWheel = new GameObject("Steering Wheel").AddComponent<CarSteeringWheel>();
+		BobTheDriver bob = new GameObject("Bob").AddComponent<BobTheDriver>();
+		bob.Car = car;
+		bob.DriverAnimator = bob.gameObject.AddComponent<Animator>();
+		bob.MaxTurnAngle = 30f;
+		bob.LookSpeedRange = new FloatRange(1f, 2f);
+		bob.LookUpdateInterval = new FloatRange(1f, 2f);
+		SetField(bob, "_engineSfxPosition", bob.transform);
+		EngineLoop.Step();
+
+		int handedOver = 0;
+		bob.PlayShockSequence(() => handedOver++);
+		bob.PlayShockSequence(() => handedOver++);
+		// The crash sound (a one second clip at a pitch of 0.8 to 1.2) is still playing after 0.8 s; it has ended by 1.5 s.
+		EngineLoop.Step(48);
+		Assert.Equal(0, handedOver);
+		EngineLoop.Step(42);
+		Assert.Equal(1, handedOver);
+		EngineLoop.Step(60);
+		Assert.Equal(1, handedOver);
+	}
+
+	#endregion
+
 	#region Space battle
 
 	[Fact]
