@@ -230,6 +230,106 @@ public class BootTests
         Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.Tutorial, LTVenue.Tutorial));
     }
 
+    [Fact]
+    public void AFreeRoamDayPickedOnTheCalendarStartsFromTheBreadSelectPlaysUntilQuitAndIsSavedAsPlayed()
+    {
+        // Free roam starts only from the bread select screen (MainMenuState.OnStartLevelRequested), with the picked bread:
+        // the calendar's free roam day leads there (setting the mode and venue); Return there starts the level.
+        var saveFolder = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
+        EngineLoop.Reset();
+        MainMenuState.SelectedMode = LTGameMode.FreeRoam;
+        var game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        var calendar = LTGame.MainMenuLogic.Data.CalendarController;
+        StepUntil(() => calendar.DayUIByWeekday(CalendarWeekdays.Monday) != null);
+        // The calendar's submit on its Monday (the Kitchen).
+        calendar.SelectedDay = CalendarWeekdays.Monday;
+        calendar.OnSubmit();
+        StepUntil(() => LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.BreadSelect);
+        Assert.Equal(MainMenuStates.BreadSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Keys("{Return}");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.FreeRoamPlay);
+        MainMenuState.SelectedMode = LTGameMode.Story;
+        Assert.Equal(GameLogic.States.FreeRoamPlay, game.GameLogic.StateMachine.CurrentState);
+        Assert.Equal("bread", LTGame.Instance.Bread.name);
+        Assert.True(LTGame.Instance.Bread.gameObject.activeInHierarchy);
+        Assert.False(UnityEngine.GameObject.Find("CrackerbreadControl"));
+        StepUntil(() => false, 600);
+        Assert.Equal(GameLogic.States.FreeRoamPlay, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+
+        // The mode has no end of its own: the player quits through the pause menu's quit confirmation.
+        Keys("{Escape}");
+        StepUntil(() => LTGame.Instance.InGamePauseMenu.IsOpen);
+        UnityEngine.GameObject.Find("Confirm Quit").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu);
+
+        Assert.Equal(GameLogic.States.MainMenu, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.FreeRoam, LTVenue.Kitchen));
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.FreeRoam));
+    }
+
+    [Fact]
+    public void TheEpilogueOpenedFromTheConsoleEndsWhenTheBreadTouchesBobWithTheCarCrashAndIsSavedAsCompleted()
+    {
+        var saveFolder = OpenLevelFromTheConsole("openlevel Epilogue Story", GameLogic.States.GamePlay);
+        // Bob's car hits its bump three seconds in (its boot pops open); then the bread touches Bob.
+        StepUntil(() => false, 240);
+        Host.Program.Feed("triggerepiloguecutscene");
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.EpilogueCarCrash);
+        Assert.Equal(GameLogic.States.EpilogueCarCrash, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        StepUntil(() => LTGame.Instance.SceneManager.PrimaryScene != null);
+        Assert.Equal("epilogue_car_crash", LTGame.Instance.SceneManager.PrimaryScene.SceneName);
+        Assert.False(LTProgress.HasEpilogueBeenCompleted);
+
+        // The car crash cutscene plays to its end, records the epilogue and returns to the menu's calendar.
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu);
+        Assert.Equal(GameLogic.States.MainMenu, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        // Completion is kept in the loaded save (written with the next level's save); the played level was written on leaving it.
+        Assert.True(LTProgress.HasEpilogueBeenCompleted);
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.Story, LTVenue.Epilogue));
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Epilogue, LTGameMode.Story));
+    }
+
+    [Fact]
+    public void TheSpaceBattleOpenedFromTheConsoleEndsWhenTheToastIsPresentedWithItsGradeAndAchievement()
+    {
+        // May 4th has no way in from the menu (its fridge magnet is hidden, MainMenuState.OnRequestStartMay4th is empty):
+        // the console opens its level, the zero gravity mode's May4th venue.
+        var saveFolder = OpenLevelFromTheConsole("openlevel May4th ZeroGravity", GameLogic.States.ZeroGravityModeIntro);
+        Assert.True(LTGame.Instance.InSpaceBattle);
+        StepUntil(() => false, 60);
+        // Two presses skip the intro cinematic, which hands the fighter over.
+        Keys("{Return}", "{Return}");
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.ZeroGravityModePlay);
+        Assert.Equal(GameLogic.States.ZeroGravityModePlay, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        Assert.True(LTGame.Instance.Bread.GetComponent<PlayerShipControlWithRoll>().enabled);
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => false, 120);
+        UnityEngine.Object.FindObjectOfType<GoalPlate>().gameObject.SendMessage("OnTriggerEnter", LTGame.Instance.Bread.rootRb.GetComponentInChildren<UnityEngine.Collider>());
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.ZeroGravityModeEnd);
+
+        Assert.Equal(GameLogic.States.ZeroGravityModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        // Within the par time and edible; no fighter or turret shot down, no accuracy: two of the five goals, a C.
+        Grading grading = null;
+        StepUntil(() => (grading = UnityEngine.Object.FindObjectOfType<ZeroGEndScreen>().GetComponentInChildren<Grading>()) != null && grading.CurrentGrade == EGrades.C);
+        Assert.Equal(EGrades.C, grading.CurrentGrade);
+        bool achieved;
+        Steamworks.SteamUserStats.GetAchievement("May4thComplete", out achieved);
+        Assert.True(achieved);
+        // The battle keeps no result: the save holds the level as played.
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.ZeroGravity, LTVenue.May4th));
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.May4th, LTGameMode.ZeroGravity));
+    }
+
     /// <summary>
     /// Boots with a fresh save folder, opens the console on the menu's level select and types the open level line;
     /// returns the save folder once the level is in the given play state.

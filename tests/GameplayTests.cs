@@ -403,6 +403,152 @@ public class GameplayTests : IDisposable
 
 	#endregion
 
+	#region Epilogue
+
+	[Fact]
+	public void Epilogue_TouchingBobPlaysHisShockOnce_AndHandsOverOnlyWhenTheCrashSoundHasEnded()
+	{
+		GameObject files = new GameObject("Audio Files");
+		files.SetActive(false);
+		AudioFileService fileService = files.AddComponent<AudioFileService>();
+		foreach (string id in new[] { "CarCrash", "TyreScreech", "CarRunningLoop" })
+		{
+			GameObject file = new GameObject(id);
+			file.transform.SetParent(files.transform, false);
+			SetField(file.AddComponent<AudioFile>(), "_clip", AudioClip.Create(id, 48000, 1, 48000, false));
+		}
+		files.SetActive(true);
+		GameServices.Register<IAudioFileService>(fileService);
+		GameServices.Register<IAudioService>(new AudioService());
+		new GameObject("Audio Handles").AddComponent<AudioHandleManager>();
+		LTGame game = InstallGame();
+		game.SplashScreenUI = new GameObject("Splash Screen").AddComponent<LoadingScreenUI>();
+		RunningCar car = new GameObject("Car").AddComponent<RunningCar>();
+		car.SideDriftAdjustIntervalSec = new FloatRange(1f, 2f);
+		car.Road = new GameObject("Road").AddComponent<DynamicRoad>();
+		car.Road.enabled = false;
+		car.SteeringWheel = new GameObject("Steering Wheel").AddComponent<CarSteeringWheel>();
+		BobTheDriver bob = new GameObject("Bob").AddComponent<BobTheDriver>();
+		bob.Car = car;
+		bob.DriverAnimator = bob.gameObject.AddComponent<Animator>();
+		bob.MaxTurnAngle = 30f;
+		bob.LookSpeedRange = new FloatRange(1f, 2f);
+		bob.LookUpdateInterval = new FloatRange(1f, 2f);
+		SetField(bob, "_engineSfxPosition", bob.transform);
+		EngineLoop.Step();
+
+		int handedOver = 0;
+		bob.PlayShockSequence(() => handedOver++);
+		bob.PlayShockSequence(() => handedOver++);
+		// The crash sound (a one second clip at a pitch of 0.8 to 1.2) is still playing after 0.8 s; it has ended by 1.5 s.
+		EngineLoop.Step(48);
+		Assert.Equal(0, handedOver);
+		EngineLoop.Step(42);
+		Assert.Equal(1, handedOver);
+		EngineLoop.Step(60);
+		Assert.Equal(1, handedOver);
+	}
+
+	#endregion
+
+	#region Space battle
+
+	[Fact]
+	public void SpaceBattleGrade_IsEMinusOnePerGoalMet_TimeEdibilityRyeFightersTurretsAndAccuracy()
+	{
+		GameServices.Register<LocalizationService>(new LocalizationService());
+		May4thLevelAsset asset = Level<May4thLevelAsset>(LTVenue.May4th);
+		asset.May4thParTime = 60f;
+		asset.May4thEdibilityThreshold = 50;
+		asset.May4thDeadRyeFightersThreshold = 2;
+		asset.May4thDeadTurretsThreshold = 1;
+		asset.May4thAccuracyThreshold = 50;
+		LTGame game = InstallGame((ScriptableObject.CreateInstance<ZeroGravityModeAsset>(), new List<ZeroGravityModeLevelAsset> { asset }));
+		Level level = new GameObject("Level").AddComponent<Level>();
+		// The battle is the level of the scene named "iab_may4th".
+		level.VenueScene = new GameObject("iab_may4th").AddComponent<Scene>();
+		level.VenueScene.SceneName = "iab_may4th";
+		level.Bread = new GameObject("Bread").AddComponent<BreadControl>();
+		level.Bread.health = level.Bread.gameObject.AddComponent<BreadHealth>();
+		SetField(game, "m_currentLevel", level);
+		game.Session.NewLevel(LTVenue.May4th, LTGameMode.ZeroGravity);
+		new GameObject("GameManager").AddComponent<GameManager>();
+		PlayerShipControlWithRoll fighter = level.Bread.gameObject.AddComponent<PlayerShipControlWithRoll>();
+		fighter.enabled = false;
+		new GameObject("Battle Clock").AddComponent<May4thCountdownTimer>();
+		ZeroGEndScreen screen = Host.Boot.EndScreen<ZeroGravityEndLevelController, ZeroGEndScreen>(new GameObject("UI"), "End Screen")
+			.GetComponentInChildren<ZeroGEndScreen>();
+		EngineLoop.Step();
+		var pun = (UITextUnlocalized)typeof(EndScreen).GetField("_punText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
+
+		// In time and edible; one rye fighter short, a turret down, one hit in three shots.
+		fighter.OnRyeFighterKilled();
+		fighter.OnTurretKilled();
+		fighter.OnTargetHit();
+		for (int i = 0; i < 3; i++)
+		{
+			fighter.OnShotFired();
+		}
+		screen.SetLabelsToScores(false);
+		Assert.Equal("B", pun.Text);
+
+		// The second rye fighter and a second hit: every goal met.
+		fighter.OnRyeFighterKilled();
+		fighter.OnTargetHit();
+		screen.SetLabelsToScores(false);
+		Assert.Equal("APlusPlus", pun.Text);
+
+		// Inedible: the edibility goal is missed.
+		level.Bread.health.edibility.Percent = 49;
+		screen.SetLabelsToScores(false);
+		Assert.Equal("A", pun.Text);
+	}
+
+	[Fact]
+	public void SpaceBattle_APlayersBoltCountsAHitOnATurret_AndATurretKillOnlyWithTheHitThatDestroysIt_ForTheFightersGoals()
+	{
+		GameServices.Register<IAudioFileService>(new GameObject("Audio Files").AddComponent<AudioFileService>());
+		GameServices.Register<IAudioService>(new AudioService());
+		LTGame game = InstallGame();
+		GameObject levelObject = new GameObject("Level");
+		Level level = levelObject.AddComponent<Level>();
+		level.Bread = new GameObject("Bread").AddComponent<BreadControl>();
+		PlayerShipControlWithRoll fighter = level.Bread.gameObject.AddComponent<PlayerShipControlWithRoll>();
+		fighter.enabled = false;
+		SetField(game, "m_currentLevel", level);
+		GameObject turret = new GameObject("Turret");
+		turret.AddComponent<Rigidbody>();
+		Collider turretCollider = turret.AddComponent<BoxCollider>();
+		TurbolaserHealth health = turret.AddComponent<TurbolaserHealth>();
+		SetField(health, "_health", 20);
+		SetField(health, "_aliveObjects", new GameObject[0]);
+		SetField(health, "_deadObjects", new GameObject[0]);
+
+		for (int shot = 0; shot < 3; shot++)
+		{
+			GameObject boltObject = new GameObject("Bolt");
+			boltObject.AddComponent<Rigidbody>();
+			BlasterBolt bolt = boltObject.AddComponent<BlasterBolt>();
+			SetField(bolt, "_blasterExplosion", new GameObject("Explosion"));
+			bolt.PlayerOwned = true;
+			boltObject.SendMessage("OnTriggerEnter", turretCollider);
+		}
+
+		// Ten damage a bolt: the second kills the turret; the third hits a dead turret (a hit, no second kill).
+		Assert.True(health.IsDead);
+		Assert.Equal(1, fighter.TurretsKilled);
+		Assert.Equal(0, fighter.RyeFightersKilled);
+		// No shot of the player's is counted as fired (nothing in the game calls OnShotFired): accuracy stays 0.
+		Assert.Equal(0f, fighter.Accuracy);
+		for (int i = 0; i < 4; i++)
+		{
+			fighter.OnShotFired();
+		}
+		Assert.Equal(0.75f, fighter.Accuracy);
+	}
+
+	#endregion
+
 	#region Checkpoints
 
 	[Fact]
