@@ -1,10 +1,12 @@
 using UnityEngine;
+using UnityEngine.Internal;
 
 namespace Host
 {
     /// <summary>
-    /// A level's bread as its scene holds it: the control with its corners, its model (a root rigid body with a
-    /// section and four corner bodies), its health and handles, and the playable marker.
+    /// A level's bread as its scene holds it: the control with its corners, its model (a root rigid body with eight
+    /// toasting sections and four corner bodies, on the "Toast" layer), its health and handles, and the playable
+    /// marker; and what is round it where a level starts.
     /// </summary>
     public static class Bread
     {
@@ -18,6 +20,7 @@ namespace Host
             var texture = Boot.Add<DynamicBreadTexture>(breadObject);
             texture.breadHealth = control.health;
             texture.mesh = SliceMesh();
+            texture.burnRateModifier = 1f;
             control.HandlesUIPrefab = Boot.Prefab<BreadHandlesUI>("Bread Handles");
             Boot.Set(control, "_invincibilityParticleSystemParent", Boot.Child(breadObject, "Invincibility Particles"));
 
@@ -25,9 +28,7 @@ namespace Host
             var root = Boot.Child(model.gameObject, "Root");
             root.tag = "BreadRoot";
             model.RootRigidbody = control.rootRb = Boot.Add<Rigidbody>(root);
-            var section = Boot.Child(root, "Section");
-            Boot.Add<BreadSection>(section);
-            Boot.Add<BoxCollider>(section);
+            Sections(root, texture);
             control.corners = new BreadControl.BreadCorner[4];
             for (int i = 0; i < 4; i++)
             {
@@ -45,12 +46,70 @@ namespace Host
             }
             Boot.Set(control, "_model", model);
 
+            EngineLoop.DefineLayer(ToastLayer, "Toast");
+            foreach (var part in model.GetComponentsInChildren<Transform>(true))
+            {
+                part.gameObject.layer = ToastLayer;
+            }
+
             control.Camera = Rig(breadObject, control, root.transform);
 
             var playable = Boot.Add<PlayableBread>(breadObject);
             playable.Bread = control;
             breadObject.SetActive(true);
             return control;
+        }
+
+        /// <summary>
+        /// The layer the bread's model is on; the bread's ground checks look at every layer but this.
+        /// </summary>
+        public const int ToastLayer = 8;
+
+        /// <summary>
+        /// The slice's eight toasting sections, four along it (as the texture's sections run along x) on each side of
+        /// it: each a box that finds the ground under it, toasts its part of the texture, and smokes when it burns.
+        /// </summary>
+        private static void Sections(GameObject root, DynamicBreadTexture texture)
+        {
+            for (int i = 0; i < 8; i++)
+            {
+                var sectionObject = Boot.Child(root, (DynamicBreadTexture.BreadSectionBasic)i + " Section");
+                sectionObject.transform.localPosition = new Vector3(-0.45f + 0.3f * (i % 4), 0f, i >= 4 ? -0.2f : 0.2f);
+                var section = Boot.Add<BreadSection>(sectionObject);
+                section.section = (DynamicBreadTexture.BreadSectionBasic)i;
+                section.dynamicBurnTexture = texture;
+                section.collider = Boot.Add<BoxCollider>(sectionObject);
+                ((BoxCollider)section.collider).size = new Vector3(0.3f, 0.2f, 0.4f);
+                section.everythingButBread = ~(1 << ToastLayer);
+                section.groundCheckDistance = 0.2f;
+                section.smokeParticles = Boot.Add<ParticleSystem>(Boot.Child(sectionObject, "Smoke"));
+                section.particleEmissionRate = 10f;
+            }
+        }
+
+        /// <summary>
+        /// What a level has round the bread where it starts: a floor under it and, where the mode toasts the bread
+        /// (story, zero gravity, tutorial), a toaster's heat about it that browns both sides.
+        /// </summary>
+        public static void Surroundings(GameObject levelObject, LTGameMode mode)
+        {
+            var floor = Boot.Child(levelObject, "Floor");
+            floor.transform.position = new Vector3(0f, -0.6f, 0f);
+            Boot.Add<BoxCollider>(floor).size = new Vector3(100f, 1f, 100f);
+            if (mode != LTGameMode.Story && mode != LTGameMode.ZeroGravity && mode != LTGameMode.Tutorial)
+            {
+                return;
+            }
+            var heat = Boot.Child(levelObject, "Toaster Heat");
+            var heatBox = Boot.Add<BoxCollider>(heat);
+            heatBox.isTrigger = true;
+            heatBox.size = new Vector3(2f, 1f, 2f);
+            var effector = Boot.Add<BreadTextureEffector>(heat);
+            effector.type = DynamicBreadTexture.Type.Burn;
+            effector.bothSides = true;
+            effector.burnStrength = 1f;
+            effector.burnRate = 0.035f;
+            Boot.Set(effector, "_achievementID", "Toaster");
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ namespace Host
     {
         public static void BuildLevelContents(GameObject levelObject, Level level, LTGameMode mode)
         {
+            Bread.Surroundings(levelObject, mode);
             switch (mode)
             {
                 case LTGameMode.CheeseHunt:
@@ -174,7 +175,8 @@ namespace Host
             Boot.Set(ui, "_blackoutCanvas", blackout);
             var instructions = new System.Collections.Generic.List<TutorialInstruction>();
             var steps = (TutorialSteps[])System.Enum.GetValues(typeof(TutorialSteps));
-            var bounds = Boot.Child(levelObject, "Out Of Bounds");
+            var bounds = Boot.Child(levelObject, "Out Of Bounds");   // below the floor: reached by falling off
+            bounds.transform.position = new Vector3(0f, -10f, 0f);
             Boot.Add<BoxCollider>(bounds).isTrigger = true;
             var outOfBounds = Boot.Add<TutorialOutOfBoundsTrigger>(bounds);
             Boot.Set(outOfBounds, "_blackoutCanvasGroup", blackout);
@@ -252,7 +254,7 @@ namespace Host
             for (int i = 0; i < 4; i++)
             {
                 var point = Boot.Child(course, "Control Point " + i);
-                point.transform.position = new Vector3(10f * i, 0f, 10f * (i % 2));
+                point.transform.position = new Vector3(10f * i, 0f, 5f + 10f * (i % 2));   // the first ahead of the bread
                 Boot.Add<CurvySplineSegment>(point);
                 var checkpointObject = Boot.Child(point, "Checkpoint");
                 Boot.Add<BoxCollider>(checkpointObject).isTrigger = true;

@@ -88,6 +88,34 @@ public class BootTests
     }
 
     [Fact]
+    public void AStoryLevelOpenedFromTheStartIsToastedByItsHeatOnItsFloorAndEndsGradedAndIsSaved()
+    {
+        var printed = new StringWriter();
+        var standardOutput = Console.Out;
+        Console.SetOut(printed);
+        string saveFolder;
+        try
+        {
+            saveFolder = OpenLevelFromTheConsole("openlevel Kitchen Story", GameLogic.States.GamePlay);
+            StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd, 1800);
+        }
+        finally
+        {
+            Console.SetOut(standardOutput);
+        }
+
+        Assert.Equal(GameLogic.States.GameEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
+        // On its floor the bread is grounded: no airborne achievement is asked for frame after frame.
+        Assert.True(LTGame.Instance.Bread.IsGrounded);
+        Assert.DoesNotContain("AirborneForNSeconds", printed.ToString());
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+        Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.Story));
+        // Toasted evenly to the coverage that ends the level, quickly and without burning: every criterion met.
+        Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
+    }
+
+    [Fact]
     public void KeysTypedIntoTheStartWalkTheMainMenuFromTheTitleToTheCalendarAndIntoALevel()
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
@@ -160,13 +188,11 @@ public class BootTests
     public void ACircuitOpenedFromTheConsoleEndsAtItsLastCheckpointGradedAndIsSaved()
     {
         var saveFolder = OpenLevelFromTheConsole("openlevel Kitchen Circuit", GameLogic.States.CircuitModePlay);
-        // The bread enters each checkpoint's trigger a second apart (the stand-in engine has no trigger contacts: the
-        // test sends the message the physics would).
-        var breadCollider = LTGame.Instance.Bread.rootRb.GetComponentInChildren<UnityEngine.Collider>();
+        // The bread is moved into each checkpoint's trigger a second apart.
         foreach (var checkpoint in UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList())
         {
             StepUntil(() => false, 60);
-            checkpoint.gameObject.SendMessage("OnTriggerEnter", breadCollider);
+            LTGame.Instance.Bread.rootRb.position = checkpoint.transform.position;
         }
         StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.CircuitModeEnd);
 
@@ -183,18 +209,17 @@ public class BootTests
     public void AZeroGravityLevelOpenedFromTheConsoleEndsWhenTheToastIsPresentedGradedAndIsSaved()
     {
         var saveFolder = OpenLevelFromTheConsole("openlevel Kitchen ZeroGravity", GameLogic.States.ZeroGravityModePlay);
-        Host.Program.Feed("setcoverage 100");
-        StepUntil(() => false, 120);
-        // The bread reaches the goal plate (the stand-in engine has no trigger contacts: the test sends the message).
-        UnityEngine.Object.FindObjectOfType<GoalPlate>().gameObject.SendMessage("OnTriggerEnter", LTGame.Instance.Bread.rootRb.GetComponentInChildren<UnityEngine.Collider>());
+        // The heat where the bread starts toasts it; then the bread is moved onto the goal plate's trigger.
+        StepUntil(() => LTGame.Instance.HasMinimumCoverageToEndLevel);
+        LTGame.Instance.Bread.rootRb.position = UnityEngine.Object.FindObjectOfType<GoalPlate>().transform.position;
         StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.ZeroGravityModeEnd);
 
         Assert.Equal(GameLogic.States.ZeroGravityModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
         Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
         LTProgress.Load();
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.ZeroGravity));
-        // Quick, edible and no fuel burnt, but the coverage of 100 burns the toast: no toast quality criterion.
-        Assert.Equal(EGrades.A, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.ZeroGravity));
+        // Quick, edible, toasted evenly and no fuel burnt: every criterion met.
+        Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.ZeroGravity));
         Assert.Equal(0f, LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.ZeroGravity, LTPlaySessionAttribute.BestGradeFuel));
         Assert.Equal(100f, LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.ZeroGravity, LTPlaySessionAttribute.BestGradeEdibility));
     }
@@ -204,8 +229,8 @@ public class BootTests
     {
         var saveFolder = OpenLevelFromTheConsole("openlevel Tf2 PointToPoint", GameLogic.States.PointToPointPlay);
         StepUntil(() => false, 120);
-        // The bread reaches the goal plate (the stand-in engine has no trigger contacts: the test sends the message).
-        UnityEngine.Object.FindObjectOfType<GoalPlate>().gameObject.SendMessage("OnTriggerEnter", LTGame.Instance.Bread.rootRb.GetComponentInChildren<UnityEngine.Collider>());
+        // The bread is moved onto the goal plate's trigger.
+        LTGame.Instance.Bread.rootRb.position = UnityEngine.Object.FindObjectOfType<GoalPlate>().transform.position;
         StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.PointToPointEnd);
 
         Assert.Equal(GameLogic.States.PointToPointEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);

@@ -33,7 +33,7 @@ namespace UnityEngine.Internal
             {
                 Time.s_fixedTime += Time.fixedDeltaTime;
                 Time.s_inFixedStep = true;
-                try { Lifecycle.Call("FixedUpdate"); Coroutines.ResumeFixed(); }
+                try { Lifecycle.Call("FixedUpdate"); Contacts.Step(); Coroutines.ResumeFixed(); }
                 finally { Time.s_inFixedStep = false; }
             }
 
@@ -83,6 +83,7 @@ namespace UnityEngine.Internal
             PlayerPrefs.SaveIfLoaded();
             ObjectOps.Reset();
             Lifecycle.Reset();
+            Contacts.Reset();
             Coroutines.Reset();
             Invokes.Reset();
             Scenes.Reset();

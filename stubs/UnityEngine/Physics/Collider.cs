@@ -1,9 +1,12 @@
-// Stand-in for UnityEngine.Collider and its kinds, PhysicMaterial, Collision and ContactPoint: values held as set.
+// Stand-in for UnityEngine.Collider and its kinds (world bounds of boxes and spheres), PhysicMaterial, Collision and ContactPoint: values held as set.
 namespace UnityEngine
 {
     public class Collider : Component
     {
         PhysicMaterial m_material;
+
+        // Every collider made takes part in contacts and casts while it is enabled on an active object.
+        public Collider() { Contacts.Register(this); }
 
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
@@ -32,10 +35,35 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
+        // The world axis-aligned box around the turned, scaled box.
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 e = Vector3.Scale(size, transform.lossyScale) * 0.5f;
+                Quaternion r = transform.rotation;
+                Vector3 x = r * new Vector3(e.x, 0f, 0f), y = r * new Vector3(0f, e.y, 0f), z = r * new Vector3(0f, 0f, e.z);
+                var extents = new Vector3(Mathf.Abs(x.x) + Mathf.Abs(y.x) + Mathf.Abs(z.x), Mathf.Abs(x.y) + Mathf.Abs(y.y) + Mathf.Abs(z.y), Mathf.Abs(x.z) + Mathf.Abs(y.z) + Mathf.Abs(z.z));
+                return new Bounds(transform.TransformPoint(center), extents * 2f);
+            }
+        }
     }
 
-    public class SphereCollider : Collider { }
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        // The box around the sphere, its radius scaled by the largest axis of the object's scale.
+        public override Bounds bounds
+        {
+            get
+            {
+                var s = transform.lossyScale;
+                float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+                return new Bounds(transform.TransformPoint(center), Vector3.one * 2f * r);
+            }
+        }
+    }
 
     public class MeshCollider : Collider
     {
