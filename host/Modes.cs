@@ -200,7 +200,7 @@ namespace Host
                     NextTutorialStep = steps[System.Math.Min(i + 1, steps.Length - 1)],
                 });
                 var respawn = Boot.Child(levelObject, "Respawn " + steps[i]);
-                respawn.transform.position = new Vector3(10f * i, 1f, 0f);
+                respawn.transform.position = new Vector3(10f * i, 0f, 0f);   // on the floor: nothing makes the bread fall
                 var field = typeof(TutorialOutOfBoundsTrigger).GetField("_" + char.ToLowerInvariant(steps[i].ToString()[0]) + steps[i].ToString().Substring(1) + "RespawnPosition",
                     System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                 if (field != null)

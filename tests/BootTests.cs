@@ -245,8 +245,8 @@ public class BootTests
     public void TheTutorialOpenedFromTheConsoleEndsWhenTheToastIsToastedAndIsSavedAsCompleted()
     {
         var saveFolder = OpenLevelFromTheConsole("openlevel Tutorial Tutorial", GameLogic.States.TutorialPlay);
-        Host.Program.Feed("setcoverage 100");
-        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.TutorialEnd);
+        // The bread, put at the first step's start, is toasted there by the heat.
+        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.TutorialEnd, 1800);
 
         Assert.Equal(GameLogic.States.TutorialEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
         Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
