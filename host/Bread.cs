@@ -88,15 +88,21 @@ namespace Host
         }
 
         /// <summary>
-        /// What a level has round the bread where it starts: a floor under it and, where the mode toasts the bread
-        /// (story, zero gravity, tutorial), a toaster's heat about it that browns both sides.
+        /// What a level has round the bread where it starts (but the space battle, out in space): a floor under it and,
+        /// where the mode toasts the bread (story but the epilogue, zero gravity, tutorial), a toaster's heat about it
+        /// that browns both sides.
         /// </summary>
-        public static void Surroundings(GameObject levelObject, LTGameMode mode)
+        public static void Surroundings(GameObject levelObject, ZenriVik.Level level)
         {
+            if (level.Venue == LTVenue.May4th)
+            {
+                return;
+            }
             var floor = Boot.Child(levelObject, "Floor");
             floor.transform.position = new Vector3(0f, -0.6f, 0f);
             Boot.Add<BoxCollider>(floor).size = new Vector3(100f, 1f, 100f);
-            if (mode != LTGameMode.Story && mode != LTGameMode.ZeroGravity && mode != LTGameMode.Tutorial)
+            var mode = level.GameMode;
+            if (mode != LTGameMode.Story && mode != LTGameMode.ZeroGravity && mode != LTGameMode.Tutorial || level.Venue == LTVenue.Epilogue)
             {
                 return;
             }

@@ -12,7 +12,7 @@ namespace Host
     {
         public static void BuildLevelContents(GameObject levelObject, Level level, LTGameMode mode)
         {
-            Bread.Surroundings(levelObject, mode);
+            Bread.Surroundings(levelObject, level);
             switch (mode)
             {
                 case LTGameMode.CheeseHunt:
