@@ -1,4 +1,7 @@
 // Stand-in for UnityEngine.Physics, RaycastHit and the 2D colliders: settings held; rays and sphere checks test non-trigger colliders' bounds; sphere casts hit nothing.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
     public struct RaycastHit
@@ -36,7 +39,7 @@ namespace UnityEngine
         // starts inside is not hit, as in Unity. The normal is that of the box face hit.
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            var hits = new System.Collections.Generic.List<RaycastHit>();
+            var hits = new List<RaycastHit>();
             if (direction == Vector3.zero) return hits.ToArray();
             var ray = new Ray(origin, direction);
             foreach (var c in Queried(layerMask))
@@ -59,10 +62,11 @@ namespace UnityEngine
         }
 
         // Enabled non-trigger colliders on active objects whose layer is in the mask.
-        static System.Collections.Generic.IEnumerable<Collider> Queried(int layerMask)
+        static IEnumerable<Collider> Queried(int layerMask)
         {
             return Contacts.Live().FindAll(c => !c.isTrigger && (layerMask & (1 << c.gameObject.layer)) != 0);
         }
+
         public static bool SphereCast(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return false; }
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { hitInfo = default(RaycastHit); return false; }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { hitInfo = default(RaycastHit); return false; }
@@ -72,7 +76,7 @@ namespace UnityEngine
         // The non-trigger colliders in the mask whose bounds come within the radius of the position.
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
-            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(Queried(layerMask), c => c.bounds.SqrDistance(position) <= radius * radius));
+            return Queried(layerMask).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray();
         }
     }
 
