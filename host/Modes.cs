@@ -13,6 +13,7 @@ namespace Host
     {
         public static void BuildLevelContents(GameObject levelObject, Level level, LTGameMode mode)
         {
+            Bread.Surroundings(levelObject, level);
             if (level.Venue == LTVenue.Epilogue)
             {
                 BuildEpilogue(levelObject);
@@ -383,7 +384,8 @@ namespace Host
             Boot.Set(ui, "_blackoutCanvas", blackout);
             var instructions = new System.Collections.Generic.List<TutorialInstruction>();
             var steps = (TutorialSteps[])System.Enum.GetValues(typeof(TutorialSteps));
-            var bounds = Boot.Child(levelObject, "Out Of Bounds");
+            var bounds = Boot.Child(levelObject, "Out Of Bounds");   // below the floor: reached by falling off
+            bounds.transform.position = new Vector3(0f, -10f, 0f);
             Boot.Add<BoxCollider>(bounds).isTrigger = true;
             var outOfBounds = Boot.Add<TutorialOutOfBoundsTrigger>(bounds);
             Boot.Set(outOfBounds, "_blackoutCanvasGroup", blackout);
@@ -407,7 +409,7 @@ namespace Host
                     NextTutorialStep = steps[System.Math.Min(i + 1, steps.Length - 1)],
                 });
                 var respawn = Boot.Child(levelObject, "Respawn " + steps[i]);
-                respawn.transform.position = new Vector3(10f * i, 1f, 0f);
+                respawn.transform.position = new Vector3(10f * i, 0f, 0f);   // on the floor: nothing makes the bread fall
                 var field = typeof(TutorialOutOfBoundsTrigger).GetField("_" + char.ToLowerInvariant(steps[i].ToString()[0]) + steps[i].ToString().Substring(1) + "RespawnPosition",
                     System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                 if (field != null)
@@ -461,7 +463,7 @@ namespace Host
             for (int i = 0; i < 4; i++)
             {
                 var point = Boot.Child(course, "Control Point " + i);
-                point.transform.position = new Vector3(10f * i, 0f, 10f * (i % 2));
+                point.transform.position = new Vector3(10f * i, 0f, 5f + 10f * (i % 2));   // the first ahead of the bread
                 Boot.Add<CurvySplineSegment>(point);
                 var checkpointObject = Boot.Child(point, "Checkpoint");
                 Boot.Add<BoxCollider>(checkpointObject).isTrigger = true;
