@@ -5,13 +5,24 @@ namespace Host
 {
     /// <summary>
     /// The parts of the game modes other than the story: what a level's scene holds for its mode besides the bread
-    /// (cheese slices, smashable props, a checkpoint course, a goal plate, the tutorial's slides and bounds), and the
-    /// boot scene's HUD displays and end screens the modes' play states are wired to.
+    /// (cheese slices, smashable props, a checkpoint course, a goal plate, the tutorial's slides and bounds, the free roam's
+    /// breads, the epilogue's car and its crash scene, the space battle), and the boot scene's HUD displays, end screens and
+    /// menu parts the modes' states are wired to.
     /// </summary>
     public static class Modes
     {
         public static void BuildLevelContents(GameObject levelObject, Level level, LTGameMode mode)
         {
+            Bread.Surroundings(levelObject, level);
+            if (level.Venue == LTVenue.Epilogue)
+            {
+                BuildEpilogue(levelObject);
+            }
+            if (level.Venue == LTVenue.May4th)
+            {
+                BuildSpaceBattle(levelObject, level);
+                return;
+            }
             switch (mode)
             {
                 case LTGameMode.CheeseHunt:
@@ -33,7 +44,193 @@ namespace Host
                     Boot.Add<BreadZeroGThrustersController>(level.Bread.gameObject);
                     Plate(levelObject);
                     break;
+                case LTGameMode.FreeRoam:
+                    BuildFreeRoam(levelObject, level);
+                    break;
             }
+        }
+
+        /// <summary>
+        /// The space battle (May 4th): a zero gravity level of its own scene ("iab_may4th", which the game tells the battle
+        /// by) and its goals: within three minutes, edible, ten rye fighters, five turrets, 40% accuracy.
+        /// </summary>
+        public static void AddSpaceBattle(System.Collections.Generic.List<GameModeAsset> modes)
+        {
+            var zeroGravity = modes.Find(m => m.GameMode == LTGameMode.ZeroGravity);
+            var level = ScriptableObject.CreateInstance<May4thLevelAsset>();
+            level.Venue = LTVenue.May4th;
+            level.SceneName = level.name = level.LeaderboardName = "iab_may4th";
+            level.ScenePath = "Scenes/" + level.SceneName;
+            level.May4thParTime = 180f;
+            level.May4thEdibilityThreshold = 50;
+            level.May4thDeadRyeFightersThreshold = 10;
+            level.May4thDeadTurretsThreshold = 5;
+            level.May4thAccuracyThreshold = 40;
+            var levels = typeof(GameModeAsset<ZeroGravityModeLevelAsset>).GetField("_levels", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            ((System.Collections.Generic.List<ZeroGravityModeLevelAsset>)levels.GetValue(zeroGravity)).Add(level);
+        }
+
+        /// <summary>
+        /// The space battle's scene: the bread as the player's fighter (its ship controls, rigid body, trail, engine noise and
+        /// the follow camera, handed over when the intro cinematic ends), the intro cinematic (skipped by two presses, else
+        /// ended by its clip), the battle's clock and music, the enemy's turrets and the goal plate.
+        /// </summary>
+        private static void BuildSpaceBattle(GameObject levelObject, Level level)
+        {
+            var fighter = level.Bread.gameObject;
+            Boot.Add<Rigidbody>(fighter).useGravity = false;
+            Boot.Add<AlignTransform>(fighter);
+            var ship = Boot.Add<PlayerShipControlWithRoll>(fighter);
+            ship.enabled = false;
+            fighter.tag = "Player";
+            Boot.Add<TrailRenderer>(Boot.Child(fighter, "Trail"));
+            Boot.Set(ship, "_shipModel", Boot.Child(fighter, "Ship Model").transform);
+            Boot.Set(ship, "_keys", new FighterKeys());
+            Boot.Set(ship, "_boosters", new BoosterRocket[0]);
+            Boot.Set(ship, "_minSpeed", 5f);
+            Boot.Set(ship, "_defaultSpeed", 10f);
+            Boot.Set(ship, "_maxSpeed", 20f);
+            Boot.Set(ship, "_vignette", Boot.Add<UnityEngine.UI.RawImage>(Boot.UIChild(levelObject, "Damage Vignette")));
+            Boot.Set(ship, "_explosionParticle", Boot.Prefab<ParticleSystem>("Fighter Explosion").gameObject);
+            var follow = Boot.Add<SmoothFollow2>(Boot.Child(levelObject, "Follow Camera"));
+            follow.target = fighter.transform;
+            Boot.Set(follow, "_cameraProfiles", new System.Collections.Generic.List<SFCameraProfile> { new SFCameraProfile() });
+            Boot.Set(ship, "_followCamera", follow);
+            Boot.Set(ship, "_enginenoise", Boot.Add<PlayerEngineNoise>(fighter));
+
+            var cinematic = Boot.Child(levelObject, "Intro Cinematic");
+            Boot.Add<Animator>(cinematic);
+            var intro = Boot.Add<IntroCinematicComplete>(cinematic);
+            Boot.Set(intro, "_breadSlice", fighter);
+            Boot.Set(intro, "_cinematicObjectsToHide", new[] { Boot.Child(cinematic, "Cinematic Camera") });
+            Boot.Set(intro, "_cinematicObjectsToShow", new GameObject[0]);
+            var skip = Boot.UIChild(cinematic, "Skip Prompt");
+            skip.SetActive(false);
+            Boot.Set(intro, "_skipPrompt", skip);
+            Boot.Set(intro, "_skipTime", 2f);
+            var clock = Boot.Add<May4thCountdownTimer>(Boot.Child(levelObject, "Battle Clock"));
+            Boot.Set(clock, "_label", Label(clock.gameObject, "Time"));
+            Boot.Set(intro, "_countdown", clock);
+            var music = Boot.Add<May4thMusic>(Boot.Child(levelObject, "Battle Music"));
+            Boot.Set(music, "_intro", Boot.Add<AudioSource>(Boot.Child(music.gameObject, "Intro")));
+            Boot.Set(music, "_loop", Boot.Add<AudioSource>(Boot.Child(music.gameObject, "Loop")));
+            Boot.Set(intro, "_introMusic", music);
+            Boot.Add<ClipEvents>(cinematic).Events = new[] { (30f, "CinematicEnd") };
+
+            var turrets = Boot.Child(levelObject, "Turrets");
+            for (int i = 0; i < 5; i++)
+            {
+                var turret = Boot.Child(turrets, "Turret " + i);
+                turret.transform.position = new Vector3(40f * i - 80f, -20f, 200f);
+                Boot.Add<Rigidbody>(turret).isKinematic = true;
+                Boot.Add<BoxCollider>(turret);
+                var health = Boot.Add<TurbolaserHealth>(turret);
+                Boot.Set(health, "_aliveObjects", new[] { Boot.Child(turret, "Alive") });
+                var wreck = Boot.Child(turret, "Wreck");
+                wreck.SetActive(false);
+                Boot.Set(health, "_deadObjects", new[] { wreck });
+            }
+            Plate(levelObject);
+        }
+
+        /// <summary>
+        /// The epilogue's road: Bob's running car (its body, whose boot pops open on a bump, the steering wheel, the front
+        /// axle and the road it drives on) with Bob at the wheel. The road holds no segments (its generator, which spawns
+        /// spline pieces from a pool, is left off): the car stands still on it.
+        /// </summary>
+        private static void BuildEpilogue(GameObject levelObject)
+        {
+            var car = Boot.Add<RunningCar>(Boot.Child(levelObject, "Bob's Car"));
+            car.SideDriftAdjustIntervalSec = new FloatRange(2f, 5f);
+            car.SpeedBumpIntervalRange = new FloatRange(3f, 6f);
+            car.MaxSideDisplacement = 1f;
+            car.Road = Boot.Add<DynamicRoad>(Boot.Child(levelObject, "Road"));
+            car.Road.enabled = false;
+            car.Body = Boot.Add<CarBody>(Boot.Child(car.gameObject, "Body"));
+            Boot.Set(car.Body, "_animator", Boot.Add<Animator>(car.Body.gameObject));
+            car.Body.BootHinge = Boot.Add<Rigidbody>(Boot.Child(car.Body.gameObject, "Boot"));
+            car.Body.OpenedBootTransform = Boot.Child(car.Body.gameObject, "Boot Opened").transform;
+            car.Body.OpenedBootTransform.localRotation = Quaternion.Euler(-60f, 0f, 0f);
+            car.SteeringWheel = Boot.Add<CarSteeringWheel>(Boot.Child(car.gameObject, "Steering Wheel"));
+            car.FrontAxel = Boot.Add<CarAxel>(Boot.Child(car.gameObject, "Front Axle"));
+            var bob = Boot.Add<BobTheDriver>(Boot.Child(car.gameObject, "Bob"));
+            bob.Car = car;
+            bob.DriverAnimator = Boot.Add<Animator>(bob.gameObject);
+            bob.MaxTurnAngle = 30f;
+            bob.LookSpeedRange = new FloatRange(1f, 3f);
+            bob.LookUpdateInterval = new FloatRange(1f, 4f);
+            Boot.Set(bob, "_engineSfxPosition", Boot.Child(car.gameObject, "Engine").transform);
+        }
+
+        /// <summary>
+        /// The epilogue's car crash scene: its cutscene, an animator whose clip's events play the cutscene's sounds, record
+        /// the epilogue as completed and return to the menu.
+        /// </summary>
+        private static void BuildCarCrashScene()
+        {
+            var sceneName = LTGame.Instance.SceneManager.EpilogueCarCrashSceneName;
+            var marker = Boot.Inactive(sceneName);
+            var scene = Boot.Add<Scene>(marker);
+            scene.SceneName = sceneName;
+            scene.ScenePath = "Scenes/" + sceneName;
+            var cutscene = Boot.Child(marker, "Cutscene");
+            Boot.Add<Animator>(cutscene);
+            var sounds = Boot.Add<EpilogueCrashSoundEffects>(cutscene);
+            Boot.Set(sounds, "_nigelsCar", Boot.Child(marker, "Nigel's Car").transform);
+            Boot.Set(sounds, "_bobsCar", Boot.Child(marker, "Bob's Car"));
+            Boot.Add<EpilogueCompleted>(cutscene);
+            Boot.Add<ReturnToMainMenu>(cutscene);
+            Boot.Add<ClipEvents>(cutscene).Events = new[]
+            {
+                (0f, "OnAnimationStarted"), (1f, "OnCameraPositionInsideCar"), (2f, "OnNigelParked"), (2.5f, "OnNigelCarDoorOpen"),
+                (3f, "OnNigelFootstep"), (3.5f, "OnNigelCarDoorClose"), (4f, "OnStartDramaticMusic"), (5f, "OnStartSurgeonMusic"),
+                (6f, "OnAnimationEnded"), (6f, "Complete"), (6.5f, "PlayCreditsSong"), (8f, "SendSignal"),
+            };
+            marker.SetActive(true);
+        }
+
+        /// <summary>
+        /// The free roam's breads: one of each type in the pool, the level's bread as the wholemeal one ("bread"), all kept
+        /// inactive until the intro enables the one picked on the bread select screen; the playable marker holds the pool.
+        /// </summary>
+        private static void BuildFreeRoam(GameObject levelObject, Level level)
+        {
+            var poolObject = Boot.Child(levelObject, "Free Roam Breads");
+            var pool = Boot.Add<FreeRoamBreadPool>(poolObject);
+            level.Bread.transform.SetParent(poolObject.transform, false);
+            level.Bread.name = "bread";
+            foreach (var name in new[] { "CrackerbreadControl", "BaguetteBreadControl", "BagelBreadControl" })
+            {
+                Bread.Build(poolObject).name = name;
+            }
+            level.PlayableBread = Boot.Add<PlayableBread>(poolObject);
+            level.PlayableBread.BreadPool = pool;
+            level.PlayableBread.Bread = level.Bread;
+        }
+
+        /// <summary>
+        /// The bread select screen's panel: the picked bread's name, which starts the free roam level when clicked.
+        /// </summary>
+        private static void BuildBreadSelect(GameObject root)
+        {
+            var screen = root.transform.Find("MainMenuLogic/Bread Select").GetComponent<BreadSelectScreenActivity>();
+            var panel = Boot.UIChild(screen.gameObject, "Bread Select Panel");
+            Boot.Add<SlideUITweener>(panel);
+            var ui = Boot.Add<BreadSelectUI>(panel);
+            var name = Boot.Add<UITextLocalizer>(Label(panel, "Bread Name").gameObject);
+            Boot.Add<UnityEngine.UI.Button>(name.gameObject).onClick.AddListener(ui.BreadNameClicked);
+            Boot.Set(ui, "_nameText", name);
+            Boot.Set(screen, "_ui", ui);
+            // The bread select's cameras: a view on each bread, named after it.
+            var cameras = Boot.Add<BreadSelectCameraController>(Boot.Child(screen.gameObject, "Bread Select Cameras"));
+            foreach (var bread in new[] { "Wholemeal", "Cracker", "Baguette", "Bagel" })
+            {
+                var view = Boot.Add<CameraCircuitNode>(Boot.Child(cameras.gameObject, bread));
+                view.ViewName = bread;
+                view.Camera = Boot.Add<Engine.FixedCamera>(view.gameObject);
+                Boot.Set(view, "m_transitions", new System.Collections.Generic.List<CameraCircuitTransition>());
+            }
+            root.transform.Find("MainMenuLogic").GetComponent<MainMenuData>().BreadSelectCameras = cameras;
         }
 
         /// <summary>
@@ -132,6 +329,19 @@ namespace Host
             Boot.Set(game.GameLogic.PointToPointPlayState, "_endLevelController", Boot.EndScreen<PointToPointEndLevelController, PointToPointEndScreenUI>(root, "Point To Point End Screen"));
             zeroGPlay.StartingVolumePrefab = Boot.Prefab<StartingAreaVolume>("Starting Area Volume");
             Boot.Add<SphereCollider>(zeroGPlay.StartingVolumePrefab.gameObject).isTrigger = true;
+            BuildBreadSelect(root);
+            var controls = Boot.UIChild(hud, "May 4th Controls Popup");
+            Boot.Add<CanvasGroup>(controls);
+            game.May4thControlsPopup = Boot.Add<FadeAlphaAfterDelay>(controls);
+            Boot.Set(game.May4thControlsPopup, "_delay", 3f);
+            Boot.Set(game.May4thControlsPopup, "_fadeDuration", 1f);
+            UnityEngine.Internal.EngineLoop.RegisterScene(game.SceneManager.EpilogueCarCrashSceneName + "_baked", BuildCarCrashScene);
+            // The car crash cutscene's sounds, one second each, beside the game's other sounds.
+            var files = root.transform.Find("Audio Files").gameObject;
+            foreach (var id in "LightRainLoop RainInt NigelsCarLoop NigelsCarPark NigelsCarDoorOpen NigelsCarDoorClose NigelsFootstep DramaticEndingStart DramaticEndingEnd MusicSurgeon MusicCredits".Split(' '))
+            {
+                Boot.Set(Boot.Add<AudioFile>(Boot.Child(files, id)), "_clip", AudioClip.Create(id, 48000, 1, 48000, false));
+            }
         }
 
         private static ToastPromptUI ToastPrompt(GameObject holder)
@@ -174,7 +384,8 @@ namespace Host
             Boot.Set(ui, "_blackoutCanvas", blackout);
             var instructions = new System.Collections.Generic.List<TutorialInstruction>();
             var steps = (TutorialSteps[])System.Enum.GetValues(typeof(TutorialSteps));
-            var bounds = Boot.Child(levelObject, "Out Of Bounds");
+            var bounds = Boot.Child(levelObject, "Out Of Bounds");   // below the floor: reached by falling off
+            bounds.transform.position = new Vector3(0f, -10f, 0f);
             Boot.Add<BoxCollider>(bounds).isTrigger = true;
             var outOfBounds = Boot.Add<TutorialOutOfBoundsTrigger>(bounds);
             Boot.Set(outOfBounds, "_blackoutCanvasGroup", blackout);
@@ -198,7 +409,7 @@ namespace Host
                     NextTutorialStep = steps[System.Math.Min(i + 1, steps.Length - 1)],
                 });
                 var respawn = Boot.Child(levelObject, "Respawn " + steps[i]);
-                respawn.transform.position = new Vector3(10f * i, 1f, 0f);
+                respawn.transform.position = new Vector3(10f * i, 0f, 0f);   // on the floor: nothing makes the bread fall
                 var field = typeof(TutorialOutOfBoundsTrigger).GetField("_" + char.ToLowerInvariant(steps[i].ToString()[0]) + steps[i].ToString().Substring(1) + "RespawnPosition",
                     System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                 if (field != null)
@@ -252,7 +463,7 @@ namespace Host
             for (int i = 0; i < 4; i++)
             {
                 var point = Boot.Child(course, "Control Point " + i);
-                point.transform.position = new Vector3(10f * i, 0f, 10f * (i % 2));
+                point.transform.position = new Vector3(10f * i, 0f, 5f + 10f * (i % 2));   // the first ahead of the bread
                 Boot.Add<CurvySplineSegment>(point);
                 var checkpointObject = Boot.Child(point, "Checkpoint");
                 Boot.Add<BoxCollider>(checkpointObject).isTrigger = true;
@@ -372,6 +583,34 @@ namespace Host
                 Boot.Add<Rigidbody>(slice);
                 Boot.Add<BoxCollider>(slice);
                 Boot.Add<StickyCheeseSlice>(slice);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The engine's part of an animation clip's events: as the clip plays (in game time) each event, at its time, sends its
+    /// function to the components of the animated object, as the engine's animator does.
+    /// </summary>
+    public class ClipEvents : MonoBehaviour
+    {
+        public (float Time, string Function)[] Events;
+
+        private float _time;
+        private int _next;
+
+        private void Update()
+        {
+            // A clip skipped (the animator's "Skip" taken) leaves its state: its later events don't play.
+            var animator = GetComponent<Animator>();
+            if (animator != null && animator.GetBool("Skip"))
+            {
+                enabled = false;
+                return;
+            }
+            _time += Time.deltaTime;
+            while (_next < Events.Length && Events[_next].Time <= _time)
+            {
+                gameObject.SendMessage(Events[_next++].Function);
             }
         }
     }
