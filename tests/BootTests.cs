@@ -647,7 +647,9 @@ public class BootTests
     [Fact]
     public void TheEndScreensButtonsReplayTheLevelGoOnToTheNextLevelAndReturnToTheMenu()
     {
-        var game = BootIntoKitchenStory();
+        // Not the kitchen: each win uploads its time to the level's board, which another test reads.
+        OpenLevelFromTheConsole("openlevel Garage Story", GameLogic.States.GamePlay);
+        var game = LTGame.Instance;
         var screen = game.StoryEndLevelController.GetComponentInChildren<StoryEndScreen>(true);
         Action<UnityEngine.UI.Button, GameLogic.States> endAndClick = (button, next) =>
         {
@@ -662,9 +664,9 @@ public class BootTests
         };
 
         endAndClick(screen.ReplayButton, GameLogic.States.GamePlay);
-        Assert.Equal(LTVenue.Kitchen, game.CurrentLevel.Venue);
+        Assert.Equal(LTVenue.Garage, game.CurrentLevel.Venue);
         endAndClick(screen.NextLevelButton, GameLogic.States.LevelIntro);
-        Assert.Equal(LTVenue.Lounge, game.CurrentLevel.Venue);
+        Assert.Equal(LTVenue.Garden, game.CurrentLevel.Venue);
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
         endAndClick(screen.MainMenuButton, GameLogic.States.MainMenu);
         Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
