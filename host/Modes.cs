@@ -160,6 +160,21 @@ namespace Host
             bob.LookSpeedRange = new FloatRange(1f, 3f);
             bob.LookUpdateInterval = new FloatRange(1f, 4f);
             Boot.Set(bob, "_engineSfxPosition", Boot.Child(car.gameObject, "Engine").transform);
+            Driving(car, bob);
+        }
+
+        /// <summary>
+        /// The car's tail lights and its driving: on the road, then braking for a bump every 8 to 18 seconds.
+        /// </summary>
+        private static void Driving(RunningCar car, BobTheDriver bob)
+        {
+            car.LeftTailLight = Boot.Add<MeshRenderer>(Boot.Child(car.gameObject, "Left Tail Light"));
+            car.RightTailLight = Boot.Add<MeshRenderer>(Boot.Child(car.gameObject, "Right Tail Light"));
+            car.LeftTailLight.material = new Material(Shader.Find("Tail Light"));
+            car.RightTailLight.material = new Material(Shader.Find("Tail Light"));
+            var steering = Boot.Add<DrivingSteering>(Boot.Child(car.gameObject, "Driving"));
+            steering.Driver = bob;
+            steering.Road = car.Road;
         }
 
         /// <summary>
