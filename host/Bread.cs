@@ -22,6 +22,10 @@ namespace Host
             texture.mesh = SliceMesh();
             texture.burnRateModifier = 1f;
             control.HandlesUIPrefab = Boot.Prefab<BreadHandlesUI>("Bread Handles");
+            // Takes edibility while a section touches a hurter; tells the game once the bread is inedible.
+            var hurt = Boot.Add<BreadHurtController>(breadObject);
+            Boot.Set(hurt, "_bread", control);
+            hurt.HurtRampDuration = 1f;
             Boot.Set(control, "_invincibilityParticleSystemParent", Boot.Child(breadObject, "Invincibility Particles"));
 
             var model = Boot.Add<BreadModel>(Boot.Child(breadObject, "Model"));

@@ -676,8 +676,8 @@ public class BootTests
     public void AStoryLevelWhoseBreadBecomesInedibleIsLostAndShowsTheLoseScreen()
     {
         var game = BootIntoKitchenStory();
-        // What the bread's hurt controller sends once the heat has burnt its edibility away.
-        LTGame.Broadcast(new BreadBecameInedibleSignal(game.Bread));
+        // What a burning or hurting bread comes to: its hurt controller tells the game it is inedible.
+        game.Bread.health.edibility.Percent = 0f;
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
 
         Assert.Equal(GameLogic.States.GameEnd, game.GameLogic.StateMachine.CurrentState);
@@ -686,6 +686,8 @@ public class BootTests
         StepUntil(() => title.LoseGo.activeInHierarchy, 300);
         Assert.True(title.LoseGo.activeInHierarchy);
         Assert.False(title.WinGo.activeSelf);
+        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.Story, LTVenue.Kitchen));
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.Story));
     }
 
     [Fact]
