@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Keyboard and pad navigation of the level-select calendar, beside the level select screen: while that screen shows,
-/// the select and d-pad gestures move the calendar's day cursor and submit asks for the selected day's level.
+/// the select and d-pad gestures move the calendar's day cursor and submit asks for the selected day's level (with no
+/// day selected there is nothing to ask for).
 /// Back is the screen's own (it returns to the mode select).
 /// </summary>
 [RequireComponent(typeof(LevelSelectScreenActivity))]
@@ -40,7 +41,7 @@ public class CalendarNavigation : MonoBehaviour
 		{
 			calendar.SelectRight();
 		}
-		if (context.IsPerforming(MainMenuInputContext.Gestures.Submit))
+		if (context.IsPerforming(MainMenuInputContext.Gestures.Submit) && calendar.SelectedDayUI != null)
 		{
 			calendar.OnSubmit();
 		}
