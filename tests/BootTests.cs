@@ -436,7 +436,6 @@ public class BootTests
     {
         var game = BootIntoKitchenStory();
 
-        Host.Program.Feed("`");
         Host.Program.Feed("setcoverage 100");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
         Grading grading = null;
@@ -452,7 +451,6 @@ public class BootTests
     public void AClearedStoryLevelsSavedGradeShowsOnItsCalendarDayAfterARestart()
     {
         var game = BootIntoKitchenStory();
-        Host.Program.Feed("`");
         Host.Program.Feed("setcoverage 100");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
         Assert.Equal(GameLogic.States.GameEnd, game.GameLogic.StateMachine.CurrentState);
@@ -535,6 +533,9 @@ public class BootTests
         Keys("{UpArrow}", "{UpArrow}", "{Return}");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
         Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
+        // The console open for the test's commands.
+        Host.Program.Feed("`");
+        StepUntil(() => Host.Boot.Console.Visible);
         return game;
     }
 
