@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem/UIBehaviour: the current event system and its selected object.
+// Stand-in for UnityEngine.EventSystems.EventSystem/UIBehaviour: the current event system, its selected object, and its input module run each frame.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
