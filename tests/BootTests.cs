@@ -113,7 +113,10 @@ public class BootTests
         var game = KeysToTheCalendar();
         var calendar = LTGame.MainMenuLogic.Data.CalendarController;
 
-        Keys("{UpArrow}", "{UpArrow}");
+        // From no day, up goes to the second row's first day (Friday), up again to the first row's (Monday).
+        Keys("{UpArrow}");
+        Assert.Equal(CalendarWeekdays.Friday, calendar.SelectedDay);
+        Keys("{UpArrow}");
         Assert.Equal(CalendarWeekdays.Monday, calendar.SelectedDay);
         Assert.True(calendar.SelectedDayUI.IsSelected);
         Keys("{Return}");
