@@ -267,8 +267,12 @@ public class CoreGameTests : IDisposable
 	}
 
 	[Fact]
-	public void AServiceRegisteredInGameServicesIsFoundByItsInterfaceAndUpdatedByServiceProviders()
+	public void AServiceRegisteredInGameServicesIsFoundByItsInterfaceAndUpdatedEachFrameByTheGame()
 	{
+		// The booted game updates the registered services once a frame (LTGame.Update -> Game.Update -> ServiceProviders).
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N")));
+		Host.Boot.Start();
+		EngineLoop.Step();
 		CountingService service = new CountingService();
 		GameServices.Register<ICountingService>(service);
 		try
@@ -281,8 +285,7 @@ public class CoreGameTests : IDisposable
 			Assert.True(GameServices.TryExecute<ICountingService>(s => seen = s.Updates + 1));
 			Assert.Equal(1, seen);
 
-			ServiceProviders.Update();
-			ServiceProviders.Update();
+			EngineLoop.Step(2);
 			Assert.Equal(2, service.Updates);
 		}
 		finally
@@ -291,7 +294,7 @@ public class CoreGameTests : IDisposable
 		}
 
 		Assert.False(GameServices.Has<ICountingService>());
-		ServiceProviders.Update();
+		EngineLoop.Step();
 		Assert.Equal(2, service.Updates);
 	}
 
