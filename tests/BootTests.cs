@@ -141,7 +141,10 @@ public class BootTests
         var game = KeysToTheCalendar();
         var calendar = LTGame.MainMenuLogic.Data.CalendarController;
 
-        Keys("{UpArrow}", "{UpArrow}");
+        // From no day, up goes to the second row's first day (Friday), up again to the first row's (Monday).
+        Keys("{UpArrow}");
+        Assert.Equal(CalendarWeekdays.Friday, calendar.SelectedDay);
+        Keys("{UpArrow}");
         Assert.Equal(CalendarWeekdays.Monday, calendar.SelectedDay);
         Assert.True(calendar.SelectedDayUI.IsSelected);
         Keys("{Return}");
@@ -606,7 +609,6 @@ public class BootTests
     {
         var game = BootIntoKitchenStory();
 
-        Host.Program.Feed("`");
         Host.Program.Feed("setcoverage 100");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
         Grading grading = null;
@@ -622,7 +624,6 @@ public class BootTests
     public void AClearedStoryLevelsSavedGradeShowsOnItsCalendarDayAfterARestart()
     {
         var game = BootIntoKitchenStory();
-        Host.Program.Feed("`");
         Host.Program.Feed("setcoverage 100");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
         Assert.Equal(GameLogic.States.GameEnd, game.GameLogic.StateMachine.CurrentState);
@@ -851,6 +852,9 @@ public class BootTests
         Keys("{UpArrow}", "{UpArrow}", "{Return}");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
         Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
+        // The console open for the test's commands.
+        Host.Program.Feed("`");
+        StepUntil(() => Host.Boot.Console.Visible);
         return game;
     }
 
