@@ -80,8 +80,7 @@ public class BootTests
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
 
         Assert.Equal(GameLogic.States.GameEnd, game.GameLogic.StateMachine.CurrentState);
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
+        ReloadSave(saveFolder);
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.Story));
         // Quick and edible, but a coverage of 100 spread over the sixteen sections burns each: no toast quality criterion.
         Assert.Equal(EGrades.A, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
@@ -108,8 +107,7 @@ public class BootTests
         // On its floor the bread is grounded: no airborne achievement is asked for frame after frame.
         Assert.True(LTGame.Instance.Bread.IsGrounded);
         Assert.DoesNotContain("AirborneForNSeconds", printed.ToString());
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
+        ReloadSave(saveFolder);
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.Story));
         // Toasted evenly to the coverage that ends the level, quickly and without burning: every criterion met.
         Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
@@ -163,8 +161,7 @@ public class BootTests
         StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.HuntModeEnd);
 
         Assert.Equal(GameLogic.States.HuntModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
+        ReloadSave(saveFolder);
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.CheeseHunt));
         // Collected within the kitchen's A++ time (60 s).
         Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.CheeseHunt));
@@ -179,8 +176,7 @@ public class BootTests
         StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.DemolishModeEnd, 6000);
 
         Assert.Equal(GameLogic.States.DemolishModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
+        ReloadSave(saveFolder);
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.Demolish));
         // Ten props smashed three per two seconds, each within five seconds of the last: one combo of 10 x 500 at x11.
         Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Demolish));
@@ -200,8 +196,7 @@ public class BootTests
         StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.CircuitModeEnd);
 
         Assert.Equal(GameLogic.States.CircuitModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
+        ReloadSave(saveFolder);
         Assert.True(LTProgress.HasFinishedCircuitLevel(LTVenue.Kitchen));
         Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Circuit));
         Assert.Equal(4f, LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.Circuit, LTPlaySessionAttribute.BestTime), 1);
@@ -218,8 +213,7 @@ public class BootTests
         StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.ZeroGravityModeEnd);
 
         Assert.Equal(GameLogic.States.ZeroGravityModeEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
+        ReloadSave(saveFolder);
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.ZeroGravity));
         // Quick, edible, toasted evenly and no fuel burnt: every criterion met.
         Assert.Equal(EGrades.APlusPlus, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.ZeroGravity));
@@ -238,10 +232,7 @@ public class BootTests
 
         Assert.Equal(GameLogic.States.PointToPointEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
         // The mode records no result: the save holds the level as played (written when the play state is left).
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
-        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.PointToPoint, LTVenue.Tf2));
-        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Tf2, LTGameMode.PointToPoint));
+        AssertSavedAsPlayedOnly(saveFolder, LTGameMode.PointToPoint, LTVenue.Tf2);
     }
 
     [Fact]
@@ -252,8 +243,7 @@ public class BootTests
         StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.TutorialEnd, 1800);
 
         Assert.Equal(GameLogic.States.TutorialEnd, LTGame.Instance.GameLogic.StateMachine.CurrentState);
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
+        ReloadSave(saveFolder);
         Assert.True(LTProgress.HasTutorialBeenCompleted);
         Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.Tutorial, LTVenue.Tutorial));
     }
@@ -294,10 +284,7 @@ public class BootTests
         StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu);
 
         Assert.Equal(GameLogic.States.MainMenu, LTGame.Instance.GameLogic.StateMachine.CurrentState);
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
-        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.FreeRoam, LTVenue.Kitchen));
-        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.FreeRoam));
+        AssertSavedAsPlayedOnly(saveFolder, LTGameMode.FreeRoam, LTVenue.Kitchen);
     }
 
     [Fact]
@@ -319,10 +306,7 @@ public class BootTests
         Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
         // Completion is kept in the loaded save (written with the next level's save); the played level was written on leaving it.
         Assert.True(LTProgress.HasEpilogueBeenCompleted);
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
-        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.Story, LTVenue.Epilogue));
-        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Epilogue, LTGameMode.Story));
+        AssertSavedAsPlayedOnly(saveFolder, LTGameMode.Story, LTVenue.Epilogue);
     }
 
     [Fact]
@@ -352,10 +336,7 @@ public class BootTests
         Steamworks.SteamUserStats.GetAchievement("May4thComplete", out achieved);
         Assert.True(achieved);
         // The battle keeps no result: the save holds the level as played.
-        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
-        LTProgress.Load();
-        Assert.True(LTProgress.HasLevelBeenPlayed(LTGameMode.ZeroGravity, LTVenue.May4th));
-        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.May4th, LTGameMode.ZeroGravity));
+        AssertSavedAsPlayedOnly(saveFolder, LTGameMode.ZeroGravity, LTVenue.May4th);
     }
 
     /// <summary>
@@ -376,6 +357,21 @@ public class BootTests
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == play);
         Assert.Equal(play, game.GameLogic.StateMachine.CurrentState);
         return saveFolder;
+    }
+
+    // The save file that the level wrote, read back as the next start reads it.
+    private static void ReloadSave(string saveFolder)
+    {
+        Assert.True(File.Exists(Path.Combine(saveFolder, "save.dat")));
+        LTProgress.Load();
+    }
+
+    // A mode that records no result: the level is saved as played, not cleared.
+    private static void AssertSavedAsPlayedOnly(string saveFolder, LTGameMode mode, LTVenue venue)
+    {
+        ReloadSave(saveFolder);
+        Assert.True(LTProgress.HasLevelBeenPlayed(mode, venue));
+        Assert.False(LTProgress.HasLevelBeenCleared(venue, mode));
     }
 
     [Fact]
