@@ -396,7 +396,7 @@ public class SaveFileVersion3
         }
         // Set best time
         var timeKey = CreateKey(venue, LTGameMode.Story, LTPlaySessionAttribute.BestTime);
-        if (!_floats.ContainsKey(timeKey) || _floats[timeKey] > time)
+        if (!_floats.ContainsKey(timeKey) || _floats[timeKey] < 0 || _floats[timeKey] > time)
             _floats[timeKey] = time;
     }
 

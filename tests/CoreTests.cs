@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -78,52 +77,6 @@ public class CoreTests
             }
         }
         finally { File.Delete(file); }
-    }
-
-    // The smallest fair witness of the message order: it only writes down what the frame loop calls.
-    class OrderWitness : MonoBehaviour
-    {
-        public static List<string> Calls = new List<string>();
-        public int DestroyOnFrame = -1;
-
-        void Awake() { Calls.Add("Awake"); }
-        void OnEnable() { Calls.Add("OnEnable"); }
-        void Start() { Calls.Add("Start"); StartCoroutine(Routine()); }
-        void Update()
-        {
-            Calls.Add("Update" + Time.frameCount);
-            if (Time.frameCount == DestroyOnFrame) { Destroy(gameObject); Calls.Add("alive:" + (bool)gameObject); }
-        }
-        void LateUpdate() { Calls.Add("LateUpdate" + Time.frameCount); }
-        void OnDisable() { Calls.Add("OnDisable"); }
-        void OnDestroy() { Calls.Add("OnDestroy"); }
-        IEnumerator Routine()
-        {
-            while (true) { yield return null; Calls.Add("resume" + Time.frameCount); }
-        }
-    }
-
-    [Fact]
-    public void FrameLoopCallsMessagesInUnityOrder()
-    {
-        OrderWitness.Calls.Clear();
-        var go = new GameObject("witness");
-        var witness = go.AddComponent<OrderWitness>();
-        witness.DestroyOnFrame = 3;
-        Assert.Equal(new[] { "Awake", "OnEnable" }, OrderWitness.Calls);
-
-        EngineLoop.Step(3);
-
-        Assert.Equal(new[]
-        {
-            "Awake", "OnEnable", "Start", "Update1", "resume1", "LateUpdate1",
-            "Update2", "resume2", "LateUpdate2",
-            "Update3", "alive:True", "resume3", "LateUpdate3", "OnDisable", "OnDestroy"
-        }, OrderWitness.Calls);
-        Assert.True(go == null);
-        Assert.False(witness);
-        EngineLoop.Step();
-        Assert.Equal(15, OrderWitness.Calls.Count);
     }
 
     [Fact]

@@ -144,6 +144,9 @@ public class ProgressTests : IDisposable
 		Assert.False(manager.HasLevelBeenCleared(LTVenue.Bedroom, LTGameMode.Story));
 		Assert.Equal(0f, manager.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.Story, LTPlaySessionAttribute.BestGradeEdibility));
 		Assert.Equal(-1f, manager.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.Story, LTPlaySessionAttribute.BestTime));
+		// Its "no time" (-1) gives way to the first real time.
+		manager.OnWholemealLevelCleared(LTVenue.Kitchen, EGrades.B, 80f, 0f, 95f);
+		Assert.Equal(95f, manager.GetBestGradeFloatAttributeForLevel(LTVenue.Kitchen, LTGameMode.Story, LTPlaySessionAttribute.BestTime));
 
 		// The next save is written as version 3.
 		manager.Save();
