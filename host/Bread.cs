@@ -38,6 +38,8 @@ namespace Host
             {
                 var side = (BreadCorners)i;
                 var cornerObject = Boot.Child(root, side + " Corner");
+                // At the slice's corners: the top ones at +x, the left ones at +z (as its toasting sections lie).
+                cornerObject.transform.localPosition = new Vector3(i < 2 ? 0.6f : -0.6f, 0f, i % 2 == 0 ? 0.4f : -0.4f);
                 var corner = new BreadModel.Corner
                 {
                     Side = side,
@@ -46,9 +48,30 @@ namespace Host
                     JointPosition = cornerObject.transform,
                 };
                 Boot.Set(model, side + "Corner", corner);
-                control.corners[i] = new BreadControl.BreadCorner { CornerType = side };
+                // Its keys (the traversal actions of its grab and pivot) and gamepad buttons.
+                control.corners[i] = new BreadControl.BreadCorner
+                {
+                    CornerType = side,
+                    holdAction = TraversalKeyBindings.Actions.GrabTL + i,
+                    pivotAction = TraversalKeyBindings.Actions.PivotTL + i,
+                    genericGamepadGrabButton = GamepadGrabs[i],
+                    genericGamepadPivotButton = GamepadPivots[i],
+                    maxDistanceFromBreadRoot = 1f,
+                };
             }
             Boot.Set(control, "_model", model);
+            // A corner within its reach of anything but the bread grips it, for five seconds of grip that comes back when
+            // let go; a traversal key bumps the grounded bread, or turns it about its gripping corners.
+            control.everythingButBread = control.NonBreadMask = ~(1 << ToastLayer);
+            control.BreadMask = 1 << ToastLayer;
+            control.attachRadius = 0.2f;
+            control.totalGrabTime = 5f;
+            control.grabTimeIncreaseRate = 1f;
+            control.delayBeforeGrabRegenerates = 0.5f;
+            control.bumpPower = 2f;
+            control.bumpGap = 0.5f;
+            control.rootTorquePower = 10f;
+            control.dynamicDriveMultiplier = 1f;
 
             EngineLoop.DefineLayer(ToastLayer, "Toast");
             foreach (var part in model.GetComponentsInChildren<Transform>(true))
@@ -63,6 +86,18 @@ namespace Host
             breadObject.SetActive(true);
             return control;
         }
+
+        private static readonly Engine.Input.Devices.Generic.Buttons[] GamepadGrabs =
+        {
+            Engine.Input.Devices.Generic.Buttons.Action3, Engine.Input.Devices.Generic.Buttons.Action4,
+            Engine.Input.Devices.Generic.Buttons.Action1, Engine.Input.Devices.Generic.Buttons.Action2,
+        };
+
+        private static readonly Engine.Input.Devices.Generic.Buttons[] GamepadPivots =
+        {
+            Engine.Input.Devices.Generic.Buttons.LeftTrigger, Engine.Input.Devices.Generic.Buttons.RightTrigger,
+            Engine.Input.Devices.Generic.Buttons.LeftBumper, Engine.Input.Devices.Generic.Buttons.RightBumper,
+        };
 
         /// <summary>
         /// The layer the bread's model is on; the bread's ground checks look at every layer but this.

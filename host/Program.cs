@@ -12,8 +12,8 @@ namespace Host
     /// Starts the game: boots the persistent scene, then runs frames at 60 a second of real time and types
     /// standard input into the game. A line is typed as text (with its keys pressed) and Return is pressed on the
     /// frame after; a line ending in "{Name}" presses the key of that KeyCode name instead of Return (a line "{Name}"
-    /// types no text), and each line's last key is let go for a frame before the next line. When input ends it runs
-    /// two more seconds and exits (sooner if the game quits).
+    /// types no text; "{Name*N}" holds it for N frames; "{None}" presses none), and each line's last key is let go for a
+    /// frame before the next line. When input ends it runs two more seconds and exits (sooner if the game quits).
     /// </summary>
     public static class Program
     {
@@ -94,14 +94,25 @@ namespace Host
 
         /// <summary>
         /// Queues one line of input for the coming frames: its text typed on one frame, then on the next its last key
-        /// ("{Name}" at the end of the line, else Return) tapped, then a frame with that key let go.
+        /// ("{Name}" at the end of the line, else Return) tapped, or held down for N frames ("{Name*N}"), then a frame with
+        /// that key let go. "{None}" presses no key: a line "{None*N}" is N frames with no key.
         /// </summary>
         public static void Feed(string line)
         {
             KeyCode key;
+            int frames;
             int open = line.LastIndexOf('{');
-            if (open >= 0 && line.Length - open > 2 && line.EndsWith("}")
-                && Enum.TryParse(line.Substring(open + 1, line.Length - open - 2), true, out key))
+            var name = open >= 0 && line.Length - open > 2 && line.EndsWith("}") ? line.Substring(open + 1, line.Length - open - 2) : null;
+            int star = name == null ? -1 : name.IndexOf('*');
+            if (star > 0 && int.TryParse(name.Substring(star + 1), out frames) && frames > 0)
+            {
+                name = name.Substring(0, star);
+            }
+            else
+            {
+                frames = 1;
+            }
+            if (name != null && Enum.TryParse(name, true, out key))
             {
                 line = line.Substring(0, open);
             }
@@ -124,9 +135,22 @@ namespace Host
                     }
                 });
             }
-            Frames.Enqueue(() => InputFeed.Tap(key));
+            if (key == KeyCode.None)
+            {
+                // No key: that many frames with no key.
+                for (int frame = 0; frame < frames; frame++)
+                {
+                    Frames.Enqueue(() => { });
+                }
+                return;
+            }
+            Frames.Enqueue(() => InputFeed.Press(key));
+            for (int frame = 1; frame < frames; frame++)
+            {
+                Frames.Enqueue(() => { });
+            }
             // Let go for a frame: the same key at the start of the next line is a new press.
-            Frames.Enqueue(() => { });
+            Frames.Enqueue(() => InputFeed.Release(key));
         }
 
         /// <summary>

@@ -573,31 +573,70 @@ public class BootTests
     }
 
     [Fact]
-    public void ATraversalKeyReboundByKeysInThePauseMenusControlsTabIsKeptAcrossARestart()
+    public void InALevelOpenedByKeysAHeldArrowKeyBumpsTheBreadAndAHeldPivotKeyGripsItsCornerOnTheFloor()
     {
-        var game = BootIntoKitchenStory();
-        var traversal = Game.User[0].Input.Context<TraversalInputContext>();
-        Assert.Equal(UnityEngine.KeyCode.Q, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.GrabTL));
+        var game = BootIntoKitchenStory(console: false);
+        var bread = game.Bread;
+        var topLeft = bread.GetCorner(BreadCorners.TopLeft);
 
-        // Pause, down to Settings and open it on the music volume; down past the sound volume, the video tab button and
-        // the control scheme to the first traversal key; Return opens it to rebinding, Z is the new key.
+        // Up held for half a second: the grounded bread is bumped ahead, as the camera looks.
+        Host.Program.Feed("{UpArrow*30}");
+        StepUntil(() => false, 31);
+        var ahead = UnityEngine.Quaternion.Euler(0f, game.MainCamera.transform.eulerAngles.y, 0f) * UnityEngine.Vector3.forward;
+        Assert.True(UnityEngine.Vector3.Dot(bread.rootRb.velocity, ahead) > 0f, "velocity " + bread.rootRb.velocity);
+        // 1 (the top left corner's pivot) held: that corner, and only it, grips the floor under it; let go, it lets go.
+        Host.Program.Feed("{Alpha1*10}");
+        StepUntil(() => topLeft.attached, 10);
+        Assert.True(topLeft.attached);
+        Assert.Equal("Floor", topLeft.gripPoint.name);
+        Assert.Equal(1, bread.corners.Count(corner => corner.attached));
+        StepUntil(() => !topLeft.attached, 10);
+        Assert.False(topLeft.attached);
+    }
+
+    [Fact]
+    public void APivotKeyReboundByKeysInThePauseMenusControlsTabGripsInPlayAfterARestartAndTheOldKeyNoLonger()
+    {
+        var game = BootIntoKitchenStory(console: false);
+        var traversal = Game.User[0].Input.Context<TraversalInputContext>();
+        Assert.Equal(UnityEngine.KeyCode.Alpha1, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.PivotTL));
+
+        // Pause, down to Settings and open it on the music volume; down past the sound volume, the video tab button, the
+        // control scheme and the four grab keys to the top left pivot key; Return opens it to rebinding, Z is the new key.
         Keys("{Escape}");
         StepUntil(() => game.InGamePauseMenu.IsOpen);
-        Keys("{DownArrow}", "{DownArrow}", "{Return}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}");
+        Keys("{DownArrow}", "{DownArrow}", "{Return}");
+        Keys(Enumerable.Repeat("{DownArrow}", 8).ToArray());
         var selected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponent<CustomisableKeyBindingButton>();
-        Assert.Equal(TraversalKeyBindings.Actions.GrabTL, selected.TraversalAction);
+        Assert.Equal(TraversalKeyBindings.Actions.PivotTL, selected.TraversalAction);
         Keys("{Return}", "{Z}");
-        Assert.Equal(UnityEngine.KeyCode.Z, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.GrabTL));
+        Assert.Equal(UnityEngine.KeyCode.Z, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.PivotTL));
         Assert.Equal("Z", selected.LabelText.Text);
 
-        // A new process on the same folder: the player's user reads the binding back.
+        // A new process on the same folder, into the level by keys: 1 held no longer grips the top left corner, Z does.
+        game = BootIntoKitchenStory(newSaveFolder: false, console: false);
+        Assert.Equal("Z", UnityEngine.PlayerPrefs.GetString("keyBindingTraversalPivotTL"));
+        var topLeft = game.Bread.GetCorner(BreadCorners.TopLeft);
+        Host.Program.Feed("{Alpha1*10}");
+        StepUntil(() => topLeft.attached, 11);
+        Assert.False(topLeft.attached);
+        Host.Program.Feed("{Z*10}");
+        StepUntil(() => topLeft.attached, 10);
+        Assert.True(topLeft.attached);
+    }
+
+    [Fact]
+    public void NoneLinesOnTheTitleAreFramesWithNoKeyAndLeaveItOnTheTitle()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
         EngineLoop.Reset();
-        game = Host.Boot.Start();
-        StepUntil(() => InMainMenuTitle(game));
-        Assert.Equal("Z", UnityEngine.PlayerPrefs.GetString("keyBindingTraversalGrabTL"));
-        traversal = Game.User[0].Input.Context<TraversalInputContext>();
-        Assert.Equal(UnityEngine.KeyCode.Z, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.GrabTL));
-        Assert.Equal(UnityEngine.KeyCode.W, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.GrabTR));
+        var game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
+
+        Keys("{None}", "{None}", "{None}");
+        StepUntil(() => false, 60);
+
+        Assert.True(InMainMenuTitle(game));
     }
 
     [Fact]
@@ -813,12 +852,15 @@ public class BootTests
     }
 
     /// <summary>
-    /// Boots with a fresh save folder as a player who has played the tutorial, and types Return on the title, on the
-    /// fridge's start magnet and on the mode select's story magnet: the menu shows the calendar.
+    /// Boots with a fresh save folder (or, restarting, the same one) as a player who has played the tutorial, and types
+    /// Return on the title, on the fridge's start magnet and on the mode select's story magnet: the menu shows the calendar.
     /// </summary>
-    private static LTGame KeysToTheCalendar()
+    private static LTGame KeysToTheCalendar(bool newSaveFolder = true)
     {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        if (newSaveFolder)
+        {
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        }
         EngineLoop.Reset();
         // As a new process starts: the story mode is the one selected (an earlier test's menu may have left another).
         MainMenuState.SelectedMode = LTGameMode.Story;
@@ -841,16 +883,19 @@ public class BootTests
         }
     }
 
-    private static LTGame BootIntoKitchenStory()
+    private static LTGame BootIntoKitchenStory(bool newSaveFolder = true, bool console = true)
     {
-        var game = KeysToTheCalendar();
+        var game = KeysToTheCalendar(newSaveFolder);
         // From no day, up goes to the second row's first day (Friday), up again to Monday: the kitchen.
         Keys("{UpArrow}", "{UpArrow}", "{Return}");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
         Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
-        // The console open for the test's commands.
-        Host.Program.Feed("`");
-        StepUntil(() => Host.Boot.Console.Visible);
+        if (console)
+        {
+            // The console open for the test's commands.
+            Host.Program.Feed("`");
+            StepUntil(() => Host.Boot.Console.Visible);
+        }
         return game;
     }
 

@@ -211,20 +211,23 @@ public class InputTests
         try
         {
             selection.gameObject.SetActive(true);
-            Assert.Equal(ZenriVik.ControlSchemes.Touch, selection.ActiveScheme);
+            // A desktop build starts in its platform's scheme, keyboard and mouse.
+            Assert.Equal(ZenriVik.ControlSchemes.KeyboardAndMouse, selection.ActiveScheme);
+            Assert.True(selection.KeyboardAndMouseInput.gameObject.activeSelf);
+            Assert.False(selection.TouchControlScheme.gameObject.activeSelf);
 
             var changes = new List<ZenriVik.ControlSchemes>();
             selection.SchemeChanged += changes.Add;
-            ZenriVik.Preferences.ControlScheme = ZenriVik.ControlSchemes.KeyboardAndMouse;
+            ZenriVik.Preferences.ControlScheme = ZenriVik.ControlSchemes.Gamepad;
 
-            Assert.Equal(new[] { ZenriVik.ControlSchemes.KeyboardAndMouse }, changes);
-            Assert.Equal(ZenriVik.ControlSchemes.KeyboardAndMouse, selection.ActiveScheme);
-            Assert.True(selection.KeyboardAndMouseInput.gameObject.activeSelf);
-            Assert.False(selection.GamepadInput.gameObject.activeSelf);
+            Assert.Equal(new[] { ZenriVik.ControlSchemes.Gamepad }, changes);
+            Assert.Equal(ZenriVik.ControlSchemes.Gamepad, selection.ActiveScheme);
+            Assert.False(selection.KeyboardAndMouseInput.gameObject.activeSelf);
+            Assert.True(selection.GamepadInput.gameObject.activeSelf);
             Assert.False(selection.TouchControlScheme.gameObject.activeSelf);
 
             Restart(data);
-            Assert.Equal((int)ZenriVik.ControlSchemes.KeyboardAndMouse, PlayerPrefs.GetInt("ControlScheme"));
+            Assert.Equal((int)ZenriVik.ControlSchemes.Gamepad, PlayerPrefs.GetInt("ControlScheme"));
         }
         finally
         {

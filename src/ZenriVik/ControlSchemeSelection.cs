@@ -2,8 +2,8 @@
  * Keeps exactly one of three input control schemes active. Setting ActiveScheme, directly or
  * through SelectControlScheme, activates the scheme mapped to that value, deactivates the others
  * and then raises SchemeChanged. Awake fills the mapping from the serialized schemes and starts in
- * Touch. Subscribers that attach later therefore need to read ActiveScheme to learn the current
- * value.
+ * the platform's (Preferences.ControlScheme: Touch on mobile, else keyboard and mouse). Subscribers
+ * that attach later therefore need to read ActiveScheme to learn the current value.
  */
 using System;
 using System.Collections.Generic;
@@ -93,7 +93,7 @@ namespace ZenriVik
             m_controlSchemesByType.Add(ControlSchemes.KeyboardAndMouse, KeyboardAndMouseInput);
             m_controlSchemesByType.Add(ControlSchemes.Touch, TouchControlScheme);
 
-            ActiveScheme = ControlSchemes.Touch;
+            ActiveScheme = Preferences.ControlScheme;
         }
     }
 }
