@@ -508,6 +508,23 @@ public class BootTests
     }
 
     [Fact]
+    public void TheFridgesCreditsMagnetOpensTheCreditsWithTheirCaptionsAndEscapeReturnsToTheFridge()
+    {
+        BootToTheFridge();
+        var menu = LTGame.MainMenuLogic;
+
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}");
+        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.Credits);
+        Assert.Equal(MainMenuStates.Credits, menu.StateMachine.CurrentState);
+        var captions = menu.Data.Credits.GetComponentsInChildren<UITextUnlocalized>().Select(l => l.Text).OrderBy(t => t);
+        Assert.Equal(new[] { "Art", "Design", "Programming", "Sound" }, captions);
+        Keys("{Escape}");
+        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.Community);
+
+        Assert.Equal(MainMenuStates.Community, menu.StateMachine.CurrentState);
+    }
+
+    [Fact]
     public void EscapeInALevelPausesItAndResumesIt()
     {
         var game = BootIntoKitchenStory();
