@@ -29,6 +29,7 @@ public class CommunityScreenActivity : MainMenuUIState
     base.OnEnter();
     m_isTransitioning = false;
     Menu.Camera.JumpTo(MainMenuCameraController.Views.Community);
+    UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(Menu.MainMenuOptions.Button(Menu.MainMenuOptions.Selection).gameObject);
 	}
 
   private void OnModeSelectRequested(IStateSignal stateSignal) {

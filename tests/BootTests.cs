@@ -525,6 +525,29 @@ public class BootTests
     }
 
     [Fact]
+    public void BackOnTheFridgeAfterALevelTheArrowsMoveItsSelection()
+    {
+        var game = KeysToTheCalendar();
+        Keys("{UpArrow}", "{UpArrow}", "{Return}");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
+        // The pause menu's quit (the fifth button) and its confirmation, then back from the calendar and the mode select.
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}", "{Return}");
+        var menu = LTGame.MainMenuLogic;
+        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.LevelSelect && !GameManager.Instance.Paused);
+        foreach (var next in new[] { MainMenuStates.ModeSelect, MainMenuStates.Community })
+        {
+            Keys("{Escape}");
+            StepUntil(() => menu.StateMachine.CurrentState == next);
+            Assert.Equal(next, menu.StateMachine.CurrentState);
+        }
+
+        Keys("{DownArrow}");
+        Assert.Equal(OverlayMenuOptions.Tutorial, menu.Data.MainMenuOptions.Selection);
+    }
+
+    [Fact]
     public void EscapeInALevelPausesItAndResumesIt()
     {
         var game = BootIntoKitchenStory();

@@ -70,6 +70,13 @@ public class MenuTests : IDisposable
 		data.Camera = camera;
 		var navigation = logic.AddComponent<MainMenuNavigation>();
 		navigation.Data = data;
+		// The fridge's start magnet, which the fridge selects in the event system on entry.
+		var start = new GameObject("Start").AddComponent<MainMenuOption>();
+		Set(start, "_selectionRenderer", start.gameObject.AddComponent<MeshRenderer>());
+		data.MainMenuOptions = logic.AddComponent<MainMenuOptionUI>();
+		data.MainMenuOptions.StartOption = start;
+		data.MainMenuOptions.EnsureInitialized();
+		new GameObject("EventSystem").AddComponent<EventSystem>();
 		var fridge = logic.AddComponent<CommunityScreenActivity>();
 		var modeSelectScreen = logic.AddComponent<MainMenuUIState>();
 		navigation.CommunityState = fridge;
