@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Keyboard and pad navigation of the level-select calendar, beside the level select screen: while that screen shows,
 /// the select and d-pad gestures move the calendar's day cursor and submit asks for the selected day's level (with no
-/// day selected there is nothing to ask for).
+/// day selected there is nothing to ask for); the next and previous page gestures change the calendar's mode to the
+/// tab on the right or on the left.
 /// Back is the screen's own (it returns to the mode select).
 /// </summary>
 [RequireComponent(typeof(LevelSelectScreenActivity))]
@@ -44,6 +45,14 @@ public class CalendarNavigation : MonoBehaviour
 		if (context.IsPerforming(MainMenuInputContext.Gestures.Submit) && calendar.SelectedDayUI != null)
 		{
 			calendar.OnSubmit();
+		}
+		if (context.IsPerforming(MainMenuInputContext.Gestures.NextPage))
+		{
+			calendar.SelectRightMode();
+		}
+		if (context.IsPerforming(MainMenuInputContext.Gestures.PreviousPage))
+		{
+			calendar.SelectLeftMode();
 		}
 	}
 }

@@ -114,8 +114,8 @@ public class LevelSelectScreenActivity : MainMenuUIState
     var signal = (GameModeClickedSignal)stateSignal;
     Menu.CalendarController.SelectedGameMode = signal.Mode;
     MainMenuState.SelectedMode = signal.Mode;
-    var venue = LTProgress.GetLTVenueFromDay(day, signal.Mode).Value;
-    var unlocked = LTProgress.IsLevelUnlocked(venue, signal.Mode);
+    var venue = LTProgress.GetLTVenueFromDay(day, signal.Mode);
+    var unlocked = venue.HasValue && LTProgress.IsLevelUnlocked(venue.Value, signal.Mode);
     var lastVenue = LTProgress.GetLastUnlockedVenue(signal.Mode);
     var lastUnlockedVenue = (lastVenue == null) ? LTVenue.Kitchen : lastVenue.Value;
 

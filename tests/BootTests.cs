@@ -154,6 +154,27 @@ public class BootTests
     }
 
     [Fact]
+    public void TabOnTheCalendarShowsTheCheeseHuntsDaysWithItsLastDaySelectedAndReturnStartsItsLevel()
+    {
+        var game = KeysToTheCalendar();
+        var calendar = LTGame.MainMenuLogic.Data.CalendarController;
+
+        // No day is selected yet: the cheese hunt's tab selects its last unlocked day, the petrol station's Sunday.
+        Keys("{Tab}");
+        Assert.Equal(LTGameMode.CheeseHunt, calendar.SelectedGameMode);
+        Assert.Equal(7, calendar.DayUIs().Count);
+        Assert.Equal(CalendarWeekdays.Sunday, calendar.SelectedDay);
+        Assert.True(calendar.SelectedDayUI.IsSelected);
+        Keys("{Return}");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.HuntModePlay);
+        MainMenuState.SelectedMode = LTGameMode.Story;
+
+        Assert.Equal(GameLogic.States.HuntModePlay, game.GameLogic.StateMachine.CurrentState);
+        Assert.Equal(LTVenue.PetrolStation, game.CurrentLevel.Venue);
+        Assert.Equal(LTGameMode.CheeseHunt, game.CurrentLevel.GameMode);
+    }
+
+    [Fact]
     public void ACheeseHuntOpenedFromTheConsoleEndsWhenAllItsCheeseIsCollectedGradedAndIsSaved()
     {
         var saveFolder = OpenLevelFromTheConsole("openlevel Kitchen CheeseHunt", GameLogic.States.HuntModePlay);
