@@ -236,16 +236,27 @@ namespace Host
             Boot.Add<UnityEngine.UI.Button>(name.gameObject).onClick.AddListener(ui.BreadNameClicked);
             Boot.Set(ui, "_nameText", name);
             Boot.Set(screen, "_ui", ui);
-            // The bread select's cameras: a view on each bread, named after it.
+            // The bread select's cameras: a view on each bread, named after it. The breads to pick, in order, each seen by
+            // its view and unlocked by the mode it is played in; the navigation's list and first selection.
             var cameras = Boot.Add<BreadSelectCameraController>(Boot.Child(screen.gameObject, "Bread Select Cameras"));
-            foreach (var bread in new[] { "Wholemeal", "Cracker", "Baguette", "Bagel" })
+            var data = root.transform.Find("MainMenuLogic").GetComponent<MainMenuData>();
+            var unlockModes = new[] { LTGameMode.Story, LTGameMode.CheeseHunt, LTGameMode.Demolish, LTGameMode.Circuit };
+            foreach (BreadTypes bread in System.Enum.GetValues(typeof(BreadTypes)))
             {
-                var view = Boot.Add<CameraCircuitNode>(Boot.Child(cameras.gameObject, bread));
-                view.ViewName = bread;
+                var view = Boot.Add<CameraCircuitNode>(Boot.Child(cameras.gameObject, bread.ToString()));
+                view.ViewName = bread.ToString();
                 view.Camera = Boot.Add<Engine.FixedCamera>(view.gameObject);
                 Boot.Set(view, "m_transitions", new System.Collections.Generic.List<CameraCircuitTransition>());
+                var selectable = Boot.Add<SelectableBreadType>(Boot.Child(data.Breads.gameObject, bread.ToString()));
+                Boot.Set(selectable, "_breadType", bread);
+                Boot.Set(selectable, "_unlockMode", unlockModes[(int)bread]);
+                selectable.Camera = view;
+                data.Breads.SelectableBreads.Add(selectable);
             }
-            root.transform.Find("MainMenuLogic").GetComponent<MainMenuData>().BreadSelectCameras = cameras;
+            var navigation = screen.GetComponent<BreadSelectNavigation>();
+            navigation.SelectableBreads = data.Breads.SelectableBreads;
+            navigation.SelectedBread = data.Breads.SelectableBreads[0];
+            data.BreadSelectCameras = cameras;
         }
 
         /// <summary>

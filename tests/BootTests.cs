@@ -270,31 +270,30 @@ public class BootTests
     }
 
     [Fact]
-    public void AFreeRoamDayPickedOnTheCalendarStartsFromTheBreadSelectPlaysUntilQuitAndIsSavedAsPlayed()
+    public void TabTakesTheCalendarToTheFreeRoamWhoseDayLeadsToTheBreadSelectWhereTheChosenBreadPlaysUntilQuitAndIsSavedAsPlayed()
     {
         // Free roam starts only from the bread select screen (MainMenuState.OnStartLevelRequested), with the picked bread:
         // the calendar's free roam day leads there (setting the mode and venue); Return there starts the level.
         var saveFolder = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
-        EngineLoop.Reset();
-        MainMenuState.SelectedMode = LTGameMode.FreeRoam;
-        var game = Host.Boot.Start();
-        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
-        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        var game = KeysToTheCalendar(saveFolder);
         var calendar = LTGame.MainMenuLogic.Data.CalendarController;
-        StepUntil(() => calendar.DayUIByWeekday(CalendarWeekdays.Monday) != null);
-        // The calendar's submit on its Monday (the Kitchen).
-        calendar.SelectedDay = CalendarWeekdays.Monday;
-        calendar.OnSubmit();
+        // Tab past the cheese hunt to the free roam; up from its last day (Sunday) to Wednesday, left twice to Monday.
+        Keys("{Tab}", "{Tab}");
+        Assert.Equal(LTGameMode.FreeRoam, calendar.SelectedGameMode);
+        Keys("{UpArrow}", "{LeftArrow}", "{LeftArrow}", "{Return}");
         StepUntil(() => LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.BreadSelect);
         Assert.Equal(MainMenuStates.BreadSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
-        Keys("{Return}");
+        // From the wholemeal, right to the cracker, left back and left again round to the bagel.
+        Keys("{RightArrow}");
+        Assert.Equal(BreadTypes.Cracker, GameManager.Instance._selectedFreeRoamBreadType);
+        Keys("{LeftArrow}", "{LeftArrow}", "{Return}");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.FreeRoamPlay);
         MainMenuState.SelectedMode = LTGameMode.Story;
         Assert.Equal(GameLogic.States.FreeRoamPlay, game.GameLogic.StateMachine.CurrentState);
-        Assert.Equal("bread", LTGame.Instance.Bread.name);
+        Assert.Equal(LTVenue.Kitchen, game.CurrentLevel.Venue);
+        Assert.Equal("BagelBreadControl", LTGame.Instance.Bread.name);
         Assert.True(LTGame.Instance.Bread.gameObject.activeInHierarchy);
-        Assert.False(UnityEngine.GameObject.Find("CrackerbreadControl"));
+        Assert.False(UnityEngine.GameObject.Find("bread"));
         StepUntil(() => false, 600);
         Assert.Equal(GameLogic.States.FreeRoamPlay, LTGame.Instance.GameLogic.StateMachine.CurrentState);
 
@@ -877,9 +876,9 @@ public class BootTests
     /// Boots with a fresh save folder as a player who has played the tutorial, and types Return on the title, on the
     /// fridge's start magnet and on the mode select's story magnet: the menu shows the calendar.
     /// </summary>
-    private static LTGame KeysToTheCalendar()
+    private static LTGame KeysToTheCalendar(string saveFolder = null)
     {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder ?? Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
         EngineLoop.Reset();
         // As a new process starts: the story mode is the one selected (an earlier test's menu may have left another).
         MainMenuState.SelectedMode = LTGameMode.Story;
