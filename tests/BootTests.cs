@@ -154,6 +154,27 @@ public class BootTests
     }
 
     [Fact]
+    public void TabOnTheCalendarShowsTheCheeseHuntsDaysWithItsLastDaySelectedAndReturnStartsItsLevel()
+    {
+        var game = KeysToTheCalendar();
+        var calendar = LTGame.MainMenuLogic.Data.CalendarController;
+
+        // No day is selected yet: the cheese hunt's tab selects its last unlocked day, the petrol station's Sunday.
+        Keys("{Tab}");
+        Assert.Equal(LTGameMode.CheeseHunt, calendar.SelectedGameMode);
+        Assert.Equal(7, calendar.DayUIs().Count);
+        Assert.Equal(CalendarWeekdays.Sunday, calendar.SelectedDay);
+        Assert.True(calendar.SelectedDayUI.IsSelected);
+        Keys("{Return}");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.HuntModePlay);
+        MainMenuState.SelectedMode = LTGameMode.Story;
+
+        Assert.Equal(GameLogic.States.HuntModePlay, game.GameLogic.StateMachine.CurrentState);
+        Assert.Equal(LTVenue.PetrolStation, game.CurrentLevel.Venue);
+        Assert.Equal(LTGameMode.CheeseHunt, game.CurrentLevel.GameMode);
+    }
+
+    [Fact]
     public void ACheeseHuntOpenedFromTheConsoleEndsWhenAllItsCheeseIsCollectedGradedAndIsSaved()
     {
         var saveFolder = OpenLevelFromTheConsole("openlevel Kitchen CheeseHunt", GameLogic.States.HuntModePlay);
@@ -249,31 +270,30 @@ public class BootTests
     }
 
     [Fact]
-    public void AFreeRoamDayPickedOnTheCalendarStartsFromTheBreadSelectPlaysUntilQuitAndIsSavedAsPlayed()
+    public void TabTakesTheCalendarToTheFreeRoamWhoseDayLeadsToTheBreadSelectWhereTheChosenBreadPlaysUntilQuitAndIsSavedAsPlayed()
     {
         // Free roam starts only from the bread select screen (MainMenuState.OnStartLevelRequested), with the picked bread:
         // the calendar's free roam day leads there (setting the mode and venue); Return there starts the level.
         var saveFolder = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder);
-        EngineLoop.Reset();
-        MainMenuState.SelectedMode = LTGameMode.FreeRoam;
-        var game = Host.Boot.Start();
-        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
-        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.LevelSelect);
+        var game = KeysToTheCalendar(saveFolder);
         var calendar = LTGame.MainMenuLogic.Data.CalendarController;
-        StepUntil(() => calendar.DayUIByWeekday(CalendarWeekdays.Monday) != null);
-        // The calendar's submit on its Monday (the Kitchen).
-        calendar.SelectedDay = CalendarWeekdays.Monday;
-        calendar.OnSubmit();
+        // Tab past the cheese hunt to the free roam; up from its last day (Sunday) to Wednesday, left twice to Monday.
+        Keys("{Tab}", "{Tab}");
+        Assert.Equal(LTGameMode.FreeRoam, calendar.SelectedGameMode);
+        Keys("{UpArrow}", "{LeftArrow}", "{LeftArrow}", "{Return}");
         StepUntil(() => LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.BreadSelect);
         Assert.Equal(MainMenuStates.BreadSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
-        Keys("{Return}");
+        // From the wholemeal, right to the cracker, left back and left again round to the bagel.
+        Keys("{RightArrow}");
+        Assert.Equal(BreadTypes.Cracker, GameManager.Instance._selectedFreeRoamBreadType);
+        Keys("{LeftArrow}", "{LeftArrow}", "{Return}");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.FreeRoamPlay);
         MainMenuState.SelectedMode = LTGameMode.Story;
         Assert.Equal(GameLogic.States.FreeRoamPlay, game.GameLogic.StateMachine.CurrentState);
-        Assert.Equal("bread", LTGame.Instance.Bread.name);
+        Assert.Equal(LTVenue.Kitchen, game.CurrentLevel.Venue);
+        Assert.Equal("BagelBreadControl", LTGame.Instance.Bread.name);
         Assert.True(LTGame.Instance.Bread.gameObject.activeInHierarchy);
-        Assert.False(UnityEngine.GameObject.Find("CrackerbreadControl"));
+        Assert.False(UnityEngine.GameObject.Find("bread"));
         StepUntil(() => false, 600);
         Assert.Equal(GameLogic.States.FreeRoamPlay, LTGame.Instance.GameLogic.StateMachine.CurrentState);
 
@@ -505,6 +525,46 @@ public class BootTests
 
         Assert.Equal(LocalizationService.Locale.fr, GameServices.Get<LocalizationService>().CurrentLocale);
         Assert.Equal("Graphismes", label.text);
+    }
+
+    [Fact]
+    public void TheFridgesCreditsMagnetOpensTheCreditsWithTheirCaptionsAndEscapeReturnsToTheFridge()
+    {
+        BootToTheFridge();
+        var menu = LTGame.MainMenuLogic;
+
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}");
+        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.Credits);
+        Assert.Equal(MainMenuStates.Credits, menu.StateMachine.CurrentState);
+        var captions = menu.Data.Credits.GetComponentsInChildren<UITextUnlocalized>().Select(l => l.Text).OrderBy(t => t);
+        Assert.Equal(new[] { "Art", "Design", "Programming", "Sound" }, captions);
+        Keys("{Escape}");
+        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.Community);
+
+        Assert.Equal(MainMenuStates.Community, menu.StateMachine.CurrentState);
+    }
+
+    [Fact]
+    public void BackOnTheFridgeAfterALevelTheArrowsMoveItsSelection()
+    {
+        var game = KeysToTheCalendar();
+        Keys("{UpArrow}", "{UpArrow}", "{Return}");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
+        // The pause menu's quit (the fifth button) and its confirmation, then back from the calendar and the mode select.
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}", "{Return}");
+        var menu = LTGame.MainMenuLogic;
+        StepUntil(() => menu.StateMachine.CurrentState == MainMenuStates.LevelSelect && !GameManager.Instance.Paused);
+        foreach (var next in new[] { MainMenuStates.ModeSelect, MainMenuStates.Community })
+        {
+            Keys("{Escape}");
+            StepUntil(() => menu.StateMachine.CurrentState == next);
+            Assert.Equal(next, menu.StateMachine.CurrentState);
+        }
+
+        Keys("{DownArrow}");
+        Assert.Equal(OverlayMenuOptions.Tutorial, menu.Data.MainMenuOptions.Selection);
     }
 
     [Fact]
@@ -855,12 +915,9 @@ public class BootTests
     /// Boots with a fresh save folder (or, restarting, the same one) as a player who has played the tutorial, and types
     /// Return on the title, on the fridge's start magnet and on the mode select's story magnet: the menu shows the calendar.
     /// </summary>
-    private static LTGame KeysToTheCalendar(bool newSaveFolder = true)
+    private static LTGame KeysToTheCalendar(string saveFolder = null)
     {
-        if (newSaveFolder)
-        {
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
-        }
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", saveFolder ?? Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N")));
         EngineLoop.Reset();
         // As a new process starts: the story mode is the one selected (an earlier test's menu may have left another).
         MainMenuState.SelectedMode = LTGameMode.Story;
@@ -885,7 +942,7 @@ public class BootTests
 
     private static LTGame BootIntoKitchenStory(bool newSaveFolder = true, bool console = true)
     {
-        var game = KeysToTheCalendar(newSaveFolder);
+        var game = KeysToTheCalendar(newSaveFolder ? null : Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH"));
         // From no day, up goes to the second row's first day (Friday), up again to Monday: the kitchen.
         Keys("{UpArrow}", "{UpArrow}", "{Return}");
         StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
