@@ -70,6 +70,7 @@ public class MainMenuOverlayController : MonoBehaviour
         if (settingsButton != null)
         {
             settingsButton.Expand();
+            foreach (var screen in settingsButton.GetComponentsInChildren<IUIScreen>()) screen.InitScreen();
             if(settingsButton.DefaultSelectable != null)
             {
                 EventSystem.current.SetSelectedGameObject(settingsButton.DefaultSelectable.gameObject);
@@ -84,6 +85,7 @@ public class MainMenuOverlayController : MonoBehaviour
         if (settingsButton != null)
         {
             settingsButton.Retract(0.05f);
+            foreach (var screen in settingsButton.GetComponentsInChildren<SettingsScreenNavigation>()) screen.CloseScreen();
         }
 
         _rootTweener.SlideOut();

@@ -184,7 +184,6 @@ public class SettingsScreenNavigation : MonoBehaviour, IUIScreen
 
             if( m_inputContext.IsPerforming( MainMenuInputContext.Gestures.Submit ) )
             {
-                PressSelectedButton();
             }
 
             NavigateOnDpad( selected );

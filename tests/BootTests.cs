@@ -493,6 +493,38 @@ public class BootTests
     }
 
     [Fact]
+    public void ShadowsAndAnInvertedMouseChosenByKeysInTheFridgesSettingsOverlayAreAppliedAtTheNextStart()
+    {
+        var game = BootToTheFridge();
+
+        // The settings magnet opens the overlay on the music volume; down past the sound volume to the graphics tab's button,
+        // whose Return opens the video tab; down past the resolution, Apply Resolution, the windowed toggle and the texture
+        // quality to the shadow quality, where right turns high round to off.
+        Keys("{DownArrow}", "{DownArrow}", "{Return}", "{DownArrow}", "{DownArrow}", "{Return}");
+        Keys(Enumerable.Repeat("{DownArrow}", 5).Append("{RightArrow}").ToArray());
+        Assert.Equal(0, Preferences.ShadowQuality);
+        // Up to the controls tab's button, whose Return opens the controls tab; down past the control scheme and the twelve
+        // traversal keys to invert mouse X, which Return turns on; Escape closes the overlay.
+        Keys(Enumerable.Repeat("{UpArrow}", 5).Append("{Return}").Concat(Enumerable.Repeat("{DownArrow}", 14)).ToArray());
+        Assert.Equal("invertMouseXToggle", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+        Keys("{Return}", "{Escape}");
+        StepUntil(() => !game.MainSettingsMenu.IsOpen);
+        Assert.False(game.MainSettingsMenu.IsOpen);
+
+        // A new process on the same folder, its quality level the engine's default: the start sets the level of the saved
+        // shadows (off) and textures (high), and the mouse camera control reads its inversion.
+        EngineLoop.Reset();
+        var saved = File.ReadAllLines(Path.Combine(UnityEngine.Application.persistentDataPath, "PlayerPrefs.txt"));
+        Assert.Contains("i\tshadows_quality\t0", saved);
+        Assert.Contains("i\tInvertXMouse\t1", saved);
+        UnityEngine.QualitySettings.SetQualityLevel(5);
+        game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game));
+        Assert.Equal(0 * 3 + 2, UnityEngine.QualitySettings.GetQualityLevel());
+        Assert.True(game.MainSettingsMenu.GetComponentInChildren<MouseCameraControl>().flipX);
+    }
+
+    [Fact]
     public void TheFridgesLocaleMagnetChangesTheLanguageOfTheLabels()
     {
         var game = BootToTheFridge();
@@ -598,6 +630,44 @@ public class BootTests
         traversal = Game.User[0].Input.Context<TraversalInputContext>();
         Assert.Equal(UnityEngine.KeyCode.Z, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.GrabTL));
         Assert.Equal(UnityEngine.KeyCode.W, traversal.KeyboardBindings.GetBinding(TraversalKeyBindings.Actions.GrabTR));
+    }
+
+    [Fact]
+    public void ThePauseMenusSettingsActivateTheSchemeChosenByKeysAndKeepAResolutionBloomAndGifRecordingForTheNextStart()
+    {
+        var game = BootIntoKitchenStory();
+        var schemes = new System.Collections.Generic.List<ControlSchemes>();
+        game.Player.ControlSelection.SchemeChanged += schemes.Add;
+
+        // Pause, down to Settings and open it on the music volume; down past the sound volume and the graphics tab's button
+        // to the control scheme, where right chooses the gamepad: it is activated, then (the next frame) the tab sets the
+        // scheme its getter answers on a desktop, keyboard and mouse.
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{Return}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{RightArrow}");
+        Host.Program.Step();
+        Assert.Equal(new[] { ControlSchemes.Gamepad, ControlSchemes.KeyboardAndMouse }, schemes);
+        // Up to the graphics tab's button, whose Return opens the video tab; down to Apply Resolution and Return; down past the
+        // windowed toggle, the quality selectors, SSAO and anti-aliasing to bloom, which Return turns off; down past depth of
+        // field, vsync, fast shaders and dynamic quality to GIF recording, which Return turns on.
+        Keys("{UpArrow}", "{Return}", "{DownArrow}", "{DownArrow}", "{Return}");
+        Keys(Enumerable.Repeat("{DownArrow}", 6).Append("{Return}").Concat(Enumerable.Repeat("{DownArrow}", 5)).ToArray());
+        Assert.Equal("gifRecordToggle", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+        Keys("{Return}");
+
+        // A new process on the same folder: the preferences hold the screen's resolution and bloom off (and vsync still on,
+        // which the shown tab's toggle reads back), and the snapshot service starts recording GIFs.
+        EngineLoop.Reset();
+        var saved = File.ReadAllLines(Path.Combine(UnityEngine.Application.persistentDataPath, "PlayerPrefs.txt"));
+        Assert.Contains("i\tpreferred_resolution_width\t1920", saved);
+        Assert.Contains("i\tpreferred_resolution_height\t1080", saved);
+        Assert.Contains("i\tbloom_enabled\t0", saved);
+        Assert.Contains("i\tGifRecordSetting\t1", saved);
+        game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game));
+        Assert.False(Preferences.BloomEnabled);
+        Assert.True(Preferences.VSyncEnabled);
+        Assert.True(GameServices.Get<SnapshotService>().GifRecording);
     }
 
     [Fact]

@@ -211,26 +211,6 @@ public class MenuTests : IDisposable
 		Assert.Equal("Vollkornbrot", label.GetComponent<Text>().text);
 	}
 
-	[Fact]
-	public void AGraphicsToggleOfTheSettingsIsKeptInThePreferences()
-	{
-		var tabObject = new GameObject("Video Tab");
-		tabObject.SetActive(false);
-		var tab = tabObject.AddComponent<SettingsScreenVideoTab>();
-		var bloom = new GameObject("Bloom").AddComponent<Toggle>();
-		Set(tab, "_bloomToggle", bloom);
-		Assert.True(Preferences.BloomEnabled);
-
-		bloom.isOn = false;
-		tab.ToggleBloom();
-		PlayerPrefs.Save();
-
-		Assert.False(Preferences.BloomEnabled);
-		bloom.isOn = true;
-		tab.ToggleBloom();
-		Assert.True(Preferences.BloomEnabled);
-	}
-
 	[Theory]
 	[InlineData(25000L, EGrades.APlusPlus)]
 	[InlineData(12000L, EGrades.C)]

@@ -283,7 +283,7 @@ namespace ZenriVik
 		{
 			get
 			{
-				return PlayerPrefs.GetInt(c_vsync, 1) == 1;
+				return PlayerPrefs.GetInt(c_vsync, 1) != 0;
 			}
 			set
 			{

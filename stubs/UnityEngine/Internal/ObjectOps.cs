@@ -273,7 +273,10 @@ namespace UnityEngine.Internal
             var o = v as Object;
             if (!ReferenceEquals(o, null)) { object m; return map.TryGetValue(o, out m) ? m : o; }
             var t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate || depth > 10) return v;
+            // An event's listener on an object of the clone calls the clone's copy, as Unity remaps a persistent call's target.
+            var d = v as Delegate;
+            if (d != null) return Delegate.Combine(Array.ConvertAll(d.GetInvocationList(), e => { object m; return e.Target is Object && map.TryGetValue(e.Target, out m) ? Delegate.CreateDelegate(e.GetType(), m, e.Method) : e; }));
+            if (t.IsPrimitive || t.IsEnum || v is string || depth > 10) return v;
             if (t.IsArray)
             {
                 var a = (Array)v;
