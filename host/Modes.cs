@@ -60,6 +60,7 @@ namespace Host
             var level = ScriptableObject.CreateInstance<May4thLevelAsset>();
             level.Venue = LTVenue.May4th;
             level.SceneName = level.name = level.LeaderboardName = "iab_may4th";
+            Steamworks.Internal.PartnerSite.DeclareLeaderboard(level.LeaderboardName, Steamworks.ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending);
             level.ScenePath = "Scenes/" + level.SceneName;
             level.May4thParTime = 180f;
             level.May4thEdibilityThreshold = 50;

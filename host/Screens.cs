@@ -12,7 +12,8 @@ namespace Host
     public static class Screens
     {
         /// <summary>
-        /// The leaderboard screen's controller; its screen starts inactive, as the UI screens controller leaves its screens.
+        /// The leaderboard screen's controller; its screen starts inactive, as the UI screens controller leaves its screens,
+        /// and the main menu's overlay shows it for its leaderboard option (the fridge's leaderboard magnet).
         /// </summary>
         public static LeaderboardController Leaderboards { get; private set; }
 
@@ -41,6 +42,7 @@ namespace Host
             Set(navigation, "_controller", controller);
             Set(navigation, "_previousButton", ImageButton(screen, "Previous Button"));
             Set(navigation, "_nextButton", ImageButton(screen, "Next Button"));
+            Set(game.MainSettingsMenu, "_leaderboards", controller);
         }
 
         private static SnapshotCache _snapshotCache;

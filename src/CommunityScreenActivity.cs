@@ -19,6 +19,11 @@ public class CommunityScreenActivity : MainMenuUIState
     AddSignalHandler<ViewLevelSelect>(OnLevelSelectRequested);
     AddSignalHandler<ViewCreditsSignal>(OnCreditsScreenRequested);
     AddSignalHandler<SelectMenuOptionSignal>(OnMenuOptionSelected);
+    AddSignalHandler<ViewLeaderboards>(OnLeaderboardsRequested);
+  }
+
+  private void OnLeaderboardsRequested(IStateSignal stateSignal) {
+    Game.MainSettingsMenu.Show(OverlayMenuOptions.Leaderboard);
   }
 
   private void OnCreditsScreenRequested(IStateSignal stateSignal) {

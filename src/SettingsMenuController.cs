@@ -1,18 +1,22 @@
 using UnityEngine;
 
 /// <summary>
-/// The settings overlay of the main menu: opens on an option and closes.
+/// The settings overlay of the main menu: opens on an option and closes. Its leaderboard option shows the
+/// leaderboard screen instead, which closes with it.
 /// </summary>
 public class SettingsMenuController : MonoBehaviour
 {
     [SerializeField]
     private MainMenuOverlayController _overlay;
 
+    [SerializeField]
+    private LeaderboardController _leaderboards;
+
     private bool m_isOpen;
 
     public bool IsOpen
     {
-        get { return _overlay != null ? _overlay.IsOpen : m_isOpen; }
+        get { return (_overlay != null ? _overlay.IsOpen : m_isOpen) || (_leaderboards != null && _leaderboards.gameObject.activeSelf); }
     }
 
     public OverlayMenuOptions Selection { get; private set; }
@@ -21,7 +25,12 @@ public class SettingsMenuController : MonoBehaviour
     {
         Selection = option;
         m_isOpen = true;
-        if (_overlay != null)
+        if (option == OverlayMenuOptions.Leaderboard && _leaderboards != null)
+        {
+            _leaderboards.gameObject.SetActive(true);
+            _leaderboards.Show();
+        }
+        else if (_overlay != null)
         {
             _overlay.Selection = option;
             _overlay.Open();
@@ -31,6 +40,10 @@ public class SettingsMenuController : MonoBehaviour
     public void Hide()
     {
         m_isOpen = false;
+        if (_leaderboards != null)
+        {
+            _leaderboards.gameObject.SetActive(false);
+        }
         if (_overlay != null)
         {
             _overlay.Close();

@@ -493,6 +493,57 @@ public class BootTests
     }
 
     [Fact]
+    public void TheFridgesLeaderboardMagnetListsTheFasterOfTwoWonRunsOfALevelAndEscapeClosesIt()
+    {
+        // The Steam stand-in's boards live as long as the test process: other tests' wins are cleared first.
+        ((System.Collections.IList)typeof(Steamworks.SteamUserStats).GetField("s_boards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+        var game = BootIntoKitchenStory();
+        Func<GameLogic.States, bool> inState = state => game.GameLogic.StateMachine.CurrentState == state;
+        // A quick run, won at once from the console; Return on the end screen's next level button goes on to the lounge,
+        // whose pause menu quits (its fifth button) to the calendar.
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => inState(GameLogic.States.GameEnd));
+        float fast = GameManager.Instance.gameTimer;
+        StepUntil(() => false, 180);
+        Keys("{Return}");
+        StepUntil(() => inState(GameLogic.States.GamePlay) && game.CurrentLevel.Venue == LTVenue.Lounge);
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}", "{Return}");
+        StepUntil(() => inState(GameLogic.States.MainMenu) && LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.LevelSelect);
+        // The kitchen again (Monday), won two seconds in: a slower time.
+        Keys("{UpArrow}", "{UpArrow}", "{Return}");
+        StepUntil(() => inState(GameLogic.States.GamePlay));
+        StepUntil(() => false, 120);
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => inState(GameLogic.States.GameEnd));
+        Assert.True(GameManager.Instance.gameTimer > fast + 1f);
+
+        // A new start (Steam's servers keep the boards): Return on the title, down the fridge to its leaderboard magnet.
+        EngineLoop.Reset();
+        game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
+        Keys("{Return}");
+        StepUntil(() => LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.Community);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}");
+        var screen = Host.Screens.Leaderboards;
+        Assert.True(screen.gameObject.activeInHierarchy);
+        // Its first board is the story kitchen's: the one local user's faster time.
+        var table = screen.GetComponent<LeaderboardView>().MainTable;
+        Func<string, string> text = name => table.Entries[0].transform.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+        StepUntil(() => text("nameText") != "", 120);
+        Assert.Equal(new[] { "00001", Environment.UserName, NumberX.ToTimeString((int)(fast * 1000) / 1000f) },
+            new[] { text("rankText"), text("nameText"), text("scoreText") });
+        Assert.Equal(table.EntryHighlightColor, table.Entries[0].BackgroundImage.color);
+
+        Keys("{Escape}");
+        StepUntil(() => !screen.gameObject.activeInHierarchy);
+        Assert.False(screen.gameObject.activeInHierarchy);
+        Assert.False(game.MainSettingsMenu.IsOpen);
+        Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
+    }
+
+    [Fact]
     public void TheFridgesLocaleMagnetChangesTheLanguageOfTheLabels()
     {
         var game = BootToTheFridge();

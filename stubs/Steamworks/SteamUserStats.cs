@@ -8,7 +8,7 @@ namespace Steamworks
         class Board
         {
             internal string name;
-            internal ELeaderboardSortMethod sort = ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending;
+            internal ELeaderboardSortMethod sort;
             internal ELeaderboardDisplayType display = ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric;
             internal readonly List<LeaderboardEntry_t> entries = new List<LeaderboardEntry_t>();
         }
@@ -65,12 +65,13 @@ namespace Steamworks
         }
 
         /// <summary>Finds a leaderboard by name; LeaderboardFindResult_t follows. The boards the game names are set up on
-        /// Steam's partner site, which isn't here: a name is found, as an empty board, the first time it is asked for.</summary>
+        /// Steam's partner site (Internal.PartnerSite holds their sort orders): a name is found, as an empty board sorted
+        /// as declared there, the first time it is asked for.</summary>
         public static SteamAPICall_t FindLeaderboard(string pchLeaderboardName)
         {
             InteropHelp.TestIfAvailableClient();
             int index = s_boards.FindIndex(b => b.name == pchLeaderboardName);
-            if (index < 0) { s_boards.Add(new Board { name = pchLeaderboardName }); index = s_boards.Count - 1; }
+            if (index < 0) { s_boards.Add(new Board { name = pchLeaderboardName, sort = Internal.PartnerSite.SortMethod(pchLeaderboardName) }); index = s_boards.Count - 1; }
             return Dispatch.Call(new LeaderboardFindResult_t { m_hSteamLeaderboard = Handle(index), m_bLeaderboardFound = 1 });
         }
 
