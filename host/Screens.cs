@@ -71,12 +71,13 @@ namespace Host
 
         /// <summary>
         /// The pause menu's sharing screen: the snapshot/GIF choice (the GIF, as there is no snapshot), the GIF recording
-        /// toggle, the previews, and the Twitter, Facebook and save-to-disk buttons. Returns its default selectable.
+        /// toggle, the previews, and the Twitter, Facebook and save-to-disk buttons, on a panel that the menu (on the
+        /// submenu, so that it runs while the panel is hidden for an upload) shows and hides. Returns its default selectable.
         /// </summary>
         public static Selectable BuildSpreadingMenu(GameObject submenu, PauseMenuController pauseMenu)
         {
             var panel = UIChild(submenu, "Sharing Panel");
-            var menu = Add<SpreadingMenu>(panel);
+            var menu = Add<SpreadingMenu>(submenu);
             Set(menu, "_screenshotToggle", Add<Toggle>(UIChild(panel, "Screenshot Toggle")));
             var gif = Add<Toggle>(UIChild(panel, "Gif Toggle"));
             gif.isOn = true;
@@ -105,6 +106,12 @@ namespace Host
             back.onClick.AddListener(menu.BackButtonPressed);
             Set(menu, "_sharingViewBackButton", back.gameObject);
             Set(menu, "_pauseMenuController", pauseMenu);
+            // Up and down go through the buttons and then the recording toggle, in a column (explicit neighbours).
+            var column = new Selectable[] { Explicit(twitter), Explicit(facebook), Explicit(save), Explicit(recording) };
+            for (int i = 0; i + 1 < column.Length; i++)
+            {
+                SettingsScreenNavigation.LinkUpDown(column[i], column[i + 1]);
+            }
             return twitter;
         }
 

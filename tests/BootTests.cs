@@ -576,6 +576,55 @@ public class BootTests
     }
 
     [Fact]
+    public void KeysOnThePauseMenusSharingScreenTurnGifRecordingOnAndEscapeCancelsAShareThatFailed()
+    {
+        var game = BootIntoKitchenStory();
+        var events = UnityEngine.EventSystems.EventSystem.current;
+        // Pause, down to Sharing and into it (on the Twitter button); down past Facebook and save to disk to the recording
+        // toggle, which Return turns on; Escape back to the level.
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}", "{DownArrow}", "{DownArrow}", "{DownArrow}");
+        Assert.Equal("Gif Recording Toggle", events.currentSelectedGameObject.name);
+        Keys("{Return}");
+        Assert.True(GameServices.Get<SnapshotService>().GifRecording);
+        Keys("{Escape}");
+        StepUntil(() => !game.InGamePauseMenu.IsOpen && !GameManager.Instance.Paused);
+
+        // A third of a second recorded; then the GIF shared to Twitter, whose server (on this machine) doesn't answer: the
+        // share waits on.
+        StepUntil(() => false, 20);
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}");
+        Assert.Equal("Twitter Button", events.currentSelectedGameObject.name);
+        var errors = new StringWriter();
+        var standardError = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            Keys("{Return}");
+            StepUntil(() => errors.ToString().Contains(" failed: "), 300);
+        }
+        finally
+        {
+            Console.SetError(standardError);
+        }
+        Assert.Contains("/image/auth/get_upload_url?", errors.ToString());
+        var menu = UnityEngine.Object.FindObjectOfType<SpreadingMenu>();
+        Assert.True(menu.Uploading());
+        Assert.NotNull(UnityEngine.GameObject.Find("Uploading Screen"));
+
+        // Escape cancels it (the upload screen hidden, the sharing panel back) and, as ever in play, closes the pause menu.
+        Keys("{Escape}");
+        Assert.False(menu.Uploading());
+        Assert.Null(UnityEngine.GameObject.Find("Uploading Screen"));
+        Assert.True(menu.transform.Find("Sharing Panel").gameObject.activeSelf);
+        StepUntil(() => !GameManager.Instance.Paused);
+        Assert.False(game.InGamePauseMenu.IsOpen);
+    }
+
+    [Fact]
     public void KeysInThePauseMenuConfirmARestartOfTheLevelAndThenAQuitToTheMenu()
     {
         var game = BootIntoKitchenStory();
