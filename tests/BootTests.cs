@@ -413,6 +413,8 @@ public class BootTests
         // The level intro closes its door (LevelIntroSequence.CloseDoor).
         var door = Playing("DoorClose");
         Assert.NotNull(door);
+        // In the sound effects group, whose volume the settings set.
+        Assert.Same(GameServices.Get<IAudioFileService>().SoundEffectsGroup, door.outputAudioMixerGroup);
         // The one-second clip, played at the file's random pitch (0.8 to 1.2), ends within 1.5 s; the menu music plays on.
         bool ended = false;
         for (int frame = 0; frame < 90; frame++)
