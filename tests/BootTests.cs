@@ -433,6 +433,8 @@ public class BootTests
         // The level intro closes its door (LevelIntroSequence.CloseDoor).
         var door = Playing("DoorClose");
         Assert.NotNull(door);
+        // In the sound effects group, whose volume the settings set.
+        Assert.Same(GameServices.Get<IAudioFileService>().SoundEffectsGroup, door.outputAudioMixerGroup);
         // The one-second clip, played at the file's random pitch (0.8 to 1.2), ends within 1.5 s; the menu music plays on.
         bool ended = false;
         for (int frame = 0; frame < 90; frame++)
@@ -545,6 +547,57 @@ public class BootTests
     }
 
     [Fact]
+    public void TheFridgesLeaderboardMagnetListsTheFasterOfTwoWonRunsOfALevelAndEscapeClosesIt()
+    {
+        // The Steam stand-in's boards live as long as the test process: other tests' wins are cleared first.
+        ((System.Collections.IList)typeof(Steamworks.SteamUserStats).GetField("s_boards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+        var game = BootIntoKitchenStory();
+        Func<GameLogic.States, bool> inState = state => game.GameLogic.StateMachine.CurrentState == state;
+        // A quick run, won at once from the console; Return on the end screen's next level button goes on to the lounge,
+        // whose pause menu quits (its fifth button) to the calendar.
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => inState(GameLogic.States.GameEnd));
+        float fast = GameManager.Instance.gameTimer;
+        StepUntil(() => false, 180);
+        Keys("{Return}");
+        StepUntil(() => inState(GameLogic.States.GamePlay) && game.CurrentLevel.Venue == LTVenue.Lounge);
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}", "{Return}");
+        StepUntil(() => inState(GameLogic.States.MainMenu) && LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.LevelSelect);
+        // The kitchen again (Monday), won two seconds in: a slower time.
+        Keys("{UpArrow}", "{UpArrow}", "{Return}");
+        StepUntil(() => inState(GameLogic.States.GamePlay));
+        StepUntil(() => false, 120);
+        Host.Program.Feed("setcoverage 100");
+        StepUntil(() => inState(GameLogic.States.GameEnd));
+        Assert.True(GameManager.Instance.gameTimer > fast + 1f);
+
+        // A new start (Steam's servers keep the boards): Return on the title, down the fridge to its leaderboard magnet.
+        EngineLoop.Reset();
+        game = Host.Boot.Start();
+        StepUntil(() => InMainMenuTitle(game) && LTProgress.IsLoaded);
+        Keys("{Return}");
+        StepUntil(() => LTGame.MainMenuLogic.StateMachine.CurrentState == MainMenuStates.Community);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}");
+        var screen = Host.Screens.Leaderboards;
+        Assert.True(screen.gameObject.activeInHierarchy);
+        // Its first board is the story kitchen's: the one local user's faster time.
+        var table = screen.GetComponent<LeaderboardView>().MainTable;
+        Func<string, string> text = name => table.Entries[0].transform.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+        StepUntil(() => text("nameText") != "", 120);
+        Assert.Equal(new[] { "00001", Environment.UserName, NumberX.ToTimeString((int)(fast * 1000) / 1000f) },
+            new[] { text("rankText"), text("nameText"), text("scoreText") });
+        Assert.Equal(table.EntryHighlightColor, table.Entries[0].BackgroundImage.color);
+
+        Keys("{Escape}");
+        StepUntil(() => !screen.gameObject.activeInHierarchy);
+        Assert.False(screen.gameObject.activeInHierarchy);
+        Assert.False(game.MainSettingsMenu.IsOpen);
+        Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
+    }
+
+    [Fact]
     public void TheFridgesLocaleMagnetChangesTheLanguageOfTheLabels()
     {
         var game = BootToTheFridge();
@@ -614,6 +667,55 @@ public class BootTests
         Assert.False(game.InGamePauseMenu.IsOpen);
         Assert.False(GameManager.Instance.Paused);
         Assert.Equal(GameLogic.States.GamePlay, game.GameLogic.StateMachine.CurrentState);
+    }
+
+    [Fact]
+    public void KeysOnThePauseMenusSharingScreenTurnGifRecordingOnAndEscapeCancelsAShareThatFailed()
+    {
+        var game = BootIntoKitchenStory();
+        var events = UnityEngine.EventSystems.EventSystem.current;
+        // Pause, down to Sharing and into it (on the Twitter button); down past Facebook and save to disk to the recording
+        // toggle, which Return turns on; Escape back to the level.
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}", "{DownArrow}", "{DownArrow}", "{DownArrow}");
+        Assert.Equal("Gif Recording Toggle", events.currentSelectedGameObject.name);
+        Keys("{Return}");
+        Assert.True(GameServices.Get<SnapshotService>().GifRecording);
+        Keys("{Escape}");
+        StepUntil(() => !game.InGamePauseMenu.IsOpen && !GameManager.Instance.Paused);
+
+        // A third of a second recorded; then the GIF shared to Twitter, whose server (on this machine) doesn't answer: the
+        // share waits on.
+        StepUntil(() => false, 20);
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}");
+        Assert.Equal("Twitter Button", events.currentSelectedGameObject.name);
+        var errors = new StringWriter();
+        var standardError = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            Keys("{Return}");
+            StepUntil(() => errors.ToString().Contains(" failed: "), 300);
+        }
+        finally
+        {
+            Console.SetError(standardError);
+        }
+        Assert.Contains("/image/auth/get_upload_url?", errors.ToString());
+        var menu = UnityEngine.Object.FindObjectOfType<SpreadingMenu>();
+        Assert.True(menu.Uploading());
+        Assert.NotNull(UnityEngine.GameObject.Find("Uploading Screen"));
+
+        // Escape cancels it (the upload screen hidden, the sharing panel back) and, as ever in play, closes the pause menu.
+        Keys("{Escape}");
+        Assert.False(menu.Uploading());
+        Assert.Null(UnityEngine.GameObject.Find("Uploading Screen"));
+        Assert.True(menu.transform.Find("Sharing Panel").gameObject.activeSelf);
+        StepUntil(() => !GameManager.Instance.Paused);
+        Assert.False(game.InGamePauseMenu.IsOpen);
     }
 
     [Fact]
