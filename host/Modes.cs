@@ -157,6 +157,8 @@ namespace Host
             var bob = Boot.Add<BobTheDriver>(Boot.Child(car.gameObject, "Bob"));
             bob.Car = car;
             bob.DriverAnimator = Boot.Add<Animator>(bob.gameObject);
+            // His controller's layers for the shock, which he weights in as the bread touches him.
+            bob.DriverAnimator.runtimeAnimatorController = new AnimatorControllerAsset { name = "Bob", Layers = new[] { "Shock", "Shock2" } };
             bob.MaxTurnAngle = 30f;
             bob.LookSpeedRange = new FloatRange(1f, 3f);
             bob.LookUpdateInterval = new FloatRange(1f, 4f);
@@ -615,15 +617,21 @@ namespace Host
     }
 
     /// <summary>
-    /// The engine's part of an animation clip's events: as the clip plays (in game time) each event, at its time, sends its
-    /// function to the components of the animated object, as the engine's animator does.
+    /// The engine's part of an animation clip's events: as the clip plays (in game time, or real time for a UI animator's)
+    /// each event, at its time, sends its function to the components of the animated object, as the engine's animator does.
+    /// The clip of a named state plays each time the animator enters that state; else the object's one clip plays from its start.
     /// </summary>
     public class ClipEvents : MonoBehaviour
     {
         public (float Time, string Function)[] Events;
 
+        public string State;
+
+        public bool UnscaledTime;
+
         private float _time;
         private int _next;
+        private bool _inState;
 
         private void Update()
         {
@@ -634,7 +642,21 @@ namespace Host
                 enabled = false;
                 return;
             }
-            _time += Time.deltaTime;
+            if (State != null)
+            {
+                var inState = animator.GetCurrentAnimatorStateInfo(0).IsName(State);
+                if (inState && !_inState)
+                {
+                    _time = 0f;
+                    _next = 0;
+                }
+                _inState = inState;
+                if (!inState)
+                {
+                    return;
+                }
+            }
+            _time += UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
             while (_next < Events.Length && Events[_next].Time <= _time)
             {
                 gameObject.SendMessage(Events[_next++].Function);

@@ -49,6 +49,7 @@ public class EpilogueCarCrashState : GameState {
 		var masterCamGameObject = LTGame.Instance.MainCamera.gameObject;
 		masterCamGameObject.SetActive (true);
 		masterCamGameObject.GetComponent<AudioListener> ().enabled = true;
+		LTProgress.Save();
 	}
 	
 	#endregion

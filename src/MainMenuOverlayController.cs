@@ -59,6 +59,7 @@ public class MainMenuOverlayController : MonoBehaviour
     
     public void Open()
     {
+        if (!m_isShowing) currentSelected = EventSystem.current.currentSelectedGameObject;
         m_isShowing = true;
 
         _backdrop.FadeIn(null);
@@ -86,6 +87,7 @@ public class MainMenuOverlayController : MonoBehaviour
         {
             settingsButton.Retract(0.05f);
             foreach (var screen in settingsButton.GetComponentsInChildren<SettingsScreenNavigation>()) screen.CloseScreen();
+            if (m_isShowing) EventSystem.current.SetSelectedGameObject(currentSelected);
         }
 
         _rootTweener.SlideOut();

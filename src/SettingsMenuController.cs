@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// The settings overlay of the main menu: opens on an option and closes. Its leaderboard option shows the
@@ -40,6 +41,9 @@ public class SettingsMenuController : MonoBehaviour
     public void Hide()
     {
         m_isOpen = false;
+        // The leaderboard screen leaves the menu's selection as it found it (the overlay's close clears it).
+        var selected = EventSystem.current.currentSelectedGameObject;
+        var leaderboardShown = _leaderboards != null && _leaderboards.gameObject.activeSelf;
         if (_leaderboards != null)
         {
             _leaderboards.gameObject.SetActive(false);
@@ -47,6 +51,10 @@ public class SettingsMenuController : MonoBehaviour
         if (_overlay != null)
         {
             _overlay.Close();
+        }
+        if (leaderboardShown)
+        {
+            EventSystem.current.SetSelectedGameObject(selected);
         }
     }
 }

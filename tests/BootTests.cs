@@ -311,10 +311,22 @@ public class BootTests
     public void TheEpilogueOpenedFromTheConsoleEndsWhenTheBreadTouchesBobWithTheCarCrashAndIsSavedAsCompleted()
     {
         var saveFolder = OpenLevelFromTheConsole("openlevel Epilogue Story", GameLogic.States.GamePlay);
-        // Bob's car hits its bump three seconds in (its boot pops open); then the bread touches Bob.
+        // Bob's car hits its bump three seconds in (its boot pops open); then the bread touches Bob, whose shock his
+        // animator's shock layers show.
         StepUntil(() => false, 240);
-        Host.Program.Feed("triggerepiloguecutscene");
-        StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.EpilogueCarCrash);
+        var errors = new StringWriter();
+        var standardError = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            Host.Program.Feed("triggerepiloguecutscene");
+            StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.EpilogueCarCrash);
+        }
+        finally
+        {
+            Console.SetError(standardError);
+        }
+        Assert.DoesNotContain("Invalid Layer Index", errors.ToString());
         Assert.Equal(GameLogic.States.EpilogueCarCrash, LTGame.Instance.GameLogic.StateMachine.CurrentState);
         StepUntil(() => LTGame.Instance.SceneManager.PrimaryScene != null);
         Assert.Equal("epilogue_car_crash", LTGame.Instance.SceneManager.PrimaryScene.SceneName);
@@ -324,9 +336,9 @@ public class BootTests
         StepUntil(() => LTGame.Instance.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu);
         Assert.Equal(GameLogic.States.MainMenu, LTGame.Instance.GameLogic.StateMachine.CurrentState);
         Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
-        // Completion is kept in the loaded save (written with the next level's save); the played level was written on leaving it.
-        Assert.True(LTProgress.HasEpilogueBeenCompleted);
+        // The save file holds the completion (written as the cutscene was left) and the level as played (written on leaving it).
         AssertSavedAsPlayedOnly(saveFolder, LTGameMode.Story, LTVenue.Epilogue);
+        Assert.True(LTProgress.HasEpilogueBeenCompleted);
     }
 
     [Fact]
@@ -487,7 +499,7 @@ public class BootTests
     }
 
     [Fact]
-    public void TheFridgesSettingsMagnetOpensTheSettingsOverlayWhereLeftTurnsTheMusicDownForTheNextStart()
+    public void TheFridgesSettingsMagnetOpensTheSettingsOverlayWhereLeftTurnsTheMusicDownForTheNextStartAndAfterItsEscapeTheStartMagnetStartsTheTutorial()
     {
         var game = BootToTheFridge();
 
@@ -502,6 +514,10 @@ public class BootTests
         Assert.False(game.MainSettingsMenu.IsOpen);
         Assert.Equal(0.5f, slider.value, 3);
         Assert.Equal(0.5f, UnityEngine.PlayerPrefs.GetFloat("MusicMasterVolume;"), 3);
+        // The fridge answers again: up from the settings magnet to the start magnet, which starts the tutorial on a new save.
+        Keys("{UpArrow}", "{UpArrow}", "{Return}");
+        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.TutorialPlay);
+        Assert.Equal(GameLogic.States.TutorialPlay, game.GameLogic.StateMachine.CurrentState);
 
         // A new process on the same folder: the next start reads the preference back and sets its own mixer.
         EngineLoop.Reset();
@@ -547,7 +563,7 @@ public class BootTests
     }
 
     [Fact]
-    public void TheFridgesLeaderboardMagnetListsTheFasterOfTwoWonRunsOfALevelAndEscapeClosesIt()
+    public void TheFridgesLeaderboardMagnetListsTheFasterOfTwoWonRunsOfALevelAndEscapeClosesItForTheFridge()
     {
         // The Steam stand-in's boards live as long as the test process: other tests' wins are cleared first.
         ((System.Collections.IList)typeof(Steamworks.SteamUserStats).GetField("s_boards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
@@ -595,6 +611,9 @@ public class BootTests
         Assert.False(screen.gameObject.activeInHierarchy);
         Assert.False(game.MainSettingsMenu.IsOpen);
         Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        // The fridge answers the arrows again.
+        Keys("{DownArrow}");
+        Assert.Equal(OverlayMenuOptions.Locale, LTGame.MainMenuLogic.Data.MainMenuOptions.Selection);
     }
 
     [Fact]
@@ -913,30 +932,43 @@ public class BootTests
     }
 
     [Fact]
-    public void TheEndScreensButtonsReplayTheLevelGoOnToTheNextLevelAndReturnToTheMenu()
+    public void AfterTheTutorialsEndScreenTheStoryEndScreensReturnGoesOnAndItsArrowsReachReplayAndMainMenu()
     {
-        // Not the kitchen: each win uploads its time to the level's board, which another test reads.
-        OpenLevelFromTheConsole("openlevel Garage Story", GameLogic.States.GamePlay);
-        var game = LTGame.Instance;
-        var screen = game.StoryEndLevelController.GetComponentInChildren<StoryEndScreen>(true);
-        Action<UnityEngine.UI.Button, GameLogic.States> endAndClick = (button, next) =>
-        {
-            // What the console's setcoverage does (typing its Return would also submit the end screen's selected button).
-            game.Bread.health.coverage = 100f;
-            StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GameEnd);
-            StepUntil(() => false, 120);
-            button.onClick.Invoke();
-            StepUntil(() => game.GameLogic.StateMachine.CurrentState == next);
-            Assert.Equal(next, game.GameLogic.StateMachine.CurrentState);
-            Assert.Equal(1f, UnityEngine.Time.timeScale);
-        };
+        // A new save: the start magnet plays the tutorial, won by its heat; Return on its end screen goes to the calendar.
+        var game = BootToTheFridge();
+        Func<GameLogic.States, bool> inState = state => game.GameLogic.StateMachine.CurrentState == state;
+        Func<UnityEngine.GameObject> selected = () => UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+        Keys("{Return}");
+        StepUntil(() => inState(GameLogic.States.TutorialEnd) && selected() != null, 1800);
+        Keys("{Return}");
+        StepUntil(() => inState(GameLogic.States.MainMenu));
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
 
-        endAndClick(screen.ReplayButton, GameLogic.States.GamePlay);
-        Assert.Equal(LTVenue.Garage, game.CurrentLevel.Venue);
-        endAndClick(screen.NextLevelButton, GameLogic.States.LevelIntro);
-        Assert.Equal(LTVenue.Garden, game.CurrentLevel.Venue);
-        StepUntil(() => game.GameLogic.StateMachine.CurrentState == GameLogic.States.GamePlay);
-        endAndClick(screen.MainMenuButton, GameLogic.States.MainMenu);
+        // The kitchen from the calendar, won by its heat: its end screen, not the tutorial's, takes the keys.
+        var screen = game.StoryEndLevelController.GetComponentInChildren<StoryEndScreen>(true);
+        Action win = () =>
+        {
+            StepUntil(() => inState(GameLogic.States.GamePlay));
+            StepUntil(() => inState(GameLogic.States.GameEnd), 1800);
+            StepUntil(() => selected() != null);
+            Assert.Equal(screen.NextLevelButton.gameObject, selected());
+        };
+        Keys("{UpArrow}", "{UpArrow}", "{Return}");
+        win();
+        Keys("{Return}");
+        StepUntil(() => inState(GameLogic.States.LevelIntro));
+        Assert.Equal(LTVenue.Lounge, game.CurrentLevel.Venue);
+
+        // Left of next level, main menu; left of that, replay, which replays the lounge.
+        win();
+        Keys("{LeftArrow}");
+        Assert.Equal(screen.MainMenuButton.gameObject, selected());
+        Keys("{LeftArrow}", "{Return}");
+        StepUntil(() => inState(GameLogic.States.GamePlay));
+        Assert.Equal(LTVenue.Lounge, game.CurrentLevel.Venue);
+        win();
+        Keys("{LeftArrow}", "{Return}");
+        StepUntil(() => inState(GameLogic.States.MainMenu));
         Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
     }
 

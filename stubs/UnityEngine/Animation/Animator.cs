@@ -5,6 +5,14 @@ namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object { }
 
+    /// <summary>
+    /// The host's form of an animator controller asset: the layers it holds below its base layer, by name.
+    /// </summary>
+    public class AnimatorControllerAsset : RuntimeAnimatorController
+    {
+        public string[] Layers = new string[0];
+    }
+
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -20,7 +28,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> m_params = new Dictionary<string, object>();
-        readonly List<string> m_layers = new List<string> { "Base Layer" };
         readonly Dictionary<int, float> m_weights = new Dictionary<int, float>();
         readonly Dictionary<int, AnimatorStateInfo> m_states = new Dictionary<int, AnimatorStateInfo>();
 
@@ -36,6 +43,18 @@ namespace UnityEngine
         public float GetFloat(string name) { return Get<float>(name); }
         // With no state machine to consume it, a trigger stays set.
         public void SetTrigger(string name) { m_params[name] = true; }
+
+        // The base layer, then the controller's.
+        List<string> m_layers
+        {
+            get
+            {
+                var layers = new List<string> { "Base Layer" };
+                var asset = runtimeAnimatorController as AnimatorControllerAsset;
+                if (asset != null) layers.AddRange(asset.Layers);
+                return layers;
+            }
+        }
 
         public int GetLayerIndex(string layerName) { return m_layers.IndexOf(layerName); }
         public void SetLayerWeight(int layerIndex, float weight)
