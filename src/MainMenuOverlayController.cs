@@ -59,7 +59,6 @@ public class MainMenuOverlayController : MonoBehaviour
     
     public void Open()
     {
-        if (!m_isShowing) currentSelected = EventSystem.current.currentSelectedGameObject;
         m_isShowing = true;
 
         _backdrop.FadeIn(null);
@@ -87,7 +86,6 @@ public class MainMenuOverlayController : MonoBehaviour
         {
             settingsButton.Retract(0.05f);
             foreach (var screen in settingsButton.GetComponentsInChildren<SettingsScreenNavigation>()) screen.CloseScreen();
-            if (m_isShowing) EventSystem.current.SetSelectedGameObject(currentSelected);
         }
 
         _rootTweener.SlideOut();

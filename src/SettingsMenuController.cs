@@ -15,6 +15,8 @@ public class SettingsMenuController : MonoBehaviour
 
     private bool m_isOpen;
 
+    private GameObject m_selectedBeforeShow;
+
     public bool IsOpen
     {
         get { return (_overlay != null ? _overlay.IsOpen : m_isOpen) || (_leaderboards != null && _leaderboards.gameObject.activeSelf); }
@@ -24,6 +26,10 @@ public class SettingsMenuController : MonoBehaviour
 
     public void Show(OverlayMenuOptions option)
     {
+        if (!IsOpen)
+        {
+            m_selectedBeforeShow = EventSystem.current.currentSelectedGameObject;
+        }
         Selection = option;
         m_isOpen = true;
         if (option == OverlayMenuOptions.Leaderboard && _leaderboards != null)
@@ -40,10 +46,9 @@ public class SettingsMenuController : MonoBehaviour
 
     public void Hide()
     {
+        // Closing what was shown gives the menu back the selection it had (the overlay's close clears the selection).
+        var wasOpen = IsOpen;
         m_isOpen = false;
-        // The leaderboard screen leaves the menu's selection as it found it (the overlay's close clears it).
-        var selected = EventSystem.current.currentSelectedGameObject;
-        var leaderboardShown = _leaderboards != null && _leaderboards.gameObject.activeSelf;
         if (_leaderboards != null)
         {
             _leaderboards.gameObject.SetActive(false);
@@ -52,9 +57,9 @@ public class SettingsMenuController : MonoBehaviour
         {
             _overlay.Close();
         }
-        if (leaderboardShown)
+        if (wasOpen)
         {
-            EventSystem.current.SetSelectedGameObject(selected);
+            EventSystem.current.SetSelectedGameObject(m_selectedBeforeShow);
         }
     }
 }

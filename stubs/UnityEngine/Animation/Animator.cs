@@ -45,7 +45,7 @@ namespace UnityEngine
         public void SetTrigger(string name) { m_params[name] = true; }
 
         // The base layer, then the controller's.
-        List<string> m_layers
+        List<string> Layers
         {
             get
             {
@@ -56,10 +56,10 @@ namespace UnityEngine
             }
         }
 
-        public int GetLayerIndex(string layerName) { return m_layers.IndexOf(layerName); }
+        public int GetLayerIndex(string layerName) { return Layers.IndexOf(layerName); }
         public void SetLayerWeight(int layerIndex, float weight)
         {
-            if (layerIndex < 0 || layerIndex >= m_layers.Count) { Debug.LogError("Invalid Layer Index '" + layerIndex + "'"); return; }
+            if (layerIndex < 0 || layerIndex >= Layers.Count) { Debug.LogError("Invalid Layer Index '" + layerIndex + "'"); return; }
             m_weights[layerIndex] = weight;
         }
 
