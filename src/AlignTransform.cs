@@ -54,6 +54,6 @@ public class AlignTransform : MonoBehaviour
 		}
 
 		if( Scale.Enabled )
-			transform.localScale = TargetTM.localScale + Scale.Offset;
+			transform.localScale = Vector3.Scale( TargetTM.localScale, Scale.Offset );
 	}
 }
