@@ -16,6 +16,7 @@ public class AlignWithCamera : AlignTransform
   public bool Roll = true;
 
   bool fastpath;
+  Vector3 fastOffset;
   PetrolStationExplosionTransition petrolExplo;
   void Awake()
   {
@@ -33,8 +34,16 @@ public class AlignWithCamera : AlignTransform
       if( Camera.main != null )
       {
         if(TargetTM != null)
+        {
           transform.position = TargetTM.position;
-        else  transform.position = transform.position + (Camera.main.transform.rotation * Offset);
+          fastOffset = Vector3.zero;
+        }
+        else
+        {
+          Vector3 o = Camera.main.transform.rotation * Offset;
+          transform.position = transform.position - fastOffset + o;
+          fastOffset = o;
+        }
 
         transform.LookAt( Camera.main.transform );
       }
