@@ -26,7 +26,7 @@ public class AlphaOccluders : MonoBehaviour
 	{
     if(Viewer == null || Target == null) return;
 
-    Ray r = Viewer.ScreenPointToRay( Target.transform.position );
+    Ray r = Viewer.ScreenPointToRay( Viewer.WorldToScreenPoint( Target.transform.position ) );
     RaycastHit[] hits = Physics.RaycastAll( r, Vector3.Distance( Target.transform.position, Viewer.transform.position ) );
 
     foreach( var h in hits )
