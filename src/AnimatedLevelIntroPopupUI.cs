@@ -33,7 +33,7 @@ public class AnimatedLevelIntroPopupUI : BaseLevelIntroPopupUI
 
     public override void Play()
     {
-        Animator.Play("Intro", 0, 0);
+        Animator.Play(PlayStateName, 0, 0);
         gameObject.SetActive(true);
     }
 }
