@@ -74,9 +74,12 @@ public class AnimatedSplineCameraCurve : AnimatedSplineCameraBase
 		m_elapsedTime = 0f;
 		m_isPlaying = false;
 
-		Camera.Time = 0f;
-		Camera.UpdateCamera();
-		Camera.UpdateView();
+		if(Camera != null)
+		{
+			Camera.Time = 0f;
+			Camera.UpdateCamera();
+			Camera.UpdateView();
+		}
 	}
 	#endregion
 
