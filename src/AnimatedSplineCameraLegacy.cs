@@ -36,12 +36,13 @@ public class AnimatedSplineCameraLegacy : AnimatedSplineCameraBase
 	#region Animation play control
 	public override void Play ()
 	{
+		m_animation[Clip.name].speed = 1f;
 		m_animation.Play(Clip.name);
 	}
 	
 	public override void Pause ()
 	{
-		m_animation.Stop(Clip.name);
+		m_animation[Clip.name].speed = 0f;
 	}
 	
 	public override void Stop ()
