@@ -28,6 +28,10 @@ namespace Assets.Scripts.Menu
         private void Awake()
         {
             m_entries = GetComponentsInChildren<CollectableEntryUI>();
+        }
+
+        private void Start()
+        {
             foreach(CollectableEntryUI entry in m_entries)
             {
                 entry.Color = UncollectedColor;
