@@ -42,6 +42,7 @@ public class AudioService : IAudioService
 
         // Assigning each property to itself reads the saved, clamped value (0.8 when nothing is
         // saved) and sends it to the mixer.
+        MasterVolume = MasterVolume;
         MusicMasterVolume = MusicMasterVolume;
         SFXMasterVolume = SFXMasterVolume;
         sfxVolume = 1f;
@@ -160,7 +161,11 @@ public class AudioService : IAudioService
 
     public IAudioHandle Play3DSoundFollowingTransform(string name, Transform t, bool loop)
     {
-        AudioHandle handle = new AudioHandle(name, t) {Loop = loop};
+        AudioHandle handle = new AudioHandle(name, t);
+        if (handle.Active)
+        {
+            handle.Loop = loop;
+        }
         return handle;
     }
 
