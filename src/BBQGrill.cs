@@ -34,6 +34,7 @@ public class BBQGrill : MonoBehaviour
 
   public void IgniteBbq()
   {
+    if (_grillBurner.enabled) return;
     _grillBurner.enabled = true;
     foreach (var fireParticle in _fireParticles)
     {
