@@ -119,6 +119,15 @@ public class BatchedRenderer : MonoBehaviour {
 
         batchInfo.prefab = prefab;
         batchInfo.AddInstance(instance);
+        foreach (GameObject go in batchInfo.instances) {
+            foreach (BatchedMesh oldBm in go.GetComponentsInChildren<BatchedMesh>(true)) {
+                if (oldBm.combinedMesh != null) {
+                    cachedMeshes.Remove(oldBm.combinedMesh);
+                    meshInfos.Remove(oldBm.combinedMesh);
+                    Destroy(oldBm.combinedMesh);
+                }
+            }
+        }
         batchInfo.Rebuild(transform);
     }
 
