@@ -27,10 +27,10 @@ public class BlasterBolt : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		// Assumes the hit collider has an attached Rigidbody, since both lookups go through it.
-		var target = other.attachedRigidbody.GetComponent<BlasterTarget>();
+		// Both lookups go through the attached Rigidbody, which static colliders may not have.
+		var target = other.attachedRigidbody ? other.attachedRigidbody.GetComponent<BlasterTarget>() : null;
 
-		if (other.attachedRigidbody.gameObject.tag == "Player")
+		if (other.attachedRigidbody && other.attachedRigidbody.gameObject.tag == "Player")
 		{
 			other.attachedRigidbody.GetComponent<PlayerShipControlWithRoll>().DamageFighter(_damageAmount);
 		}
