@@ -58,7 +58,7 @@ public class Boiler : MonoBehaviour
     if (_needleWobbleT < 1)
     {
       _needleWobbleT += (Time.deltaTime / _needleWobbleTime);
-      var newRotation = _startNeedleZRotation + Mathf.Lerp(90f, 90f + _currentWobbleAmount, _needleWobbleT);
+      var newRotation = _startNeedleZRotation + Mathf.Lerp(_needleZRotationRange, _needleZRotationRange + _currentWobbleAmount, _needleWobbleT);
       _heatNeedle.eulerAngles = new Vector3(
         _heatNeedle.eulerAngles.x, 
         _heatNeedle.eulerAngles.y,
