@@ -386,7 +386,7 @@ public class BreadControl : MonoBehaviour
 	
 	public BreadEdge GetEdge(params BreadCorner[] corners)
 	{
-		return new BreadEdge(corners[0], corners[2]);
+		return new BreadEdge(corners[0], corners[1]);
     }
 
     public BreadCorner GetCorner(BreadCorners cornerType)
@@ -792,7 +792,7 @@ public class BreadControl : MonoBehaviour
                 m_isGrounded = value;
                 if(value)
                 {
-                    m_lastTimeGrounded = 0;
+                    m_groundedDuration = 0;
                 }
             }
         }
@@ -832,7 +832,7 @@ public class BreadControl : MonoBehaviour
 			new Vector3(1.0f, 0.0f, 0.0f).normalized,
 			new Vector3(0.0f, 0.0f,-1.0f).normalized,
 			new Vector3(-1.0f,0.0f, 0.0f).normalized,
-			new Vector3(-0.0f,0.0f,-1.0f).normalized,
+			new Vector3(0.0f, 0.0f, 1.0f).normalized,
 			new Vector3(1.0f, 0.0f, 1.0f).normalized,
 			new Vector3(1.0f, 0.0f,-1.0f).normalized,
 			new Vector3(-1.0f,0.0f, 1.0f).normalized,
