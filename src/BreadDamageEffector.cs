@@ -56,12 +56,12 @@ public class BreadDamageEffector : MonoBehaviour, GamepadVibration.IGamepadVibra
     private void OnEdibilityOnDecreased(BreadEdibility breadEdibility)
     {
         m_desiredHitIntensity += .1f;
-        m_desiredHitIntensity = Mathf.Max(m_desiredHitIntensity, 1f);
+        m_desiredHitIntensity = Mathf.Min(m_desiredHitIntensity, 1f);
     }
 
     void Update()
     {
-        HurtOverlayImage = HurtOverlayImage || LTGame.Instance.HurtOverlay != null ? LTGame.Instance.HurtOverlay.OverlayImage : null;
+        HurtOverlayImage = HurtOverlayImage ? HurtOverlayImage : (LTGame.Instance.HurtOverlay != null ? LTGame.Instance.HurtOverlay.OverlayImage : null);
         bool playable = GameManager.Instance.Playable;
 
         float damageAmount = Mathf.Clamp01(HurtController.HurtDuration / HurtController.HurtRampDuration);
@@ -75,7 +75,7 @@ public class BreadDamageEffector : MonoBehaviour, GamepadVibration.IGamepadVibra
         //calc hurt impact
         m_desiredHitIntensity -= HurtOverlayPulseDrainRatePerSec * Time.deltaTime;
         m_desiredHitIntensity = playable ? Mathf.Max(m_desiredHitIntensity, 0) : 0;
-        m_currentHitIntensity = Mathf.Lerp(m_currentContribution, m_desiredHitIntensity, HurtOverlayPulseRate * Time.deltaTime);
+        m_currentHitIntensity = Mathf.Lerp(m_currentHitIntensity, m_desiredHitIntensity, HurtOverlayPulseRate * Time.deltaTime);
 
         //hurt overlay
         Color co = HurtOverlayImage.color;
