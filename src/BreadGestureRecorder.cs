@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class BreadGestureRecorder : MonoBehaviour
@@ -13,6 +14,7 @@ public class BreadGestureRecorder : MonoBehaviour
 
     float m_recordTime;
     bool m_recording;
+    readonly List<System.Action> m_unsubscribe = new List<System.Action>();
 
     public void StartRecording()
     {
@@ -54,17 +56,41 @@ public class BreadGestureRecorder : MonoBehaviour
             {
                 var cornerHandle = handle;
                 var ui = handle.UI;
-                ui.HoldUI.Shown += (_) => OnSampleHolds(cornerHandle.Corner, _);
-                ui.HoldUI.Hidden += (_) => OnSampleHolds(cornerHandle.Corner, _);
-                ui.HoldUI.Locked += (_) => OnSampleHolds(cornerHandle.Corner, _);
-                ui.HoldUI.UnLocked += (_) => OnSampleHolds(cornerHandle.Corner, _);
+                System.Action<BreadHandleHoldUI> onHold = (_) => OnSampleHolds(cornerHandle.Corner, _);
+                System.Action<BreadHandlePivotUI> onPivot = (_) => OnSamplePivots(cornerHandle.Corner, _);
+                ui.HoldUI.Shown += onHold;
+                ui.HoldUI.Hidden += onHold;
+                ui.HoldUI.Locked += onHold;
+                ui.HoldUI.UnLocked += onHold;
 
-                ui.PivotUI.Grabbed += (_) => OnSamplePivots(cornerHandle.Corner, _);
-                ui.PivotUI.Released += (_) => OnSamplePivots(cornerHandle.Corner, _);
-                ui.PivotUI.EnableGrab += (_) => OnSamplePivots(cornerHandle.Corner, _);
-                ui.PivotUI.DisableGrab += (_) => OnSamplePivots(cornerHandle.Corner, _);
+                ui.PivotUI.Grabbed += onPivot;
+                ui.PivotUI.Released += onPivot;
+                ui.PivotUI.EnableGrab += onPivot;
+                ui.PivotUI.DisableGrab += onPivot;
+
+                m_unsubscribe.Add(() =>
+                {
+                    ui.HoldUI.Shown -= onHold;
+                    ui.HoldUI.Hidden -= onHold;
+                    ui.HoldUI.Locked -= onHold;
+                    ui.HoldUI.UnLocked -= onHold;
+
+                    ui.PivotUI.Grabbed -= onPivot;
+                    ui.PivotUI.Released -= onPivot;
+                    ui.PivotUI.EnableGrab -= onPivot;
+                    ui.PivotUI.DisableGrab -= onPivot;
+                });
             }
         }
+    }
+
+    void OnDisable()
+    {
+        foreach (var unsubscribe in m_unsubscribe)
+        {
+            unsubscribe();
+        }
+        m_unsubscribe.Clear();
     }
 
     void Update()
