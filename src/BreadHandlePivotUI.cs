@@ -32,7 +32,7 @@ public class BreadHandlePivotUI : MonoBehaviour
 	private bool _isVisible = true;
 
 
-	private float _desiredOpacity;
+	private float _desiredOpacity = 1.0f;
 	private float _opacityLerpRate = 20.0f;
 
 	public event System.Action<BreadHandlePivotUI> EnableGrab;
