@@ -59,7 +59,7 @@ public class BreadHandlesUI : MonoBehaviour
 
 	public void SetCorner(BreadCorners breadCorners, BreadControl.BreadCorner corner, float scale)
 	{
-		_cornerUIs = GetComponentsInChildren<BreadCornerHandleUI>();
+		_cornerUIs = GetComponentsInChildren<BreadCornerHandleUI>(true);
 		var matchingUI = _cornerUIs.Where( (ui, i) => ui.ExpectedCornerType == breadCorners);
 		foreach(var cornerUI in matchingUI)
 		{
