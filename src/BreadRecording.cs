@@ -10,7 +10,7 @@ public class BooleanKeyframe
 
     public void AddKey(bool state, float time)
     {
-        Values.Add(time * ((state) ? (1) : (-1)));
+        Values.Add(((time == 0f) ? float.Epsilon : time) * ((state) ? (1) : (-1)));
     }
 
     public bool Sample(float time)
