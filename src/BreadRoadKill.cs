@@ -10,6 +10,11 @@ public class BreadRoadKill : MonoBehaviour
        ZenriVik.LTGame.ListenForSignal<BreadHitRoad>(OnBreadHitRoad);
 	}
 
+    void OnDestroy ()
+    {
+        ZenriVik.LTGame.UnListenForSignal<BreadHitRoad>(OnBreadHitRoad);
+    }
+
     void OnBreadHitRoad(BreadHitRoad breadHitRoad)
     {
         Road.DisplaceCar = true;

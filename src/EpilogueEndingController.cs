@@ -19,6 +19,12 @@ public class EpilogueEndingController : MonoBehaviour
         ZenriVik.LTGame.ListenForSignal<BreadEnteredCarSignal>(OnBreadEnteredCar);
         ZenriVik.LTGame.ListenForSignal<BreadTouchedBobSignal>(OnBreadTouchedBob);
 	}
+
+    void OnDestroy ()
+    {
+        ZenriVik.LTGame.UnListenForSignal<BreadEnteredCarSignal>(OnBreadEnteredCar);
+        ZenriVik.LTGame.UnListenForSignal<BreadTouchedBobSignal>(OnBreadTouchedBob);
+    }
     void OnBreadTouchedBob(ISignal signal)
     {
         StartCoroutine(PlayEndingSequence());
