@@ -47,9 +47,17 @@ public class BreadRocket : MonoBehaviour
         }
     }
 
+    protected void OnEnable()
+    {
+        if (_sfx != null && _sfx.IsPaused)
+        {
+            _sfx.TogglePause();
+        }
+    }
+
     protected void OnDisable()
     {
-        if (_sfx.IsPlaying && !_sfx.IsPaused)
+        if (_sfx != null && _sfx.IsPlaying && !_sfx.IsPaused)
         {
             _sfx.TogglePause();
         }
