@@ -142,6 +142,10 @@ public class BreadSection : MonoBehaviour
 		if (textureEffector != null && dynamicBurnTexture != null)
 		{
 			burnAmount += textureEffector.burnStrength * Time.deltaTime;
+			if (_burningSfx != null && _burningSfx.Active && textureEffector.type == DynamicBreadTexture.Type.Burn)
+			{
+				_burningSfx.Volume = Mathf.Min(1f, _burningSfx.Volume + Time.deltaTime * 3f);
+			}
 			if (burnAmount > 1f)
 			{
 				if (textureEffector.type == DynamicBreadTexture.Type.Burn)
@@ -155,8 +159,11 @@ public class BreadSection : MonoBehaviour
 							_burningSfx.Volume += Time.deltaTime * 3f;
 						});
 					}
-					smokeParticles.gameObject.SetActive(true);
-					smokeParticles.Emit(Mathf.FloorToInt(burnAmount * particleEmissionRate));
+					if (smokeParticles != null)
+					{
+						smokeParticles.gameObject.SetActive(true);
+						smokeParticles.Emit(Mathf.FloorToInt(burnAmount * particleEmissionRate));
+					}
 				}
 				if (textureEffector.bothSides)
 				{
@@ -200,7 +207,7 @@ public class BreadSection : MonoBehaviour
 		}
 		else if (_burningSfx != null && _burningSfx.Active)
 		{
-			_burningSfx.Volume -= Time.deltaTime;
+			_burningSfx.Volume = Mathf.Max(0f, _burningSfx.Volume - Time.deltaTime);
 		}
 	}
 }
