@@ -20,7 +20,7 @@ public class BreadTextureEffector : MonoBehaviour
 	public bool bothSides;
 
 	public Vector3 burnDirection { get {
-		 return worldSpaceDirection || useNormalDirection ? burnDir : transform.InverseTransformDirection(burnDir);
+		 return worldSpaceDirection || useNormalDirection ? burnDir : transform.TransformDirection(burnDir);
 		}}
 
 	public string IdForToastFromTwoDifferentBurnersAchievement { get { return _achievementID; } }
