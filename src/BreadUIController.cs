@@ -38,7 +38,7 @@ public class BreadUIController : MonoBehaviour
 				cornerUI.UI.PivotUI.Visible = (GameManager.Instance.ShowControlOverlays && !GameManager.Instance.ControlOverlaysHiddenByOption) && !locked;
 				cornerUI.UI.PivotUI.Grabbing = holdingWall;
 				cornerUI.UI.PivotUI.CanGrab = canPivot;
-				cornerUI.UI.PivotUI.Visible = !locked && holdingWall != false && !GameManager.Instance.ControlOverlaysHiddenByOption;
+				cornerUI.UI.PivotUI.Visible = !locked && holdingWall != false && GameManager.Instance.ShowControlOverlays && !GameManager.Instance.ControlOverlaysHiddenByOption;
 
 				var isBeingHeld = (allowRotationGrab || locked) && GameManager.Instance.ShowControlOverlays && !GameManager.Instance.ControlOverlaysHiddenByOption;
 				cornerUI.UI.HoldUI.IsVisible = isBeingHeld;
