@@ -160,10 +160,7 @@ public class CalendarController : MonoBehaviour
 	{
 	    foreach (var mode in CalendarCover.GameModes)
 	    {
-	        if (mode.Mode == LTGameMode.Story)
-	        {
-                mode.UI.IsLocked = !(mode.Mode == LTGameMode.Story);
-	        }
+	        mode.UI.IsLocked = !LTProgress.HasUnlockedMode(mode.Mode);
 	    }
 	}
 
