@@ -29,6 +29,9 @@ public class CameraSnapShotRenderer : MonoBehaviour
   {
     camera.UpdateView();
 
+    m_renderCamera.Apply( camera.POV );
+    m_renderCamera.enabled = true;
+
     // ReadPixels reads from the active render texture, which is why it is swapped here and
     // restored afterwards.
     RenderTexture cache = RenderTexture.active;
@@ -37,7 +40,6 @@ public class CameraSnapShotRenderer : MonoBehaviour
     var captured = new Texture2D( ActualCamera.targetTexture.width, ActualCamera.targetTexture.height );
     captured.ReadPixels( new Rect( 0, 0, ActualCamera.targetTexture.width, ActualCamera.targetTexture.height ), 0, 0 );
     captured.Apply();
-    captured.width = 2;
 
     m_renderCamera.enabled = false;
 
