@@ -18,6 +18,7 @@ public class CameraSnapshot {
         RenderTexture currentRT = RenderTexture.active;
         int prevCullingMask = snapshotCamera.cullingMask;
         bool prevCamEnabled = snapshotCamera.enabled;
+        RenderTexture prevTargetTexture = snapshotCamera.targetTexture;
 
         int width = texture.width;
         int height = texture.height;
@@ -27,6 +28,7 @@ public class CameraSnapshot {
         snapshotCamera.enabled = false;
 
         snapshotCamera.targetTexture = actualRt;
+        snapshotCamera.cullingMask = cullingMask;
 
         RenderTexture.active = actualRt;
         snapshotCamera.Render();
@@ -34,7 +36,7 @@ public class CameraSnapshot {
         texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         texture.Apply(/*updateMipMaps:*/false);
 
-        snapshotCamera.targetTexture = currentRT;
+        snapshotCamera.targetTexture = prevTargetTexture;
         snapshotCamera.cullingMask = prevCullingMask;
         if (screenshot)
             RenderTexture.active = currentRT;
@@ -46,7 +48,7 @@ public class CameraSnapshot {
     public static Texture2D Render(Camera snapshotCamera, int width, int height, LayerMask cullingMask, int depth = 1)
     {            
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, true);
-        Render(snapshotCamera, ref texture, cullingMask, depth);
+        Render(snapshotCamera, ref texture, cullingMask, cullingMask, true, depth);
         return texture;
     }		
 }
