@@ -38,9 +38,10 @@ public class CameraTurnSliderUI : MonoBehaviour {
 
 	[ExposedMethod("Reject")]
 	public string TestReject = "Reject";
+	private Coroutine _rejectRoutine;
 	public void Reject() {
-		StopCoroutine("RejectRoutine");
-		StartCoroutine(RejectRoutine());
+		if(_rejectRoutine != null) StopCoroutine(_rejectRoutine);
+		_rejectRoutine = StartCoroutine(RejectRoutine());
 	}
 	/// <summary>
 	/// The shake amount is 1 for 0.2 seconds, then it is set back to 0, so each call ends with the
@@ -50,6 +51,7 @@ public class CameraTurnSliderUI : MonoBehaviour {
 		_handleShake.shakeAmount = 1f;
 		yield return new WaitForSeconds(0.2f);
 		_handleShake.shakeAmount = 0f;
+		_rejectRoutine = null;
 	}
 
 	public float GetSliderPosition(Vector2 position) {
@@ -62,7 +64,11 @@ public class CameraTurnSliderUI : MonoBehaviour {
 	/// </summary>
 	private float _desiredHandlePct;
 	public void SetHandlePosition(Vector2 position) {
-		StopCoroutine("RejectRoutine");
+		if(_rejectRoutine != null) {
+			StopCoroutine(_rejectRoutine);
+			_rejectRoutine = null;
+			_handleShake.shakeAmount = 0f;
+		}
 		_desiredHandlePct = _slider.CalcPercent(position);
 	}
 
