@@ -26,11 +26,11 @@ public class CarSteeringWheel : MonoBehaviour
 
     void Update()
     {
-        TurnAngle = transform.localEulerAngles.z - _initialRotation;
-        if (TurnAngle > 180)
+        _turnAngle = transform.localEulerAngles.z - _initialRotation;
+        if (_turnAngle > 180)
         {
-            TurnAngle = TurnAngle - 360;
+            _turnAngle = _turnAngle - 360;
         }
-        TurnAngle = -TurnAngle;
+        _turnAngle = -_turnAngle;
     }
 }
