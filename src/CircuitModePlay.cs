@@ -30,6 +30,8 @@ public class CircuitModePlay : BasePlayState, IGamepadVibrationTrigger
 
     private List<float> _splitTimesList = new List<float>();
 
+    private Coroutine _splitTimeRoutine;
+
     private bool raceInProgress = true;
 
     [SerializeField]
@@ -122,6 +124,7 @@ public class CircuitModePlay : BasePlayState, IGamepadVibrationTrigger
         while (outEffectTime < _scaleOutDuration)
         {
             outEffectTime += Time.deltaTime;
+            yield return null;
         }
 
         Vector3 cur, next;
@@ -206,8 +209,11 @@ public class CircuitModePlay : BasePlayState, IGamepadVibrationTrigger
 
     private void ShowSplitTime(float time, CheckpointMarkupBase checkpoint)
     {
-        StopCoroutine("ShowSplitTimeRoutine");
-        StartCoroutine(ShowSplitTimeRoutine(time, checkpoint));
+        if (_splitTimeRoutine != null)
+        {
+            StopCoroutine(_splitTimeRoutine);
+        }
+        _splitTimeRoutine = StartCoroutine(ShowSplitTimeRoutine(time, checkpoint));
     }
 
     private IEnumerator ShowSplitTimeRoutine(float time, CheckpointMarkupBase checkpoint)
@@ -235,6 +241,7 @@ public class CircuitModePlay : BasePlayState, IGamepadVibrationTrigger
     protected override void OnEnter()
     {
         m_raceTimer = 0f;
+        _splitTimesList.Clear();
         GameManager.Instance.PermitCameraInput = true;
         base.OnEnter();
         m_checkpoints = FindObjectOfType<CheckpointList>();

@@ -208,6 +208,19 @@ public class BootTests
     public void ACircuitOpenedFromTheConsoleEndsAtItsLastCheckpointGradedAndIsSaved()
     {
         var saveFolder = OpenLevelFromTheConsole("openlevel Kitchen Circuit", GameLogic.States.CircuitModePlay);
+        // A slow start through two checkpoints, three seconds apart, then a restart by the pause menu's keys: its split
+        // times are not those of the run that follows.
+        var game = LTGame.Instance;
+        var level = game.CurrentLevel;
+        foreach (var checkpoint in UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList().Take(2))
+        {
+            StepUntil(() => false, 180);
+            game.Bread.rootRb.position = checkpoint.transform.position;
+        }
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{Return}", "{Return}");
+        StepUntil(() => game.CurrentLevel != level && game.GameLogic.StateMachine.CurrentState == GameLogic.States.CircuitModePlay && !GameManager.Instance.Paused);
         // The bread is moved into each checkpoint's trigger a second apart.
         foreach (var checkpoint in UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList())
         {
