@@ -13,7 +13,7 @@ public class DetatchableSuspendedObject : MonoBehaviour {
 			if(rigidbody != null) {
 				rigidbody.isKinematic = false;
 
-				var velocity = transform.TransformVector(collision.relativeVelocity);
+				var velocity = collision.relativeVelocity;
 				if(velocity.y > 0) {
 					velocity.y = 0;
 				}
