@@ -35,7 +35,7 @@ public class CommandParameters
 
     public void Set(string alias, CommandParameter value)
     {
-        m_parametersByID.Add(alias, value);
+        m_parametersByID[alias] = value;
     }
 
     private Dictionary<string, CommandParameter> m_parametersByID = new Dictionary<string, CommandParameter>();
