@@ -37,7 +37,10 @@ public class ContextualActivate <T> : MonoBehaviour where T : Context
 
     void OnDisable()
     {
-        T target = (T)Game.Context.Get<T>();
+        GameContext gameContext = Game.Context;
+        if (gameContext == null) return;
+        T target = (T)gameContext.Get<T>();
+        if (target == null) return;
         target.Enabled -= OnContextActivated;
         target.Disabled -= OnContextDeactivated;
     }
