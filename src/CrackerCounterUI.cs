@@ -15,6 +15,7 @@ public class CrackerCounterUI : MonoBehaviour {
 	private UITextUnlocalized _counterText;
 
 	public void Show() {
+		_animator.enabled = true;
 		Animator.Reveal();
 	}
 
