@@ -34,13 +34,13 @@ public class CrackerbreadCrumbleParticle : MonoBehaviour
 				}
 				else
 				{
-					// Only an inactive system is reused, and always at the first contact point; if
+					// Only an inactive system is reused, at the current contact point; if
 					// every system is active, no crumb appears.
 					foreach (var ps in _crumbles)
 					{
 						if (!ps.gameObject.activeSelf)
 						{
-							ps.transform.position = collision.contacts[0].point;
+							ps.transform.position = collision.contacts[i].point;
 							ps.gameObject.SetActive(true);
 							ps.Play();
 							break;
