@@ -222,7 +222,9 @@ public class CustomisableKeyBindingButton:MonoBehaviour
 			case KeyCode.Backslash: {
 				return "\\";
 			}
-			case KeyCode.Break:
+			case KeyCode.Break: {
+				return code.ToString();
+			}
 			case KeyCode.CapsLock:
 				{
 					return "CpLk";
