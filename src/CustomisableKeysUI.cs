@@ -87,6 +87,7 @@ public class CustomisableKeysUI:MonoBehaviour
 			{
 				customisableKeyBindingButton.Highlighted = false;
 			}
+			m_highlightedbutton = null;
 		}
 		
 		_overlayImageRect.gameObject.SetActive(anyHighlighted && ! anySelected);
