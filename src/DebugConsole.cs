@@ -422,7 +422,9 @@ public sealed class DebugConsole : MonoBehaviour
         {
             if(keycode == KeyCode.BackQuote)
             {
-                return (context.Keyboard.inputString.Contains(KeyCodeToUnicodeConverter.Convert(keycode)));
+                if(context.Keyboard.inputString.Contains(KeyCodeToUnicodeConverter.Convert(keycode)))
+                    return true;
+                continue;
             }
 
             if (context.Keyboard.Key(keycode).JustPressed == true)
