@@ -70,7 +70,7 @@ public class DemolishModePlay : BasePlayState
 		var scores = demolish.Scoring.Scores.ToList();
 		int nextGradeIndex = scores.FindIndex(score => score <= _scoring.Score);
 		int currentGradeIndex = Math.Max(0, nextGradeIndex - 1);
-		float currentToNext = nextGradeIndex == currentGradeIndex
+		float currentToNext = nextGradeIndex <= currentGradeIndex
 			? 0f
 			: (_scoring.Score - scores [nextGradeIndex]) / (scores [currentGradeIndex] - scores [nextGradeIndex]);
 
