@@ -43,7 +43,7 @@ public class DeskFanTurn : MonoBehaviour
 
 	void Update()
 	{
-		if ((_hinge.angle >= _hinge.limits.max || _hinge.angle <= _hinge.limits.min) && !_inDelay)
+		if (((_hinge.angle >= _hinge.limits.max && _wantedVelocity > 0) || (_hinge.angle <= _hinge.limits.min && _wantedVelocity < 0)) && !_inDelay)
 		{
 			_inDelay = true;
 			StartCoroutine(ChangeDirectoionCoroutine());
