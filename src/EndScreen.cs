@@ -214,6 +214,11 @@ public class EndScreen : MonoBehaviour
 					ReplayButton : MainMenuButton));
 		}
 
+		if(EventSystem.current.currentSelectedGameObject == null)
+		{
+			return;
+		}
+
 		if(context.IsPerforming(MainMenuInputContext.Gestures.DPadUp))
 		{
 			TryToSelect(EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnUp());
