@@ -36,6 +36,7 @@ namespace Engine
 		#region Fields
 
 		CameraCircuitTransition m_pendingTransition;
+		Action<CameraCircuitTransition> m_pendingCompleted;
 
 		#endregion
 
@@ -74,10 +75,14 @@ namespace Engine
 			if(m_pendingTransition != null)
 			{
 				m_pendingTransition.Camera.gameObject.SetActive(false);
+				m_pendingTransition.Completed -= m_pendingCompleted;
 			}
 
-			transition.Completed += (transitionedCamera) => 
+			Action<CameraCircuitTransition> completed = null;
+			completed = (transitionedCamera) => 
 			{
+				// Each execution responds to a single completion only.
+				transition.Completed -= completed;
 				CameraBlender.Transition(transition.TargetNode.Camera, new TimedBlendFactor(transition.BlendIn));
 				ActiveNode = transition.TargetNode;
 				transitionedCamera.gameObject.SetActive(false);
@@ -90,6 +95,8 @@ namespace Engine
 					onCompleteAction(transition);
 				}
 			};
+			transition.Completed += completed;
+			m_pendingCompleted = completed;
 
 			transition.gameObject.SetActive(true);
 			CameraBlender.Transition(transition.Camera, new TimedBlendFactor(transition.BlendOut));
