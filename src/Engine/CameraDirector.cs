@@ -39,7 +39,7 @@ namespace Engine
 
     void LateUpdate()
     {
-      POV pov = _cameraBlender.POV;
+      POV pov = _cameraBlender != null ? _cameraBlender.POV : null;
       if( pov != null )
       {
         UnityCamera.fieldOfView = pov.FOV;
