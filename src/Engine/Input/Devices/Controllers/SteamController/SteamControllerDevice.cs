@@ -93,7 +93,7 @@ namespace Engine.Input.Devices.Controllers.SteamController
 
             if (!gotState)
             {
-                return;
+                state = new SteamControllerState_t();
             }
 
             m_buttons[Buttons.Button0].CurrentState.IsPressed = (state.ulButtons & 16uL) != 0uL;
