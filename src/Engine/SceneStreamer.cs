@@ -69,9 +69,10 @@ namespace Engine
 
         private void OnSceneLoaded(Scene loadedScene)
         {
+            loadedScene.Unloaded -= OnSceneUnloaded;
             loadedScene.Unloaded += OnSceneUnloaded;
 
-            this.m_loadedScenesByName.Add(loadedScene.SceneName, loadedScene);
+            this.m_loadedScenesByName[loadedScene.SceneName] = loadedScene;
             this.m_activeloader = null;
 
             GameExtensions.SafeInvoke(SceneLoaded, loadedScene);
