@@ -77,7 +77,7 @@ namespace Engine
 			
 			List<UIActivityTransition> validTransitions;
 
-			if (CurrentActivity.FindTransitions(transition => transition.TargetActivity.Name == activityName, out validTransitions))
+			if (CurrentActivity != null && CurrentActivity.FindTransitions(transition => transition.TargetActivity.Name == activityName, out validTransitions))
 			{
 				var selectedTransition = validTransitions[0];
 				
@@ -112,7 +112,7 @@ namespace Engine
 			List<UIActivityTransition> validTransitions;
 			UIActivityTransition selectedTransition;
 
-			if (CurrentActivity.FindTransitions(transition => transition.TargetActivity.Name == activityName, out validTransitions))
+			if (CurrentActivity != null && CurrentActivity.FindTransitions(transition => transition.TargetActivity.Name == activityName, out validTransitions))
 			{
 				selectedTransition = validTransitions[0];
 
