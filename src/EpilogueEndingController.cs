@@ -64,6 +64,7 @@ public class EpilogueEndingController : MonoBehaviour
 
             yield return null;
         }
+        FaceZoomCameraModifier.Contribution = 1;
         
         enabled = false;
     }
