@@ -29,7 +29,7 @@ public class EventStateManager
 			byte[] datafileBytes = new byte[dataFileSize];
 			int bytesRead = _eventStore.FileRead (dataFile, datafileBytes, dataFileSize);
 			string encodedData = Encoding.UTF8.GetString (datafileBytes);
-			_eventDataHt = (Hashtable)MiniJSON.jsonDecode (encodedData);
+			_eventDataHt = MiniJSON.jsonDecode (encodedData) as Hashtable ?? new Hashtable ();
 		}
 	}
 
@@ -98,7 +98,7 @@ public class EventStateManager
 		return new SortedDictionary<string, string>(
 			table
 			.Cast<DictionaryEntry>()
-			.ToDictionary(kvp => kvp.Key.ToString(), kvp => kvp.Value.ToString())
+			.ToDictionary(kvp => kvp.Key.ToString(), kvp => kvp.Value == null ? null : kvp.Value.ToString())
 			);
 	}
 
