@@ -35,7 +35,7 @@ public class FadeAlphaAfterDelay : MonoBehaviour {
         StartCoroutine(Fade());
     }
 
-    void Start () {
+    void Awake () {
         _canvasGroup = GetComponent<CanvasGroup>();
 	}
 
