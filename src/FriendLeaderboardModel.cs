@@ -28,7 +28,7 @@ public class FriendLeaderboardModel : ILeaderboardModel
     /// <param name="entry">An leaderboard entry containing different bits of info.</param>
     public void Add(LeaderboardEntry entry)
     {
-        if (m_dataset.BinarySearch(entry, s_comparer) != 0)
+        if (m_dataset.FindIndex(e => s_comparer.Compare(e, entry) == 0) < 0)
         {
             m_dataset.Add(entry);
         }
@@ -87,6 +87,15 @@ public class FriendLeaderboardModel : ILeaderboardModel
         {
             Action onLoaded = () =>
             {
+                if (m_dataset.Count == 0)
+                {
+                    if (callback != null)
+                    {
+                        callback(new List<LeaderboardEntry>());
+                    }
+                    return;
+                }
+
                 max = Math.Min(max, m_dataset.Count);
                 min = Math.Max(min, 1);
 
@@ -148,7 +157,12 @@ public class FriendLeaderboardModel : ILeaderboardModel
             },
             delegate()
             {
-                // error ignored
+                // error: finish loading with the current data
+                IsLoading = false;
+                if (onLoaded != null)
+                {
+                    onLoaded();
+                }
             });
     }
 }

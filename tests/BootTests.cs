@@ -580,6 +580,23 @@ public class BootTests
     {
         // The Steam stand-in's boards live as long as the test process: other tests' wins are cleared first.
         ((System.Collections.IList)typeof(Steamworks.SteamUserStats).GetField("s_boards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+        // Before any win its boards hold no score: the leaderboard opens on them without an error.
+        BootToTheFridge();
+        var errors = new StringWriter();
+        var standardError = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}");
+            StepUntil(() => false, 120);
+        }
+        finally
+        {
+            Console.SetError(standardError);
+        }
+        Assert.True(Host.Screens.Leaderboards.gameObject.activeInHierarchy);
+        Assert.DoesNotContain("Exception", errors.ToString());
+
         var game = BootIntoKitchenStory();
         Func<GameLogic.States, bool> inState = state => game.GameLogic.StateMachine.CurrentState == state;
         // A quick run, won at once from the console; Return on the end screen's next level button goes on to the lounge,
