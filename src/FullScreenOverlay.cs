@@ -1,7 +1,7 @@
 /*
  * Fades a full-screen UI image by tweening the public Opacity with HOTween and copying it into the
  * image's alpha every frame. Awake builds both tween parameter sets, so FadeIn and FadeOut need
- * Awake to have run first. Each fade pauses any tween running on this object, so a new fade
+ * Awake to have run first. Each fade kills any tween running on this object, so a new fade
  * replaces the old one.
  */
 using Holoville.HOTween;
@@ -29,13 +29,13 @@ public class FullScreenOverlay : MonoBehaviour
 
   public void FadeIn(float duration)
   {
-    HOTween.Pause(this);
+    HOTween.Kill(this);
     HOTween.To(this, duration, m_fadeInTween);
   }
 
   public void FadeOut(float duration)
   {
-    HOTween.Pause(this);
+    HOTween.Kill(this);
     HOTween.To(this, duration, m_fadeOutTween);
   }
 
