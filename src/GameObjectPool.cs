@@ -53,6 +53,10 @@ public class GameObjectPool : MonoBehaviour, IGameObjectPool
     {
         // Already created
 		GameObject instance = Retrieve( id );
+		if( m_unallocatedInstances.Remove( instance ) )
+		{
+			m_allocatedInstances.Add( instance );
+		}
 		instance.transform.position = position;
         instance.transform.rotation = rotation;
 
@@ -69,12 +73,17 @@ public class GameObjectPool : MonoBehaviour, IGameObjectPool
     //Spawn a typed component
     public T Spawn<T>([Optional]Vector3 position, [Optional]Quaternion rotation, Action<GameObject> constructor = null) where T : Component
     {
-        return Spawn(position, rotation, constructor).GetComponent<T>();
+        GameObject instance = Spawn(position, rotation, constructor);
+        return instance != null ? instance.GetComponent<T>() : null;
     }
 
     public GameObject Spawn([Optional]Vector3 position, [Optional]Quaternion rotation, Action<GameObject> constructor = null)
     {
         GameObject instance = Retrieve();
+        if (instance == null)
+        {
+            return null;
+        }
         instance.transform.position = position;
         instance.transform.rotation = rotation;
        
@@ -134,12 +143,12 @@ public class GameObjectPool : MonoBehaviour, IGameObjectPool
         int lastElement = m_unallocatedInstances.Count - 1;
         GameObject instance = m_unallocatedInstances[lastElement];
 
-        // A destroyed entry at the end compares equal to null; it is returned and left in the free
-        // list.
+        // A destroyed entry at the end compares equal to null; it is returned and dropped from the
+        // free list.
+        m_unallocatedInstances.RemoveAt( lastElement );
         if (instance != null)
         {
             m_allocatedInstances.Add( instance );
-            m_unallocatedInstances.RemoveAt( lastElement );
         }
 
         return instance;
