@@ -23,11 +23,11 @@ public class GamepadVibration : MonoBehaviour {
     }
     private float LowFreqMotor
     {
-        get { return Mathf.Clamp01(_triggers.Max(trigger => trigger.LowFreqMotor)); }
+        get { return Mathf.Clamp01(_triggers.Select(trigger => trigger.LowFreqMotor).DefaultIfEmpty(0f).Max()); }
     }
     private float HighFreqMotor
     {
-        get { return Mathf.Clamp01(_triggers.Max(trigger => trigger.HighFreqMotor)); }
+        get { return Mathf.Clamp01(_triggers.Select(trigger => trigger.HighFreqMotor).DefaultIfEmpty(0f).Max()); }
     }
 
     protected void Update()
