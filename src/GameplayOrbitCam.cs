@@ -195,7 +195,7 @@ public class GameplayOrbitCam : OrbitCamera {
                     CastFanEntry data = new CastFanEntry();
                     // The weight is the squared dot product of the feeler direction with the
                     // central direction, so it is never negative.
-                    data.Contribution = Vector3.Dot(rawCastDirection, castRotation * Vector3.forward);
+                    data.Contribution = Vector3.Dot(rawCastDirection, Vector3.forward);
                     data.Contribution *= data.Contribution;
                     data.Distance = distance;
                     CastFanEntries.Push(data, new StaticBlendFactor(data.Contribution), false);
