@@ -97,6 +97,7 @@ public class GasHeaterControl : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		ControlElementHeatByDial();
+		if (_heaterOn)
+			ControlElementHeatByDial();
 	}
 }
