@@ -85,7 +85,12 @@ public class GlobalLeaderboardModel : LeaderboardModel, ILeaderboardModel
             },
             delegate()
             {
-                // error ignored
+                // on error, finish loading without new data
+                IsLoading = false;
+                if (callback != null)
+                {
+                    callback();
+                }
             });
     }
 
@@ -110,7 +115,12 @@ public class GlobalLeaderboardModel : LeaderboardModel, ILeaderboardModel
             },
             delegate()
             {
-                // error ignored
+                // on error, finish loading without new data
+                IsLoading = false;
+                if (callback != null)
+                {
+                    callback();
+                }
             });
     }
 
