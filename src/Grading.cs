@@ -159,7 +159,7 @@ public class Grading : MonoBehaviour
                 timer += Time.unscaledDeltaTime/_eachCriteriaDurationSeconds;
 				c.SetCriteriaTickboxDisplayAnimationProgress(timer);
 			}
-			while (timer < _eachCriteriaDurationSeconds);
+			while (timer < 1);
 
 			if (c.Achieved)
 			{
