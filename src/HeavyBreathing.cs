@@ -44,7 +44,7 @@ public class HeavyBreathing : MonoBehaviour
         float timer = 0;
 
         // Trigger snore sound
-        GameServices.Get<IAudioService>().Play3DSoundFollowingTransform (_snoreInSFX[UnityEngine.Random.Range(0, _snoreInSFX.Length-1)], _snoreSFXParticles);
+        GameServices.Get<IAudioService>().Play3DSoundFollowingTransform (_snoreInSFX[UnityEngine.Random.Range(0, _snoreInSFX.Length)], _snoreSFXParticles);
             
         // The loop stops once the timer reaches the duration, so the last curve input stays just
         // under 1. For example, with 1.5 s at 60 fps the last input is about 0.99.
@@ -71,7 +71,7 @@ public class HeavyBreathing : MonoBehaviour
         float timer = 0;
 
         // Trigger snore sound
-        GameServices.Get<IAudioService>().Play3DSoundFollowingTransform ( _snoreOutSFX[UnityEngine.Random.Range(0, _snoreOutSFX.Length-1)], _snoreSFXParticles);
+        GameServices.Get<IAudioService>().Play3DSoundFollowingTransform ( _snoreOutSFX[UnityEngine.Random.Range(0, _snoreOutSFX.Length)], _snoreSFXParticles);
 
         // Trigger snore exhale
         _snoreSFXParticles.GetComponent<ParticleSystem>().Play();
