@@ -21,6 +21,10 @@ public class ImageStreamer : MonoBehaviour, IService, IGameService
 
         if (request.exception != null) 
         {
+            if (failAction != null) 
+            {
+                failAction();
+            }
             yield break;
         }
 
