@@ -16,7 +16,12 @@ public class ImpactNoiseCollisionDispatcher : MonoBehaviour
 
     protected void OnCollisionEnter(Collision collision)
     {
-        _collisionEnterCallback(collision);
+        _collisionEnterCallback?.Invoke(collision);
+    }
+
+    protected void OnCollisionStay(Collision collision)
+    {
+        _collisionStayCallback?.Invoke(collision);
     }
 
     public void Setup(Action<Collision> collisionEnter, Action<Collision> collisionStay)
