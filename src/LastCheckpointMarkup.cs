@@ -106,7 +106,7 @@ public class LastCheckpointMarkup : CheckpointMarkupBase
         while (time < duration)
         {
             time += Time.deltaTime;
-            camera.angleX += spinRate;
+            camera.angleX += spinRate * 60f * Time.deltaTime;
 
             yield return null;
         }
@@ -124,7 +124,7 @@ public class LastCheckpointMarkup : CheckpointMarkupBase
 
         Rigidbody rb = bread.Model.RootRigidbody;
 
-        AlignTransform alignScipt = rb.gameObject.AddComponent<AlignTransform>();
+        AlignTransform alignScipt = rb.gameObject.GetComponent<AlignTransform>();
         if (alignScipt != null)
         {
             Destroy(alignScipt);
