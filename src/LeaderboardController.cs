@@ -48,8 +48,10 @@ public class LeaderboardController : MonoBehaviour
     public void FocusOnUser()
     {
         this._view.SortMode = LeaderboardView.SortModes.User;
-        m_friendModelIterator.Mid = m_friendsModel.PivotEntry.Rank;
-        m_globalModelIterator.Mid = m_globalModel.PivotEntry.Rank;
+        if (m_friendsModel.PivotEntry != null)
+            m_friendModelIterator.Mid = m_friendsModel.PivotEntry.Rank;
+        if (m_globalModel.PivotEntry != null)
+            m_globalModelIterator.Mid = m_globalModel.PivotEntry.Rank;
     }
 
     public void FocusOnTop()
