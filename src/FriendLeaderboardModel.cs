@@ -48,6 +48,7 @@ public class FriendLeaderboardModel : ILeaderboardModel
             }
 
             m_boardName = value;
+            PivotEntry = null;
             Clear();
             Fetch();
         }

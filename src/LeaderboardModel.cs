@@ -81,6 +81,7 @@ public abstract class LeaderboardModel
     public void Clear()
     {
         m_dataset.Clear();
+        PivotEntry = null;
     }
 
     public static void UpdateModel(ILeaderboardModel model, IEnumerable<LeaderboardEntry_t> leaderboardEntryTs)
