@@ -33,6 +33,8 @@ public class GradeScores
                 return C;
             case EGrades.D:
                 return D;
+            case EGrades.E:
+                return E;
             default:
                 return Single.PositiveInfinity;
         }
