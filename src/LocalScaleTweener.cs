@@ -19,10 +19,18 @@ public class LocalScaleTweener : MonoBehaviour
 
     public bool IsPlaying { get; private set; }
 
+    private int _runningTweens;
+
     public void Stop()
     {
-        HOTween.Pause(_target);
+        HOTween.Pause(this);
+        _runningTweens = 0;
         IsPlaying = false;
+    }
+
+    private int ActiveAxisCount()
+    {
+        return (XAxis.Active ? 1 : 0) + (YAxis.Active ? 1 : 0) + (ZAxis.Active ? 1 : 0);
     }
 
     public void PlayTween(float delay = 0)
@@ -85,6 +93,7 @@ public class LocalScaleTweener : MonoBehaviour
             HOTween.To(this, customDuration, zParms);
         }
 
+        _runningTweens = ActiveAxisCount();
         IsPlaying = true;
     }
 
@@ -125,6 +134,7 @@ public class LocalScaleTweener : MonoBehaviour
             HOTween.To(this, Duration, zParms);
         }
 
+        _runningTweens = ActiveAxisCount();
         IsPlaying = true;
     }
 
@@ -165,12 +175,14 @@ public class LocalScaleTweener : MonoBehaviour
             HOTween.To(this, Duration, zParms);
         }
 
+        _runningTweens = ActiveAxisCount();
         IsPlaying = true;
     }
 
     void OnTweenComplete(TweenEvent pCallbackData)
     {
-        IsPlaying = false;
+        _runningTweens = Mathf.Max(0, _runningTweens - 1);
+        IsPlaying = _runningTweens > 0;
     }
 
     void Update()
