@@ -48,7 +48,7 @@ public class MainMenuOptionNavigation : MonoBehaviour {
                 _optionUI.SelectNext();
             }
 
-            if (_may4thMagnet.activeSelf) {
+            if (_may4thMagnet.activeSelf || _tf2Magnet.activeSelf) {
                 if (m_inputContext.IsPerforming(MainMenuInputContext.Gestures.SelectLeft) || m_inputContext.IsPerforming(MainMenuInputContext.Gestures.DPadLeft)) {
                     _optionUI.SelectLeft();
                 }
