@@ -97,6 +97,10 @@ public class MeshJournalPlayer : MonoBehaviour
 		
 		m_isFinished = false;
 		
+		if (recording != null && recording != m_recording)
+		{
+			EndTime = recording.LastSampleTime;
+		}
 		m_recording = recording;
 		m_elapsedPlayTime = startTime;
 		m_isPlaying = true;
