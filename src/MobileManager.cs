@@ -11,6 +11,7 @@ public class MobileManager {
 		if(plugins == null){
 			plugins = new GameObject("SHARED/PLUGINS");
 		}
+		UnityEngine.Object.DontDestroyOnLoad(plugins.transform.root.gameObject);
 		
 		
 		IABGooglePlayGameServicesEventListener googlePlayPlugin = FindObjectOfType<IABGooglePlayGameServicesEventListener>();
