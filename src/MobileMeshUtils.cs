@@ -191,7 +191,7 @@ public class MobileMeshUtils
                 if (meshFilter != null && meshFilter.sharedMesh != null)
                 {
                     int verts = numVerts + meshFilter.sharedMesh.vertexCount;
-                    if (verts > 65535)
+                    if (verts > 65535 && agg.Count > 0)
                     {   // Max 16bit mesh size
                         GameObject partition = CombineMeshRenderers(agg.ToArray(), lmIndex, mergeSubMeshes, attachSubmeshInfo, castShadows);
                         partition.transform.parent = result.transform;
@@ -213,15 +213,15 @@ public class MobileMeshUtils
             }
         }
 
-        if (stripSrc)
-        {
-            StripSrc(meshRenderers);
-        }
         // Because once we have combined the meshses we don't really need the original true meshes any more, we can strip/hide them, however, if we
         // wish to retain submesh info then we need to add backup copies so the iPad device can still decompile them at runtime.
         if (attachSubmeshInfo)
         {
             EnsureReadableMeshes(meshRenderers);
+        }
+        if (stripSrc)
+        {
+            StripSrc(meshRenderers);
         }
     }
 
@@ -276,18 +276,22 @@ public class MobileMeshUtils
         mesh.vertices = vertices.ToArray();
         if (colors.Count > 0)
         {
+            PadTo(colors, vertices.Count, Color.white);
             mesh.colors = colors.ToArray();
         }
         if (normals.Count > 0)
         {
+            PadTo(normals, vertices.Count, Vector3.zero);
             mesh.normals = normals.ToArray();
         }
         if (uv1s.Count > 0)
         {
+            PadTo(uv1s, vertices.Count, Vector2.zero);
             mesh.uv = uv1s.ToArray();
         }
         if (uv2s.Count > 0)
         {
+            PadTo(uv2s, vertices.Count, Vector2.zero);
             if (attachSubmeshInfo || lmIndex >= 0)
             {
                 if (lmIndex >= 0)
@@ -353,16 +357,24 @@ public class MobileMeshUtils
             max = Vector2.Max(max, uv);
         }
         Vector2 diff = max - min;
-        float longestDiff = Mathf.Max(diff.x, diff.y);
+        float longestDiff = Mathf.Max(diff.x, diff.y, Mathf.Epsilon);
         Vector2[] norms = new Vector2[uvs.Length];
         int idx = 0;
         foreach (Vector2 uv in uvs)
         {
-            float x = (uv.x - min.x) / diff.x;
-            float y = (uv.y - min.y) / diff.y;
+            float x = (uv.x - min.x) / longestDiff;
+            float y = (uv.y - min.y) / longestDiff;
             norms[idx++] = new Vector2(x, y);
         }
         return norms;
+    }
+
+    private static void PadTo<T>(List<T> list, int count, T value)
+    {
+        while (list.Count < count)
+        {
+            list.Add(value);
+        }
     }
 
     // if mergeSubmeshes == false then emesh will be broken up into equal submeshes
@@ -391,6 +403,7 @@ public class MobileMeshUtils
         }
         if (meshColors != null && meshColors.Length > 0)
         {
+            PadTo(colors, offset, Color.white);
             colors.AddRange(meshColors);
         }
 
@@ -411,12 +424,14 @@ public class MobileMeshUtils
             {
                 normals2[i] = normalXform * normals2[i];
             }
+            PadTo(normals, offset, Vector3.zero);
             normals.AddRange(normals2);
         }
 
         Vector2[] uvs = meshToMerge.uv;
         if (uvs != null && uvs.Length > 0)
         {
+            PadTo(uv1s, offset, Vector2.zero);
             uv1s.AddRange(uvs);
         }
 
@@ -428,6 +443,7 @@ public class MobileMeshUtils
 
         if (uvs != null && uvs.Length > 0)
         {
+            PadTo(uv2s, offset, Vector2.zero);
             foreach (Vector2 uv in uvs)
             {
                 float x = uv.x * lightmapScaleOffset.x + lightmapScaleOffset.z;
