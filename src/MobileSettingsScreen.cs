@@ -112,8 +112,11 @@ public class MobileSettingsScreen : MonoBehaviour
     {
         IAudioService audioService = GameServices.Get<IAudioService>();
 
-        _soundVolumeSlider.value = audioService.SFXMasterVolume;
-        _musicVolumeSlider.value = audioService.MusicMasterVolume;
+        if( audioService != null )
+        {
+            _soundVolumeSlider.value = audioService.SFXMasterVolume;
+            _musicVolumeSlider.value = audioService.MusicMasterVolume * _musicVolumeSlider.maxValue;
+        }
         invertCameraXAxisToggle.isOn = Preferences.InvertCameraXAxis;
         invertCameraYAxisToggle.isOn = Preferences.InvertCameraYAxis;
         safezoneEnabledToggle.isOn = Preferences.SafezoneEnabled;

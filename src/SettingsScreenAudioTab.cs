@@ -31,7 +31,7 @@ public class SettingsScreenAudioTab : SettingsScreenTab
     {
         IAudioService audioService = GameServices.Get<IAudioService>();
         _soundVolumeSlider.value = audioService.SFXMasterVolume;
-        _musicVolumeSlider.value = audioService.MusicMasterVolume;
+        _musicVolumeSlider.value = audioService.MusicMasterVolume * _musicVolumeSlider.maxValue;
     }
 
     public override Selectable FirstSelectable
