@@ -55,10 +55,14 @@ public class MobileSpreadingMenu : MonoBehaviour
 
         Texture2D image = new Texture2D(_texture.width, _texture.height, TextureFormat.RGB24, false);
 
-        image.ReadPixels(new Rect(Screen.width / 2 - _texture.width / 2,
-            Screen.height / 2 - _texture.height / 2,
+        image.ReadPixels(new Rect(0,
+            0,
             _texture.width, _texture.height), 0, 0, false);
         image.Apply();
+        if(_texture2D != null)
+        {
+            Destroy(_texture2D);
+        }
         _texture2D = image;
 
         byte[] bytes = image.EncodeToPNG();
