@@ -128,9 +128,9 @@ public class MouseCameraControl : MonoBehaviour
 
     protected void Update()
     {
-        // Nothing happens unless a target is set, the game is playing and the game camera has
-        // already been cached.
-        if (this.target && Application.isPlaying && GameCamera != null)
+        // Nothing happens unless a target is set, the game is playing and the game camera is
+        // cached or can be found.
+        if (this.target && Application.isPlaying)
         {
             GetCameraReference();
 

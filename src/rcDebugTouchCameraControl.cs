@@ -13,7 +13,7 @@ public class rcDebugTouchCameraControl : MouseCameraControl
 	// Update is called once per frame
 	protected void Update () 
 	{
-		if( this.target && Application.isPlaying && this.GameCamera != null)
+		if( this.target && Application.isPlaying)
 		{
 			GetCameraReference();
 			float xSpeedToUse = flipX == true ? -xSpeed : xSpeed;
