@@ -86,7 +86,11 @@ public class OccludableObject : MonoBehaviour
 		{
 			// Each frame moves Opacity a fraction deltaTime/10 of the remaining gap; at 60 fps
 			// that is about 0.17% of the gap per frame.
-			Opacity = Mathf.Lerp(Opacity, desiredOpacity, Time.deltaTime/10f);
+			// Once a step no longer changes Opacity, it is set to the target so the loop ends.
+			float next = Mathf.Lerp(Opacity, desiredOpacity, Time.deltaTime/10f);
+			if(next == Opacity && Time.deltaTime > 0f)
+				next = desiredOpacity;
+			Opacity = next;
 			yield return null;
 		}
 
