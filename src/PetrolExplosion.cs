@@ -30,7 +30,7 @@ public class PetrolExplosion : MonoBehaviour
     public string resetExplosion = "Reset Explosion";
     
     private ParticleSystem particleFlash;
-    private bool kaboom = true;
+    private bool kaboom = false;
 
     public bool hasExploded
     {
@@ -104,6 +104,7 @@ public class PetrolExplosion : MonoBehaviour
     public void ResetExplosion()
     {
         BroadcastMessage("Reset");
+        kaboom = false;
         
         if(_goToActivate.Length > 0)
         {
