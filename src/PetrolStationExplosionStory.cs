@@ -49,14 +49,14 @@ public class PetrolStationExplosionStory : PetrolStationExplosionTransition
         LTGame.Instance.HUDView.StatsBar.Hide(true);
         // Camera Shake
         CameraShake shake = _explosionCam.GetComponent<CameraShake>();
-        while(t < _screenShakeTime)
+        while(t < 1)
         {
             t += (Time.deltaTime/_screenShakeTime);
             shake.shakeAmount = _maxShakeAmount*_screenShakeCurve.Evaluate(t);
             yield return null;
         }
         t = 0;
-        while(t <= _whiteFadeInTime)
+        while(t <= 1)
         {
             t += (Time.deltaTime/_whiteFadeInTime);
             _whiteOut.alpha = _whiteFadeInCurve.Evaluate(t);
@@ -82,7 +82,7 @@ public class PetrolStationExplosionStory : PetrolStationExplosionTransition
         yield return new WaitForSeconds(_whiteOutWaitAfterLoadForFadeOut);
         // Then Fade Out
         t = 0;
-        while(t <= _whiteFadeOutTime)
+        while(t <= 1)
         {
             t += (Time.deltaTime/_whiteFadeOutTime);
             _whiteOut.alpha = _whiteFadeOutCurve.Evaluate(t);
