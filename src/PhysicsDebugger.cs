@@ -197,6 +197,10 @@ public class PhysicsDebugger : MonoBehaviour
 	
 	public void DrawSelectionSlider( )
 	{
+		if( rigidBodies == null )
+		{
+			LoadRigidBodies();
+		}
 		Rigidbody rb = rigidBodies[curRB];
 		string label = (curRB+1) + ": ";
 		label += (rb != null) ? rb.name : "null";
@@ -387,8 +391,8 @@ public class PhysicsDebugger : MonoBehaviour
 		Vector3 pt7 = bounds.max;
 		Vector3 pt8 = new Vector3( bounds.max.x, bounds.max.y, bounds.min.z );
 		
-		GL.Begin( GL.LINES );
 		lineMaterial.SetPass( 0 );
+		GL.Begin( GL.LINES );
 		GL.Color( color ); 
 		
 		// Draw lines
