@@ -43,6 +43,7 @@ public class PlayerShipControlWithRoll : MonoBehaviour
 
     [SerializeField] private RawImage _vignette;
     private float damageVignetteAmount;
+    private Coroutine _vignetteRoutine;
     private Color vinStartingCol;
 
     private TrailRenderer[] trails;
@@ -75,7 +76,8 @@ public class PlayerShipControlWithRoll : MonoBehaviour
 
         _followCamera.AddShakeTime(damage);
         damageVignetteAmount = _vignetteAddPerHit;
-        StartCoroutine(DamageVignette());
+        if (_vignetteRoutine != null) StopCoroutine(_vignetteRoutine);
+        _vignetteRoutine = StartCoroutine(DamageVignette());
     }
 
     private IEnumerator DamageVignette()
