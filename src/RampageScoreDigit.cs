@@ -118,7 +118,7 @@ public class RampageScoreDigit : MonoBehaviour
         outline.enabled = false;
         while (timer < 0.6f)
         {
-            float progress = Mathf.Clamp01(timer / 1f);
+            float progress = Mathf.Clamp01(timer / 0.6f);
             progress = _disposeYDisplacementCurve.Evaluate(progress);
 
             float offset = Mathf.Lerp(0f, -80f, progress);
