@@ -205,6 +205,18 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 						GooglePlayAchievementsProvider.ReconcileOfflineAchievements();
 					}
 				}
+				else
+				{
+					loadedSnapshotData = snapshot.snapshotData;
+					string title 	= GameServices.Get<LocalizationService>().GetString("saveFileConflictTitle");
+					string message	= GameServices.Get<LocalizationService>().GetString("saveFileConflictNewerCloudSaveText");
+					string button1	= GameServices.Get<LocalizationService>().GetString("keepCloudSave");
+					string button2	= GameServices.Get<LocalizationService>().GetString("keepLocalSave");
+					
+					EtceteraAndroidManager.alertButtonClickedEvent += resolveCloudSaveNewerThanLocalSave;
+					EtceteraAndroidManager.alertCancelledEvent += resolveCancelled;
+					EtceteraAndroid.showAlert( title, message, button1, button2 );
+				}
 			}
 			catch( Exception )//if this is the current snapshot, it didn't match the current version, or something worse.
 			{
@@ -305,13 +317,13 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 		EtceteraAndroidManager.alertButtonClickedEvent -= resolveNewCloudSave;
 		EtceteraAndroidManager.alertCancelledEvent -= resolveCancelled;
 
-		if( button == "Keep Local Save" )
+		if( button == GameServices.Get<LocalizationService>().GetString("keepLocalSave") )
 		{
 			State = SaveFileState.Loaded;
 			Save();
 			GooglePlayAchievementsProvider.ReconcileOfflineAchievements();
 		}
-		else if( button == "Start Again" )
+		else if( button == GameServices.Get<LocalizationService>().GetString("startAgain") )
 		{
 			ResetSave( true, false );
 			GooglePlayAchievementsProvider.ClearPendingOfflineAchievements();
@@ -322,7 +334,7 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 	{
 		EtceteraAndroidManager.alertButtonClickedEvent -= resolveNewLocalSave;
 		EtceteraAndroidManager.alertCancelledEvent -= resolveCancelled;
-		if( button == "OK" )
+		if( button == GameServices.Get<LocalizationService>().GetString("OK") )
 		{
 			if (loadedSnapshotData != null)
 			{
@@ -335,11 +347,11 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 		EtceteraAndroidManager.alertButtonClickedEvent -= resolveCloudSaveNewerThanLocalSave;
 		EtceteraAndroidManager.alertCancelledEvent -= resolveCancelled;
 		
-		if( button == "Keep Cloud Save" )
+		if( button == GameServices.Get<LocalizationService>().GetString("keepCloudSave") )
 		{
 			ReadLoadedSnapshotData();
 		}
-		else if( button == "Keep Local Save" )
+		else if( button == GameServices.Get<LocalizationService>().GetString("keepLocalSave") )
 		{
 			loadedSnapshotData = null;
 			State = SaveFileState.Loaded;
@@ -353,11 +365,11 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 		EtceteraAndroidManager.alertButtonClickedEvent -= resolveCloudSaveOlderThanLocalSave;
 		EtceteraAndroidManager.alertCancelledEvent -= resolveCancelled;
 		
-		if( button == "Keep Cloud Save" )
+		if( button == GameServices.Get<LocalizationService>().GetString("keepCloudSave") )
 		{
 			ReadLoadedSnapshotData();
 		}
-		else if( button == "Keep Local Save" )
+		else if( button == GameServices.Get<LocalizationService>().GetString("keepLocalSave") )
 		{
 			loadedSnapshotData = null;
 			State = SaveFileState.Loaded;
@@ -371,13 +383,13 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 		EtceteraAndroidManager.alertButtonClickedEvent -= resolveCloudLoadFailed;
 		EtceteraAndroidManager.alertCancelledEvent -= resolveCancelled;
 		
-		if( button == "Use Local Save Only" )
+		if( button == GameServices.Get<LocalizationService>().GetString("useLocalSaveOnly") )
 		{
 			State = SaveFileState.Loaded;
 			noCloudSaving = true;
 			GooglePlayAchievementsProvider.ReconcileOfflineAchievements();
 		}
-		else if( button == "Retry" )
+		else if( button == GameServices.Get<LocalizationService>().GetString("retry") )
 		{
 			State = SaveFileState.Loading;
 			spinnerVisible = true;
@@ -397,13 +409,13 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 		EtceteraAndroidManager.alertButtonClickedEvent -= resolveCloudSaveFailed;
 		EtceteraAndroidManager.alertCancelledEvent -= resolveCancelled;
 		
-		if( button == "Use Local Save Only" )
+		if( button == GameServices.Get<LocalizationService>().GetString("useLocalSaveOnly") )
 		{
 			State = SaveFileState.Loaded;
 			noCloudSaving = true;
 			GooglePlayAchievementsProvider.ReconcileOfflineAchievements();
 		}
-		else if( button == "Retry" )
+		else if( button == GameServices.Get<LocalizationService>().GetString("retry") )
 		{
 			Save();
 		}
@@ -411,6 +423,14 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 
 	private void resolveCancelled()
 	{
+		EtceteraAndroidManager.alertButtonClickedEvent -= resolveNewCloudSave;
+		EtceteraAndroidManager.alertButtonClickedEvent -= resolveNewLocalSave;
+		EtceteraAndroidManager.alertButtonClickedEvent -= resolveCloudSaveNewerThanLocalSave;
+		EtceteraAndroidManager.alertButtonClickedEvent -= resolveCloudSaveOlderThanLocalSave;
+		EtceteraAndroidManager.alertButtonClickedEvent -= resolveCloudLoadFailed;
+		EtceteraAndroidManager.alertButtonClickedEvent -= resolveCloudSaveSuccess;
+		EtceteraAndroidManager.alertButtonClickedEvent -= resolveCloudSaveFailed;
+		EtceteraAndroidManager.alertCancelledEvent -= resolveCancelled;
 		//load this again to get us back to the challenge screen
 		Load();
 	}
