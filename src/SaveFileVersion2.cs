@@ -126,7 +126,7 @@ public class SaveFileVersion2 : ConvertableSaveFile
 		{
 			BestGradesDeliciousness[grade] = 0;
 			BestGradesEdibility[grade] = 0;
-			BestGradesTime[grade] = 0;
+			BestGradesTime[grade] = 3599f;
 			BestTimes[grade] = -1;
 		}
 	}
