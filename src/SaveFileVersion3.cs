@@ -24,7 +24,7 @@ public class SaveFileVersion3
     /// </summary>
     public SaveFileVersion3(string saveString)
     {
-        SerializingSkeleton deserialized = JsonConvert.DeserializeObject<SerializingSkeleton>(saveString);
+        SerializingSkeleton deserialized = CheckNull(JsonConvert.DeserializeObject<SerializingSkeleton>(saveString), "Save Data");
 
         _integers = CheckNull(deserialized.Integers, "Integers Dictionary");
         _floats = CheckNull(deserialized.Floats, "Floats Dictionary");
@@ -111,12 +111,14 @@ public class SaveFileVersion3
         {
             string gradeKey = CreateKey(venueId, ZeroGravityModeKey, "BestGrade");
             string fuelKey = CreateKey(venueId, ZeroGravityModeKey, "BestGradeFuel");
+            string edibilityKey = CreateKey(venueId, ZeroGravityModeKey, "BestGradeEdibility");
             string timeKey = CreateKey(venueId, ZeroGravityModeKey, "BestGradeTime");
             string bestTimeKey = CreateKey(venueId, ZeroGravityModeKey, "BestTime");
 
             if (_integers.ContainsKey(gradeKey))
             {
                 EnsureFloatAttributeExists(fuelKey, 0);
+                EnsureFloatAttributeExists(edibilityKey, 0);
                 EnsureFloatAttributeExists(timeKey, 3599);
                 EnsureFloatAttributeExists(bestTimeKey, _floats[timeKey]);
 
@@ -132,7 +134,7 @@ public class SaveFileVersion3
             }
             else
             {
-                CheckFloatAttributesDoNotExist(fuelKey, timeKey, bestTimeKey);
+                CheckFloatAttributesDoNotExist(fuelKey, edibilityKey, timeKey, bestTimeKey);
             }
         }
     }
