@@ -51,7 +51,10 @@ public class Scene : MonoBehaviour
 
     private void Awake()
     {
-        DontDestroyOnLoad(this);
+        if (Application.isPlaying)
+        {
+            DontDestroyOnLoad(this);
+        }
     }
 
     public static Scene FindMarkerByScenePath(string scenePath)
