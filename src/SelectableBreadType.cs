@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class SelectableBreadType : MonoBehaviour{
 	[SerializeField] private LTGameMode _unlockMode;
@@ -10,6 +11,8 @@ public class SelectableBreadType : MonoBehaviour{
 	
 	[SerializeField] private Material _lockMaterial;
 	
+	private Dictionary<Renderer, Material[]> _originalMaterials = new Dictionary<Renderer, Material[]>();
+	
 	public LTGameMode	UnlockMode{	get	{ return _unlockMode; } }
 	public ZenriVik.BreadTypes BreadType{ get{ return _breadType; } }
 
@@ -20,6 +23,18 @@ public class SelectableBreadType : MonoBehaviour{
 				var renderers = GetComponentsInChildren<Renderer>();
 				foreach(var render in renderers)
 				{
+					if(!value)
+					{
+						Material[] original;
+						if(_originalMaterials.TryGetValue(render, out original))
+						{
+							render.sharedMaterials = original;
+							_originalMaterials.Remove(render);
+						}
+						continue;
+					}
+					if(!_originalMaterials.ContainsKey(render))
+						_originalMaterials[render] = render.sharedMaterials;
 					if(render.materials.Length > 0)
 					{
 						var mats = new Material[render.materials.Length];
