@@ -35,12 +35,12 @@ public class SelectableMenuButton : MonoBehaviour {
 		get{ return m_isVisible; }
 		set{
 			if( m_isVisible != value ){
-				m_isVisible = value;
-				if( m_isVisible ){
+				if( value ){
 					Show();
 				} else{
 					Hide();
 				}
+				m_isVisible = value;
 			}
 		}
 	}
