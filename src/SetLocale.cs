@@ -21,15 +21,14 @@ public class SetLocale : ConsoleCommand
 
     foreach (LocalizationService.Locale value in LTEnumUtils.GetEnumList<LocalizationService.Locale>())
     {
-      // Keys are lowercased, but the argument is looked up exactly as typed, so any capital letter
-      // in the input makes the lookup fail.
+      // Keys are lowercased, and the argument is lowercased the same way before the lookup.
       _values.Add(value.ToString().ToLower(), value);
     }
   }
 
   protected override Output Process(CommandParameters parameters)
   {
-    string locale = parameters["locale"].ValueAs<string>();
+    string locale = parameters["locale"].ValueAs<string>().ToLower();
 
     if (_values.ContainsKey(locale))
     {
