@@ -21,14 +21,14 @@ public class SetLocalizationTestMode : ConsoleCommand
 
     foreach (LocalizationService.LocalizationTestMode value in LTEnumUtils.GetEnumList<LocalizationService.LocalizationTestMode>())
     {
-      // The argument is not lowercased before lookup, so only all-lowercase input can match a key.
+      // The argument is lowercased before lookup, so input in any letter case can match a key.
       _values.Add(value.ToString().ToLower(), value);
     }
   }
 
   protected override Output Process(CommandParameters parameters)
   {
-    string mode = parameters["mode"].ValueAs<string>();
+    string mode = parameters["mode"].ValueAs<string>().ToLower();
 
     if (_values.ContainsKey(mode))
     {
