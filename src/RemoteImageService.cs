@@ -152,7 +152,7 @@ public class RemoteImageService : MonoBehaviour, IRemoteService
 			string url = string.Format ("/image/shared/{0}?auth_ticket={1}", imageUploadUrl, authTicket);
 			UserService.OnResponseHandler handler = (string response, int code) => {
 				var remoteFileMetadata = JsonConvert.DeserializeObject<RemoteFileMetadata>(response);
-				if(remoteFileMetadata.exists && onResult != null) {
+				if(onResult != null) {
 					onResult(remoteFileMetadata);
 				}
 			};

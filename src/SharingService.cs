@@ -50,14 +50,16 @@ public class SharingService : MonoBehaviour, IService, IGameService, ISharingSer
 		// First, retrieve an upload URL from the cloud
 		bool gotURL = false;
 		RemoteImageService.UploadUrl uploadUrl = null;
-		Remote.Service<RemoteImageService>().GetUploadUrl(ContentTypes.Png, new System.Action<RemoteImageService.UploadUrl>
-		(
-			(RemoteImageService.UploadUrl url)=>
-			{
-				uploadUrl = url;
-				gotURL = true;
-			}
-		), null);
+		Remote.Request<RemoteImageService>((service) => {
+			service.GetUploadUrl(ContentTypes.Png, new System.Action<RemoteImageService.UploadUrl>
+			(
+				(RemoteImageService.UploadUrl url)=>
+				{
+					uploadUrl = url;
+					gotURL = true;
+				}
+			), () => { CancelShare(); });
+		},	() => { CancelShare(); });
 		while(!gotURL) 
 			yield return null;
 		
@@ -74,6 +76,8 @@ public class SharingService : MonoBehaviour, IService, IGameService, ISharingSer
 				checkRemoteFileExists(uploadUrl.key, delegate(RemoteImageService.RemoteFileMetadata meta) {
 				if(meta!=null && meta.exists) {
 					imageUploaded = true;
+				} else {
+					CancelShare();
 				}
 			});
 		}));
@@ -122,7 +126,7 @@ public class SharingService : MonoBehaviour, IService, IGameService, ISharingSer
 						uploadUrl = url;
 						gotURL = true;
 					}
-				), null);
+				), () => { CancelShare(); });
 		},	() => { CancelShare(); });
 		while(!gotURL) 
 			yield return null;
@@ -141,6 +145,8 @@ public class SharingService : MonoBehaviour, IService, IGameService, ISharingSer
 				checkRemoteFileExists(uploadUrl.key, delegate(RemoteImageService.RemoteFileMetadata meta) {
 					if(meta!=null && meta.exists) {
 						imageUploaded = true;
+					} else {
+						CancelShare();
 					}
 				});
 			}));
