@@ -19,6 +19,7 @@ public class Singleton
         T singleton = instance as T;
         if(singleton == null)
         {
+            s_instancesByType.Remove(typeof(T));
             singleton = AddComponent<T>();
         }
 
