@@ -56,6 +56,7 @@ public class SkinnedMeshRecording
 	public Sample Query(float time)
 	{
 		int s = Samples.FindIndex( sample => sample.Time >= time);
+		if (s < 0) s = this.Samples.Count-1;
 		s = Math.Min(s, this.Samples.Count-1);
 		s = Math.Max(s, 0);
 		Sample recent = this.Samples[s];
