@@ -16,8 +16,15 @@ public class SliceTouchCornerUI : MonoBehaviour
         EasyTouch.On_TouchUp += OnStopTouchCorner;
     }
 
+    private void OnDisable()
+    {
+        Disable();
+    }
+
     private void Disable()
     {
+        EasyTouch.On_TouchDown -= OnTouchCorner;
+        EasyTouch.On_TouchUp -= OnStopTouchCorner;
     }
 
     public BreadCorners[] Corners
