@@ -89,7 +89,7 @@ public class SmoothFollow2 : MonoBehaviour
     {
         var shakevector = Random.insideUnitSphere * _currentThrustShake;
 
-        _shakeTime -= Time.deltaTime;
+        _shakeTime = Mathf.Max(0f, _shakeTime - Time.deltaTime);
 
         return shakevector;
     }
