@@ -40,6 +40,7 @@ public class SnapshotCache : MonoBehaviour
 			gifFramesInOrder.Add(_gifFrames[lastGifFrameIdx]);
 			lastGifFrameIdx = (lastGifFrameIdx+1) % _gifFrames.Count;	
 		}
+		gifFramesInOrder.Add(_gifFrames[_lastGifFrame]);
 		return gifFramesInOrder;
 	}
 
