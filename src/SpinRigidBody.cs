@@ -1,6 +1,6 @@
 /*
- * Each physics step adds DirectionDelta, scaled by the fixed timestep, as torque about Body's
- * local axes, so the torque per second does not depend on the step rate.
+ * Each physics step adds DirectionDelta, scaled by the 0.02 s base step, as continuous torque about
+ * Body's local axes, so the torque per second does not depend on the step rate.
  */
 using UnityEngine;
 
@@ -15,6 +15,6 @@ public class SpinRigidBody : MonoBehaviour
     protected void FixedUpdate()
     {
         // apply torque
-        Body.AddRelativeTorque(DirectionDelta * Time.fixedDeltaTime);
+        Body.AddRelativeTorque(DirectionDelta * 0.02f);
     }
 }
