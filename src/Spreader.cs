@@ -14,7 +14,7 @@ public class Spreader : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.attachedRigidbody.gameObject.layer == LayerMask.NameToLayer("Toast"))
+        if (other.attachedRigidbody != null && other.attachedRigidbody.gameObject.layer == LayerMask.NameToLayer("Toast"))
         {
             SpreadableSection section = other.attachedRigidbody.gameObject.GetComponent<SpreadableSection>();
             if (section == null)
