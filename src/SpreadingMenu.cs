@@ -168,10 +168,18 @@ public class SpreadingMenu : MonoBehaviour, IUIScreen
                 {
                     _sharingService.SavePngToDisk(_snapshotCache.CurrentSnapshot(), OnShared);
                 }
+                else
+                {
+                    OnShared();
+                }
             }
             else if (_gifToggle.isOn)
             {
                 _sharingService.StartSaveGifCoroutine(_snapshotCache.GifFramesList(), OnShared);
+            }
+            else
+            {
+                OnShared();
             }
 
             _sharingViewPanel.SetActive(false);
@@ -192,10 +200,18 @@ public class SpreadingMenu : MonoBehaviour, IUIScreen
             {
                 _sharingService.StartSharePNGCoroutine(network, image, OnShared);
             }
+            else
+            {
+                OnShared();
+            }
         }
         else if (_gifToggle.isOn)
         {
             _sharingService.StartShareGifCoroutine(network, _snapshotCache.GifFramesList(), OnShared);
+        }
+        else
+        {
+            OnShared();
         }
 
         _sharingViewPanel.SetActive(false);
