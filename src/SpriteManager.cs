@@ -64,7 +64,7 @@ public class SpriteManager : MonoBehaviour {
 		if(!_sharedMaterial)
 			GetComponent<Renderer>().material.SetTextureScale(_textureName, new Vector2(_patchWidth, _patchHeight));
 		else
-			GetComponent<Renderer>().sharedMaterial.SetTextureScale("_MainTex", new Vector2(_patchWidth, _patchHeight));
+			GetComponent<Renderer>().sharedMaterial.SetTextureScale(_textureName, new Vector2(_patchWidth, _patchHeight));
 	
 		_elapsedFrameTime = Time.time;
 		_PlaybackCurveInc = 1f / (float)_totalFrames;
@@ -124,7 +124,7 @@ public class SpriteManager : MonoBehaviour {
 				if(Time.time > (_elapsedFrameTime))
 				{
 					//curve
-					_currentSpriteFrame = Mathf.RoundToInt(_PlaybackCurve.Evaluate(_PLaybackCurveProg) * _totalFrames);
+					_currentSpriteFrame = Mathf.Min(Mathf.RoundToInt(_PlaybackCurve.Evaluate(_PLaybackCurveProg) * _totalFrames), _totalFrames - 1);
 			
 					//constant
 					_elapsedFrameTime = Time.time + _frameDiff;
