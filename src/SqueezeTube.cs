@@ -109,8 +109,9 @@ public class SqueezeTube : MonoBehaviour
 
     IEnumerator ShootTubeTimer()
     {
+        GameObject go = trGo;
         yield return null;
-        Rigidbody[] rb = trGo.GetComponentsInChildren<Rigidbody>();
+        Rigidbody[] rb = go.GetComponentsInChildren<Rigidbody>();
         Vector3 shotVec = transform.forward * Random.Range(.8f, 1.2f) + transform.right * Random.Range(-.2f, .2f) + new Vector3(0,.5f,0);
         Debug.Log(shotVec);
         Debug.DrawLine(_tubeEmiterPosition.position, _tubeEmiterPosition.position + shotVec, Color.red, 1f);
