@@ -87,6 +87,7 @@ public class SteamAchievementsProvider : AchievementsProvider
         if (param.m_eResult != EResult.k_EResultOK)
         {
             Logging.LogError("RequestCurrentStats - failed, " + param.m_eResult, LogTag.STEAM_API);
+            return;
         }
 
         Logging.Log("Achievements ready", LogTag.STEAM_API);
@@ -124,7 +125,11 @@ public class SteamAchievementsProvider : AchievementsProvider
                 {
                     bool result = SteamUserStats.SetAchievement(_achievementsId[achievement]);
                     bool storeStatus = SteamUserStats.StoreStats();
-                    if (result && !storeStatus)
+                    if (!result)
+                    {
+                        Logging.LogError("Achievement <b>" + achievement + "</b> could not be set!", LogTag.STEAM_API);
+                    }
+                    else if (result && !storeStatus)
                     {
                         Logging.LogError(
                             "Achievement <b>" + achievement + "</b> set and stored locally, but could not be " +
