@@ -33,13 +33,15 @@ public class StickyCheeseSlice : Collectable {
 			if(sliceCollider != null) { sliceCollider.enabled = false; }
 
 			this.gameObject.EnumerateChildren(o => {
-				var childCollider = GetComponent<Collider>();
+				var childCollider = o.GetComponent<Collider>();
 				if(childCollider != null) { childCollider.enabled = false; }
 
-				Rigidbody childBody = GetComponent<Rigidbody>();
-				childBody.isKinematic = true;
-				childBody.useGravity = false;
-				Destroy(childBody);
+				Rigidbody childBody = o.GetComponent<Rigidbody>();
+				if(childBody != null) {
+					childBody.isKinematic = true;
+					childBody.useGravity = false;
+					Destroy(childBody);
+				}
 			});
 
 			var forwardTangent = stickySurface.transform.forward.ProjectOnSurface(otherStickySurface.transform.up);
