@@ -149,8 +149,8 @@ public class StoryEndScreen : EndScreen
         navigation.mode = Navigation.Mode.Explicit;
         navigation.selectOnUp = up;
         navigation.selectOnDown = down;
-        navigation.selectOnRight = left;
-        navigation.selectOnLeft = right;
+        navigation.selectOnRight = right;
+        navigation.selectOnLeft = left;
         selectable.navigation = navigation;
     }
 }
