@@ -51,7 +51,8 @@ public class SurfaceDraw : MonoBehaviour
         Color[] colors = textureTest.GetPixels();
         Texture2D scaledTexture = ScaleTexture(stamp, (int)(stamp.width * (1 - Mathf.Clamp01(scaleOff.x))), (int)(stamp.height * (1 - Mathf.Clamp01(scaleOff.y))), new Vector2(moveOff.x, moveOff.y));
         Color[] newColors = scaledTexture.GetPixels();
-        for (int t = 0; t < colors.Length; t++)
+        Destroy(scaledTexture);
+        for (int t = 0; t < colors.Length && t < newColors.Length; t++)
         {
 
             colors[t] *= newColors[t] * (1 - Mathf.Clamp01(moveOff.z) * stampRate);
@@ -67,14 +68,14 @@ public class SurfaceDraw : MonoBehaviour
         Vector2 targetSize = new Vector2(sourceSize.x - targetWidth, sourceSize.y - targetHeight);
         Color[] rpixels = result.GetPixels();
         float incX = (1.0f / (float)sourceSize.x) * ((float)sourceSize.x / targetWidth);
-        float incY = (1.0f / (float)sourceSize.x) * ((float)sourceSize.y / targetWidth);
+        float incY = (1.0f / (float)sourceSize.y) * ((float)sourceSize.y / targetHeight);
         int px = 0;
         var movement = move.x * sourceSize.x + (sourceSize.x + sourceSize.x) * move.y;
 
         for (int t = 0; t < sourceSize.x * sourceSize.y; t++)
         {
-            if ((t + movement) % sourceSize.x < targetSize.x / 2 || (t + movement) / Mathf.Floor(sourceSize.y) < targetSize.y / 2 ||
-                (t + movement) % sourceSize.x > sourceSize.x - targetSize.x / 2 || (t + movement) / Mathf.Floor(sourceSize.y) > sourceSize.y - targetSize.y / 2)
+            if ((t + movement) % sourceSize.x < targetSize.x / 2 || (t + movement) / Mathf.Floor(sourceSize.x) < targetSize.y / 2 ||
+                (t + movement) % sourceSize.x > sourceSize.x - targetSize.x / 2 || (t + movement) / Mathf.Floor(sourceSize.x) > sourceSize.y - targetSize.y / 2)
             {
                 rpixels[t] = new Color(1, 1, 1, 1);
             }
