@@ -14,7 +14,8 @@ public class TeleportButtonElement : MonoBehaviour
     {
         buttonText.text = _position.PositionName;
         positionID = _position.PositionID;
-        buttonComponent.onClick.AddListener(() => OnClick());
+        buttonComponent.onClick.RemoveListener(OnClick);
+        buttonComponent.onClick.AddListener(OnClick);
         manager = _manager;
         isSetup = true;
     }
