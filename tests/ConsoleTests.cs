@@ -263,7 +263,9 @@ public class ConsoleTests : IDisposable
 				Assert.Contains("Please input your password:", Read(stream));
 
 				Assert.Contains("Incorrect password.", Send(stream, "guess"));
-				Assert.Contains("Logged successfully.", Send(stream, "PASSWORD_PLACEHOLDER"));
+				// A client in line mode sends the line and its end in one packet.
+				stream.Write(Encoding.ASCII.GetBytes("PASSWORD_PLACEHOLDER\r\n"));
+				Assert.Contains("Logged successfully.", Read(stream));
 				Assert.Contains("Hello there.", Send(stream, "test"));
 				Assert.Contains("Please enter a valid command:", Send(stream, "nonsense"));
 				Send(stream, "Save");
@@ -276,8 +278,7 @@ public class ConsoleTests : IDisposable
 		Assert.Equal(new[] { "Save" }, received);
 	}
 
-	// The server handles a line when a received packet starts with CR LF, so the text and the
-	// line end go out as two packets.
+	// A client in character mode: the text, then the line end in a packet of its own.
 	private static string Send(NetworkStream stream, string line)
 	{
 		stream.Write(Encoding.ASCII.GetBytes(line));

@@ -23,6 +23,7 @@ namespace TelnetServer
 		
 		private const int dataSize = 1024;
 		private byte[] data = new byte[dataSize];
+		private Dictionary<Socket, byte[]> buffers = new Dictionary<Socket, byte[]>();
 		
 		public Server()
 		{
@@ -58,6 +59,29 @@ namespace TelnetServer
 			terminate = true;
 			background.Join();
 			serverSocket.Close();
+			lock (clientList)
+			{
+				foreach (var socket in clientList.Keys.ToArray())
+					socket.Close();
+				clientList.Clear();
+				buffers.Clear();
+			}
+		}
+
+		private byte[] GetBuffer(Socket socket)
+		{
+			lock (clientList)
+				return buffers[socket];
+		}
+
+		private void DropClient(Socket socket)
+		{
+			lock (clientList)
+			{
+				clientList.Remove(socket);
+				buffers.Remove(socket);
+			}
+			socket.Close();
 		}
 		
 		private void backgroundThread()
@@ -149,7 +173,11 @@ namespace TelnetServer
 			Socket listener = (Socket)result.AsyncState;
 			Socket client = listener.EndAccept(result);		
 			Client newClient = new Client((IPEndPoint)client.RemoteEndPoint, DateTime.Now, EClientState.NotLogged);
-			clientList.Add(client, newClient);
+			lock (clientList)
+			{
+				clientList.Add(client, newClient);
+				buffers.Add(client, new byte[dataSize]);
+			}
 			
 			Debug.Log("Client connected. (From: " + string.Format("{0}:{1}", newClient.remoteEndPoint.Address.ToString(), newClient.remoteEndPoint.Port) + ")");
 			
@@ -170,9 +198,9 @@ namespace TelnetServer
 			{
 				Socket clientSocket = (Socket)result.AsyncState;
 				clientSocket.EndSend(result);
-				clientSocket.BeginReceive( data, 0, dataSize, 0, new AsyncCallback( ReceiveData ), clientSocket );
+				clientSocket.BeginReceive( GetBuffer(clientSocket), 0, dataSize, 0, new AsyncCallback( ReceiveData ), clientSocket );
 			}
-			catch {};
+			catch { DropClient((Socket)result.AsyncState); };
 		}
 		
 		
@@ -183,13 +211,18 @@ namespace TelnetServer
 				Socket clientSocket = (Socket)result.AsyncState;
 				
 				Client client;
-				clientList.TryGetValue(clientSocket, out client);
+				lock (clientList) clientList.TryGetValue(clientSocket, out client);
+				byte[] data = GetBuffer(clientSocket);
 				
 				int iRx = clientSocket.EndReceive(result);
 				if (iRx == 0)
 				{
 					clientSocket.Close();
-					clientList.Remove(clientSocket);
+					lock (clientList)
+					{
+						clientList.Remove(clientSocket);
+						buffers.Remove(clientSocket);
+					}
 					serverSocket.BeginAccept(new AsyncCallback(AcceptConnection), serverSocket);
 					Debug.Log("Client disconnected. (From: " + string.Format("{0}:{1}", client.remoteEndPoint.Address.ToString(), client.remoteEndPoint.Port) + ")");
 					return;
@@ -208,9 +241,9 @@ namespace TelnetServer
 					byte[] byteData = System.Text.Encoding.ASCII.GetBytes("\x1B[1J\x1B[H" + HandleCommand(clientSocket, cmd.TrimEnd(new char[] { '\r', '\n' })));
 					clientSocket.BeginSend(byteData, 0, byteData.Length, 0, new AsyncCallback(SendData), clientSocket);
 				}
-				else if (data[0] == 13 && data[1] == 10) //ENTER
+				else if (iRx >= 2 && data[iRx - 2] == 13 && data[iRx - 1] == 10) //ENTER
 				{
-					string cmd = client.commandIssued;
+					string cmd = client.commandIssued + System.Text.Encoding.ASCII.GetString(data, 0, iRx);
 					Debug.Log(string.Format("Received '{0}' (From: {1}:{2}", cmd, client.remoteEndPoint.Address.ToString(), client.remoteEndPoint.Port));
 					client.commandIssued = string.Empty;
 					
@@ -240,14 +273,14 @@ namespace TelnetServer
 					clientSocket.BeginReceive( data, 0, dataSize, 0, new AsyncCallback(ReceiveData), clientSocket );
 				}
 			}
-			catch {};
+			catch { DropClient((Socket)result.AsyncState); };
 		}
 		
 		private string HandleCommand(Socket clientSocket, string Input)
 		{
 			string returnString = "-- TELNET TEST SERVER --\n\r\n\r >";
 			Client client;
-			clientList.TryGetValue(clientSocket, out client);
+			lock (clientList) clientList.TryGetValue(clientSocket, out client);
 			
 			if (client.clientState == EClientState.Logging) //LOGIN
 			{
