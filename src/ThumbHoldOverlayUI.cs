@@ -21,13 +21,16 @@ public class ThumbHoldOverlayUI : MonoBehaviour {
 
 	public CanvasGroup BackdropCanvasGroup;
 
+	private Coroutine currentRoutine;
+
 	[ExposedMethod("Show")]
 	public string TestPlay = "Show";
 	public void Show() {
 		gameObject.SetActive(true);
-		StopCoroutine("ShowRoutine");
-		StopCoroutine("HideRoutine");
-		StartCoroutine(ShowRoutine());
+		if(currentRoutine != null) {
+			StopCoroutine(currentRoutine);
+		}
+		currentRoutine = StartCoroutine(ShowRoutine());
 	}
 
 	[ExposedMethod("Hide")]
@@ -36,9 +39,10 @@ public class ThumbHoldOverlayUI : MonoBehaviour {
 		// Coroutines cannot start on an inactive GameObject, so the object is activated before
 		// HideRoutine starts.
 		gameObject.SetActive(true);
-		StopCoroutine("ShowRoutine");
-		StopCoroutine("HideRoutine");
-		StartCoroutine(HideRoutine());
+		if(currentRoutine != null) {
+			StopCoroutine(currentRoutine);
+		}
+		currentRoutine = StartCoroutine(HideRoutine());
 	}
 
 	private IEnumerator ShowRoutine() {
