@@ -35,8 +35,15 @@ public class ToastPromptUI : MonoBehaviour
 
     public void Conceal()
     {
-        _toastPromptInstructions.gameObject.SetActive(false);
         _toastPromptInstructions.LerpTo(0f, 0.3f);
         IsVisible = false;
+        StartCoroutine(DeactivateAfter(0.3f));
+    }
+
+    private System.Collections.IEnumerator DeactivateAfter(float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        if (!IsVisible)
+            _toastPromptInstructions.gameObject.SetActive(false);
     }
 }
