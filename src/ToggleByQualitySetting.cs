@@ -11,7 +11,7 @@ public class ToggleByQualitySetting : MonoBehaviour
 	//SHOULD STAY AS SERIALIZED LIST
 	public List<GameObject>	_GOs;
 
-	private void Awake() { _components.RemoveAll(delegate(Behaviour behaviour) { return !behaviour.enabled; }); }
+	private void Awake() { _components.RemoveAll(delegate(Behaviour behaviour) { return behaviour != null && !behaviour.enabled; }); }
 
 	void Update()
 	{
