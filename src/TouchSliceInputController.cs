@@ -121,7 +121,7 @@ public class TouchSliceInputController : MonoBehaviour, IBreadController {
 
     public void BreakPivot() {
         StopCoroutine("BreakPivotRoutine");
-        StartCoroutine(BreakPivotRoutine());
+        StartCoroutine("BreakPivotRoutine");
     }
 
     public IEnumerator BreakPivotRoutine() {
@@ -850,7 +850,7 @@ public class TouchSliceInputController : MonoBehaviour, IBreadController {
         if (breadRef == null)
             return;
 
-        _bread = breadRef;
+        Bread = breadRef;
 
         UpdateUI();
 
@@ -998,7 +998,7 @@ public class TouchSliceInputController : MonoBehaviour, IBreadController {
         float drag_IPS_PerFrame = drag_IPS /Time.deltaTime;
 
         if (movingFingerCount > 1) {
-            drag_IPS_PerFrame *= SecondFingerSwipeBoostPct;
+            drag_IPS_PerFrame *= 1f + SecondFingerSwipeBoostPct;
         }
 
         float desired_UnitDragSpeed = Mathf.Clamp01(drag_IPS_PerFrame /_maxInchesPerSecond);
@@ -1339,7 +1339,8 @@ public class TouchSliceInputController : MonoBehaviour, IBreadController {
             if (!NoApplyForce) {
                 float breadAngularVelocity = _bread.Model.RootRigidbody.angularVelocity.magnitude;
 
-                float dampenedAngularVelocity = Mathf.SmoothDamp(_dampenedAngularSpeed, breadAngularVelocity, ref _dampenedAngularVelocity, Time.deltaTime * _angularVelocitySmoothRate);
+                _dampenedAngularSpeed = Mathf.SmoothDamp(_dampenedAngularSpeed, breadAngularVelocity, ref _dampenedAngularVelocity, Time.deltaTime * _angularVelocitySmoothRate);
+                float dampenedAngularVelocity = _dampenedAngularSpeed;
 
                 float angularSpeedUnit = Mathf.Clamp01(dampenedAngularVelocity / _maxAngularSpeedForLift);
                 float liftContribution = _angularVelocityLiftCurve.Evaluate(angularSpeedUnit) * _maxLiftContribution;
