@@ -287,7 +287,7 @@ public class TrackingCamera : ThirdPersonCamera {
     {
         Vector3 focalPoint = CalcIdealFocalPoint();
         _focalPoint = focalPoint;
-        Quaternion viewRotation = Quaternion.Euler(angleY, Pitch, 0);
+        Quaternion viewRotation = Quaternion.Euler(Pitch, angleY, 0);
         Vector3 pivotPosition = focalPoint - (viewRotation * (Vector3.forward * IdealDistance));
         return new POV(pivotPosition, viewRotation, _fov);
     }
