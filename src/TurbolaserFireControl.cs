@@ -57,7 +57,7 @@ public class TurbolaserFireControl : MonoBehaviour {
 	
 	private void AimGuns()
 	{
-	    if (!(Vector3.Dot(transform.up, _target.position) >= 0) && !_ignoreXLimit)
+	    if (!(Vector3.Dot(transform.up, _target.position - transform.position) >= 0) && !_ignoreXLimit)
 	    {
 	        return;
 	    }
