@@ -105,6 +105,17 @@ public class UIActivityTransition
         return true;
     }
 
+    private void CheckCompleted(Action<UIActivityTransition> onTransitionComplete)
+    {
+        if (this.m_actions.All(ranAction => ranAction == null || this.m_states[ranAction] == RunState.Complete || this.m_states[ranAction] == RunState.Fail))
+        {
+            if (onTransitionComplete != null)
+            {
+                onTransitionComplete(this);
+            }
+        }
+    }
+
     protected void OnCompleted()
     {
         if (m_onCompleteAction != null)
@@ -117,11 +128,14 @@ public class UIActivityTransition
     {
         this.m_states.Clear();
 
+        foreach (var transitionAction in this.m_actions.Where(a => a != null))
+        {
+            this.m_states.Add(transitionAction, RunState.None);
+        }
+
         // Run each transition...
         foreach (var transitionAction in this.m_actions)
         {
-            this.m_states.Add(transitionAction, RunState.None);
-
             if (transitionAction != null)
             {
                 this.m_states[transitionAction] = RunState.Running;
@@ -132,17 +146,12 @@ public class UIActivityTransition
                     {
                         this.m_states[actionCopy] = RunState.Complete;
 
-                        if (this.m_actions.All(ranAction => this.m_states[ranAction] == RunState.Complete || this.m_states[ranAction] == RunState.Fail))
-                        {
-                            if (onTransitionComplete != null)
-                            {
-                                onTransitionComplete(this);
-                            }
-                        }
+                        CheckCompleted(onTransitionComplete);
                     }))
                 {
                     Debug.LogWarning("Failed to perform transition action");
                     this.m_states[transitionAction] = RunState.Fail;
+                    CheckCompleted(onTransitionComplete);
                 }
             }
         }
