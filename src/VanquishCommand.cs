@@ -19,7 +19,7 @@ public class VanquishCommand : ConsoleCommand
 
         var smashables = GameObject.FindObjectsOfType<Smashable>();
 
-        if (smashables == null)
+        if (smashables == null || smashables.Length == 0)
         {
             return Output.Fail("No Smashables found in this scene");
         }
