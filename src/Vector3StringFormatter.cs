@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class Vector3StringFormatter
@@ -24,7 +25,7 @@ public class Vector3StringFormatter
     set
     {
       xDecimalPlaces = value;
-      xFormat = string.Format("n{0}",value);
+      xFormat = string.Format("F{0}",value);
     }
     get { return xDecimalPlaces; }
   }
@@ -35,7 +36,7 @@ public class Vector3StringFormatter
     set
     {
       yDecimalPlaces = value;
-      yFormat = string.Format("n{0}",value);
+      yFormat = string.Format("F{0}",value);
     }
     get { return yDecimalPlaces; }
   }
@@ -46,13 +47,13 @@ public class Vector3StringFormatter
     set
     {
       zDecimalPlaces = value;
-      zFormat = string.Format("n{0}",value);
+      zFormat = string.Format("F{0}",value);
     }
     get { return zDecimalPlaces; }
   }
   
   public string Format(Vector3 vector)
   {
-    return string.Format("{0}{3}{1}{3}{2}", vector.x.ToString(xFormat), vector.y.ToString(yFormat), vector.z.ToString(zFormat),Delimiter);
+    return string.Format("{0}{3}{1}{3}{2}", vector.x.ToString(xFormat, CultureInfo.InvariantCulture), vector.y.ToString(yFormat, CultureInfo.InvariantCulture), vector.z.ToString(zFormat, CultureInfo.InvariantCulture),Delimiter);
   }
 }
