@@ -81,7 +81,9 @@ public class VirtualDPad : MonoBehaviour
 
     protected void Start()
     {
+        _isVisible = true;
         Visible = false;
+        _scale = _desiredScale;
     }
 
     public bool ContainsPoint(Vector2 position)
