@@ -93,14 +93,14 @@ namespace ZenriVik
             Vector3 soundPosition = GetEngineSoundPosition();
             // The one-shot start clip plays first; when it finishes, a looping ignition clip
             // replaces it, and ignitionSfx then refers to that loop.
-            IAudioHandle ignitionSfx = audioService.Play3DSoundAtPosition("CarIgnitionStart", soundPosition);
+            IAudioHandle ignitionSfx = audioService != null ? audioService.Play3DSoundAtPosition("CarIgnitionStart", soundPosition) : null;
             // The key turns at 180 degrees per second for _keyturnDuration seconds, so the default
             // of 1 gives about half a turn.
             while (timer < _keyturnDuration)
             {
                 //Rotate the key around its X axis.
                 _carKey.Rotate(new Vector3(-180 * Time.deltaTime, 0, 0));
-                if (ignitionSfx.IsFinished)
+                if (ignitionSfx != null && ignitionSfx.IsFinished)
                 {
                     ignitionSfx = audioService.Play3DSoundAtPosition("CarIgnitionLoop", soundPosition, true);
                 }
@@ -109,15 +109,19 @@ namespace ZenriVik
             }
 
             yield return new WaitForSeconds(0.5f);
-            IAudioHandle engineSfx = audioService.Play3DSoundAtPosition("CarEngineLoop", soundPosition, true);
+            IAudioHandle engineSfx = audioService != null ? audioService.Play3DSoundAtPosition("CarEngineLoop", soundPosition, true) : null;
             // The engine loop starts silent so that it can fade in.
-            engineSfx.Volume = 0;
+            if (engineSfx != null)
+                engineSfx.Volume = 0;
             _exhaustParticleSystem.Play();
             EnableHeatHazes();
             EnableBurners();
 
             _lightFLicker.enabled = true;
             _lightFLicker.EnableLight();
+
+            if (engineSfx == null)
+                yield break;
 
             // Volume rises by the frame time, so the crossfade lasts about one second. The
             // ignition sound falls by the same amount and is stopped once the engine is at full
