@@ -83,10 +83,10 @@ namespace ZenriVik
         private void Awake()
         {
             // A gamepad icon change reruns the activation pass for Gamepad and notifies listeners;
-            // m_activeScheme is not written.
+            // m_activeScheme is set to Gamepad as well.
             Preferences.GamepadIconChanged += () =>
             {
-                OnControlSchemeChanged(ControlSchemes.Gamepad);
+                ActiveScheme = ControlSchemes.Gamepad;
             };
 
             m_controlSchemesByType.Add(ControlSchemes.Gamepad, GamepadInput);
