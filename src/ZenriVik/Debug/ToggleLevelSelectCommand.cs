@@ -18,9 +18,9 @@ namespace ZenriVik.Debug
 
     protected override Output Process (CommandParameters parameters)
     {
-      // Reads activeInHierarchy, so while a parent is inactive the object reads as inactive, and
-      // every run sets it active again.
-      m_go.SetActive(!m_go.activeInHierarchy);
+      // Reads activeSelf, so the toggle follows the object's own state even while a parent is
+      // inactive.
+      m_go.SetActive(!m_go.activeSelf);
       
       return Output.Succeed();
     }
