@@ -183,7 +183,7 @@ namespace ZenriVik
             float totalDistanceSquared = 0f;
 
             var backlog = new System.Collections.Generic.List<TouchSnapshot>(frameCount);
-            backlog.AddRange(m_fingerGestureLog.Entries.GetRange(0, frameCount));
+            backlog.AddRange(m_fingerGestureLog.Entries.GetRange(0, Mathf.Min(frameCount, m_fingerGestureLog.Entries.Count)));
             foreach (TouchSnapshot snapshot in backlog)
             {
                 if (!snapshot.Touching)
@@ -241,6 +241,11 @@ namespace ZenriVik
 
         private void OnSimpleTap(Gesture gesture)
         {
+            if (gesture.fingerIndex != Order)
+            {
+                return;
+            }
+
             JustTapped = true;
         }
 
