@@ -23,6 +23,8 @@ namespace ZenriVik
         {
             foreach (var swapableObject in _swapableObjects)
             {
+                if (swapableObject.Obj == null)
+                    continue;
                 swapableObject.ObjectName = swapableObject.Obj.name;
                 swapableObject.Obj.SetActive(swapableObject.IsVisible);        
             }   
