@@ -29,11 +29,13 @@ namespace ZenriVik
         private Transform t;
         private Vector3[] fragmentLoc;
         private Rigidbody[] fragments;
+        private Vector3 plateOrigPosition;
         private EGrades grades = EGrades.F;     //Grade of the player;
 
         void Start()
         {
             t = transform;
+            plateOrigPosition = t.localPosition;
             if (_fragmentsContainer != null)
             {
                 fragments = _fragmentsContainer.GetComponentsInChildren<Rigidbody>();
@@ -101,9 +103,12 @@ namespace ZenriVik
                         piece.enabled = true;
                     }
                     rb.useGravity = true;
-                    AudioService.PlayUISound("CircuitLastCheckpointExplosion");
+                    if (rb == fragments[0])
+                    {
+                        AudioService.PlayUISound("CircuitLastCheckpointExplosion");
+                    }
                 }
-                else
+                else if (rb == fragments[0])
                 {
                     AudioService.PlayUISound("CircuitLastCheckpointExplosionFail");
                 }
@@ -125,6 +130,12 @@ namespace ZenriVik
         public void ResetShards()
         {
             _wpObj.enabled = true;
+            _glowLight.intensity = startingLightIntensity;
+            foreach (ParticleSystem emitter in _stopOnSmash.GetComponentsInChildren<ParticleSystem>())
+            {
+                emitter.enableEmission = true;
+            }
+            t.localPosition = plateOrigPosition;
             for (int i = 0; i < fragments.Length; ++i)
             {
                 fragments[i].transform.position = fragmentLoc[i];
@@ -149,13 +160,14 @@ namespace ZenriVik
         {
             float timer = 0;
             Vector3 OrigPosition = t.localPosition;
+            plateOrigPosition = OrigPosition;
             while (plateMag[(int)grades].plateShakeDuration > timer)
             {
                 t.localPosition = new Vector3(OrigPosition.x + plateMag[(int)grades].plateShakeCurve.Evaluate(timer / plateMag[(int)grades].plateShakeDuration) * plateMag[(int)grades].plateShakeMultiplier, OrigPosition.y, OrigPosition.z);
                 timer += Time.deltaTime;
                 yield return null;
             }
-            t.localPosition = new Vector3(OrigPosition.x + plateMag[(int)grades].plateShakeCurve.Evaluate(1), OrigPosition.y, OrigPosition.z);
+            t.localPosition = new Vector3(OrigPosition.x + plateMag[(int)grades].plateShakeCurve.Evaluate(1) * plateMag[(int)grades].plateShakeMultiplier, OrigPosition.y, OrigPosition.z);
 
             if (plateMag[(int)grades].explosionBurst != null)
             {
