@@ -76,6 +76,8 @@ namespace Prime31
     public static class PlayGameServices
     {
         public static bool isSignedIn() { return false; }
+        /// <summary>Never signed in here: there is no local player.</summary>
+        public static GPGPlayerInfo getLocalPlayerInfo() { return null; }
         /// <summary>Sign-in can't be had here: authenticationFailedEvent follows.</summary>
         public static void attemptSilentAuthentication() { GPGManager.FailAuthentication(); }
         public static void authenticate() { GPGManager.FailAuthentication(); }

@@ -77,7 +77,8 @@ namespace ZenriVik.Server.Auth
             else
             {
                 // When the player is already signed in, success is reported at once with the
-                // cached userID, which stays empty until playerAuthenticated has stored one.
+                // local player's id.
+                userID = PlayGameServices.getLocalPlayerInfo().playerId;
                 LoggedInSuccess.fire(userID);
             }
         }
