@@ -72,9 +72,12 @@ namespace ZenriVik.Server.Auth
                 {
                     valid = true;
                 }
+                else
+                {
+                    valid = false;
+                }
 
-                // On a non-OK result, with no earlier OK, the response callback is not called at
-                // all.
+                // On a non-OK result the response callback is not called at all.
                 if (valid && m_onResponse != null)
                 {
                     hexTicket = ByteArrayToString(m_authTicket);
@@ -132,7 +135,7 @@ namespace ZenriVik.Server.Auth
 
         /// <summary>
         /// Does nothing when Steamworks is not initialised. Otherwise it cancels the ticket with
-        /// Steam, drops the request object and clears hasToken.
+        /// Steam and clears hasToken.
         /// </summary>
         public void cancelTicket()
         {
@@ -142,7 +145,6 @@ namespace ZenriVik.Server.Auth
             if (m_steamRequest != null)
             {
                 m_steamRequest.CancelTicket();
-                m_steamRequest = null;
                 hasToken = false;
             }
         }
