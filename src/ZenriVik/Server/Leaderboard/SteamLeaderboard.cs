@@ -107,12 +107,12 @@ namespace ZenriVik.Server.Leaderboard
                         };
 
                         m_onResponse(m_leaderBoardName, result);
-
-                        if (Completed != null)
-                        {
-                            Completed();
-                        }
                     }
+                }
+
+                if (Completed != null)
+                {
+                    Completed();
                 }
             }
         }
