@@ -59,12 +59,16 @@ namespace ZenriVik.UI
 
     protected void RemoveSignalHandler<TSignal>(Action<IStateSignal> handler) where TSignal : IStateSignal
     {
-        m_signalHandlers[typeof(TSignal)] = handler;
+        Action<IStateSignal> existing;
+        if (m_signalHandlers.TryGetValue(typeof(TSignal), out existing) && existing == handler)
+        {
+            m_signalHandlers.Remove(typeof(TSignal));
+        }
     }
 
     protected void ClearSignalHandler<TSignal>(Action<IStateSignal> handler) where TSignal : IStateSignal
     {
-        m_signalHandlers[typeof(TSignal)] = handler;
+        m_signalHandlers.Remove(typeof(TSignal));
     }
 
     public virtual void OnSignal(ISignal signal)
