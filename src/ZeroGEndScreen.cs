@@ -126,7 +126,7 @@ public class ZeroGEndScreen : EndScreen
         Grading.SetCriteriaValues( 3, destroyXTurrets, killTurretsFunc, conditionsMet[3] );
 
         conditionsMet[4] = (accuracy*100f) >= levelAsset.May4thAccuracyThreshold;
-        float accPercent = accuracy;
+        float accPercent = accuracy * 100f;
         Sys.Func<string> accuracyXOrBetter = UITextCustomLocalized.CreateParametrizedFunction(
             "xAccuracyOrBetter",
             levelAsset.May4thAccuracyThreshold.ToString("0"));
