@@ -164,6 +164,15 @@ public class ZeroGravityModePlay : BasePlayState
 		StopAllCoroutines();
 		base.OnExit();
 
+		foreach(var occ in m_allOccludableObjects)
+		{
+			if(occ != null)
+			{
+				Destroy(occ);
+			}
+		}
+		m_allOccludableObjects.Clear();
+
 		Game.HUDView.HideFuelMeter();
         Game.MainCamera.GetComponent<CameraEffectController>().DepthOfFieldOn = false;
         var globalFog = GetCameraEffect("GlobalFog");
