@@ -109,6 +109,7 @@ public class rcDebugTouchControl : BreadGenericController {
 				touchStarted = true;
 				
 				RaycastHit hit;
+				touchStartedOnBread = false;
 				
 				if(Physics.Raycast(ray, out hit, 1000.0f))
 				{
