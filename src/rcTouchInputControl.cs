@@ -618,7 +618,7 @@ public class rcTouchInputControl : BreadGenericController {
                     bool CanPivotTLFromTR = bread.GetCorner(BreadCorners.TopLeft).CanPivot;
                     bool CanPivotBLFromTR = bread.GetCorner(BreadCorners.BottomLeft).CanPivot;
                     bool BLOBJLessthanTL = bread.GetCorner(BreadCorners.BottomLeft).attachPosition.y <
-                                                bread.GetCorner(BreadCorners.TopLeft).attachPosition.y;
+                                                bread.GetCorner(BreadCorners.BottomRight).attachPosition.y;
 
                     if (CanPivotTLFromTR && CanPivotBLFromTR && BLOBJLessthanTL && currentBreadStance == BreadStance.Vertical) {
                         currentGesture = MovementType.FlipTL_BL;
@@ -635,6 +635,7 @@ public class rcTouchInputControl : BreadGenericController {
                     if (CanPivotTRPBL && currentBreadStance == BreadStance.Vertical) {
                         currentGesture = MovementType.PivotTR;
                         automaticHold = true;
+                        currentTransitionTime = Time.time + transitionTime;
                         return;
                     }
                     break;
@@ -645,6 +646,7 @@ public class rcTouchInputControl : BreadGenericController {
                     if (CanPivotTLPBR && currentBreadStance == BreadStance.Vertical) {
                         currentGesture = MovementType.PivotTL;
                         automaticHold = true;
+                        currentTransitionTime = Time.time + transitionTime;
                         return;
                     }
                     break;
@@ -654,6 +656,7 @@ public class rcTouchInputControl : BreadGenericController {
                     if (CanPivotBrPTL && currentBreadStance == BreadStance.Vertical) {
                         currentGesture = MovementType.PivotBR;
                         automaticHold = true;
+                        currentTransitionTime = Time.time + transitionTime;
                         return;
                     }
                     break;
@@ -663,6 +666,7 @@ public class rcTouchInputControl : BreadGenericController {
                     if (CanPivotBLPTR && currentBreadStance == BreadStance.Vertical) {
                         currentGesture = MovementType.PivotBL;
                         automaticHold = true;
+                        currentTransitionTime = Time.time + transitionTime;
                         return;
                     }
                     break;
