@@ -208,6 +208,19 @@ public class BootTests
     public void ACircuitOpenedFromTheConsoleEndsAtItsLastCheckpointGradedAndIsSaved()
     {
         var saveFolder = OpenLevelFromTheConsole("openlevel Kitchen Circuit", GameLogic.States.CircuitModePlay);
+        // A slow start through two checkpoints, three seconds apart, then a restart by the pause menu's keys: its split
+        // times are not those of the run that follows.
+        var game = LTGame.Instance;
+        var level = game.CurrentLevel;
+        foreach (var checkpoint in UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList().Take(2))
+        {
+            StepUntil(() => false, 180);
+            game.Bread.rootRb.position = checkpoint.transform.position;
+        }
+        Keys("{Escape}");
+        StepUntil(() => game.InGamePauseMenu.IsOpen);
+        Keys("{DownArrow}", "{Return}", "{Return}");
+        StepUntil(() => game.CurrentLevel != level && game.GameLogic.StateMachine.CurrentState == GameLogic.States.CircuitModePlay && !GameManager.Instance.Paused);
         // The bread is moved into each checkpoint's trigger a second apart.
         foreach (var checkpoint in UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList())
         {
@@ -567,6 +580,23 @@ public class BootTests
     {
         // The Steam stand-in's boards live as long as the test process: other tests' wins are cleared first.
         ((System.Collections.IList)typeof(Steamworks.SteamUserStats).GetField("s_boards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+        // Before any win its boards hold no score: the leaderboard opens on them without an error.
+        BootToTheFridge();
+        var errors = new StringWriter();
+        var standardError = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            Keys("{DownArrow}", "{DownArrow}", "{DownArrow}", "{Return}");
+            StepUntil(() => false, 120);
+        }
+        finally
+        {
+            Console.SetError(standardError);
+        }
+        Assert.True(Host.Screens.Leaderboards.gameObject.activeInHierarchy);
+        Assert.DoesNotContain("Exception", errors.ToString());
+
         var game = BootIntoKitchenStory();
         Func<GameLogic.States, bool> inState = state => game.GameLogic.StateMachine.CurrentState == state;
         // A quick run, won at once from the console; Return on the end screen's next level button goes on to the lounge,
