@@ -154,16 +154,16 @@ namespace ZenriVik
         {
             Vector2 totalDisplacement = Vector2.zero;
             float queryTime = Mathf.Min(time, TouchDuration);
-            var timeSinceGestureOccurred = m_fingerGestureLog.Entries.Where(entry => Time.timeSinceLevelLoad - entry.Time <= queryTime);
+            var recentSnapshots = m_fingerGestureLog.Entries.Where(entry => Time.timeSinceLevelLoad - entry.Time <= queryTime);
             int gestureCount = 0;
-            foreach (TouchSnapshot gesture in timeSinceGestureOccurred)
+            foreach (TouchSnapshot snapshot in recentSnapshots)
             {
-                if (!gesture.Touching)
+                if (!snapshot.Touching)
                 {
                     break;
                 }
 
-                Vector2 delta = gesture.Gesture.deltaPosition;
+                Vector2 delta = snapshot.Gesture.deltaPosition;
                 totalDisplacement += delta;
                 gestureCount++;
             }
@@ -202,16 +202,16 @@ namespace ZenriVik
         {
             float totalDistanceSquared = 0f;
             float queryTime = Mathf.Min(time, TouchDuration);
-            var timeSinceGestureOccurred = m_fingerGestureLog.Entries.Where(entry => Time.timeSinceLevelLoad - entry.Time <= queryTime);
+            var recentSnapshots = m_fingerGestureLog.Entries.Where(entry => Time.timeSinceLevelLoad - entry.Time <= queryTime);
 
-            foreach (TouchSnapshot gesture in timeSinceGestureOccurred)
+            foreach (TouchSnapshot snapshot in recentSnapshots)
             {
-                if (!gesture.Touching)
+                if (!snapshot.Touching)
                 {
                     continue;
                 }
 
-                Vector2 delta = gesture.Gesture.deltaPosition;
+                Vector2 delta = snapshot.Gesture.deltaPosition;
                 totalDistanceSquared += delta.sqrMagnitude;
             }
 
@@ -222,16 +222,16 @@ namespace ZenriVik
         {
             Vector2 totalDisplacement = Vector2.zero;
             float queryTime = Mathf.Min(time, TouchDuration);
-            var timeSinceGestureOccurred = m_fingerGestureLog.Entries.Where(entry => Time.timeSinceLevelLoad - entry.Time <= queryTime);
+            var recentSnapshots = m_fingerGestureLog.Entries.Where(entry => Time.timeSinceLevelLoad - entry.Time <= queryTime);
             int gestureCount = 0;
-            foreach (TouchSnapshot gesture in timeSinceGestureOccurred)
+            foreach (TouchSnapshot snapshot in recentSnapshots)
             {
-                if (!gesture.Touching)
+                if (!snapshot.Touching)
                 {
                     continue;
                 }
 
-                Vector2 delta = gesture.Gesture.deltaPosition;
+                Vector2 delta = snapshot.Gesture.deltaPosition;
                 totalDisplacement += delta;
                 gestureCount++;
             }

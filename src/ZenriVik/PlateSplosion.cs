@@ -26,16 +26,16 @@ namespace ZenriVik
         private Light _glowLight;
 
         private float startingLightIntensity;
-        private Transform t;
+        private Transform plateTransform;
         private Vector3[] fragmentLoc;
         private Rigidbody[] fragments;
         private Vector3 plateOrigPosition;
-        private EGrades grades = EGrades.F;     //Grade of the player;
+        private EGrades currentGrade = EGrades.F;     //Grade of the player;
 
         void Start()
         {
-            t = transform;
-            plateOrigPosition = t.localPosition;
+            plateTransform = transform;
+            plateOrigPosition = plateTransform.localPosition;
             if (_fragmentsContainer != null)
             {
                 fragments = _fragmentsContainer.GetComponentsInChildren<Rigidbody>();
@@ -59,8 +59,8 @@ namespace ZenriVik
 
         public void ExplodePlate(EGrades grade, Action callback)
         {
-            grades = grade;
-            switch (grades)
+            currentGrade = grade;
+            switch (currentGrade)
             {
                 case EGrades.APlusPlus:
                     StartCoroutine(WaitForShake(callback));
@@ -95,9 +95,9 @@ namespace ZenriVik
 
             foreach (Rigidbody rb in fragments)
             {
-                if (plateMag[(int)grades].explosiveForce != 0)
+                if (plateMag[(int)currentGrade].explosiveForce != 0)
                 {
-                    rb.AddExplosionForce(plateMag[(int)grades].explosiveForce, t.position, 0f);
+                    rb.AddExplosionForce(plateMag[(int)currentGrade].explosiveForce, plateTransform.position, 0f);
                     foreach (MeshCollider piece in rb.GetComponentsInChildren<MeshCollider>())
                     {
                         piece.enabled = true;
@@ -112,10 +112,10 @@ namespace ZenriVik
                 {
                     AudioService.PlayUISound("CircuitLastCheckpointExplosionFail");
                 }
-                if (plateMag[(int)grades].explosionShardPartile != null)
+                if (plateMag[(int)currentGrade].explosionShardPartile != null)
                 {
                     GameObject temp;
-                    temp = Instantiate(plateMag[(int)grades].explosionShardPartile, rb.transform.position, Quaternion.identity) as GameObject; ;
+                    temp = Instantiate(plateMag[(int)currentGrade].explosionShardPartile, rb.transform.position, Quaternion.identity) as GameObject; ;
                     temp.transform.parent = rb.transform;
                 }
             }
@@ -135,7 +135,7 @@ namespace ZenriVik
             {
                 emitter.enableEmission = true;
             }
-            t.localPosition = plateOrigPosition;
+            plateTransform.localPosition = plateOrigPosition;
             for (int i = 0; i < fragments.Length; ++i)
             {
                 fragments[i].transform.position = fragmentLoc[i];
@@ -152,26 +152,26 @@ namespace ZenriVik
 
         IEnumerator WaitForShake(Action callback)
         {
-            yield return new WaitForSeconds(plateMag[(int)grades].plateShakeStartDelay);
+            yield return new WaitForSeconds(plateMag[(int)currentGrade].plateShakeStartDelay);
             StartCoroutine(PlateShake(callback));
         }
 
         IEnumerator PlateShake(Action callback)
         {
             float timer = 0;
-            Vector3 OrigPosition = t.localPosition;
+            Vector3 OrigPosition = plateTransform.localPosition;
             plateOrigPosition = OrigPosition;
-            while (plateMag[(int)grades].plateShakeDuration > timer)
+            while (plateMag[(int)currentGrade].plateShakeDuration > timer)
             {
-                t.localPosition = new Vector3(OrigPosition.x + plateMag[(int)grades].plateShakeCurve.Evaluate(timer / plateMag[(int)grades].plateShakeDuration) * plateMag[(int)grades].plateShakeMultiplier, OrigPosition.y, OrigPosition.z);
+                plateTransform.localPosition = new Vector3(OrigPosition.x + plateMag[(int)currentGrade].plateShakeCurve.Evaluate(timer / plateMag[(int)currentGrade].plateShakeDuration) * plateMag[(int)currentGrade].plateShakeMultiplier, OrigPosition.y, OrigPosition.z);
                 timer += Time.deltaTime;
                 yield return null;
             }
-            t.localPosition = new Vector3(OrigPosition.x + plateMag[(int)grades].plateShakeCurve.Evaluate(1) * plateMag[(int)grades].plateShakeMultiplier, OrigPosition.y, OrigPosition.z);
+            plateTransform.localPosition = new Vector3(OrigPosition.x + plateMag[(int)currentGrade].plateShakeCurve.Evaluate(1) * plateMag[(int)currentGrade].plateShakeMultiplier, OrigPosition.y, OrigPosition.z);
 
-            if (plateMag[(int)grades].explosionBurst != null)
+            if (plateMag[(int)currentGrade].explosionBurst != null)
             {
-                Instantiate(plateMag[(int)grades].explosionBurst, t.position, Quaternion.identity);
+                Instantiate(plateMag[(int)currentGrade].explosionBurst, plateTransform.position, Quaternion.identity);
             }
 
             StartCoroutine(ForceDelay(callback));
@@ -191,7 +191,7 @@ namespace ZenriVik
 
         IEnumerator ForceDelay(Action callback)
         {
-            yield return new WaitForSeconds(plateMag[(int)grades].forceDelay);
+            yield return new WaitForSeconds(plateMag[(int)currentGrade].forceDelay);
             ShardsScatter(callback);
         }
     }

@@ -43,14 +43,14 @@ public class RampageScoreUI : MonoBehaviour
 
     private void OnScoreSet(long value)
     {
-        var digitString = digitArr(value);
+        var digits = digitArr(value);
 
         for (int i = 0; i < m_digits.Length; i++)
         {
-            if (i < digitString.Count)
+            if (i < digits.Count)
             {
                 var digit = m_digits[i];
-                digit.Value = digitString[i];
+                digit.Value = digits[i];
                 digit.Reveal();
             }
             else
@@ -72,11 +72,11 @@ public class RampageScoreUI : MonoBehaviour
         else
         {
             
-            List<int> num_arr = new List<int>();
+            List<int> digits = new List<int>();
             for (; n != 0; n /= 10)
-                num_arr.Add((int)(n % 10));
-            num_arr.Reverse();
-            return num_arr;
+                digits.Add((int)(n % 10));
+            digits.Reverse();
+            return digits;
         }
        
     }

@@ -104,7 +104,7 @@ namespace Engine.Input
                 return s_dummyButton;
             }
 
-            public IInputAxis Axis(Axis button)
+            public IInputAxis Axis(Axis axis)
             {
                 return s_dummyAxis;
             }

@@ -10,15 +10,15 @@ namespace ZenriVik.Contexts
             this.AddCriteria(() =>
             {
                 var game = LTGame.Instance;
-                var GameLogic = game.GameLogic;   
+                var gameLogic = game.GameLogic;   
                 //We should get away with this null check since there should
                 //be no "main menu navigation" outside of the main menu state and null checking
                 //generated a lot of infrequent bugs
-                if (game.GameLogic == null)
+                if (gameLogic == null)
                 {
                     return false;
                 }
-                var sm = GameLogic.StateMachine;
+                var sm = gameLogic.StateMachine;
 
                 var inMainMenu = sm.CurrentState == GameLogic.States.MainMenu;
                 if (inMainMenu)

@@ -23,10 +23,10 @@ namespace ZenriVik.Debug
 
       try
       {
-        LTVenue levelID = (LTVenue)Enum.Parse(typeof(LTVenue), levelName, true);
-        LTGameMode level = (LTGameMode)Enum.Parse(typeof(LTGameMode), gameMode, true);
+        LTVenue venue = (LTVenue)Enum.Parse(typeof(LTVenue), levelName, true);
+        LTGameMode mode = (LTGameMode)Enum.Parse(typeof(LTGameMode), gameMode, true);
 
-        LTGame.Instance.GameLogic.SendSignal(new StartLevelSignal(levelID, level));
+        LTGame.Instance.GameLogic.SendSignal(new StartLevelSignal(venue, mode));
         // Success means only that the signal was sent, not that the level finished loading.
         return Output.SucceedFormatted("Attempted to load level {0}", levelName);
       }

@@ -43,12 +43,12 @@ namespace ZenriVik.Server.Auth
                 // The ticket is written into a 1024-byte buffer, and authTicketSize gives its real
                 // length, which is copied into an exact-size array. For example, a reported size
                 // of 240 means 240 bytes are kept and the hex string has 480 characters.
-                const int maxKeySize = 1024;
+                const int maxTicketSize = 1024;
                 UInt32 authTicketSize;
-                byte[] cookieHandle = new byte[maxKeySize];
-                m_ticketHandle = SteamUser.GetAuthSessionTicket(cookieHandle, maxKeySize, out authTicketSize);
+                byte[] ticketBuffer = new byte[maxTicketSize];
+                m_ticketHandle = SteamUser.GetAuthSessionTicket(ticketBuffer, maxTicketSize, out authTicketSize);
                 m_authTicket = new byte[authTicketSize];
-                Array.Copy(cookieHandle, m_authTicket, authTicketSize);
+                Array.Copy(ticketBuffer, m_authTicket, authTicketSize);
             }
 
             public void CancelTicket()

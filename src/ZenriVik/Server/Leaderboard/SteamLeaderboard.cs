@@ -201,11 +201,11 @@ namespace ZenriVik.Server.Leaderboard
         public void GetGlobalScoreBoardInfo(string boardName, Action<SteamLeaderboard> onReponse)
         {
             var request = new FindLeaderboardRequest(
-                boardName, (s, t) =>
+                boardName, (name, board) =>
                 {
                     if (onReponse != null)
                     {
-                        onReponse(t);
+                        onReponse(board);
                     }
                 });
 
@@ -223,9 +223,9 @@ namespace ZenriVik.Server.Leaderboard
         public void GetAllFriendsScoreBoardEntries(string boardName, Action<List<LeaderboardEntry_t>> onRetreivedAction)
         {
             var request = new FindLeaderboardRequest(
-                boardName, (s, t) =>
+                boardName, (name, board) =>
                 {
-                    GetAllFriendsScoreBoardEntries(t, onRetreivedAction);
+                    GetAllFriendsScoreBoardEntries(board, onRetreivedAction);
                 });
 
             QueueRequest(request);
@@ -243,9 +243,9 @@ namespace ZenriVik.Server.Leaderboard
         public void GetGlobalUserStanding(string boardName, int adjacentEntries, Action<List<LeaderboardEntry_t>> onRetreivedAction)
         {
             var request = new FindLeaderboardRequest(
-                boardName, (s, t) =>
+                boardName, (name, board) =>
                 {
-                    GetGlobalScoreBoardEntries(t, new Range<int>(-adjacentEntries, adjacentEntries), true, onRetreivedAction);
+                    GetGlobalScoreBoardEntries(board, new Range<int>(-adjacentEntries, adjacentEntries), true, onRetreivedAction);
                 });
 
             QueueRequest(request);
@@ -254,9 +254,9 @@ namespace ZenriVik.Server.Leaderboard
         public void GetGlobalScoreBoardEntries(string boardName, Range<int> range, bool userCentric, Action<List<LeaderboardEntry_t>> onRetreivedAction)
         {
             var request = new FindLeaderboardRequest(
-                boardName, (s, t) =>
+                boardName, (name, board) =>
                 {
-                    GetGlobalScoreBoardEntries(t, range, userCentric, onRetreivedAction);
+                    GetGlobalScoreBoardEntries(board, range, userCentric, onRetreivedAction);
                 });
 
             QueueRequest(request);
@@ -319,11 +319,11 @@ namespace ZenriVik.Server.Leaderboard
             var method = onlyIfBetter == false ? ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate : ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest;
 
             var details = new int[1];
-            var request = new UploadLeaderboardScoreRequest(board.Handle, method, score, details, (uploadedT) =>
+            var request = new UploadLeaderboardScoreRequest(board.Handle, method, score, details, (uploaded) =>
             {
                 if (onResult != null)
                 {
-                    onResult(uploadedT);
+                    onResult(uploaded);
                 }
             });
 
@@ -339,9 +339,9 @@ namespace ZenriVik.Server.Leaderboard
             }
 
             var request = new FindLeaderboardRequest(
-                boardName, (s, t) =>
+                boardName, (name, board) =>
                 {
-                    UploadGlobalScore(t, score, onlyIfBetter, onResult);
+                    UploadGlobalScore(board, score, onlyIfBetter, onResult);
                 });
 
             QueueRequest(request);

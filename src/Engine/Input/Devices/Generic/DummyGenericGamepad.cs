@@ -25,12 +25,12 @@ namespace Engine.Input.Devices.Generic
 			return m_dummyButton;
 		}
 
-		public IInputAxis Axis1D(Axis1D button)
+		public IInputAxis Axis1D(Axis1D axis)
 		{
 			return m_dummyAxis1D;
 		}
 
-		public IInputAxis2D Axis2D(Axis2D button)
+		public IInputAxis2D Axis2D(Axis2D axis)
 		{
 			return m_dummyAxis2D;
 		}

@@ -25,13 +25,13 @@ namespace Engine.Input.Devices.XBox360
 
 				var dpadUp = new AxisButton (dpadV, x => x.Value.AlmostEquals (1, 0.01f));
 				var dpadDown = new AxisButton (dpadV, x => x.Value.AlmostEquals (-1, 0.01f));
-				var dpadLeft = new AxisButton (dpadH, x => x.Value.AlmostEquals (1, 0.01f));
-				var dpadRight = new AxisButton (dpadH, x => x.Value.AlmostEquals (-1, 0.01f));
+				var dpadRight = new AxisButton (dpadH, x => x.Value.AlmostEquals (1, 0.01f));
+				var dpadLeft = new AxisButton (dpadH, x => x.Value.AlmostEquals (-1, 0.01f));
 
 				m_buttons.Add (Engine.Input.Devices.XBox360.Button.DPadUp, dpadUp);
 				m_buttons.Add (Engine.Input.Devices.XBox360.Button.DPadDown, dpadDown);
-				m_buttons.Add (Engine.Input.Devices.XBox360.Button.DPadLeft, dpadRight);
-				m_buttons.Add (Engine.Input.Devices.XBox360.Button.DPadRight, dpadLeft);
+				m_buttons.Add (Engine.Input.Devices.XBox360.Button.DPadLeft, dpadLeft);
+				m_buttons.Add (Engine.Input.Devices.XBox360.Button.DPadRight, dpadRight);
 
 				m_axis.Add (Engine.Input.Devices.XBox360.Axis.DPadH, dpadH);
 				m_axis.Add (Engine.Input.Devices.XBox360.Axis.DPadV, dpadV);
