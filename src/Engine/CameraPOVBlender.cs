@@ -41,9 +41,7 @@ namespace Engine
 
       Entry firstBlendedEntry = Children[Children.Count-1];
       CameraBase actualCamera = firstBlendedEntry.Camera;
-      POV firstBlendedPOV = actualCamera.POV;
-
-      POV povB = firstBlendedPOV;
+      POV povB = actualCamera.POV;
       // For example, with entry A (weight 0.5) followed by entry B, the result is Blend(B, A,
       // 0.5); the weight of the last entry is never used.
       for(int i = Children.Count-2; i >= 0; i--) //we reverse this to allow for carry riding

@@ -97,8 +97,7 @@ namespace Engine
         {
             if (IsLoading)
             {
-                var isComplete = m_asyncloader.isDone;
-                if (isComplete)
+                if (m_asyncloader.isDone)
                 {
                     this.m_loadCompleteFrame = Time.frameCount;
 

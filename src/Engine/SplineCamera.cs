@@ -44,8 +44,7 @@ namespace Engine
 				Vector3 look = _pathSpline.GetOrientationUpFast(t);
 				// A zero vector has no look rotation, so a zero up vector falls back to world
 				// forward.
-				Quaternion rotation = (look != Vector3.zero) ? Quaternion.LookRotation(look) : Quaternion.LookRotation(Vector3.forward);
-				orientation = rotation;
+				orientation = (look != Vector3.zero) ? Quaternion.LookRotation(look) : Quaternion.LookRotation(Vector3.forward);
 			}
 
 			// For example, an offset of (0,0,-2) with an identity orientation puts the camera 2

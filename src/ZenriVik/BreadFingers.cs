@@ -73,8 +73,7 @@ namespace ZenriVik
 
         public int Count(Predicate<FingerState> predicate)
         {
-            var all = _fingers.FindAll(predicate);
-            return all.Count;
+            return _fingers.FindAll(predicate).Count;
         }
 
         public FingerState Find(Predicate<FingerState> predicate)

@@ -99,8 +99,7 @@ namespace ZenriVik
 		
 		private void EndGame() {
 			GameManager.Instance.inGame = false;
-			var lTGame = LTGame.Instance;
-			var venue = lTGame.Session.Level.LTVenue;
+			var venue = LTGame.Instance.Session.Level.LTVenue;
 			float time = GameManager.Instance.gameTimer;
 			EGrades grade = LTScore.GetCheeseGradeFromTime(time, venue);
 			float hp = LTGame.Instance.Bread.rootRb.GetComponent<CrackerbreadDamage>().DamageLevelPercent;
@@ -182,8 +181,7 @@ namespace ZenriVik
 		{
 			base.OnExecute ();
 
-			bool isInGame = GameManager.Instance.inGame;
-			if (isInGame)
+			if (GameManager.Instance.inGame)
 			{
 				LTGame.Instance.HUDView.Time = GameManager.Instance.gameTimer;
 			}

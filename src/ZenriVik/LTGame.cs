@@ -66,8 +66,7 @@ namespace ZenriVik
         GameObject _object = GameObject.Find("MainMenuLogic");
         if (_object != null)
         {
-          MainMenuNavigation mainMenuNavigation = _object.GetComponent<MainMenuNavigation>();
-          return mainMenuNavigation;
+          return _object.GetComponent<MainMenuNavigation>();
         }
         return null;
       }

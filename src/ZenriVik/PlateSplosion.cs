@@ -114,9 +114,8 @@ namespace ZenriVik
                 }
                 if (plateMag[(int)currentGrade].explosionShardPartile != null)
                 {
-                    GameObject temp;
-                    temp = Instantiate(plateMag[(int)currentGrade].explosionShardPartile, rb.transform.position, Quaternion.identity) as GameObject; ;
-                    temp.transform.parent = rb.transform;
+                    GameObject shardParticles = Instantiate(plateMag[(int)currentGrade].explosionShardPartile, rb.transform.position, Quaternion.identity);
+                    shardParticles.transform.parent = rb.transform;
                 }
             }
             StartCoroutine(LightFade());

@@ -52,7 +52,7 @@ namespace Engine.Core
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return (IEnumerator)GetEnumerator();
+            return GetEnumerator();
         }
 
         public IEnumerator<User> GetEnumerator()

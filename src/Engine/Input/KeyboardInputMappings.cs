@@ -25,8 +25,7 @@ namespace Engine.Input {
     public IInputKey ResolveKey(IKeyboard device, string alias) {
       KeyCode key;
       if (device != null && Keys.Get(alias, out key)) {
-        var button = device.Key(key);
-        return button;
+        return device.Key(key);
       }
 
       return null;

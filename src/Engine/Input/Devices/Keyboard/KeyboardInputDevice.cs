@@ -30,7 +30,7 @@ namespace Engine.Input.Devices.Keyboard {
     
     public KeyboardInputDevice() : base() {
       foreach(var each in AllKeys()) {
-        m_allMechanisms.Add((KeyboardInputKey)each);
+        m_allMechanisms.Add(each);
       }
     }
     

@@ -129,8 +129,7 @@ namespace Engine.Input.Devices.Controllers.SteamController
             get
             {
                 SteamControllerState_t state;
-                var result = SteamController.GetControllerState(m_deviceIndex, out state);
-                return result;
+                return SteamController.GetControllerState(m_deviceIndex, out state);
             }
         }
     }
