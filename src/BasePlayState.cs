@@ -238,8 +238,8 @@ public abstract class BasePlayState : GameState
 	protected override void OnExecute()
 	{
 		base.OnExecute();
-		bool flag = Input.GetKeyDown(KeyCode.Escape) || (InputManager.ActiveDevice.GetControl(InputControlType.Start)).WasPressed || (InputManager.ActiveDevice.GetControl(InputControlType.Select)).WasPressed;
-		if (flag)
+		bool menuTogglePressed = Input.GetKeyDown(KeyCode.Escape) || (InputManager.ActiveDevice.GetControl(InputControlType.Start)).WasPressed || (InputManager.ActiveDevice.GetControl(InputControlType.Select)).WasPressed;
+		if (menuTogglePressed)
 		{
 			OnToggleOptionsMenu();
 		}
@@ -253,21 +253,21 @@ public abstract class BasePlayState : GameState
 		return text;
 	}
 
-	public static LTVenue[] GetUnlockedVenues(LTGameMode mode)
+	public static LTVenue[] GetLockedVenues(LTGameMode mode)
 	{
 		return (from v in LTEnumUtils.GetEnumList<LTVenue>()
 			where v != LTVenue.Tf2 && v != LTVenue.May4th && v != LTVenue.Tutorial && (v != LTVenue.Epilogue || mode == LTGameMode.Story) && !LTProgress.IsLevelUnlocked(v, mode)
 			select v).ToArray();
 	}
 
-	public static LTVenue? GetNewlyUnlockedVenue(LTVenue[] unlockedStoryVenuesBefore, LTGameMode mode)
+	public static LTVenue? GetNewlyUnlockedVenue(LTVenue[] lockedVenuesBefore, LTGameMode mode)
 	{
-		LTVenue[] news = (from v in unlockedStoryVenuesBefore
+		LTVenue[] nowUnlocked = (from v in lockedVenuesBefore
 			where LTProgress.IsLevelUnlocked(v, mode)
 			select v).ToArray();
-		if (news.Length > 0)
+		if (nowUnlocked.Length > 0)
 		{
-			return news[0];
+			return nowUnlocked[0];
 		}
 		return null;
 	}

@@ -828,7 +828,7 @@ public class BreadControl : MonoBehaviour
 	private bool DetectVerticalSurfaces(BreadCorner corner, float maxRadius, ref List<Vector3> out_surfaceNormals)
 	{
 		var origin = corner.attachPosition;
-		var overlaps = new Vector3[]{
+		var horizontalDirections = new Vector3[]{
 			new Vector3(1.0f, 0.0f, 0.0f).normalized,
 			new Vector3(0.0f, 0.0f,-1.0f).normalized,
 			new Vector3(-1.0f,0.0f, 0.0f).normalized,
@@ -841,11 +841,9 @@ public class BreadControl : MonoBehaviour
 		
 		bool anyHits  = false;
 		
-		foreach(var box in overlaps)
+		foreach(var direction in horizontalDirections)
 		{
-			var r = maxRadius;
-			var left = origin;
-			var rayHits = Physics.RaycastAll(left, box, r, NonBreadMask.value);
+			var rayHits = Physics.RaycastAll(origin, direction, maxRadius, NonBreadMask.value);
 			foreach(var hit in rayHits)
 			{
 				anyHits= true;

@@ -56,8 +56,8 @@ public class BreadGestureRecorder : MonoBehaviour
             {
                 var cornerHandle = handle;
                 var ui = handle.UI;
-                System.Action<BreadHandleHoldUI> onHold = (_) => OnSampleHolds(cornerHandle.Corner, _);
-                System.Action<BreadHandlePivotUI> onPivot = (_) => OnSamplePivots(cornerHandle.Corner, _);
+                System.Action<BreadHandleHoldUI> onHold = holdUI => OnSampleHolds(cornerHandle.Corner, holdUI);
+                System.Action<BreadHandlePivotUI> onPivot = pivotUI => OnSamplePivots(cornerHandle.Corner, pivotUI);
                 ui.HoldUI.Shown += onHold;
                 ui.HoldUI.Hidden += onHold;
                 ui.HoldUI.Locked += onHold;

@@ -145,17 +145,17 @@ public class BreadHealth : MonoBehaviour
 	{
 		get
 		{
-			float num = 0f;
-			DynamicBreadTexture.BreadSection[][] array = new DynamicBreadTexture.BreadSection[2][] { TopSections, BottomSections };
-			foreach (DynamicBreadTexture.BreadSection[] array2 in array)
+			float qualitySum = 0f;
+			DynamicBreadTexture.BreadSection[][] sides = new DynamicBreadTexture.BreadSection[2][] { TopSections, BottomSections };
+			foreach (DynamicBreadTexture.BreadSection[] sideSections in sides)
 			{
-				foreach (DynamicBreadTexture.BreadSection section in array2)
+				foreach (DynamicBreadTexture.BreadSection section in sideSections)
 				{
 					float value = Mathf.Clamp01(GetToastQualityForSection(section));
-					num += value;
+					qualitySum += value;
 				}
 			}
-			return num / (float)(TopSections.Length + BottomSections.Length);
+			return qualitySum / (float)(TopSections.Length + BottomSections.Length);
 		}
 	}
 

@@ -82,9 +82,9 @@ public class BreadModel : MonoBehaviour
 		set
 		{
 			_isCollidable = value;
-			base.gameObject.EnumerateWithChildren(delegate(Collider collider1)
+			base.gameObject.EnumerateWithChildren(delegate(Collider childCollider)
 			{
-				collider1.enabled = value;
+				childCollider.enabled = value;
 			}, true);
 		}
 	}

@@ -79,13 +79,13 @@ public class BreadSection : MonoBehaviour
 
 	public void OnTriggerExit(Collider other)
 	{
-		BreadTextureEffector component = other.GetComponent<BreadTextureEffector>();
-		if (component != null && textureEffector == component)
+		BreadTextureEffector leftEffector = other.GetComponent<BreadTextureEffector>();
+		if (leftEffector != null && textureEffector == leftEffector)
 		{
 			textureEffector = null;
 		}
-		Hurter component2 = other.GetComponent<Hurter>();
-		if (component2 != null && hurter == component2)
+		Hurter leftHurter = other.GetComponent<Hurter>();
+		if (leftHurter != null && hurter == leftHurter)
 		{
 			hurter = null;
 		}
@@ -109,13 +109,13 @@ public class BreadSection : MonoBehaviour
 
 	public void OnCollisionExit(Collision collision)
 	{
-		BreadTextureEffector component = collision.collider.GetComponent<BreadTextureEffector>();
-		if (component != null && textureEffector == component)
+		BreadTextureEffector leftEffector = collision.collider.GetComponent<BreadTextureEffector>();
+		if (leftEffector != null && textureEffector == leftEffector)
 		{
 			textureEffector = null;
 		}
-		Hurter component2 = collision.collider.GetComponent<Hurter>();
-		if (component2 != null && hurter == component2)
+		Hurter leftHurter = collision.collider.GetComponent<Hurter>();
+		if (leftHurter != null && hurter == leftHurter)
 		{
 			hurter = null;
 		}
@@ -171,33 +171,33 @@ public class BreadSection : MonoBehaviour
 				}
 				else
 				{
-					float num = Vector3.Dot(textureEffector.burnDirection, base.transform.up);
+					float burnAlongUp = Vector3.Dot(textureEffector.burnDirection, base.transform.up);
 					DynamicBreadTexture.BreadSection sectionType;
 					switch (section)
 					{
 					case DynamicBreadTexture.BreadSectionBasic.BL:
-						sectionType = ((num > 0f) ? DynamicBreadTexture.BreadSection.TBL : DynamicBreadTexture.BreadSection.BBL);
+						sectionType = ((burnAlongUp > 0f) ? DynamicBreadTexture.BreadSection.TBL : DynamicBreadTexture.BreadSection.BBL);
 						break;
 					case DynamicBreadTexture.BreadSectionBasic.BR:
-						sectionType = ((num > 0f) ? DynamicBreadTexture.BreadSection.TBR : DynamicBreadTexture.BreadSection.BBR);
+						sectionType = ((burnAlongUp > 0f) ? DynamicBreadTexture.BreadSection.TBR : DynamicBreadTexture.BreadSection.BBR);
 						break;
 					case DynamicBreadTexture.BreadSectionBasic.LL:
-						sectionType = ((num > 0f) ? DynamicBreadTexture.BreadSection.TLL : DynamicBreadTexture.BreadSection.BLL);
+						sectionType = ((burnAlongUp > 0f) ? DynamicBreadTexture.BreadSection.TLL : DynamicBreadTexture.BreadSection.BLL);
 						break;
 					case DynamicBreadTexture.BreadSectionBasic.LR:
-						sectionType = ((num > 0f) ? DynamicBreadTexture.BreadSection.TLR : DynamicBreadTexture.BreadSection.BLR);
+						sectionType = ((burnAlongUp > 0f) ? DynamicBreadTexture.BreadSection.TLR : DynamicBreadTexture.BreadSection.BLR);
 						break;
 					case DynamicBreadTexture.BreadSectionBasic.TL:
-						sectionType = ((num > 0f) ? DynamicBreadTexture.BreadSection.TTL : DynamicBreadTexture.BreadSection.BTL);
+						sectionType = ((burnAlongUp > 0f) ? DynamicBreadTexture.BreadSection.TTL : DynamicBreadTexture.BreadSection.BTL);
 						break;
 					case DynamicBreadTexture.BreadSectionBasic.TR:
-						sectionType = ((num > 0f) ? DynamicBreadTexture.BreadSection.TTR : DynamicBreadTexture.BreadSection.BTR);
+						sectionType = ((burnAlongUp > 0f) ? DynamicBreadTexture.BreadSection.TTR : DynamicBreadTexture.BreadSection.BTR);
 						break;
 					case DynamicBreadTexture.BreadSectionBasic.UL:
-						sectionType = ((num > 0f) ? DynamicBreadTexture.BreadSection.TUL : DynamicBreadTexture.BreadSection.BUL);
+						sectionType = ((burnAlongUp > 0f) ? DynamicBreadTexture.BreadSection.TUL : DynamicBreadTexture.BreadSection.BUL);
 						break;
 					default:
-						sectionType = ((num > 0f) ? DynamicBreadTexture.BreadSection.TUR : DynamicBreadTexture.BreadSection.BUR);
+						sectionType = ((burnAlongUp > 0f) ? DynamicBreadTexture.BreadSection.TUR : DynamicBreadTexture.BreadSection.BUR);
 						break;
 					}
 					dynamicBurnTexture.Burn(sectionType, burnAmount, textureEffector);

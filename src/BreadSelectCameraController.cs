@@ -22,7 +22,7 @@ public class BreadSelectCameraController : CameraBase{
 	
 	public void JumpTo(CameraCircuitNode view)
 	{
-		var circuitNode = _views.Find(view1 => view1 == view);
+		var circuitNode = _views.Find(node => node == view);
 		
 		if(circuitNode != null)
 		{

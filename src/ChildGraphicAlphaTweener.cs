@@ -17,8 +17,8 @@ public class ChildGraphicAlphaTweener : MonoBehaviour
         }
         RootGO.EnumerateChildren((go) =>
         {
-            Graphic[] graphics1 = go.GetComponents<Graphic>();
-            foreach (Graphic graphic in graphics1)
+            Graphic[] childGraphics = go.GetComponents<Graphic>();
+            foreach (Graphic graphic in childGraphics)
             {
                 if (graphic != null)
                 {

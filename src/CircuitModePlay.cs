@@ -317,8 +317,8 @@ public class CircuitModePlay : BasePlayState, IGamepadVibrationTrigger
 
         UploadScore((int)(raceTimer * 1000));
 
-        LTVenue[] venueBefore = GetUnlockedVenues(LTGameMode.Circuit);
-        LTVenue[] freeRoamVenueBefore = GetUnlockedVenues(LTGameMode.FreeRoam);
+        LTVenue[] venueBefore = GetLockedVenues(LTGameMode.Circuit);
+        LTVenue[] freeRoamVenueBefore = GetLockedVenues(LTGameMode.FreeRoam);
 
         LTProgress.OnCircuitLevelCleared(venue, grade, raceTimer, _splitTimesList);
 

@@ -95,7 +95,7 @@ using UnityEngine;
                                                 Vector3.down, 0, mask).ToList();
 
             // Keeps the hits whose collider passes conditions and sorts them nearest first.
-            var filteredHits = hitList.Where(collider1 => conditions(collider1.collider)).OrderBy(collision1 => collision1.distance).ToList();
+            var filteredHits = hitList.Where(hit => conditions(hit.collider)).OrderBy(hit => hit.distance).ToList();
 
             // With no match, the outputs are null and zero vectors and the method returns false.
             out_hitEntity = filteredHits.Count == 0 ? null : filteredHits[0].collider;

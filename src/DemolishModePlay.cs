@@ -246,14 +246,14 @@ public class DemolishModePlay : BasePlayState
 			OnLost ();
 			_endLevelController.EndScreenUI.SetLabelsToScores (true, score);
 		} else {
-			var unlockedVenues = GetUnlockedVenues (LTGameMode.Demolish);
-			var unlockedVenuesFR = GetUnlockedVenues (LTGameMode.FreeRoam);
+			var lockedVenues = GetLockedVenues (LTGameMode.Demolish);
+			var lockedVenuesFR = GetLockedVenues (LTGameMode.FreeRoam);
 			LTProgress.OnDemolishModeLevelCleared(venue, grade, score);
-			var newlyUnlockedFreeRoam = GetNewlyUnlockedVenue (unlockedVenuesFR, LTGameMode.FreeRoam);
+			var newlyUnlockedFreeRoam = GetNewlyUnlockedVenue (lockedVenuesFR, LTGameMode.FreeRoam);
 
 			UploadScore ((int)score);
 
-			OnWon (grade, (int)score, GetNewlyUnlockedVenue (unlockedVenues, LTGameMode.Demolish), newlyUnlockedFreeRoam);
+			OnWon (grade, (int)score, GetNewlyUnlockedVenue (lockedVenues, LTGameMode.Demolish), newlyUnlockedFreeRoam);
 			_endLevelController.EndScreenUI.SetLabelsToScores (false, score);
 			var achSvc = GameServices.Get<AchievementsService> ();
 			achSvc.OnDemolishLevelCleared (grade);

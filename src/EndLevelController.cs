@@ -20,8 +20,8 @@ public class EndLevelController : MonoBehaviour
             var venue = LTProgress.GetNextVenue(LTGame.Instance.Session.Level.LTVenue);
             if (venue.HasValue)
             {
-                var isLocked = LTProgress.IsLevelUnlocked(venue.Value, mode);
-                mustEnableButton = isLocked;
+                var isUnlocked = LTProgress.IsLevelUnlocked(venue.Value, mode);
+                mustEnableButton = isUnlocked;
             }
         }
 

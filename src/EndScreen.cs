@@ -87,17 +87,17 @@ public class EndScreen : MonoBehaviour
 		var venue = ZenriVik.LTGame.Instance.Session.Level.LTVenue;
 		var venueName = GameServices.Get<LocalizationService>().GetString("levelName" + venue);
 
-		bool a = false;
+		bool useAn = false;
 		switch((EGrades)Grading.CurrentGrade)
 		{
 			case EGrades.A:
 			case EGrades.E:
 			case EGrades.F:
-				a = true;
+				useAn = true;
 				break;
 		}
 
-		string text = string.Format("I just got {0} {1} in the {2} on @ZenriVikGame", a ? "an" : "a", Grading.CurrentGrade, venueName);
+		string text = string.Format("I just got {0} {1} in the {2} on @ZenriVikGame", useAn ? "an" : "a", Grading.CurrentGrade, venueName);
 		string emailSubject = "Subject";
 		string chooserText = "Choose an App";
 		string filePath = Application.persistentDataPath + "/share_end.png";

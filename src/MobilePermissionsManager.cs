@@ -149,7 +149,7 @@ public class MobilePermissionsManager : MonoBehaviour
 	/// <summary>
 	/// Languages not listed here fall back to English in Awake.
 	/// </summary>
-	static readonly System.Collections.Generic.Dictionary<SystemLanguage, System.Collections.Generic.Dictionary<strID, string>> l18ns = new System.Collections.Generic.Dictionary<SystemLanguage, System.Collections.Generic.Dictionary<strID, string>>()
+	static readonly System.Collections.Generic.Dictionary<SystemLanguage, System.Collections.Generic.Dictionary<strID, string>> stringsByLanguage = new System.Collections.Generic.Dictionary<SystemLanguage, System.Collections.Generic.Dictionary<strID, string>>()
 	{
 		{ SystemLanguage.English, strEnglish },
 		{ SystemLanguage.French, strFrench },
@@ -190,25 +190,25 @@ public class MobilePermissionsManager : MonoBehaviour
 		// Applies the Etcetera alert theme before any dialog is shown.
 		Prime31.EtceteraAndroid.setAlertDialogTheme(5);
 		
-		SystemLanguage l = Application.systemLanguage;
-		System.Collections.Generic.Dictionary<strID, string> l18n = null;
+		SystemLanguage language = Application.systemLanguage;
+		System.Collections.Generic.Dictionary<strID, string> strings = null;
 		// The dictionary indexer throws for a language that has no table, such as
 		// SystemLanguage.Dutch, and the catch then picks English.
 		try
 		{
-			l18n = l18ns[l];
+			strings = stringsByLanguage[language];
 		}
 		catch
 		{
-			l18n = l18ns[SystemLanguage.English];
+			strings = stringsByLanguage[SystemLanguage.English];
 		}
 		
-		permissionsTitle = l18n[strID.permissionsTitle];
-		permissionsSettingsText = l18n[strID.permissionsSettingsText];
-		permissionsRationaleText = l18n[strID.permissionsRationaleText];
-		permissionsContinue = l18n[strID.permissionsConitnue];
-		permissionsExit = l18n[strID.permissionsExit];
-		permissionsSettings = l18n[strID.permissionsSettings];
+		permissionsTitle = strings[strID.permissionsTitle];
+		permissionsSettingsText = strings[strID.permissionsSettingsText];
+		permissionsRationaleText = strings[strID.permissionsRationaleText];
+		permissionsContinue = strings[strID.permissionsConitnue];
+		permissionsExit = strings[strID.permissionsExit];
+		permissionsSettings = strings[strID.permissionsSettings];
 	}
 
 	/// <summary>

@@ -67,8 +67,8 @@ public class MobileSpreadingMenu : MonoBehaviour
 
         byte[] bytes = image.EncodeToPNG();
 
-        string filePathJPG = FileSharer.getAppFilesDir() + "/share_mid.png";
-        System.IO.File.WriteAllBytes(filePathJPG, bytes);
+        string filePathPNG = FileSharer.getAppFilesDir() + "/share_mid.png";
+        System.IO.File.WriteAllBytes(filePathPNG, bytes);
 
         RenderTexture.active = null;
         camera.targetTexture = null;
@@ -124,9 +124,9 @@ public class MobileSpreadingMenu : MonoBehaviour
             string emailSubject = "Subject";
             string chooserText = "Choose an App";
 
-            string filePathJPG = FileSharer.getAppFilesDir() + "/share_mid.png";
+            string filePathPNG = FileSharer.getAppFilesDir() + "/share_mid.png";
 
-            SharingInterface.ShowShareActivityView(text, emailSubject, chooserText, filePathJPG);
+            SharingInterface.ShowShareActivityView(text, emailSubject, chooserText, filePathPNG);
         }
     }
 

@@ -157,17 +157,17 @@ public class PlayState : BasePlayState
     {
 		GameManager.Instance.inGame = false;
 		
-		int hpDelicious = (int)GameManager.Instance.breadHealth.edibility.Percent;
-		int bkgDelicious = (int)LTGame.Instance.Score.Deliciousness;
+		int edibilityPercentage = (int)GameManager.Instance.breadHealth.edibility.Percent;
+		int deliciousness = (int)LTGame.Instance.Score.Deliciousness;
 		LTGame game = LTGame.Instance;
 		BreadControl Bread = game.Bread;
-		int toastGrade = (int)(100*Bread.health.ToastQuality);
+		int toastQuality = (int)(100*Bread.health.ToastQuality);
 		float timer = GameManager.Instance.gameTimer;
 		bool cheated = Bread.InvincibilityCheat;
 		LTVenue venue = game.Session.Level.LTVenue;
 		
-		EGrades grade = LTScore.CalculateStoryGrade(venue,timer,hpDelicious,toastGrade,true,cheated);
-		LTProgress.OnWholemealLevelCleared(venue,grade,hpDelicious,bkgDelicious,timer);
+		EGrades grade = LTScore.CalculateStoryGrade(venue,timer,edibilityPercentage,toastQuality,true,cheated);
+		LTProgress.OnWholemealLevelCleared(venue,grade,edibilityPercentage,deliciousness,timer);
 		
 		var levelValue = (int)(timer * 1000);
 		
@@ -176,8 +176,8 @@ public class PlayState : BasePlayState
 
 		RaiseWonEvent(grade,Bread);
 
-		LTVenue[] unlocked = GetUnlockedVenues(LTGameMode.Story);
-		LTVenue[] unlockedCasual = GetUnlockedVenues(LTGameMode.FreeRoam);
+		LTVenue[] locked = GetLockedVenues(LTGameMode.Story);
+		LTVenue[] lockedCasual = GetLockedVenues(LTGameMode.FreeRoam);
 		
 		EGrades priorBestGrade = LTProgress.HasLevelBeenCleared(venue, LTGameMode.Story) ? LTProgress.GetBestGradeForLevel(venue, LTGameMode.Story) : EGrades.F;
 		
@@ -185,8 +185,8 @@ public class PlayState : BasePlayState
 		
 		InvincibilityCheat.OnLevelWon();
 
-		System.Nullable<LTVenue>	newVenue = GetNewlyUnlockedVenue(unlocked, LTGameMode.Story);
-		System.Nullable<LTVenue>	newVenueCasual = GetNewlyUnlockedVenue(unlockedCasual, LTGameMode.FreeRoam);
+		System.Nullable<LTVenue>	newVenue = GetNewlyUnlockedVenue(locked, LTGameMode.Story);
+		System.Nullable<LTVenue>	newVenueCasual = GetNewlyUnlockedVenue(lockedCasual, LTGameMode.FreeRoam);
 		
 		LTGame.Instance.HUDView.ToastMeter.Hide();
 		LTGame.Instance.StoryEndLevelController.ShowWinScreen(newVenue, newVenueCasual, showToastTipPrompt);

@@ -31,7 +31,7 @@ public class ThermostatDial : MonoBehaviour
   {
     get
     {
-      return t > 1 ? 1 : t;
+      return _heatUpT > 1 ? 1 : _heatUpT;
     }
   }
 
@@ -43,7 +43,7 @@ public class ThermostatDial : MonoBehaviour
     }
   }
 
-  private float t;
+  private float _heatUpT;
   private float _gaugeWobbleT = 0;
 
   private float _currentWobbleAmount;
@@ -98,11 +98,11 @@ public class ThermostatDial : MonoBehaviour
   {
     if (_isThermostatOn)
     { 
-      if (t < 1)
+      if (_heatUpT < 1)
       {
 
-        t += (Time.deltaTime / _heatUpTime);
-        _heatGaugeTransform.localPosition = Vector3.Lerp(_heatGaugeStartPosition, _maxHeatPosition, t);
+        _heatUpT += (Time.deltaTime / _heatUpTime);
+        _heatGaugeTransform.localPosition = Vector3.Lerp(_heatGaugeStartPosition, _maxHeatPosition, _heatUpT);
       }
       else
       {

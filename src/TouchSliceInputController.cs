@@ -1337,9 +1337,9 @@ public class TouchSliceInputController : MonoBehaviour, IBreadController {
             _bread.Model.RootRigidbody.drag = !addGravity ? _stableDrag : 0.05f;
 
             if (!NoApplyForce) {
-                float breadAngularVelocity = _bread.Model.RootRigidbody.angularVelocity.magnitude;
+                float breadAngularSpeed = _bread.Model.RootRigidbody.angularVelocity.magnitude;
 
-                _dampenedAngularSpeed = Mathf.SmoothDamp(_dampenedAngularSpeed, breadAngularVelocity, ref _dampenedAngularVelocity, Time.deltaTime * _angularVelocitySmoothRate);
+                _dampenedAngularSpeed = Mathf.SmoothDamp(_dampenedAngularSpeed, breadAngularSpeed, ref _dampenedAngularVelocity, Time.deltaTime * _angularVelocitySmoothRate);
                 float dampenedAngularVelocity = _dampenedAngularSpeed;
 
                 float angularSpeedUnit = Mathf.Clamp01(dampenedAngularVelocity / _maxAngularSpeedForLift);

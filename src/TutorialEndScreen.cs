@@ -54,8 +54,8 @@ public class TutorialEndScreen : EndScreen
         _homeButton.SetActive(active);
     }
 
-    public void SetBottomText(string s)
+    public void SetBottomText(string bottomTextKey)
 	{
-		_bottomText.SetStringKey(s);
+		_bottomText.SetStringKey(bottomTextKey);
 	}
 }

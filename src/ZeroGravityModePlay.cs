@@ -252,8 +252,8 @@ public class ZeroGravityModePlay : BasePlayState
 
 				LTGame.Events.Raise(GameEvents.LevelWon, data);
 
-				var unlockedZeroGravityVenuesBeforeCompletion = GetUnlockedVenues(LTGameMode.ZeroGravity);
-				var unlockedFreeRoamVenuesBeforeCompletion = GetUnlockedVenues(LTGameMode.FreeRoam);
+				var lockedZeroGravityVenuesBeforeCompletion = GetLockedVenues(LTGameMode.ZeroGravity);
+				var lockedFreeRoamVenuesBeforeCompletion = GetLockedVenues(LTGameMode.FreeRoam);
 
                 LTProgress.OnZeroGravityLevelCleared(venue, grade, endTime, fuel, endingEdibility);
 
@@ -263,8 +263,8 @@ public class ZeroGravityModePlay : BasePlayState
 
 				UploadScore((int)(endTime * 1000f));
 
-				var newlyUnlockedFreeRoamVenue = GetNewlyUnlockedVenue(unlockedFreeRoamVenuesBeforeCompletion, LTGameMode.FreeRoam);
-				var newlyUnlockedZeroGravityVenue = GetNewlyUnlockedVenue(unlockedZeroGravityVenuesBeforeCompletion, LTGameMode.ZeroGravity);
+				var newlyUnlockedFreeRoamVenue = GetNewlyUnlockedVenue(lockedFreeRoamVenuesBeforeCompletion, LTGameMode.FreeRoam);
+				var newlyUnlockedZeroGravityVenue = GetNewlyUnlockedVenue(lockedZeroGravityVenuesBeforeCompletion, LTGameMode.ZeroGravity);
 				_endLevelController.ShowWinScreen(newlyUnlockedZeroGravityVenue, newlyUnlockedFreeRoamVenue);
 
 				AttemptTransition("End");

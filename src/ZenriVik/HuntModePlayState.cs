@@ -104,8 +104,8 @@ namespace ZenriVik
 			EGrades grade = LTScore.GetCheeseGradeFromTime(time, venue);
 			float hp = LTGame.Instance.Bread.rootRb.GetComponent<CrackerbreadDamage>().DamageLevelPercent;
 			
-			var unlockedVenues = GetUnlockedVenues (LTGameMode.CheeseHunt);
-			var unlockedVenuesFR = GetUnlockedVenues (LTGameMode.FreeRoam);
+			var lockedVenues = GetLockedVenues (LTGameMode.CheeseHunt);
+			var lockedVenuesFR = GetLockedVenues (LTGameMode.FreeRoam);
 			
 			LTProgress.OnCheeseHuntLevelCleared (venue, grade, hp, time);
 			var eventArgs = new Dictionary<string, object> ();
@@ -115,9 +115,9 @@ namespace ZenriVik
 			
 			UploadScore ((int)(time * 1000));
 			
-			var newlyUnlockedFreeRoam = GetNewlyUnlockedVenue (unlockedVenuesFR, LTGameMode.FreeRoam);
+			var newlyUnlockedFreeRoam = GetNewlyUnlockedVenue (lockedVenuesFR, LTGameMode.FreeRoam);
 			
-			LTGame.Instance.CheeseEndLevelController.ShowWinScreen(GetNewlyUnlockedVenue (unlockedVenues, LTGameMode.CheeseHunt), newlyUnlockedFreeRoam);
+			LTGame.Instance.CheeseEndLevelController.ShowWinScreen(GetNewlyUnlockedVenue (lockedVenues, LTGameMode.CheeseHunt), newlyUnlockedFreeRoam);
 			
 			LTGame.Instance.Session.Level.End();
 
