@@ -17,7 +17,7 @@ public class ContextualActivate <T> : MonoBehaviour where T : Context
         GameContext gameContext = Game.Context;
         if (gameContext != null)
         {
-            T target = (T)gameContext.Get<T>();
+            T target = gameContext.Get<T>();
             if (target != null)
             {
                 target.Enabled += OnContextActivated;
@@ -39,7 +39,7 @@ public class ContextualActivate <T> : MonoBehaviour where T : Context
     {
         GameContext gameContext = Game.Context;
         if (gameContext == null) return;
-        T target = (T)gameContext.Get<T>();
+        T target = gameContext.Get<T>();
         if (target == null) return;
         target.Enabled -= OnContextActivated;
         target.Disabled -= OnContextDeactivated;
@@ -74,7 +74,7 @@ public class ContextualActivate <T> : MonoBehaviour where T : Context
 
     void Start()
     {
-        T target = (T)Game.Context.Get<T>();
+        T target = Game.Context.Get<T>();
         if (target.IsValid)
         {
             OnContextActivated();

@@ -88,7 +88,7 @@ public class EndScreen : MonoBehaviour
 		var venueName = GameServices.Get<LocalizationService>().GetString("levelName" + venue);
 
 		bool useAn = false;
-		switch((EGrades)Grading.CurrentGrade)
+		switch(Grading.CurrentGrade)
 		{
 			case EGrades.A:
 			case EGrades.E:

@@ -55,7 +55,7 @@ public class EventStateManager
 	}
 
 	private void persistData() {
-		string dataString = (string) MiniJSON.jsonEncode(_eventDataHt);
+		string dataString = MiniJSON.jsonEncode(_eventDataHt);
 		byte[] data = System.Text.Encoding.UTF8.GetBytes(dataString);
 		_eventStore.FileWrite(dataFileName, data, data.Length);
 	}

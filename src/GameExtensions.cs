@@ -103,7 +103,7 @@ public static partial class GameExtensions
 	/// </summary>
 	public static T Spawn<T>(this GameObject spawner, T prefab) where T : Object
 	{
-		return (T)Object.Instantiate(prefab, spawner.transform.position, spawner.transform.rotation);
+		return Object.Instantiate(prefab, spawner.transform.position, spawner.transform.rotation);
 	}
 
 	/// <summary>

@@ -163,7 +163,7 @@ public class Grading : MonoBehaviour
 
 			if (c.Achieved)
 			{
-				EGrades newGrade = (EGrades) (_currentGrade - 1);
+				EGrades newGrade = _currentGrade - 1;
 				ShowGrade(newGrade);
 			}
 

@@ -27,9 +27,7 @@ public class LTScore
     LevelAsset level = _game.Levels.Current;
     float parTime = level.ScoreParTimeInSeconds;
     float timeDifference = time - parTime;
-    float newScore = 1200 * (parTime / (parTime + timeDifference));
-
-    return newScore;
+    return 1200 * (parTime / (parTime + timeDifference));
   }
   
   public static EGrades GetGradeFromScore(float score) {

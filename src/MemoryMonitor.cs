@@ -37,9 +37,7 @@ public class MemoryMonitor : MonoBehaviour
 
     public static float GetMb(long numBytes)
     {
-        float result = numBytes / 1024f;
-        float result2 = result / 1024f;
-        return result2;
+        return numBytes / 1024f / 1024f;
     }
 
     void OnGUI()

@@ -78,8 +78,7 @@ public class MobileMeshUtils
         noShadowCastNames.Add("Garage_Ceiling_45486");  
         noShadowCastNames.Add("Garage_Floor_83454");    
 
-        GameObject result = CombineMeshes(meshRenderers, mergeSubMeshes, attachSubmeshInfo, stripSrc, noShadowCastNames, lightBake);
-        return result;
+        return CombineMeshes(meshRenderers, mergeSubMeshes, attachSubmeshInfo, stripSrc, noShadowCastNames, lightBake);
     }
 
     public static GameObject CombineMeshes(MeshRenderer[] meshRenderers, bool mergeSubMeshes, bool attachSubmeshInfo, bool stripSrc, List<string> noShadowCastNames, bool lightBake)

@@ -87,8 +87,8 @@ public class MobileSpreadingMenu : MonoBehaviour
                 screenshotImage.texture = _texture;
             }
 
-            float screenAspect1 = (float)originalSize.y * (float)Screen.width / (float)Screen.height;
-            float screenAspect2 = (float)originalSize.x * (float)Screen.height / (float)Screen.width;
+            float screenAspect1 = originalSize.y * (float)Screen.width / (float)Screen.height;
+            float screenAspect2 = originalSize.x * (float)Screen.height / (float)Screen.width;
 
             float aspectRatio1 = screenAspect1 / originalSize.x;
 

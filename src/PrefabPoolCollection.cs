@@ -11,8 +11,7 @@ public class PrefabPoolCollection : MonoBehaviour
     {
         get
         {
-            var instance = this.Entries.Find(x => string.Compare(x.PrefabName, prefabName, System.StringComparison.OrdinalIgnoreCase) == 0);
-            return instance;
+            return this.Entries.Find(x => string.Compare(x.PrefabName, prefabName, System.StringComparison.OrdinalIgnoreCase) == 0);
         }
     }
 

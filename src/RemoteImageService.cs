@@ -140,8 +140,7 @@ public class RemoteImageService : MonoBehaviour, IRemoteService
 		}
 		try {
 			var pngBytes = texture.EncodeToPNG();
-			HTTP.Request ret = UploadToUrlReturnRequest(pngBytes, uploadUrl, onUploaded);
-			return ret;
+			return UploadToUrlReturnRequest(pngBytes, uploadUrl, onUploaded);
 		} catch { }
 		return null;
 	}
@@ -184,8 +183,7 @@ public class RemoteImageService : MonoBehaviour, IRemoteService
 		}
 		try {
 			var gifBytes = File.ReadAllBytes(CaptureTheGIF.filePath);
-			HTTP.Request ret = UploadToUrlReturnRequest(gifBytes, uploadUrl, onUploaded);
-			return ret;
+			return UploadToUrlReturnRequest(gifBytes, uploadUrl, onUploaded);
 		} catch { }
 		return null;
 	}

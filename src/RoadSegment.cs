@@ -58,8 +58,7 @@ public class RoadSegment : MonoBehaviour {
 
     public float DistanceFromCurve(Vector3 point) {
         var curvePoints = CurvatureSpline.GetApproximation();
-        var distance = curvePoints.Min(vector3 => Vector3.Distance(vector3, point));
-        return distance;
+        return curvePoints.Min(vector3 => Vector3.Distance(vector3, point));
     }
 
     public Vector3 ProjectPointOnto(Vector3 point) {

@@ -74,9 +74,7 @@ public class SkinnedMeshRecording
 		{
 			float delta = (time - last.Time) / (recent.Time - last.Time);
 
-            var blended = BlendSamples(last, recent, delta);
-            
-			return blended;
+			return BlendSamples(last, recent, delta);
 		}
 
 	}

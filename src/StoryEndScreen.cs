@@ -131,7 +131,7 @@ public class StoryEndScreen : EndScreen
     protected override void Start()
     {
         base.Start();
-        controller = FindObjectOfType<StoryEndLevelController>() as StoryEndLevelController;
+        controller = FindObjectOfType<StoryEndLevelController>();
     }
 
     private void SetupButtonSprites(Button button, Sprite selectedSprite)

@@ -67,8 +67,8 @@ public class SurfaceDraw : MonoBehaviour
         Vector2 sourceSize = new Vector2(source.width, source.height);
         Vector2 targetSize = new Vector2(sourceSize.x - targetWidth, sourceSize.y - targetHeight);
         Color[] rpixels = result.GetPixels();
-        float incX = (1.0f / (float)sourceSize.x) * ((float)sourceSize.x / targetWidth);
-        float incY = (1.0f / (float)sourceSize.y) * ((float)sourceSize.y / targetHeight);
+        float incX = (1.0f / sourceSize.x) * (sourceSize.x / targetWidth);
+        float incY = (1.0f / sourceSize.y) * (sourceSize.y / targetHeight);
         int px = 0;
         var movement = move.x * sourceSize.x + (sourceSize.x + sourceSize.x) * move.y;
 
@@ -81,7 +81,7 @@ public class SurfaceDraw : MonoBehaviour
             }
             else
             {
-                rpixels[t] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * ((float)Mathf.Floor(px / targetWidth)));
+                rpixels[t] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * (Mathf.Floor(px / targetWidth)));
                 px++;
             }
         }

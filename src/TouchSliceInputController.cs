@@ -1340,9 +1340,8 @@ public class TouchSliceInputController : MonoBehaviour, IBreadController {
                 float breadAngularSpeed = _bread.Model.RootRigidbody.angularVelocity.magnitude;
 
                 _dampenedAngularSpeed = Mathf.SmoothDamp(_dampenedAngularSpeed, breadAngularSpeed, ref _dampenedAngularVelocity, Time.deltaTime * _angularVelocitySmoothRate);
-                float dampenedAngularVelocity = _dampenedAngularSpeed;
 
-                float angularSpeedUnit = Mathf.Clamp01(dampenedAngularVelocity / _maxAngularSpeedForLift);
+                float angularSpeedUnit = Mathf.Clamp01(_dampenedAngularSpeed / _maxAngularSpeedForLift);
                 float liftContribution = _angularVelocityLiftCurve.Evaluate(angularSpeedUnit) * _maxLiftContribution;
 
                 _bread.SteeringForce += rotationalForce + liftForce * liftContribution;

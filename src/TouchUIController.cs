@@ -9,8 +9,7 @@ public class TouchUIController : MonoBehaviour
     {
         get
         {
-            TouchUIController controller = Singleton.GetOrCreateComponent<TouchUIController>();
-            return controller;
+            return Singleton.GetOrCreateComponent<TouchUIController>();
         }
     }
 

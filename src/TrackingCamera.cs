@@ -294,8 +294,7 @@ public class TrackingCamera : ThirdPersonCamera {
 
     public Vector3 CalcIdealFocalPoint()
     {
-        Vector3 tempFocalPoint = Target.position + FocalOffset;
-        return tempFocalPoint;
+        return Target.position + FocalOffset;
     }
 
     public override void FaceDirection(Vector3 direction)

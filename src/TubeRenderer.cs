@@ -53,7 +53,7 @@ public class TubeRenderer : MonoBehaviour
 		{
 			Vector3 local = vertices[i].point + Vector3.forward * (PointSpacing * i);
 			GameObject go = _pointPrefab != null
-				? (GameObject)Instantiate(_pointPrefab)
+				? Instantiate(_pointPrefab)
 				: new GameObject("TubePoint", typeof(TubeRendererPoint));
 			go.transform.parent = transform;
 			go.transform.localPosition = local;
