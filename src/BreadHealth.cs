@@ -161,7 +161,7 @@ public class BreadHealth : MonoBehaviour
 
 	private bool HasMinimumCoverageOnSide(bool top)
 	{
-		return GetSectionsState((!top) ? BottomSections : TopSections) >= 0.7f;
+		return GetSectionsState((!top) ? BottomSections : TopSections) >= MinimumCoverageToEndLevel;
 	}
 
 	private void OnEnable()

@@ -370,7 +370,7 @@ public class CalendarController : MonoBehaviour
 	        case UIArea.Weekdays:
 	            if((int)_selectedDay > 3)
 	            {
-	                var newSelection = _selectedDay - 4;				
+	                var newSelection = _selectedDay - CalendarPage.DaysPerRow;				
 	                SelectedDay = newSelection;						
 	            }		
 	            break;
@@ -386,12 +386,12 @@ public class CalendarController : MonoBehaviour
 	        case UIArea.Weekdays:	        
 	            if((int)_selectedDay < 3)
 	            {
-	                var newSelection = _selectedDay + 4;
+	                var newSelection = _selectedDay + CalendarPage.DaysPerRow;
 	                if(_dayUIs.ContainsKey(newSelection))
 	                {
 	                    SelectedDay = newSelection;
 	                }
-	                else if(_dayUIs.Count > 4)
+	                else if(_dayUIs.Count > CalendarPage.DaysPerRow)
 	                {
 	                    SelectedDay = (CalendarWeekdays)(_dayUIs.Count - 1);
 	                }

@@ -66,7 +66,7 @@ public class LTScore
 
   public static EGrades GetZeroGravityGrade(LTVenue venue, float time, int edibility, int toastQuality, float fuel)
   {
-    int score = 5;
+    int score = (int)EGrades.E;
     var asset = (ZeroGravityModeLevelAsset)LTGame.Instance.GameModes[LTGameMode.ZeroGravity, venue];
 
     if (asset.BeatEasyParTime(time))
@@ -88,7 +88,7 @@ public class LTScore
     if (invincibilityCheat)
       return EGrades.E;
     
-    int score = 5;
+    int score = (int)EGrades.E;
     
     var asset = (StoryLevelAsset)LTGame.Instance.GameModes[LTGameMode.Story, venue];
     
@@ -111,7 +111,7 @@ public class LTScore
     if (invincibilityCheat)
       return EGrades.E;
     
-    int score = 5;
+    int score = (int)EGrades.E;
     
     var asset = (PointToPointModeLevelAsset)LTGame.Instance.GameModes[LTGameMode.PointToPoint, venue];
     
