@@ -11,12 +11,11 @@ using Xunit;
 
 /// <summary>
 /// The debug console as the start places it, driven by typed keys; its commands' parameters; and
-/// the telnet test server over a loopback socket. The console is reached by name (dynamic), so
-/// that these tests build while DebugConsole.cs waits for the input contexts.
+/// the telnet test server over a loopback socket.
 /// </summary>
 public class ConsoleTests : IDisposable
 {
-	private dynamic _console;
+	private DebugConsole _console;
 
 	public ConsoleTests()
 	{
@@ -29,8 +28,7 @@ public class ConsoleTests : IDisposable
 	{
 		Host.Boot.Start();
 		EngineLoop.Step(10);
-		Type consoleType = typeof(ConsoleCommand).Assembly.GetType("DebugConsole");
-		_console = consoleType == null ? null : UnityEngine.Object.FindObjectOfType(consoleType);
+		_console = UnityEngine.Object.FindObjectOfType<DebugConsole>();
 	}
 
 	public void Dispose()
@@ -66,7 +64,7 @@ public class ConsoleTests : IDisposable
 		StartGame();
 		Assert.NotNull(_console);
 		Type("`");
-		Assert.True((bool)_console.Visible);
+		Assert.True(_console.Visible);
 	}
 
 	// The console's keys (Tab, the arrows) are read through its input context, which is valid only
@@ -78,7 +76,7 @@ public class ConsoleTests : IDisposable
 
 	private string Output
 	{
-		get { return (string)_console.OutputPanel.Text; }
+		get { return _console.OutputPanel.Text; }
 	}
 
 	#region The debug console
@@ -87,15 +85,15 @@ public class ConsoleTests : IDisposable
 	public void BackquoteTogglesTheConsole()
 	{
 		StartGame();
-		Assert.False((bool)_console.Visible);
-		Assert.False((bool)_console.ConsoleUIRoot.activeSelf);
+		Assert.False(_console.Visible);
+		Assert.False(_console.ConsoleUIRoot.activeSelf);
 
 		Type("`");
-		Assert.True((bool)_console.Visible);
-		Assert.True((bool)_console.ConsoleUIRoot.activeSelf);
+		Assert.True(_console.Visible);
+		Assert.True(_console.ConsoleUIRoot.activeSelf);
 
 		Type("`");
-		Assert.False((bool)_console.Visible);
+		Assert.False(_console.Visible);
 	}
 
 	[Fact]
@@ -121,7 +119,7 @@ public class ConsoleTests : IDisposable
 
 		Assert.True(GodModeConsoleCommand.IsInGodMode);
 		Assert.EndsWith("\nOK." + Environment.NewLine + "God Mode is on", Output);
-		Assert.Equal(string.Empty, (string)_console.InputPanel.Text);
+		Assert.Equal(string.Empty, _console.InputPanel.Text);
 	}
 
 	[Fact]
@@ -163,10 +161,10 @@ public class ConsoleTests : IDisposable
 		Type("godmo");
 		// The console lists the matches on the frame after the text arrives.
 		EngineLoop.Step();
-		Assert.Equal("godmodetoggle", (string)_console.AutoCompletePanel.Text);
+		Assert.Equal("godmodetoggle", _console.AutoCompletePanel.Text);
 
 		Press(KeyCode.Tab);
-		Assert.Equal("godmodetoggle", (string)_console.InputPanel.Text);
+		Assert.Equal("godmodetoggle", _console.InputPanel.Text);
 	}
 
 	[Fact]
@@ -178,11 +176,11 @@ public class ConsoleTests : IDisposable
 		Enter("GodModeToggle");
 
 		Press(KeyCode.UpArrow);
-		Assert.Equal("GodModeToggle", (string)_console.InputPanel.Text);
+		Assert.Equal("GodModeToggle", _console.InputPanel.Text);
 		Press(KeyCode.UpArrow);
-		Assert.Equal("help", (string)_console.InputPanel.Text);
+		Assert.Equal("help", _console.InputPanel.Text);
 		Press(KeyCode.DownArrow);
-		Assert.Equal("GodModeToggle", (string)_console.InputPanel.Text);
+		Assert.Equal("GodModeToggle", _console.InputPanel.Text);
 	}
 
 	#endregion

@@ -41,8 +41,8 @@ public class EngineRestTests
                 crc ^= png[i];
                 for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
             }
-            int e = at + 8 + len;
-            Assert.Equal(~crc, (uint)((png[e] << 24) | (png[e + 1] << 16) | (png[e + 2] << 8) | png[e + 3]));
+            int crcAt = at + 8 + len;
+            Assert.Equal(~crc, (uint)((png[crcAt] << 24) | (png[crcAt + 1] << 16) | (png[crcAt + 2] << 8) | png[crcAt + 3]));
             if (type == "IHDR")
             {
                 width = (png[at + 8] << 24) | (png[at + 9] << 16) | (png[at + 10] << 8) | png[at + 11];
@@ -53,28 +53,28 @@ public class EngineRestTests
             }
             if (type == "IDAT") idat.Write(png, at + 8, len);
             ended = type == "IEND";
-            at = e + 4;
+            at = crcAt + 4;
         }
         Assert.Equal(png.Length, at);
         idat.Position = 0;
         var raw = new MemoryStream();
         using (var z = new ZLibStream(idat, CompressionMode.Decompress)) z.CopyTo(raw);
-        byte[] f = raw.ToArray();
+        byte[] scanlines = raw.ToArray();
         int stride = width * channels;
-        Assert.Equal((stride + 1) * height, f.Length);
+        Assert.Equal((stride + 1) * height, scanlines.Length);
         var pixels = new Color32[width, height];
         var prev = new byte[stride];
         for (int row = 0; row < height; row++)
         {
             var line = new byte[stride];
-            int o = row * (stride + 1);
+            int rowStart = row * (stride + 1);
             for (int i = 0; i < stride; i++)
             {
                 int a = i >= channels ? line[i - channels] : 0, b = prev[i], c = i >= channels ? prev[i - channels] : 0;
                 int p = a + b - c;
                 int paeth = Math.Abs(p - a) <= Math.Abs(p - b) && Math.Abs(p - a) <= Math.Abs(p - c) ? a : Math.Abs(p - b) <= Math.Abs(p - c) ? b : c;
-                int pred = f[o] switch { 0 => 0, 1 => a, 2 => b, 3 => (a + b) / 2, 4 => paeth, _ => throw new InvalidDataException("filter") };
-                line[i] = (byte)(f[o + 1 + i] + pred);
+                int pred = scanlines[rowStart] switch { 0 => 0, 1 => a, 2 => b, 3 => (a + b) / 2, 4 => paeth, _ => throw new InvalidDataException("filter") };
+                line[i] = (byte)(scanlines[rowStart + 1 + i] + pred);
             }
             for (int x = 0; x < width; x++)
                 pixels[x, row] = new Color32(line[x * channels], line[x * channels + 1], line[x * channels + 2], channels == 4 ? line[x * channels + 3] : (byte)255);

@@ -39,7 +39,7 @@ public class CaptureTheGIF
     {
         var pixels = new List<Func<Color32[]>>();
         var sizes = new List<Vector2>();
-        foreach (var f in frames) { var t = f; pixels.Add(t.GetPixels32); sizes.Add(new Vector2(t.width, t.height)); }
+        foreach (var frame in frames) { pixels.Add(frame.GetPixels32); sizes.Add(new Vector2(frame.width, frame.height)); }
         Encode(pixels, sizes, delay, stream, closeStream, onDone, onFrameProcessed);
     }
 
@@ -47,9 +47,8 @@ public class CaptureTheGIF
     {
         var pixels = new List<Func<Color32[]>>();
         var sizes = new List<Vector2>();
-        foreach (var f in frames)
+        foreach (var rt in frames)
         {
-            var rt = f;
             pixels.Add(() =>
             {
                 var px = new Color32[rt.width * rt.height];

@@ -73,12 +73,12 @@ namespace UnityEngine.UI
             if (next != null && next.IsActive()) eventData.selectedObject = next.gameObject;
         }
 
-        public virtual Selectable FindSelectableOnLeft() { return Explicit(n => n.selectOnLeft, Vector3.left, Navigation.Mode.Horizontal); }
-        public virtual Selectable FindSelectableOnRight() { return Explicit(n => n.selectOnRight, Vector3.right, Navigation.Mode.Horizontal); }
-        public virtual Selectable FindSelectableOnUp() { return Explicit(n => n.selectOnUp, Vector3.up, Navigation.Mode.Vertical); }
-        public virtual Selectable FindSelectableOnDown() { return Explicit(n => n.selectOnDown, Vector3.down, Navigation.Mode.Vertical); }
+        public virtual Selectable FindSelectableOnLeft() { return Neighbour(n => n.selectOnLeft, Vector3.left, Navigation.Mode.Horizontal); }
+        public virtual Selectable FindSelectableOnRight() { return Neighbour(n => n.selectOnRight, Vector3.right, Navigation.Mode.Horizontal); }
+        public virtual Selectable FindSelectableOnUp() { return Neighbour(n => n.selectOnUp, Vector3.up, Navigation.Mode.Vertical); }
+        public virtual Selectable FindSelectableOnDown() { return Neighbour(n => n.selectOnDown, Vector3.down, Navigation.Mode.Vertical); }
 
-        Selectable Explicit(System.Func<Navigation, Selectable> pick, Vector3 dir, Navigation.Mode axis)
+        Selectable Neighbour(System.Func<Navigation, Selectable> pick, Vector3 dir, Navigation.Mode axis)
         {
             var nav = navigation;
             if (nav.mode == Navigation.Mode.Explicit) return pick(nav);

@@ -104,14 +104,14 @@ namespace UnityEngine.Internal
                 var raw = new MemoryStream();
                 idat.Position = 0;
                 using (var z = new ZLibStream(idat, CompressionMode.Decompress)) z.CopyTo(raw);
-                byte[] f = raw.ToArray();
-                if (f.Length < (stride + 1) * height) return false;
+                byte[] scanlines = raw.ToArray();
+                if (scanlines.Length < (stride + 1) * height) return false;
                 var prev = new byte[stride];
                 var line = new byte[stride];
                 pixels = new Color32[width * height];
                 for (int row = 0; row < height; row++)
                 {
-                    int o = row * (stride + 1), filter = f[o];
+                    int rowStart = row * (stride + 1), filter = scanlines[rowStart];
                     for (int i = 0; i < stride; i++)
                     {
                         int a = i >= channels ? line[i - channels] : 0, b = prev[i], c = i >= channels ? prev[i - channels] : 0;
@@ -127,7 +127,7 @@ namespace UnityEngine.Internal
                                 pred = pa <= pb && pa <= pc ? a : pb <= pc ? b : c; break;
                             default: return false;
                         }
-                        line[i] = (byte)(f[o + 1 + i] + pred);
+                        line[i] = (byte)(scanlines[rowStart + 1 + i] + pred);
                     }
                     int dst = (height - 1 - row) * width;
                     for (int x = 0; x < width; x++)
