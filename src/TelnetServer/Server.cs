@@ -22,7 +22,6 @@ namespace TelnetServer
 		private Dictionary<Socket, Client> clientList = new Dictionary<Socket, Client>();
 		
 		private const int dataSize = 1024;
-		private byte[] data = new byte[dataSize];
 		private Dictionary<Socket, byte[]> buffers = new Dictionary<Socket, byte[]>();
 		
 		public Server()
