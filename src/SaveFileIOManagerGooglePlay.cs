@@ -172,14 +172,7 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 						}
 						else if (loadedFileTimeStamp > localSaveTimeStamp)
 						{
-							string title 	= GameServices.Get<LocalizationService>().GetString("saveFileConflictTitle");
-							string message	= GameServices.Get<LocalizationService>().GetString("saveFileConflictNewerCloudSaveText");
-							string button1	= GameServices.Get<LocalizationService>().GetString("keepCloudSave");
-							string button2	= GameServices.Get<LocalizationService>().GetString("keepLocalSave");
-							
-							EtceteraAndroidManager.alertButtonClickedEvent += resolveCloudSaveNewerThanLocalSave;
-							EtceteraAndroidManager.alertCancelledEvent += resolveCancelled;
-							EtceteraAndroid.showAlert( title, message, button1, button2 );
+							AskCloudSaveNewerThanLocalSave();
 						}
 						else
 						{						
@@ -208,14 +201,7 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 				else
 				{
 					loadedSnapshotData = snapshot.snapshotData;
-					string title 	= GameServices.Get<LocalizationService>().GetString("saveFileConflictTitle");
-					string message	= GameServices.Get<LocalizationService>().GetString("saveFileConflictNewerCloudSaveText");
-					string button1	= GameServices.Get<LocalizationService>().GetString("keepCloudSave");
-					string button2	= GameServices.Get<LocalizationService>().GetString("keepLocalSave");
-					
-					EtceteraAndroidManager.alertButtonClickedEvent += resolveCloudSaveNewerThanLocalSave;
-					EtceteraAndroidManager.alertCancelledEvent += resolveCancelled;
-					EtceteraAndroid.showAlert( title, message, button1, button2 );
+					AskCloudSaveNewerThanLocalSave();
 				}
 			}
 			catch( Exception )//if this is the current snapshot, it didn't match the current version, or something worse.
@@ -419,6 +405,18 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 		{
 			Save();
 		}
+	}
+
+	private void AskCloudSaveNewerThanLocalSave()
+	{
+		string title 	= GameServices.Get<LocalizationService>().GetString("saveFileConflictTitle");
+		string message	= GameServices.Get<LocalizationService>().GetString("saveFileConflictNewerCloudSaveText");
+		string button1	= GameServices.Get<LocalizationService>().GetString("keepCloudSave");
+		string button2	= GameServices.Get<LocalizationService>().GetString("keepLocalSave");
+		
+		EtceteraAndroidManager.alertButtonClickedEvent += resolveCloudSaveNewerThanLocalSave;
+		EtceteraAndroidManager.alertCancelledEvent += resolveCancelled;
+		EtceteraAndroid.showAlert( title, message, button1, button2 );
 	}
 
 	private void resolveCancelled()
