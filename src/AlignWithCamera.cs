@@ -16,7 +16,7 @@ public class AlignWithCamera : AlignTransform
   public bool Roll = true;
 
   bool fastpath;
-  Vector3 fastOffset;
+  Vector3 appliedOffset;
   PetrolStationExplosionTransition petrolExplo;
   void Awake()
   {
@@ -36,13 +36,13 @@ public class AlignWithCamera : AlignTransform
         if(TargetTM != null)
         {
           transform.position = TargetTM.position;
-          fastOffset = Vector3.zero;
+          appliedOffset = Vector3.zero;
         }
         else
         {
           Vector3 o = Camera.main.transform.rotation * Offset;
-          transform.position = transform.position - fastOffset + o;
-          fastOffset = o;
+          transform.position = transform.position - appliedOffset + o;
+          appliedOffset = o;
         }
 
         transform.LookAt( Camera.main.transform );
@@ -55,7 +55,11 @@ public class AlignWithCamera : AlignTransform
 
     if(Camera.main)
     {  
-      transform.position = transform.position + (Camera.main.transform.rotation * Offset);
+      // The base alignment resets the position only with a target and position alignment on; else the
+      // last frame's offset is taken off before this frame's is added.
+      Vector3 o = Camera.main.transform.rotation * Offset;
+      transform.position = transform.position - (TargetTM != null && Position.Enabled ? Vector3.zero : appliedOffset) + o;
+      appliedOffset = o;
     
       Vector3 angles = Camera.main.transform.rotation.eulerAngles; 
       Vector3 newAngles = new Vector3(Pitch ? angles.x : 0, Yaw ? angles.y : 0, Roll ? angles.z : 0);

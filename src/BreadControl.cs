@@ -725,7 +725,7 @@ public class BreadControl : MonoBehaviour
     {
         get
         {
-            return AllowGrabs && corners.All((corner) => corner.CanGrabSomething);
+            return AllowGrabs && corners.Any((corner) => corner.CanGrabSomething);
         }
     }
 

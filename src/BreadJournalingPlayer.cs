@@ -95,7 +95,7 @@ public class BreadJournalingPlayer : MonoBehaviour
                     }
 
                     m_skinnedPropPlayer.Renderer = SkinnedPropMesh;
-                    m_skinnedPropPlayer.Recording = Recording.PropRecording;
+                    m_skinnedPropPlayer.Recording = Recording.SkinnedPropRecording;
                     
                     m_skinnedPropPlayer.StartTime = Recording.MeshRecording.FirstSampleTime;
                     m_skinnedPropPlayer.EndTime =  Recording.MeshRecording.LastSampleTime;

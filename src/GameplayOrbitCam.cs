@@ -157,9 +157,9 @@ public class GameplayOrbitCam : OrbitCamera {
         // Cast a ray to see if we can reset the distance back to zoom immediately
         if (Physics.SphereCast(forwardCasting, sphereCastRadius, out hit, range, this.cullingMask))
         {
-            // When the central cast hits, the baseline becomes the full current range instead of
-            // Zoom; fan hits must come in under this baseline to count.
-            shortestDistance = range;
+            // When the central cast hits, the baseline becomes the hit distance instead of Zoom;
+            // fan hits must come in under this baseline to count.
+            shortestDistance = hit.distance;
         }
 
         // The baseline always enters first, with weight 1.

@@ -336,7 +336,7 @@ public class MobileMeshUtils
 
         if (meshRenderers != null && meshRenderers.Length > 0)
         {
-            if (attachSubmeshInfo)
+            if (attachSubmeshInfo && mergeSubMeshes)
             {
                 SetupSubmeshIndices(meshRenderers, matIndex);
             }
@@ -514,6 +514,7 @@ public class MobileMeshUtils
                         BatchedMesh.SubmeshInfo submeshInfo = new BatchedMesh.SubmeshInfo();
                         submeshInfo.offset = dest.Count;
                         submeshInfo.count = tris.Length / 3;
+                        submeshInfo.submesh = subMeshes.Keys.ToList().IndexOf(mat);
                         batchedMesh.submeshes[m] = submeshInfo;
                     }
                     dest.AddRange(tris);

@@ -150,7 +150,13 @@ public class RemoteImageService : MonoBehaviour, IRemoteService
 		getUserAuthTicket(delegate(string authTicket) {
 			string url = string.Format ("/image/shared/{0}?auth_ticket={1}", imageUploadUrl, authTicket);
 			UserService.OnResponseHandler handler = (string response, int code) => {
-				var remoteFileMetadata = JsonConvert.DeserializeObject<RemoteFileMetadata>(response);
+				RemoteFileMetadata remoteFileMetadata = null;
+				try {
+					remoteFileMetadata = JsonConvert.DeserializeObject<RemoteFileMetadata>(response);
+				}
+				catch (Exception e) {
+					UnityEngine.Debug.LogException(e);
+				}
 				if(onResult != null) {
 					onResult(remoteFileMetadata);
 				}

@@ -30,7 +30,7 @@ public class SaveFileIOManager
     protected const string SaveFileName = "save.dat";
     protected const string SaveFileHeader = "ZenriVikSaveFile";
 
-    protected const string c_timeFormat = "ddMMyyyy-hh:mm:ss";
+    protected const string c_timeFormat = "ddMMyyyy-HH:mm:ss";
 
     protected static readonly byte[] HeaderBytes = Encoding.UTF8.GetBytes(SaveFileHeader);
     protected DateTime localSaveTimeStamp;
@@ -162,7 +162,7 @@ public class SaveFileIOManager
         var saveString = _saveFile.GetSaveString();
         var sizeOfSaveString = Encoding.UTF8.GetByteCount(saveString);
 
-        var timeString = timeStamp.ToString(c_timeFormat);
+        var timeString = timeStamp.ToString(c_timeFormat, System.Globalization.CultureInfo.InvariantCulture);
         var timeBytes = Encoding.UTF8.GetBytes(timeString);
 
         byte[] fileContents = new byte[ HeaderBytes.Length + 4 + timeBytes.Length + sizeOfSaveString ];

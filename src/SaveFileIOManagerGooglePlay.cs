@@ -74,7 +74,7 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 			CloudSaveBusyIndicator.Instance.Enable( spinnerVisible );
 			string saveString = _saveFile.GetSaveString();
 			int saveStringBytes = System.Text.Encoding.UTF8.GetByteCount(saveString);
-			string timeStampString = timeStamp.ToString(c_timeFormat);
+			string timeStampString = timeStamp.ToString(c_timeFormat, System.Globalization.CultureInfo.InvariantCulture);
 			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(timeStampString);
 			byte[] allBytes = new byte[HeaderBytes.Length + versionBytesLength + bytes.Length + saveStringBytes];
 			
@@ -207,6 +207,7 @@ public class SaveFileIOManagerGooglePlay : SaveFileIOManager
 			catch( Exception )//if this is the current snapshot, it didn't match the current version, or something worse.
 			{
 				ResetSave( false, true );
+				Load();
 			}
 			
 		}

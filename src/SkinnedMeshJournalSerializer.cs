@@ -11,7 +11,7 @@ public class SkinnedMeshJournalSerializer
 	public void Write(SkinnedMeshRecording data, string filePath, Action onCompleted)
 	{
 		var outStream = new FileStream(filePath, FileMode.Create);
-		Write(data, outStream, outStream.Close);
+		Write(data, outStream, onCompleted);
 	}
 	
 	public void Write(SkinnedMeshRecording data, Stream stream, Action onCompleted)
@@ -36,6 +36,11 @@ public class SkinnedMeshJournalSerializer
 					writer.Write(rotation, 0, rotation.Length);
 				}
 			}
+		}
+
+		if (onCompleted != null)
+		{
+			onCompleted();
 		}
 	}
 	

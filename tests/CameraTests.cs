@@ -57,6 +57,7 @@ public class CameraTests
         director.Transition(to, new TimedBlendFactor(new BlendParams(1f, BlendFunctions.Linear)));
         EngineLoop.Step(15);
         AssertNear(new Vector3(2.5f, 2f, 0f), unityCamera.transform.position);
+        Assert.Equal(50f, unityCamera.fieldOfView, 3);
         EngineLoop.Step(15);
         AssertNear(new Vector3(5f, 2f, 0f), unityCamera.transform.position);
         Assert.Equal(60f, unityCamera.fieldOfView, 3);

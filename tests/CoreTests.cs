@@ -57,7 +57,9 @@ public class CoreTests
         try
         {
             var serializer = new SkinnedMeshJournalSerializer();
-            serializer.Write(recording, file, null);
+            bool saved = false;
+            serializer.Write(recording, file, () => saved = true);
+            Assert.True(saved);
             Assert.Equal(2 + 3 * (4 + 2 * (12 + 7)), new FileInfo(file).Length);
 
             SkinnedMeshRecording loaded = null;

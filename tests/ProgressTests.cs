@@ -76,13 +76,18 @@ public class ProgressTests : IDisposable
 		manager.OnLevelPlayed(LTGameMode.Story, LTVenue.Kitchen, true);
 		manager.OnTutorialCompleted();
 		var before = DateTime.UtcNow;
-		manager.Save();
+		// A player's own culture (here one whose time separator is a dot) does not change the stamp's form.
+		var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+		var dotted = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		dotted.DateTimeFormat.TimeSeparator = ".";
+		System.Threading.Thread.CurrentThread.CurrentCulture = dotted;
+		try { manager.Save(); }
+		finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
 
 		var file = ReadSave();
 		Assert.Equal(3, file.Version);
-		// The timestamp is written with a 12-hour clock and no AM/PM: it comes back within 12 hours.
-		var minutesOff = ((before - file.Timestamp).TotalMinutes % 720 + 720) % 720;
-		Assert.True(minutesOff < 2 || minutesOff > 718, "timestamp " + file.Timestamp + " vs " + before);
+		// The timestamp comes back as the save's UTC time to the second, afternoon hours included.
+		Assert.InRange(file.Timestamp, before.AddSeconds(-1), before.AddMinutes(1));
 		Assert.Contains("KitchenStoryBestGrade", file.Contents);
 
 		var reloaded = new SaveFileIOManagerLocal();

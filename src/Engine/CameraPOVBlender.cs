@@ -53,8 +53,6 @@ namespace Engine
         povB = POV.Blend( povB, next, blendEntry.Weight );
       }
 
-      // The blended field of view is always replaced by 60.
-      povB.FOV = 60.0f;
       POV = povB;
     }
 	}

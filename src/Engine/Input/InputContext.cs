@@ -332,7 +332,10 @@ namespace Engine.Input
       public void ClearBindings()
       {
         foreach (var trigger in m_triggers)
+        {
           trigger.Handlers -= OnTrigger;
+          GestureEngine.Remove(trigger);
+        }
 
         m_triggers.Clear();
       }

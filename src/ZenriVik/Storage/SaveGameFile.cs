@@ -73,7 +73,7 @@ namespace ZenriVik.Storage
     {
         public string LoadLog { get; private set; }
 
-        private const string c_timeFormat = "ddMMyyyy-hh:mm:ss";
+        private const string c_timeFormat = "ddMMyyyy-HH:mm:ss";
 
         private string m_header;
         private byte[] m_headerBytes;
